@@ -1,0 +1,93 @@
+using Alchemy;
+using UnityEngine;
+
+public class PillarScale
+{
+    GameObject obj;
+    public PillarScale()
+    {
+        SelectionMgr.AddSelectionEvtListener(PillarSelected, BoxType.Pillar);
+        SelectionMgr.SelectingObjEvt += SelectedObj;
+        UFrame.UpdateEvt += Update;
+    }
+
+    void Update()
+    {
+        if (obj)
+        {
+            RayCheck();
+        }
+    }
+
+    void SelectedObj(GameObject _obj)
+    {
+        if (ClosetTools.GetData(_obj).type != BoxType.Pillar)
+        {
+            obj = null;
+        }
+        else
+        {
+            obj = _obj;
+        }
+    }
+
+    void RayCheck()
+    {
+        //用射线检测柱子的两个面
+        Quaternion origRotation = obj.transform.rotation;
+        BoxCollider pillarCol = obj.GetComponent<BoxCollider>();
+        Vector3 checkOrigin = obj.transform.TransformPoint(pillarCol.center);
+        Ray ray = new Ray(checkOrigin, -obj.transform.right);
+        Ray ray2 = new Ray(checkOrigin, obj.transform.right);
+        RaycastHit hit;
+        int mask = 1 << ClosetTools.NTL("Closet") | 1 << ClosetTools.NTL("Frame");
+        Collider hitObj = null;
+        if (Physics.Raycast(ray, out hit, Mathf.Infinity, mask))
+        {
+            if ((ray.origin - hit.point).sqrMagnitude < 0.1f)
+            {
+                hitObj = hit.collider;
+            }
+        }
+
+        RaycastHit hit2;
+        if (Physics.Raycast(ray2, out hit2, Mathf.Infinity, mask))
+        {
+            if ((ray2.origin - hit2.point).sqrMagnitude < 0.1f)
+            {
+                hitObj = hit2.collider;
+            }
+        }
+        if (hitObj)
+        {
+            BoxCollider bc = hitObj.gameObject.GetComponent<BoxCollider>();
+            //获取柱子的局部scale
+            Vector3 ps = obj.transform.localScale;
+            //获取墙内板子的局部scale
+            Vector3 bs = hitObj.transform.localScale;
+            BoxData bd = ClosetTools.GetData(hitObj.gameObject);
+            Vector3 r = Vector3.zero;
+            if (bd.type == BoxType.Frame)
+            {
+                Transform difengban = hitObj.transform.Find("difengban");
+                Transform dingfengban = hitObj.transform.Find("top");
+                if (difengban)
+                {
+                    r.z = SpaceAlgrim.GetBoundSize(difengban.gameObject, origRotation).z;
+                }
+                if (dingfengban)
+                {
+                    r.y = SpaceAlgrim.GetBoundSize(dingfengban.gameObject, origRotation).y;
+                }
+            }
+            ps.z = bc.size.z * bs.z / pillarCol.size.z;
+            ps.y = bc.size.y * bs.y / pillarCol.size.y;
+            obj.transform.localScale = ps;
+        }
+    }
+
+    void PillarSelected(GameObject _obj)
+    {
+        obj = _obj;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIData
+{
+    public virtual void OnGetServerData(byte[] data)
+    {
+    }
+
+}

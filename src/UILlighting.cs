@@ -1,0 +1,23 @@
+using Alchemy;
+using script.esayUi;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UILlighting : UIBase {
+    public Toggle[] m_togg;
+    public GameObject[] m_obj;
+    public Button m_closeBtn;
+
+    public override bool Init(UIData data) {
+        return true;
+    }
+
+    protected override void Start() {
+        base.Start();
+        m_closeBtn.onClick.AddListener(OnClose);
+    }
+
+    private void OnClose() {
+        CommInter.OnCloseWindow(PanelName.UILineSection, true);
+    }
+}

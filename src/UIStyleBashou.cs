@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIStyleBashou : MonoBehaviour
+{
+    public Button addBtn;
+    public Button optionBtn;
+
+    public Transform parentTrans;
+
+    public bool styleFlag = true;
+}
