@@ -12,7 +12,7 @@ public class AssetDownloadMgr
     public delegate void LoadPicCpl(Texture2D pic, GameObject obj);
 
 
-    public static void LoadModel(string url, LoadModelCpl func, object data)
+    public static void LoadModel(string url, LoadModelCpl func, object data = null)
     {
         UFrame.inst.StartCoroutine(LoadM_P1(url, func, data));
     }

@@ -54,7 +54,7 @@ public class BtnChangePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         else
         {
             // In these views the toolBtn panel stays hidden and no tip is shown.
-            if (EnumList.mType == EnumList.ViewType.FirstPerson || EnumList.mType == EnumList.ViewType.Top)
+            if (EnumList.mType == EnumList.ViewType.Free || EnumList.mType == EnumList.ViewType.Top)
             {
                 return;
             }

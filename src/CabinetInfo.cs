@@ -1,8 +1,6 @@
-using Global.GData;
 using System.Collections.Generic;
 using UnityEngine;
-using Global.GEnum;
-using Global.OBJ;
+using static Global.GEnum;
 using MessageDef;
 using Global;
 /// <summary>

@@ -167,7 +167,7 @@ public class CameraCtr
                 _DragCanvas = DragCanvas.yes;
             }
         }
-        if (EnumList.mType == EnumList.ViewType._2D || EnumList.mType == EnumList.ViewType.Top)
+        if (EnumList.mType == EnumList.ViewType.TwoD || EnumList.mType == EnumList.ViewType.Top)
         {
             // cam.orthographic keeps its old value during a transition, so zoom and pan also run
             // while blending away from orthographic.
@@ -217,15 +217,15 @@ public class CameraCtr
         bool panned = false;
         if (Input.GetMouseButton(0) || Input.GetMouseButton(2))
         {
-            if (EnumList._drawType == EnumList.DrawType.None || EnumList._mouseRight == EnumList.MouseRight.down)
+            if (EnumList._drawType == EnumList.DrawType.None || EnumList._mouseRight == EnumList.MouseRight.yes)
             {
 
                 if (EnumList._drawType != EnumList.DrawType.Move && _DragCanvas == DragCanvas.yes)
                 {
 
-                    if (EditRegion.drawType == Message_Deal.DrawType.Add || Input.GetMouseButton(2))
+                    if (EditRegion.drawType == NDrawType.None || Input.GetMouseButton(2))
                     {
-                        if (DrawHouseUnit.drawType == Message_Deal.DrawType.Add || Input.GetMouseButton(2))
+                        if (DrawHouseUnit.drawType == NDrawType.None || Input.GetMouseButton(2))
                         {
                             if (LinMoTuSM.linmo != null)
                             {

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Alchemy;
 using script.common;
-using Global.GEnum;
+using static Global.GEnum;
 
 
 /// <summary>
@@ -103,7 +103,7 @@ public class ClosetDrag
     void UpdateHdl()
     {
         //判断衣柜是否是异常装状态下不能移动
-        if ((YiGuiViewCtr.dragAble == false) && YiGui_BanJianDownLoad.isMove == true)
+        if ((YiGuiViewCtr.dragAble == YiGuiViewCtr.DragAble.close) && YiGui_BanJianDownLoad.isMove == true)
         {
             Define.selectModel = YiGui_BanJianDownLoad.OldModel;
             YiGui_BanJianDownLoad.isMove = false;

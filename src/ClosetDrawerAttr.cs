@@ -2,7 +2,7 @@ using Alchemy;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using static MessageDef;
+using MessageDef;
 
 public class ClosetDrawerAttr
 {

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using static MessageDef;
+using MessageDef;
 
 public class ClosetHandleMgr
 {

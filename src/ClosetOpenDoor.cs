@@ -192,7 +192,7 @@ public class ClosetOpenDoor
 
         
 
-        Alchemy.BoundsLine.CancelLastDraw();
+        BoundsLine.CancelLastDraw();
 
         DoorData dd = null;
 

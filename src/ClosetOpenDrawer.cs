@@ -74,7 +74,7 @@ public class ClosetOpenDrawer
 
     void OpenOrClose(GameObject drawer)
     {
-       Alchemy.BoundsLine.CancelLastDraw();
+       BoundsLine.CancelLastDraw();
 
         DrawerData dd = null;
 

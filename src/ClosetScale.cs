@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Shared.Managers;
 using DG.Tweening;
 using Alchemy;
-using Global.GEnum;
+using static Global.GEnum;
 
 public class ClosetScale
 {

@@ -86,7 +86,7 @@ public class DoorWindowGoodInfo : MonoBehaviour
         }
         if (type == "dkm")
         {
-            if (dkmMainTex == EnumList.DkmMainTex.tex)
+            if (dkmMainTex == EnumList.DkmMainTex.tex_left)
             {
                 mat1.SetTexture("_MainTex", tex1);
             }
@@ -104,7 +104,7 @@ public class DoorWindowGoodInfo : MonoBehaviour
         }
         if (type == "dkm")
         {
-            if (dkmMainTex == EnumList.DkmMainTex.tex)
+            if (dkmMainTex == EnumList.DkmMainTex.tex_left)
             {
                 mat1.SetTexture("_MainTex", tex0);
             }

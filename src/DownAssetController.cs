@@ -4,9 +4,7 @@ using script.loginRegister;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assembly_CSharp;
 using DG.Tweening;
-using Memento.Scripts.mgr;
 using script;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -129,7 +127,7 @@ public class DownAssetController
             www.Dispose();
             www = null;
             //卸载预览视频物体，位置到实例化物体上面
-            if (EnumList.relese == EnumList.IsRelese.No && RegainHouseMgr.backmgr == RegainHouseMgr.BackMgr.close)
+            if (EnumList.relese == EnumList.MouseRelese.NO && RegainHouseMgr.backmgr == RegainHouseMgr.BackMgr.close)
             {
                 downObj.transform.position = pBar.transform.position;
             }

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using LitJson;
-using Memento.Scripts.mgr;
 using script;
 using script.common;
 using script.loginRegister;
-using script.pay;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Assembly_CSharp;
 using UnityEngine.Events;
 
 public class DownAssetManager : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler
@@ -33,7 +30,7 @@ public class DownAssetManager : MonoBehaviour, IPointerDownHandler, IPointerEnte
             shoucang = transform.Find("shoucang").gameObject;
             shuxing = transform.Find("shuxing").gameObject;
             shoucang.GetComponent<Button>().onClick.AddListener(() => {
-                StartCoroutineAction.Invoke(CommonUtils.OnAddCollection(string.Format(IUrl.AddMyCollection, LoginSucces.tokens, this.gameObject.name)));
+                SystemEvt.StartCoroutineAction.Invoke(CommonUtils.OnAddCollection(string.Format(IUrl.AddMyCollection, LoginSucces.tokens, this.gameObject.name)));
             });
             //属性按钮添加监听事件
             ShareFunction.EventSelf(shuxing, EventTriggerType.PointerEnter, OnPropertyPointerEnter);

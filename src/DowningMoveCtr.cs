@@ -1,11 +1,9 @@
 using UnityEngine;
-using Assembly_CSharp;
 using System;
 using DG.Tweening;
 using UnityEngine.Rendering;
 using script;
 using script.common;
-using Memento.Scripts.mgr;
 
 /// <summary>
 /// 挂载物体 转化为Object控制体
@@ -73,7 +71,7 @@ public class DowningMoveCtr : MonoBehaviour
     //按下抬起 绑定事件
     void SetPosition()
     {
-        if (MainFrame.histroyType == EnumList.HistroyType.Build && fllowAble == 0)
+        if (MainFrame.histroyType == MainFrame.HistroyType.Build && fllowAble == 0)
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;

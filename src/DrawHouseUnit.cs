@@ -5,9 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using AnalyticGeometry2D;
 using script.common;
-using MyHouse;
-using GameData;
-using EnumList;
+using static EnumList;
 
 ///<summary>
 ///画墙

@@ -165,7 +165,7 @@ public partial class EdgeEditor : MonoBehaviour
 
 	void OnMouseEnter()
 	{
-        if (EditRegion.drawType != EditRegion.DrawType.Normal)
+        if (EditRegion.drawType != NDrawType.None)
             return;
         highLtMat.color = new Color32(88, 163, 243,255);
         UFrame.OnLineHighLightEvt += HighLight;
@@ -179,7 +179,7 @@ public partial class EdgeEditor : MonoBehaviour
 	}
 	void OnMouseDown()
 	{
-        if (EditRegion.drawType != EditRegion.DrawType.Normal)
+        if (EditRegion.drawType != NDrawType.None)
             return;
         if (e.freezed)
 			return;
@@ -198,7 +198,7 @@ public partial class EdgeEditor : MonoBehaviour
 	void OnMouseUp()
     {
         dragFlag = false;
-        if (EditRegion.drawType != EditRegion.DrawType.Normal)
+        if (EditRegion.drawType != NDrawType.None)
             return;
         Alchemy.UFrame.OnLineHighLightEvt = null;
 		if (e.freezed)
@@ -215,7 +215,7 @@ public partial class EdgeEditor : MonoBehaviour
     }
 	void OnMouseDrag() {
         dragFlag = true;
-        if (EditRegion.drawType != EditRegion.DrawType.Normal)
+        if (EditRegion.drawType != NDrawType.None)
             return;
 		CameraCtr._DragCanvas = CameraCtr.DragCanvas.no;
 		if (e.freezed)

@@ -1,6 +1,4 @@
 using AnalyticGeometry2D;
-using AnalyticGeometry2D.Extension;
-using HouseType.Model;
 using script.common;
 using System;
 using UnityEngine;
@@ -23,7 +21,7 @@ public class EdgeUnit : MonoBehaviour
 
     void OnMouseEnter()
     {
-        if (DrawHouseUnit.drawType != WallDrawType.none || EventSystem.current.IsPointerOverGameObject())
+        if (DrawHouseUnit.drawType != NDrawType.None || EventSystem.current.IsPointerOverGameObject())
         {
             return;
         }
@@ -31,7 +29,7 @@ public class EdgeUnit : MonoBehaviour
 
     void OnMouseExit()
     {
-        if (DrawHouseUnit.drawType != WallDrawType.none || EventSystem.current.IsPointerOverGameObject())
+        if (DrawHouseUnit.drawType != NDrawType.None || EventSystem.current.IsPointerOverGameObject())
         {
             return;
         }
@@ -43,7 +41,7 @@ public class EdgeUnit : MonoBehaviour
         {
             return;
         }
-        if (DrawHouseUnit.drawType != WallDrawType.none)
+        if (DrawHouseUnit.drawType != NDrawType.None)
         {
 
             selectedEdge = null;
@@ -55,7 +53,7 @@ public class EdgeUnit : MonoBehaviour
 
     void OnMouseDrag()
     { 
-        if (DrawHouseUnit.drawType != WallDrawType.none && EventSystem.current.IsPointerOverGameObject())
+        if (DrawHouseUnit.drawType != NDrawType.None && EventSystem.current.IsPointerOverGameObject())
         {
             return;
         }

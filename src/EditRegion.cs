@@ -502,7 +502,7 @@ public class EditRegion : RegionAlgorism.Region
 				selectedObj.GetComponent<PlaneEditor>().UnSelected();
 			}
 			
-			if(drawType==NDrawType.None && FloorTileMng.clickMode==EnumList.FloorTileOpMode.None && hit.collider.CompareTag("EditRegion_PL"))
+			if(drawType==NDrawType.None && FloorTileMng.clickMode==FloorTileMng.LeftMouseClickMode.None && hit.collider.CompareTag("EditRegion_PL"))
 			{
 				if (EdgeEditor.dragFlag) { return; }
 				if (hit.collider.gameObject == selectedObj) { selectedObj = null; }
@@ -563,7 +563,7 @@ public class EditRegion : RegionAlgorism.Region
 			{	                
                 attachPoint = Attach(new EdPoint(hit.point.x, hit.point.z), axisValue, pointValue, fstHitPoint);
 				if (attachPoint == null) { secHitPoint=new EdPoint(hit.point.x,hit.point.z); }
-				else{ secHitPoint=attachPoint.p; }
+				else{ secHitPoint=(EdPoint)attachPoint.p; }
 				
 			}
 		}
@@ -587,7 +587,7 @@ public class EditRegion : RegionAlgorism.Region
 								clickTimes = EnumList.ClickTimes.once;								
 								AttachPoint attach=Attach(new EdPoint(hit.point.x, hit.point.z), axisValue, pointValue, fstHitPoint);
 								if (attach == null) { fstHitPoint = new EdPoint(hit.point.x, hit.point.z); }
-								else{ fstHitPoint = attach.p;}																
+								else{ fstHitPoint = (EdPoint)attach.p;}																
 							}
 							break;
 						case EnumList.ClickTimes.once:
@@ -618,7 +618,7 @@ public class EditRegion : RegionAlgorism.Region
 								clickTimes = EnumList.ClickTimes.once;								
 								AttachPoint attach=Attach(new EdPoint(hit.point.x, hit.point.z), axisValue, pointValue);
 								if (attach == null) { fstHitPoint = new EdPoint(hit.point.x, hit.point.z); }
-								else{ fstHitPoint = attach.p;}
+								else{ fstHitPoint = (EdPoint)attach.p;}
                                 Alchemy.UFrame.OnPostREvt += DrawGLQuads;
                             }
 							

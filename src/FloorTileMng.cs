@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using Alchemy;
 using LitJson;
 using script.common;
-using script.ModelViewer;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

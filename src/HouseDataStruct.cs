@@ -1,5 +1,4 @@
 using AnalyticGeometry2D;
-using AnalyticGeometry2D.Extension;
 using script.common;
 using System;
 using System.Collections.Generic;
@@ -51,6 +50,14 @@ public class DHEdge : Edge
         this.zCenter = (p1.y + p2.y) / 2;
         normal = Normal();
         drawHouseUnit = region;
+    }
+
+    /// <summary> An edge between two existing points (wall offset outlines): no width, no region. </summary>
+    public DHEdge(Point _p1, Point _p2) : base(_p1, _p2)
+    {
+        this.xCenter = (p1.x + p2.x) / 2;
+        this.zCenter = (p1.y + p2.y) / 2;
+        normal = Normal();
     }
 
     public GameObject CreateWall(string name, Material mat)

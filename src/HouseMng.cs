@@ -1,5 +1,4 @@
 using AnalyticGeometry2D;
-using MyClass;
 using script.common;
 using System;
 using System.Collections.Generic;

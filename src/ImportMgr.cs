@@ -120,7 +120,7 @@ public class ImportMgr
     {
         if (copyCAD)
         {
-            if (EnumList.mType != EnumList.MouseType.TwoDimensional || !isCadVisoal)
+            if (EnumList.mType != EnumList.ViewType.TwoD || !isCadVisoal)
             {
                 copyCAD.SetActive(false);
             }

@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using script.common;
 using System;
-using Data.Controller;
 
 public class JieGouAddHole
 {

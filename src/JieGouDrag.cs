@@ -29,7 +29,7 @@ public class JieGouDrag : MonoBehaviour {
         if (SystemEvt.mNull != null)
             SystemEvt.mNull();
 
-        if (EnumList.mType == MBaseEvent.MType.NULL)
+        if (EnumList.mType == EnumList.ViewType.TwoD)
         {
             state = 1;
             if (MBaseEvent.Instane.CubeObj)
@@ -87,7 +87,7 @@ public class JieGouDrag : MonoBehaviour {
         {
             return;
         }
-        if (EnumList.mType == MBaseEvent.MType.NULL && state == 1 && JieGouMgr.dragType == JieGouMgr.DragType.NONE)
+        if (EnumList.mType == EnumList.ViewType.TwoD && state == 1 && JieGouMgr.dragType == JieGouMgr.DragType.NONE)
         {
             CommonUtils.SetDel(false, null, EnumList.IsDel.none);
             JieGouMgr.SetPosition(this.transform.gameObject, offset);
@@ -101,7 +101,7 @@ public class JieGouDrag : MonoBehaviour {
         {
             return;
         }
-        if (EnumList.mType == MBaseEvent.MType.NULL)
+        if (EnumList.mType == EnumList.ViewType.TwoD)
         {
             GameToolCtr.ActiveTool(this.transform);
 
@@ -129,7 +129,7 @@ public class JieGouDrag : MonoBehaviour {
         ////以防结构支柱y值变化  遮住地板
         Vector3 v3 = this.GetComponent<BoxCollider>().bounds.size;
         Vector3 pos = transform.position;
-        if (arg.arg_viewTypee != ShareTransformation.viewType.front)
+        if (arg.arg_viewTypee != EnumList.ViewType.TwoD)
         {
             if (this.transform.name.Contains("zhuzi"))
             {

@@ -7,7 +7,7 @@ public class JieGouHoleMgr : MonoBehaviour {
     {
         if (EventSystem.current.IsPointerOverGameObject())
             return;
-        if (EnumList.mType != MBaseEvent.MType.NULL)
+        if (EnumList.mType != EnumList.ViewType.TwoD)
         {
             return;
         }
@@ -17,7 +17,7 @@ public class JieGouHoleMgr : MonoBehaviour {
     {
         if (EventSystem.current.IsPointerOverGameObject())
             return;
-        if (EnumList.mType != MBaseEvent.MType.NULL)
+        if (EnumList.mType != EnumList.ViewType.TwoD)
         {
             return;
         }
@@ -32,7 +32,7 @@ public class JieGouHoleMgr : MonoBehaviour {
     private void Update()
     {
         ////只有静止时才会检测是否碰撞
-        if (EnumList.mType == MBaseEvent.MType.NULL)
+        if (EnumList.mType == EnumList.ViewType.TwoD)
         {
             if(JieGouAddHole.ctrType == JieGouAddHole.CtrType.MOUSE_UP)
             {

@@ -104,7 +104,7 @@ public class JieGouMgr
 	public static void CreateJieGou(JieGouType type)
 	{
 
-		if (EnumList.mType != EnumList.ViewType.Home)
+		if (EnumList.mType != EnumList.ViewType.TwoD)
 			return;
 		JieGouRayline.cancleUpdate = JieGouRayline.CancleUpdate.close;
 		MEventType.gLType = MEventType.GLType.RAY_DIS;
@@ -284,7 +284,7 @@ public class JieGouMgr
 						MergeDrag.CreateEightPoints(ClickModeType.JieGou, trans.gameObject);
 						trans.position = pos;
 						GameToolCtr.ActiveTool(trans);
-						if (MBaseEvent.Instane.CubeObj.name.Contains("hengliang") && EnumList.mType == EnumList.ViewType.Home && !ShareFunction.CheckGuiRaycastObjects() && ModelAttribute_Struc.runingEnd == 0)
+						if (MBaseEvent.Instane.CubeObj.name.Contains("hengliang") && EnumList.mType == EnumList.ViewType.TwoD && !ShareFunction.CheckGuiRaycastObjects() && ModelAttribute_Struc.runingEnd == 0)
 						{
 
 							ModelAttribute_Struc.useFunc = ModelAttribute_Struc.UseFunc.Scale;
@@ -325,7 +325,7 @@ public class JieGouMgr
 	{
 		if (mTrans && mTrans.name == "rotation")
 		{
-			if (EnumList.mType == EnumList.ViewType.Home || EnumList.mType == EnumList.ViewType.Top)
+			if (EnumList.mType == EnumList.ViewType.TwoD || EnumList.mType == EnumList.ViewType.Top)
 			{
 				if (mTrans.parent.gameObject.activeSelf)
 				{

@@ -392,7 +392,7 @@ public class JieGouRayline {
         Vector3 p5 = Vector3.zero;
         // KITCHEN fills 0 to 3 with the side face centres (+z, +x, -z, -x) and leaves 4 and 5 at
         // the local origin.
-        if (cbType == StrokeMgr.CabinetType.KITCHEN)
+        if (cbType == StrokeMgr.CabinetType.HOME_DESIGN)
         {
             p0 = new Vector3(pos.x, pos.y, pos.z + offSet.z);
             p1 = new Vector3(pos.x + offSet.x, pos.y, pos.z);
@@ -403,7 +403,7 @@ public class JieGouRayline {
         {
             // HOME_CUSTOMIZATION leaves 0 at the origin. XYZ uses face centres, with 2 on the +z
             // face; Vertex uses top and bottom corners.
-            if (dlWay == StrokeMgr.DrawLineWay.XYZ)
+            if (dlWay == StrokeMgr.DrawLineWay.Center)
             {
                 p1 = new Vector3(pos.x + offSet.x, pos.y, pos.z);
                 p2 = new Vector3(pos.x, pos.y, pos.z + offSet.z);
@@ -466,7 +466,7 @@ public class JieGouRayline {
             Vector3 finalPos = parent.transform.position * 2 - array[id];
             parent.transform.position = finalPos;
             // The transform tool is reattached only for the Regulation project type.
-            if (EnumList.payProject == ProjectType.Regulation)
+            if (EnumList.payProject == EnumList.PayProjec.NONE)
             {
                 GameToolCtr.ActiveTool(parent.transform);
             }
@@ -639,7 +639,7 @@ public class MBaseEvent {
     private void VisibleCtr(MEventType.EngineType type , bool bl)
     {
         // Outside Edit mode, visibility requests are ignored.
-        if (EnumList.mType == CheckType.Edit)
+        if (EnumList.mType == EnumList.ViewType.TwoD)
         {
             switch (type)
             {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Render;
 
 /// <summary>
 /// 光源管理类，光源处理器

@@ -50,7 +50,7 @@ public class MergeDrag
     /// </summary>
     public static void MergeDragUpdate()
     {
-        if (pointsParent != null && EnumList.mType == EnumList.MType.none)
+        if (pointsParent != null && EnumList.mType == EnumList.ViewType.TwoD)
         {
             if (Input.GetMouseButtonDown(0))
             {

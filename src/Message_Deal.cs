@@ -265,7 +265,7 @@ public class Message_Deal
     /// </summary>
     public static void OnDrawHouseHold()
     {
-        if (EnumList.mType != EnumList.HouseType.Unit)
+        if (EnumList.mType != EnumList.ViewType.TwoD)
         {
             Mess.OnViewState(EnumList.ViewType.TwoD);
         }

@@ -8,8 +8,6 @@
  * and SetNav.
  */
 using script.common;
-using script.ma_module.controller;
-using script.ma_module.mgr;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -64,7 +62,7 @@ public class Navigation2DView
             // lower-depth cameras already drew and only clears depth.
             Navigation2DView.topCamera.transform.eulerAngles = new UnityEngine.Vector3(90f, 0f, 0f);
             Navigation2DView.topCamera.clearFlags = UnityEngine.CameraClearFlags.Depth;
-            Navigation2DView.topCamera.cullingMask = script.ma_module.mgr.LyMgr.Mask_Guid;
+            Navigation2DView.topCamera.cullingMask = LyMgr.Mask_Guid;
             Navigation2DView.topCamera.orthographic = true;
             Navigation2DView.topCamera.gameObject.AddComponent<Navigation2Dctr>();
         }

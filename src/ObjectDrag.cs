@@ -22,7 +22,7 @@ public class ObjectDrag : MonoBehaviour
 
     void OnMouseDown()
     {
-        if (script.common.ShareFunction.CheckGuiRaycastObjects() || EnumList.mType != EnumList.MType.none)
+        if (script.common.ShareFunction.CheckGuiRaycastObjects() || EnumList.mType != EnumList.ViewType.TwoD)
             return;
         CameraCtr._DragCanvas = CameraCtr.DragCanvas.no;
         for (int i = 0; i < layers.Length; i++)
@@ -65,7 +65,7 @@ public class ObjectDrag : MonoBehaviour
         // Only the last pressed piece reacts, since all pieces share MergeDrag's static state.
         if (MergeDrag.targetObject != this.gameObject)
             return;
-        if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.MType.none)
+        if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.ViewType.TwoD)
             return;
         if (MergeDrag.currClickType == ClickModeType.ShuiMoDao)
         {
@@ -76,7 +76,7 @@ public class ObjectDrag : MonoBehaviour
 
     void OnMouseUp()
     {
-        if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.MType.none)
+        if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.ViewType.TwoD)
             return;
         CommonUtils.SetDel(true, OnDel, EnumList.IsDel.yingzhuan_del);
         CameraCtr._DragCanvas = CameraCtr.DragCanvas.yes;

@@ -38,7 +38,7 @@ public class OrderMgr
 
      private static void SetDistanceTime(object source, System.Timers.ElapsedEventArgs e)
     {
-        if(RegainHouseMgr.backmgr != RegainHouseMgr.BackTypeEnum.none)
+        if(RegainHouseMgr.backmgr != RegainHouseMgr.BackMgr.close)
         {
             autoSO = AutoSaveOrder.open;
         }else{
@@ -50,7 +50,7 @@ public class OrderMgr
     {
         if(autoSO == AutoSaveOrder.open)
         {
-            if(EnumList.mType != EnumList.MapType.none && DataMgr.AllModelInfoList.Count > 0)
+            if(EnumList.mType != EnumList.ViewType.TwoD && DataMgr.AllModelInfoList.Count > 0)
             {
                 autoSO = AutoSaveOrder.close;
             }
@@ -771,7 +771,7 @@ public class QuitAppMgr
                 EnumList.payProject = EnumList.PayProjec.NONE;
                 return;
             }
-            if (EnumList._viewTex == EnumList.ViewTex.NONE)
+            if (EnumList._viewTex == EnumList.ViewTex.YES)
             {
                 RenderTexList.CloseBigTexture();
             }
@@ -784,7 +784,7 @@ public class QuitAppMgr
 
     private static void CreateHintRect()
     {
-        CommInter.OnOpenWindow(script.loginRegister.PanelName.UICommonTips, new UICommonTipData("温馨提示", "是否在关闭前保存对此场景的修改？", "如果不保存你的修改将要丢失", TipsType.saveAndQuit,null,
+        CommInter.OnOpenWindow(PanelName.UICommonTips, new UICommonTipData("温馨提示", "是否在关闭前保存对此场景的修改？", "如果不保存你的修改将要丢失", TipsType.saveAndQuit,null,
             () =>
              {                 
                  Application.Quit();

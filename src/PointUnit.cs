@@ -1,5 +1,4 @@
 using Alchemy;
-using AnalyticGeometry2D.Extension;
 using LitJson;
 using System;
 using UnityEngine;
@@ -25,7 +24,7 @@ public class PointUnit : MonoBehaviour
 
     void OnMouseEnter()
     {
-        if (EnumList.mType != EnumList._MType.op)
+        if (EnumList.mType != EnumList.ViewType.TwoD)
         {
             return;
         }
@@ -51,8 +50,8 @@ public class PointUnit : MonoBehaviour
 
     void OnMouseDown()
     {
-        if (EnumList.mType != EnumList._MType.op
-            || DrawHouseUnit.drawType != WallDrawType.none
+        if (EnumList.mType != EnumList.ViewType.TwoD
+            || DrawHouseUnit.drawType != NDrawType.None
             )
         {
             return;
@@ -76,8 +75,8 @@ public class PointUnit : MonoBehaviour
 
     private void OnMouseUp()
     {
-        if (EnumList.mType != EnumList._MType.op
-            || DrawHouseUnit.drawType != WallDrawType.none
+        if (EnumList.mType != EnumList.ViewType.TwoD
+            || DrawHouseUnit.drawType != NDrawType.None
             )
         {
             return;
@@ -144,8 +143,8 @@ public class PointUnit : MonoBehaviour
 
     void OnMouseDrag()
     {
-        if (EnumList.mType != EnumList._MType.op
-            || DrawHouseUnit.drawType != WallDrawType.none
+        if (EnumList.mType != EnumList.ViewType.TwoD
+            || DrawHouseUnit.drawType != NDrawType.None
             )
         {
             return;
@@ -223,7 +222,7 @@ public class PointUnit : MonoBehaviour
         }
         else
         {
-            if (EnumList.mType != EnumList._MType.op)
+            if (EnumList.mType != EnumList.ViewType.TwoD)
             {
                 return;
             }

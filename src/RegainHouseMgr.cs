@@ -7,8 +7,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 using script.common;
-using script.service;
-using script.skutils;
 using script.loginRegister;
 
 public class RegainHouseMgr
@@ -26,7 +24,7 @@ public class RegainHouseMgr
         count = 0;
         toltal = 0;
         dwCount = 0;
-        CommInter.OnOpenWindow(PanelName.UIWaitFor, onfinish: null, true, null);
+        CommInter.OnOpenWindow(PanelName.UIWaitFor, data: null, true, null);
         UFrame.IsWaitForProgressEvt(count, toltal);
         backmgr = BackMgr.open;
         SystemEvt.CleanData();

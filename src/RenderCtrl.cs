@@ -1,10 +1,6 @@
 using AnalyticGeometry2D;
 using CapturePanorama;
-using DesignSpace;
 using DG.Tweening;
-using EasyEditor;
-using MeshCombineStudio;
-using SA.Core;
 using script;
 using script.common;
 using System;
@@ -14,7 +10,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.PostProcessing;
-using static AnalyticGeometry2D.Segment;
 
 public class RenderCtrl :MonoBehaviour {
 

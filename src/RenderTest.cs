@@ -1,4 +1,3 @@
-using InControl;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

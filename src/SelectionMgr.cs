@@ -594,7 +594,7 @@ public class SelectionMgr
 
     void Clear()
     {
-        if (EnumList.payProject == EnumList.PayProjec.YiGui || EnumList.mType == EnumList.MType.login)
+        if (EnumList.payProject == EnumList.PayProjec.YiGui || EnumList.m_EngineState == EnumList.EngineType.LOGIN)
         {
             foreach (var item in allObjs)
             {

@@ -1,11 +1,9 @@
 using Alchemy;
-using Global.GData;
-using Global.OBJ;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Global;
-using Define;
-using Global.GEnum;
+using static Define;
+using static Global.GEnum;
 using System.Collections.Generic;
 using UnityEngine.UI;
 

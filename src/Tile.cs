@@ -9,7 +9,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using AnalyticGeometry2D;
-using CreateMesh;
 using System;
 
 /// <summary>

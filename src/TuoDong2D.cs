@@ -80,7 +80,7 @@ public class TuoDong2D
     {
         if (select)
         {
-            if (EnumList.mType == EnumList.ViewType.Three || EnumList.mType == EnumList.ViewType.Top)//三维视角和顶视图
+            if (EnumList.mType == EnumList.ViewType.ThreeD || EnumList.mType == EnumList.ViewType.Top)//三维视角和顶视图
             {
                 if((Transform)select.transform.Find("a0")!=null)
                 {
@@ -138,7 +138,7 @@ public class TuoDong2D
             ModelInfo info = select.transform.GetComponent<ModelInfo>();
             HistroyRecodMgr.RecodData(select.name, null, info.info.json, "1", null, tranpos, tranpos1, tranpos2, info.info.type, HistroyRecodMgr.MgrType.normal);
         }
-        if (EnumList.mType == EnumList.ViewType.Three || EnumList.mType == EnumList.ViewType.Top)//三维视角和顶视图
+        if (EnumList.mType == EnumList.ViewType.ThreeD || EnumList.mType == EnumList.ViewType.Top)//三维视角和顶视图
         {
             if (CameraCtr.moveCamera == CameraCtr.MoveCamera.close)
             {

@@ -27,7 +27,7 @@ public class UIBrand : MonoBehaviour {
             itemPage = itemPageObj.GetComponent<PageItem>();
             itemPage.Init(new PageItemData(1, 1, (int id) => {
                 itemPage.PageData(id);
-                if (EnumList._branBtnLoadMode == EnumList.BranBtnLoadMode.defaults) {
+                if (EnumList._branBtnLoadMode == EnumList.BranBtnLoadMode.Brand) {
                     SystemEvt.StartCoroutineAction(FunctionInterFace.RefreshBrandList(id, CommData.curSpecies));
                 } else {
                     SystemEvt.StartCoroutineAction(FunctionInterFace.GetBrandGoodsList(id, CommData.curSpecies));
@@ -69,7 +69,7 @@ public class UIBrand : MonoBehaviour {
     private void OnInitItem(GameObject go, int dataIndex) {
         go.SetActive(true);
         if (FunctionInterFace.list != null) {
-            if (EnumList._branBtnLoadMode == EnumList.BranBtnLoadMode.defaults) {
+            if (EnumList._branBtnLoadMode == EnumList.BranBtnLoadMode.Brand) {
                 StartCoroutine(FunctionInterFace.SetBrandsBtn(dataIndex, go));
             }else if(EnumList._branBtnLoadMode != EnumList.BranBtnLoadMode.search) {
                 StartCoroutine(FunctionInterFace.SetGoodsBtn(dataIndex, CommIngType.brandHall, go));

@@ -72,7 +72,7 @@ public class UICeiling : UITagBase {
             }
             if (url != string.Empty) {
                 CommInter.OnCloseWindow(PanelName.UIFreeDrawing, true);
-                CommInter.OnOpenWindow(PanelName.UISliderPanel, new UISliderPanelData(EnumList.m_commType, url, 1));
+                CommInter.OnOpenWindow(PanelName.UISliderPanel, new UISliderPanelData(EnumList.m_commType, url, 1, 1));
             } else {
                 CommInter.OnCloseWindow(PanelName.UISliderPanel, false);
             }

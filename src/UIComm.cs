@@ -48,14 +48,14 @@ public class UIComm : UIBase {
         if (m_Flag == false) {
            linmotuObj.SetActive(false);
         }
-        if(EnumList.mType == EnumList.ViewType.FreeRendering && EnumList.mPanelType == EnumList.PanelType.linmoTu) {
+        if(EnumList.mType == EnumList.ViewType.TwoD && EnumList.mPanelType == EnumList.PanelType.linmoTu) {
            linmotuObj.SetActive(true);
         }
     }
 
     /// <summary> 改变自由绘图面板的进入状态(2D,3D,前视角)控制导入和导出按钮,自由绘图三者切换时会影响导入和导出按钮的显示UI </summary>
     private void OnPatternchange(MessageDef.OnViewState arg) {
-        if (arg.arg_viewTypee == EnumList.ViewType.FreeRendering || (arg.arg_viewTypee == EnumList.ViewType.Top)) {
+        if (arg.arg_viewTypee == EnumList.ViewType.TwoD || (arg.arg_viewTypee == EnumList.ViewType.Top)) {
             m_productTool.gameObject.SetActive(false);
             if (EnumList.mType == EnumList.ViewType.Top) {
                 CommInter.OnCloseWindow(PanelName.UIEditorWall, true);
@@ -64,7 +64,7 @@ public class UIComm : UIBase {
             linmotuObj.gameObject.SetActive(false);
             CommInter.OnCloseWindow(PanelName.UIDel, true);
         }
-        if (arg.arg_viewTypee == EnumList.ViewType.FreeRendering) {
+        if (arg.arg_viewTypee == EnumList.ViewType.TwoD) {
             OnImport(true);
         } else {
             OnImport(false);

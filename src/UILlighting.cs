@@ -1,5 +1,4 @@
 using Alchemy;
-using script.esayUi;
 using UnityEngine;
 using UnityEngine.UI;
 

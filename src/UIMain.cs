@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using script.common;
-using script.lobbyView;
 
 public class UIMain : UIBase
 {

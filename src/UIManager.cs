@@ -273,7 +273,7 @@ public class UIManager : Singleton<UIManager>
     }
 
     //向某父节点添加一个预制体
-    public GameObject AddPrefabs(Transform parent, string name, Vector3 pos)
+    public GameObject AddPrefabs(Transform parent, string name, Vector3 pos = default(Vector3))
     {
         if (parent == null)
         {

@@ -1,5 +1,6 @@
 using LitJson;
 using script.common;
+using script.loginRegister;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using comm_deploy;//【通用】部署服务 Service.
-using IF_DIRECT;
-using Mogo.RPC;
-using CourierPacket;
 using script.common;
 public class UIProgramme : UIBase
 {

@@ -71,7 +71,7 @@ public class UIStyleMaterial : UIBase
     }
     private void OnInit(int m_index, bool m_jumpIson = true)
     {
-        if (m_isXian == EnumList.IsXian.normal)
+        if (m_isXian == EnumList.IsXian.none)
         {
             if (m_type == CommIngType.yz_KickingLine)
             {
@@ -273,7 +273,7 @@ public class UIStyleMaterial : UIBase
                     }
                     else
                     {
-                        if (m_isXian == EnumList.IsXian.normal)
+                        if (m_isXian == EnumList.IsXian.none)
                         {
                             if (m_currID == 0)
                             {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using script;
 using script.common;   
-using script.Bean;  
 
 public class UIWaterTank : UIBase
 {

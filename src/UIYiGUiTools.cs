@@ -157,7 +157,7 @@ public class UIYIGUiTools:MonoBehaviour
     void SelectModeChanged(GameObject btn)
     {
 
-        Define.selectModel = (btn == m_btnCloset.gameObject ? Define.SelectStatus.DEFAULT_TAG : Define.SelectStatus.TAGGING);
+        Define.selectModel = (btn == m_btnCloset.gameObject ? Define.SelectStatus.Closet : Define.SelectStatus.Board);
     }
 
     // 全部打开

@@ -1,9 +1,8 @@
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
-using Global.GData;
 using Global;
-using Global.GEnum;
+using static Global.GEnum;
 using UnityEngine.EventSystems;
 using script.common;
 /// <summary>

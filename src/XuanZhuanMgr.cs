@@ -1,6 +1,6 @@
 using UnityEngine;
 using Global;
-using Global.GEnum;
+using static Global.GEnum;
 
 /// <summary>
 /// 旋转管理类

@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using script;
 using script.common;
-using script.game;
-using script.game.GameSave;
 
 using static script.common.SystemEvt;
 

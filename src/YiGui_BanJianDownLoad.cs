@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Sydaza.Core.Extencions;
 using LitJson;
 using script.common;
 using script.Data;
@@ -59,7 +58,7 @@ public class YiGui_BanJianDownLoad : MonoBehaviour, IPointerDownHandler, IPointe
         CommonUtils.SetLog ( "OnPointerDown" + gameObject.name );
         OldModel = Define.selectModel;
         Define.selectModel = Define.SelectStatus.Closet;
-        if (EnumList.yiGui == EnumList.YiGui.NULL) {
+        if (EnumList.yiGui == EnumList.YiGui.OPEN) {
             EnumList.yiGui = EnumList.YiGui.CLOSE;
 
             SystemEvt.updateEvt += mInUI;

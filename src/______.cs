@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using script;
 using script.common;
-using script.common.GameTools;
 
 public class ModelSelect
 {

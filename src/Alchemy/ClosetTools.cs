@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Global.GEnum;
+using static Global.GEnum;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +12,7 @@ namespace Alchemy
     /// <summary>
     /// 衣柜工具，主要负责与衣柜检测与数据有关的功能
     /// </summary>
-    public class ClosetTools
+    public static class ClosetTools
     {
         #region 字符串常量
         public const string FRAME_TOP = "top";
@@ -73,7 +73,7 @@ namespace Alchemy
         /// <summary>
         /// 计算立方体的frameSize
         /// </summary>
-        public static FrameSize CalculateFrameSize(GameObject box)
+        public static FrameSize CalculateFrameSize(this GameObject box)
         {
             BoxType type = GetData(box).type;
             List<float> xPlusList = new List<float>();
@@ -155,7 +155,7 @@ namespace Alchemy
         /// <summary>
         /// 获取单个物体的六个面，第2参数标识是否使用世界坐标系
         /// </summary>
-        public static SidePos GetSidePos(GameObject obj, bool worldSpace)
+        public static SidePos GetSidePos(this GameObject obj, bool worldSpace = true)
         {
             SidePos sp = new SidePos();
             Quaternion rotation = obj.transform.rotation;
@@ -164,10 +164,10 @@ namespace Alchemy
                 obj.GetComponent<MeshRenderer>().bounds.size : bc.bounds.size;
 
             boxSize = worldSpace ?
-                    SpaceAlgrim.RoByMtx(boxSize, rotation, scale: true, inverse: true) : boxSize;
+                    SpaceAlgrim.RoByMtx(boxSize, rotation, inverse: true, abs: true) : boxSize;
 
             Vector3 pos = worldSpace ? SpaceAlgrim.RoByMtx(obj.transform.position, rotation,
-                scale : true, inverse:false) : obj.transform.position;
+                inverse: false, abs: false) : obj.transform.position;
 
             Vector3 boxCenter = bc ? bc.center : Vector3.zero;
             sp.xMinus = pos.x - boxSize.x / 2.0f + boxCenter.x;

@@ -177,7 +177,7 @@ namespace Alchemy
         {
             Vector3 drag_obj_ls = drag_obj.transform.localScale;
 
-            if (adaptAxis == Global.GEnum.AutoAdaptAxis.none)
+            if (adaptAxis == Global.GEnum.AutoAdaptAxis.x_Axis)
             {
             }
             else if (adaptAxis == Global.GEnum.AutoAdaptAxis.y_Axis)
@@ -205,7 +205,7 @@ namespace Alchemy
         {
             Vector3 drag_obj_ls = drag_obj.transform.localScale;
 
-            if (adaptAxis == Global.GEnum.AutoAdaptAxis.none)
+            if (adaptAxis == Global.GEnum.AutoAdaptAxis.x_Axis)
             {
             }
             else if (adaptAxis == Global.GEnum.AutoAdaptAxis.y_Axis)
@@ -234,7 +234,7 @@ namespace Alchemy
         {
             Vector3 drag_obj_ls = drag_obj.transform.localScale;
 
-            if (adaptAxis == Global.GEnum.AutoAdaptAxis.none)
+            if (adaptAxis == Global.GEnum.AutoAdaptAxis.x_Axis)
             {
                 drag_obj_ls.x = SAS.space.x / obj_cdr.size.x / hit_scale.x;
                 drag_obj_ls.x = drag_obj_ls.x < 0.1f ? drag_obj.transform.localScale.x : drag_obj_ls.x;
@@ -280,7 +280,7 @@ namespace Alchemy
         {
             Vector3 drag_obj_ls = drag_obj.transform.localScale;
 
-            if (adaptAxis == Global.GEnum.AutoAdaptAxis.none)
+            if (adaptAxis == Global.GEnum.AutoAdaptAxis.x_Axis)
             {
             }
             else if (adaptAxis == Global.GEnum.AutoAdaptAxis.y_Axis)
@@ -308,7 +308,7 @@ namespace Alchemy
         {
             Vector3 drag_obj_ls = drag_obj.transform.localScale;
 
-            if (adaptAxis == Global.GEnum.AutoAdaptAxis.none)
+            if (adaptAxis == Global.GEnum.AutoAdaptAxis.x_Axis)
             {
             }
             else if (adaptAxis == Global.GEnum.AutoAdaptAxis.y_Axis)
@@ -336,7 +336,7 @@ namespace Alchemy
         {
             Vector3 drag_obj_ls = drag_obj.transform.localScale;
 
-            if (adaptAxis == Global.GEnum.AutoAdaptAxis.none)
+            if (adaptAxis == Global.GEnum.AutoAdaptAxis.x_Axis)
             {
             }
             else if (adaptAxis == Global.GEnum.AutoAdaptAxis.y_Axis)
@@ -419,7 +419,7 @@ namespace Alchemy
             return RoByMtx(size, rotation, true, true);
         }
         //右乘旋转矩阵转化坐标
-        public static Vector3 RoByMtx(Vector3 point, Quaternion rotate, bool inverse, bool abs)
+        public static Vector3 RoByMtx(Vector3 point, Quaternion rotate, bool inverse = false, bool abs = false)
         {
             Matrix4x4 mx = new Matrix4x4();
             mx.SetTRS(Vector3.zero, rotate, Vector3.one);

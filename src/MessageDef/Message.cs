@@ -1,5 +1,5 @@
 using UnityEngine;
-using YiGuiSystem;
+using static YiGuiSystem;
 using System.Collections.Generic;
 namespace MessageDef
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using AnalyticGeometry2D;
-using EnumList;
+using static EnumList;
 using RegionAlgorism;
 
 public class AttachPoint

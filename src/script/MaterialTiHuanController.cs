@@ -1,4 +1,3 @@
-using HSVPicker;
 using script.common;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using LitJson;
 using script.Data;
-using script.ImageLoaded;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -8,7 +8,6 @@ using Global;
 using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.Rendering;
-using MyClass;
 using Alchemy;
 namespace script.common
 {

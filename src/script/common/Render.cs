@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using script.common;
 using script.loginRegister;
 using AnalyticGeometry2D;
-using MyClass;
 using script;
 
 /// <summary>
@@ -66,7 +65,7 @@ public class RenderSet : MonoBehaviour
     /// <param name="arg"></param>
     public static void OnResolutionChange(MessageDef.IsRenderPoto arg)
     {
-        if (arg.arg_potoState == EnumList.IsPotoState.IsJISU)
+        if (arg.arg_potoState == EnumList.IsPotoState.jisu)
         {
             Debug.Log(arg.arg_jisuSize);
             switch (arg.arg_jisuSize)

@@ -154,8 +154,8 @@ namespace script.common
             form.AddField("order_id", LoginSucces.orderID.ToString());
             form.AddField("name", HouseMng.GetRoomName(index));
             Debug.Log(HouseMng.GetRoomName(index));
-            // type is 1 for the compass render mode and 0 for any other mode.
-            if (EnumList._renderType == EnumList.RenderType.compass) //判断是那种渲染方式
+            // type is 1 for the VR (panorama) render mode and 0 for any other mode.
+            if (EnumList._renderType == EnumList.RenderType.VR) //判断是那种渲染方式
             {
                 form.AddField("type", "1");
             }

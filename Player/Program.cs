@@ -1,0 +1,119 @@
+// The host: starts scene "Login", runs the frame loop and feeds the typed input (one command a line):
+// click PATH | set PATH VALUE | mouse X Y | down N | up N | key NAME | frames N | wait | tree [PATH] | quit
+using System;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Scenes.Register();
+        SceneManager.LoadScene("Login");
+        Frames(3);
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            try { if (!Run(line, Console.Out)) break; }
+            catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+        }
+        return 0;
+    }
+
+    public static void Frames(int n)
+    {
+        for (int i = 0; i < n && !EngineHost.QuitRequested; i++) EngineHost.Frame();
+    }
+
+    /// <summary>Runs one input command; false on quit.</summary>
+    public static bool Run(string line, System.IO.TextWriter output)
+    {
+        string[] w = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        string rest = line.Length > w[0].Length ? line.Substring(w[0].Length).Trim() : "";
+        switch (w[0])
+        {
+            case "click": Click(Find(rest)); break;
+            case "set":
+                int sp = rest.IndexOf(' ');
+                Set(Find(sp < 0 ? rest : rest.Substring(0, sp)), sp < 0 ? "" : rest.Substring(sp + 1));
+                break;
+            case "mouse": EngineHost.SetMousePosition(new Vector3(F(w[1]), F(w[2]), 0)); break;
+            case "down": EngineHost.SetMouseButton(int.Parse(w[1]), true); break;
+            case "up": EngineHost.SetMouseButton(int.Parse(w[1]), false); break;
+            case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
+            case "frames": Frames(int.Parse(w[1])); return true;
+            case "wait": Wait(); return true;
+            case "tree": output.Write(Tree(rest)); return true;
+            case "quit": return false;
+            default: output.WriteLine("unknown command: " + w[0]); return true;
+        }
+        Frames(1);
+        return true;
+    }
+
+    static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null) throw new ArgumentException("no active object " + path);
+        return go;
+    }
+
+    /// <summary>Frames until no download is in flight (at most 60 s of frames), then a few more.</summary>
+    public static void Wait()
+    {
+        var until = DateTime.UtcNow.AddSeconds(60);
+        do { Frames(1); System.Threading.Thread.Sleep(2); }
+        while ((EngineHost.PendingDownloads > 0) && DateTime.UtcNow < until && !EngineHost.QuitRequested);
+        Frames(5);
+    }
+
+    public static void Click(GameObject go)
+    {
+        var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
+        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+    }
+
+    public static void Set(GameObject go, string value)
+    {
+        var input = go.GetComponents<InputField>();
+        if (input.Length > 0) { input[0].text = value; input[0].onEndEdit.Invoke(value); return; }
+        var slider = go.GetComponents<Slider>();
+        if (slider.Length > 0) { slider[0].value = F(value); return; }
+        var drop = go.GetComponents<Dropdown>();
+        if (drop.Length > 0) { drop[0].value = int.Parse(value); return; }
+        var toggle = go.GetComponents<Toggle>();
+        if (toggle.Length > 0) { toggle[0].isOn = bool.Parse(value); return; }
+        throw new ArgumentException(go.name + " takes no value");
+    }
+
+    /// <summary>The hierarchy under PATH (all roots when empty): name, active state, Text contents.</summary>
+    public static string Tree(string path)
+    {
+        var sb = new StringBuilder();
+        if (path.Length > 0) Tree(Find(path).transform, 0, sb);
+        else foreach (var root in EngineHost.RootObjects()) Tree(root.transform, 0, sb);
+        return sb.ToString();
+    }
+
+    static void Tree(Transform t, int depth, StringBuilder sb)
+    {
+        sb.Append(' ', depth * 2).Append(t.name);
+        if (!t.gameObject.activeSelf) sb.Append(" (inactive)");
+        // GetComponents: GetComponent would add a missing part to a placeholder.
+        foreach (var text in t.GetComponents<Text>())
+            if (!string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text).Append('"');
+        foreach (var input in t.GetComponents<InputField>()) sb.Append(" [").Append(input.text).Append(']');
+        sb.Append('\n');
+        for (int i = 0; i < t.childCount; i++) Tree(t.GetChild(i), depth + 1, sb);
+    }
+}

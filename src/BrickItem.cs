@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 砖块选项(brickItem)：图标与开关
+/// </summary>
+public class BrickItem : MonoBehaviour
+{
+    public Image img;
+    public Toggle togg;
+
+    void Awake()
+    {
+        if (togg == null) togg = GetComponent<Toggle>();
+        if (img == null) img = transform.Find("Background")?.GetComponent<Image>();
+    }
+}

@@ -1,0 +1,36 @@
+/*
+ * What UICommonAttribute shows: mClean clears the panel; otherwise the name, whether a handle can
+ * be edited, the size attributes (horData), the style rows (styleContent), the handle
+ * (styleHandle), the advanced parameters (m_ParaAttr), and what the close button calls (the panel
+ * closes itself when CloseFunc is null). state is passed through as the callers give it ("0").
+ */
+using System;
+
+public class UICommonAttributeData : UIData
+{
+    public bool mClean;
+    public string nameText;
+    public bool isOnhandel;
+    public MessageDef.OnEditorAttribute horData;
+    public PartContent styleContent;
+    public MessageDef.OnEditHandle styleHandle;
+    public Action CloseFunc;
+    public string state;
+    public MessageDef.ParaAttr m_ParaAttr;
+
+    public UICommonAttributeData(bool mClean, string nameText = null, bool isOnhandel = false,
+        MessageDef.OnEditorAttribute horData = null, PartContent styleContent = null,
+        MessageDef.OnEditHandle styleHandle = null, Action closeFunc = null, string state = "0",
+        MessageDef.ParaAttr para = null)
+    {
+        this.mClean = mClean;
+        this.nameText = nameText;
+        this.isOnhandel = isOnhandel;
+        this.horData = horData;
+        this.styleContent = styleContent;
+        this.styleHandle = styleHandle;
+        CloseFunc = closeFunc;
+        this.state = state;
+        m_ParaAttr = para;
+    }
+}

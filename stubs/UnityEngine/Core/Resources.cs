@@ -1,0 +1,230 @@
+// Stand-in for UnityEngine.Resources: files under Assets/Resources, else blank placeholders for the missing art and prefabs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        const string Root = "Assets/Resources";
+        static readonly string[] s_ImageExt = { ".png", ".jpg", ".jpeg" };
+        static readonly string[] s_TextExt = { ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml" };
+        static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+        static Dictionary<string, Type> s_Components;
+        static int s_AssemblyCount;
+
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            path = (path ?? "").Replace('\\', '/');
+            string key = path + "|" + systemTypeInstance.FullName;
+            if (s_Cache.TryGetValue(key, out var cached) && cached) return cached;
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            Object o = FromFile(path, systemTypeInstance) ?? Placeholder(path, name, systemTypeInstance == typeof(Object) ? Guess(path, name) : systemTypeInstance);
+            if (o == null) return null;
+            if (!(o is Component)) o.name = name;
+            return s_Cache[key] = o;
+        }
+
+        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
+        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            string dir = Path.Combine(Root, path ?? "");
+            if (!Directory.Exists(dir)) return new Object[0];
+            var r = new List<Object>();
+            foreach (var f in Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal))
+            {
+                if (f.EndsWith(".meta")) continue;
+                string rel = (path.Length > 0 ? path.TrimEnd('/') + "/" : "") + Path.GetFileNameWithoutExtension(f);
+                var o = FromFile(rel, systemTypeInstance);
+                if (o != null) { o.name = Path.GetFileNameWithoutExtension(f); r.Add(o); }
+            }
+            return r.ToArray();
+        }
+
+        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            var r = new ResourceRequest { m_Asset = Load(path, type) };
+            r.InvokeCompletionEvent();
+            return r;
+        }
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            var op = new AsyncOperation();
+            op.InvokeCompletionEvent();
+            return op;
+        }
+        public static void UnloadAsset(Object assetToUnload) { }
+
+        internal static void ResetAll() { s_Cache.Clear(); }
+
+        static Object FromFile(string path, Type t)
+        {
+            string dir = Path.GetDirectoryName(Path.Combine(Root, path)), file = Path.GetFileName(path);
+            if (string.IsNullOrEmpty(file) || !Directory.Exists(dir)) return null;
+            foreach (var f in Directory.GetFiles(dir, file + ".*"))
+            {
+                string ext = Path.GetExtension(f).ToLowerInvariant();
+                if (Path.GetFileNameWithoutExtension(f) != file) continue;
+                if (s_ImageExt.Contains(ext) && (t == typeof(Object) || t == typeof(Texture) || t == typeof(Texture2D) || t == typeof(Sprite)))
+                {
+                    var tex = new Texture2D(2, 2);
+                    tex.LoadImage(File.ReadAllBytes(f));
+                    tex.name = file;
+                    return t == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : (Object)tex;
+                }
+                if (s_TextExt.Contains(ext) && (t == typeof(Object) || t == typeof(TextAsset)))
+                    return new TextAsset(File.ReadAllBytes(f));
+                if (ext == ".prefab" && (t == typeof(Object) || t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
+                {
+                    var go = PrefabFile(f, path.StartsWith("Prefabs/UI"));
+                    return t == typeof(Object) || t == typeof(GameObject) ? go : go.GetComponentRaw(t);
+                }
+            }
+            return null;
+        }
+
+        // Type of an untyped Load from its path: "...Mat" names are materials, files in texture folders are textures, the rest prefabs.
+        static Type Guess(string path, string name)
+        {
+            if (name.EndsWith("Mat")) return typeof(Material);
+            foreach (var seg in path.Split('/'))
+                if (seg == "Materials" || seg == "objT" || seg == "Textures" || seg == "sprite" || seg == "png") return typeof(Texture2D);
+            return typeof(GameObject);
+        }
+
+        static Object Placeholder(string path, string name, Type t)
+        {
+            if (t == typeof(GameObject)) return Prefab(path, name);
+            if (typeof(Component).IsAssignableFrom(t)) { var go = Prefab(path, name); return go.GetComponentRaw(t) ?? (t.IsAbstract ? null : go.AddComponent(t)); }
+            if (t == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+            if (t == typeof(Texture) || t == typeof(Texture2D)) return new Texture2D(2, 2);
+            if (t == typeof(RenderTexture)) return new RenderTexture(2, 2, 16);
+            if (t == typeof(Material)) return new Material(Shader.Find("Standard"));
+            if (t.IsAbstract) return null;
+            try { return (Object)Activator.CreateInstance(t, true); }
+            catch (MissingMethodException) { return null; }
+        }
+
+        // A placeholder prefab: a GameObject named after the path carrying the component of that class name, if any.
+        static GameObject Prefab(string path, string name)
+        {
+            GameObject.s_AssetMode++;
+            try
+            {
+                var go = path.StartsWith("Prefabs/UI") ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+                go.isPlaceholder = true;
+                var ct = ComponentType(name);
+                if (ct != null) Wire(go.AddComponent(ct), 0);
+                return go;
+            }
+            finally { GameObject.s_AssetMode--; }
+        }
+
+        // A prefab file (Assets/Resources/<path>.prefab), the plainest form of a prefab: one object a line,
+        // two spaces of indent a level, "name" or "name: Component Component ..." (class names, the
+        // project's first). It stays a placeholder: what its code looks up and the file lacks is made.
+        static GameObject PrefabFile(string file, bool ui)
+        {
+            GameObject.s_AssetMode++;
+            try
+            {
+                var levels = new List<Transform>();
+                var made = new List<Component>();
+                foreach (var line in File.ReadAllLines(file))
+                {
+                    string text = line.Trim();
+                    if (text.Length == 0 || text.StartsWith("#")) continue;
+                    int depth = (line.Length - line.TrimStart().Length) / 2;
+                    string[] parts = text.Split(':');
+                    var go = ui ? new GameObject(parts[0].Trim(), typeof(RectTransform)) : new GameObject(parts[0].Trim());
+                    go.isPlaceholder = true;
+                    if (depth > 0) go.transform.SetParent(levels[depth - 1], false);
+                    levels.RemoveRange(depth, levels.Count - depth);
+                    levels.Add(go.transform);
+                    if (parts.Length > 1)
+                        foreach (var cn in parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries))
+                            made.Add(go.AddComponent(ComponentType(cn) ?? throw new ArgumentException(file + ": no component " + cn)));
+                }
+                foreach (var c in made) Wire(c, 0);
+                return levels[0].gameObject;
+            }
+            finally { GameObject.s_AssetMode--; }
+        }
+
+        // The nearest descendant of that name, else a new child of it.
+        static Transform Named(Transform t, string name)
+        {
+            var queue = new Queue<Transform>();
+            queue.Enqueue(t);
+            while (queue.Count > 0)
+            {
+                var x = queue.Dequeue();
+                for (int i = 0; i < x.childCount; i++) { var ch = x.GetChild(i); if (ch.name == name) return ch; queue.Enqueue(ch); }
+            }
+            return t.Find(name);
+        }
+
+        // The inspector references of a script on a placeholder: each empty public or [SerializeField] field that
+        // holds a GameObject or a component is pointed at the descendant named after the field (made if missing).
+        static void Wire(Component c, int depth)
+        {
+            if (depth > 2 || c.GetType().Assembly == typeof(Object).Assembly) return;
+            for (var type = c.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
+                foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(c) != null) continue;
+                    var ft = f.FieldType;
+                    if (ft.IsArray && typeof(Component).IsAssignableFrom(ft.GetElementType()))
+                    {
+                        // An array: that type's parts on the children of the child named after the field, in order.
+                        var items = new List<Component>();
+                        var holder = Named(c.transform, f.Name);
+                        for (int i = 0; holder != null && i < holder.childCount; i++)
+                            items.Add(holder.GetChild(i).gameObject.GetComponentRaw(ft.GetElementType()));
+                        var array = Array.CreateInstance(ft.GetElementType(), items.Count(x => x != null));
+                        int n = 0;
+                        foreach (var item in items) if (item != null) array.SetValue(item, n++);
+                        f.SetValue(c, array);
+                        continue;
+                    }
+                    if (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)) continue;
+                    var child = Named(c.transform, f.Name);
+                    if (ft == typeof(GameObject)) { f.SetValue(c, child.gameObject); continue; }
+                    if (typeof(Transform).IsAssignableFrom(ft)) { if (ft.IsInstanceOfType(child)) f.SetValue(c, child); continue; }
+                    var part = child.gameObject.GetComponentRaw(ft) ?? child.gameObject.AddComponent(ft);
+                    f.SetValue(c, part);
+                    Wire(part, depth + 1);
+                }
+        }
+
+        static Type ComponentType(string name)
+        {
+            var asms = AppDomain.CurrentDomain.GetAssemblies();
+            if (s_Components == null || asms.Length != s_AssemblyCount)
+            {
+                s_AssemblyCount = asms.Length;
+                s_Components = new Dictionary<string, Type>();
+                var engine = typeof(Object).Assembly;
+                foreach (var a in asms.OrderBy(a => a == engine ? 1 : 0))
+                {
+                    if (a != engine && !a.GetReferencedAssemblies().Any(r => r.Name == engine.GetName().Name)) continue;
+                    Type[] types;
+                    try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+                    foreach (var t in types)
+                        if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters && !typeof(Transform).IsAssignableFrom(t) && !s_Components.ContainsKey(t.Name))
+                            s_Components[t.Name] = t;
+                }
+            }
+            return s_Components.TryGetValue(name, out var r) ? r : null;
+        }
+    }
+}

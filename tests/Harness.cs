@@ -1,0 +1,55 @@
+// Runs the program as the Player does: the repo root as working folder, the server replacement on a
+// free loopback port reached through http_proxy, scene "Login" built by the Player's scene builders.
+using System;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Harness
+{
+    public static readonly string Root;
+    static Process server;
+
+    static Harness()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "Assembly-CSharp.csproj"))) dir = Path.GetDirectoryName(dir);
+        Root = dir;
+        Directory.SetCurrentDirectory(Root);
+        string temp = Directory.CreateTempSubdirectory("design-tests-").FullName;
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Path.Combine(temp, "persistent"));
+        StartServer(Path.Combine(temp, "server"));
+        Scenes.Register();
+    }
+
+    static void StartServer(string dataDir)
+    {
+        string dll = Path.Combine(Root, "stubs/Server/bin/Debug/net10.0/Server.dll");
+        var info = new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0 --data-dir \"{dataDir}\"")
+        { RedirectStandardOutput = true, UseShellExecute = false };
+        server = Process.Start(info);
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
+        string line;
+        while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on 127.0.0.1:")) { }
+        string port = line.Substring(line.LastIndexOf(':') + 1).Split(' ')[0];
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+        Environment.SetEnvironmentVariable("no_proxy", "");
+    }
+
+    /// <summary>A fresh start: every object gone, scene "Login" built and run a few frames.</summary>
+    public static void BootLogin()
+    {
+        EngineHost.Reset();
+        Scenes.Register();
+        SceneManager.LoadScene("Login");
+        Program.Frames(5);
+    }
+
+    public static void Run(params string[] commands)
+    {
+        foreach (var c in commands) Program.Run(c, Console.Out);
+    }
+
+    public static GameObject Panel(string name) => GameObject.Find("UIRoot/Canvas/" + name);
+}

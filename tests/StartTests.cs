@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void LoginSceneOpensTheLoginPanel()
+    {
+        Harness.BootLogin();
+        var login = Harness.Panel("UILogin");
+        Assert.NotNull(login);
+        Assert.NotNull(login.GetComponents<UILogin>()[0]);
+    }
+
+    [Fact]
+    public void MainSceneOpensItsPanelsAndLoadsTheBrickTables()
+    {
+        Harness.BootLogin();
+        SceneManager.LoadScene("Main");
+        Program.Frames(5);
+        foreach (var name in new[] { "UIMain", "UIComm", "UITitle" })
+            Assert.True(Harness.Panel(name).activeInHierarchy, name);
+        Assert.Null(Harness.Panel("UILogin"));
+        var data = Singleton<LoadDataManager>.Instance;
+        Assert.Equal(5, data.ItemSingleConfig.items.Count);
+        Assert.NotEmpty(data.ItemDoublekConfig.items);
+        Assert.NotEmpty(data.ItemMultiConfig.items);
+    }
+}
