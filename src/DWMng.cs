@@ -487,6 +487,7 @@ public static class DWMng
         if (root)
             Object.Destroy(root.gameObject);
         root = null;
+        placing = null;
         drag = false;
     }
     #endregion
