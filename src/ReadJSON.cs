@@ -106,7 +106,7 @@ public class ReadJSON
                     var _name3 = Check_JsonList(info3, k, "name");
                     SystemEvt.StartCoroutineAction(OverrideGoodsCatalog.CreateSanJiBtn(_id3, _name3,
                         info2[j]["parent_id"] + "", info2[j]["id"] + "", k == info3.Count - 1));
-                    LoadJinDu(i, k, info3.Count, info1.Count);
+                    LoadJinDu(i, k, info3.Count, info1.Count, m_flag);
                 }
             }
             else
@@ -128,9 +128,9 @@ public class ReadJSON
         yield return true;
     }
 
-    private static void LoadJinDu(int i, int k, int j, int m)
+    private static void LoadJinDu(int i, int k, int j, int m, bool m_flag)
     {
-        if (i == m - 1 && k == j - 1)
+        if (i == m - 1 && k == j - 1 && m_flag)
         {
             CommInter.OnCloseWindow(PanelName.UIProgress, true);
             CommInter.OnOpenWindow(PanelName.UIWelcomePanel, null, true, null);
