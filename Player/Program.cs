@@ -66,13 +66,16 @@ public static class Program
         return go;
     }
 
-    /// <summary>Frames until no download is in flight (at most 60 s of frames), then a few more.</summary>
+    /// <summary>Frames until no download has been in flight for ten frames running (at most 60 s).</summary>
     public static void Wait()
     {
         var until = DateTime.UtcNow.AddSeconds(60);
-        do { Frames(1); System.Threading.Thread.Sleep(2); }
-        while ((EngineHost.PendingDownloads > 0) && DateTime.UtcNow < until && !EngineHost.QuitRequested);
-        Frames(5);
+        for (int idle = 0; idle < 10 && DateTime.UtcNow < until && !EngineHost.QuitRequested; )
+        {
+            Frames(1);
+            System.Threading.Thread.Sleep(2);
+            idle = EngineHost.PendingDownloads > 0 ? 0 : idle + 1;
+        }
     }
 
     public static void Click(GameObject go)

@@ -26,5 +26,8 @@ public class StartTests
         Assert.Equal(5, data.ItemSingleConfig.items.Count);
         Assert.NotEmpty(data.ItemDoublekConfig.items);
         Assert.NotEmpty(data.ItemMultiConfig.items);
+        Harness.Run("wait");
+        Assert.True(Harness.Panel("UIWelcomePanel").activeInHierarchy, "catalogue loaded");
+        Assert.Null(Harness.Panel("UIProgress"));
     }
 }
