@@ -1,7 +1,7 @@
 /*
  * Shows setPanel while the pointer is over this object and hides it on exit and whenever the
  * object is enabled. If setPanel is unassigned, Start looks for a child named "Pnl". The object
- * named "toolBtn" shows nothing in FirstPerson or Top view. A missing panel produces a tip that
+ * named "toolBtn" shows nothing in Free (walkthrough) or Top view. A missing panel produces a tip that
  * names the object.
  */
 using UnityEngine;

@@ -1,7 +1,7 @@
 /*
  * The history of what the user did to the placed goods: each placement, move, copy or removal
- * appends a record, oldest first. HistroyData.type is the kind of the action as a number
- * ("0" = a good was added, see MgrType); layer is the good's layer code.
+ * appends a record, oldest first: the kind of the action as a number (HistroyData.type, "0" = a
+ * good was added, see MgrType) and the name of the good's object.
  */
 using System.Collections.Generic;
 using LitJson;
@@ -11,13 +11,6 @@ public class HistroyData
 {
     public string type;
     public string objName;
-    public JsonData json;
-    public string state;
-    public string face;
-    public string layer;
-    public Vector3 pos;
-    public Vector3 scale;
-    public Vector3 euler;
 }
 
 public static class HistroyRecodMgr
@@ -34,13 +27,6 @@ public static class HistroyRecodMgr
         {
             type = ((int)kind).ToString(),
             objName = objName,
-            json = json,
-            state = state,
-            face = face,
-            layer = type,
-            pos = pos,
-            scale = scale,
-            euler = euler,
         });
     }
 }

@@ -390,7 +390,7 @@ public class JieGouRayline {
         Vector3 p3 = Vector3.zero;
         Vector3 p4 = Vector3.zero;
         Vector3 p5 = Vector3.zero;
-        // KITCHEN fills 0 to 3 with the side face centres (+z, +x, -z, -x) and leaves 4 and 5 at
+        // HOME_DESIGN fills 0 to 3 with the side face centres (+z, +x, -z, -x) and leaves 4 and 5 at
         // the local origin.
         if (cbType == StrokeMgr.CabinetType.HOME_DESIGN)
         {
@@ -401,7 +401,7 @@ public class JieGouRayline {
         }
         else if (cbType == StrokeMgr.CabinetType.HOME_CUSTOMIZATION)
         {
-            // HOME_CUSTOMIZATION leaves 0 at the origin. XYZ uses face centres, with 2 on the +z
+            // HOME_CUSTOMIZATION leaves 0 at the origin. Center uses face centres, with 2 on the +z
             // face; Vertex uses top and bottom corners.
             if (dlWay == StrokeMgr.DrawLineWay.Center)
             {
@@ -465,7 +465,7 @@ public class JieGouRayline {
             // 4.9.
             Vector3 finalPos = parent.transform.position * 2 - array[id];
             parent.transform.position = finalPos;
-            // The transform tool is reattached only for the Regulation project type.
+            // The transform tool is reattached only while no paid project (NONE) is open.
             if (EnumList.payProject == EnumList.PayProjec.NONE)
             {
                 GameToolCtr.ActiveTool(parent.transform);
@@ -638,7 +638,7 @@ public class MBaseEvent {
 
     private void VisibleCtr(MEventType.EngineType type , bool bl)
     {
-        // Outside Edit mode, visibility requests are ignored.
+        // Outside the 2D plan (TwoD), visibility requests are ignored.
         if (EnumList.mType == EnumList.ViewType.TwoD)
         {
             switch (type)

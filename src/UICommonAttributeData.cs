@@ -2,7 +2,7 @@
  * What UICommonAttribute shows: mClean clears the panel; otherwise the name, whether a handle can
  * be edited, the size attributes (horData), the style rows (styleContent), the handle
  * (styleHandle), the advanced parameters (m_ParaAttr), and what the close button calls (the panel
- * closes itself when CloseFunc is null). state is passed through as the callers give it ("0").
+ * closes itself when CloseFunc is null). The callers' state argument ("0") is read by nothing.
  */
 using System;
 
@@ -15,7 +15,6 @@ public class UICommonAttributeData : UIData
     public PartContent styleContent;
     public MessageDef.OnEditHandle styleHandle;
     public Action CloseFunc;
-    public string state;
     public MessageDef.ParaAttr m_ParaAttr;
 
     public UICommonAttributeData(bool mClean, string nameText = null, bool isOnhandel = false,
@@ -30,7 +29,6 @@ public class UICommonAttributeData : UIData
         this.styleContent = styleContent;
         this.styleHandle = styleHandle;
         CloseFunc = closeFunc;
-        this.state = state;
         m_ParaAttr = para;
     }
 }

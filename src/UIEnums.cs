@@ -2,7 +2,7 @@
  * Enums of the panels.
  * FeedBackType: the kind of a feedback message. WelcomeType: the welcome panel's buttons, in the
  * order of its btn[] array (the value is the index). TipsType: the button layout of UICommonTips.
- * EditorType: which editor UICommEditor shows (tiles; curtains per UICommEditorData).
+ * EditorType: which editor UICommEditor shows (tiles).
  * ClassificationID and LineAttribute are only stored and copied; no member is read.
  */
 public enum FeedBackType
@@ -32,7 +32,6 @@ public enum TipsType
 public enum EditorType
 {
     tile,
-    curtain,
 }
 
 public enum ClassificationID

@@ -3,8 +3,8 @@
  * object once per cell in view (viewCount cells, or one per item while viewCount is 0), gives each
  * clone a UIWarpContentItem (WarpContent first, then Index), and the item places itself and calls
  * onInitializeItem. While the list scrolls, the cells that leave the view take the indexes that
- * come into it. Cells are cellWidth x cellHeight, maxPerLine to a row (to a column when the
- * list scrolls sideways), from the content's top left corner.
+ * come into it. Cells are cellWidth x cellHeight, maxPerLine to a row, from the content's top
+ * left corner.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,8 +22,6 @@ public class UIWrapContent : MonoBehaviour
     public float cellHeight = 124f;
     /// <summary> Cells kept alive; 0 keeps one per item. </summary>
     public int viewCount;
-    /// <summary> Set in the prefab of a list that scrolls sideways (the welcome panel's). </summary>
-    public bool horizontal;
 
     private int dataCount;
     private readonly List<UIWarpContentItem> items = new List<UIWarpContentItem>();
@@ -62,12 +60,7 @@ public class UIWrapContent : MonoBehaviour
         if (rect == null)
             return;
         int lines = (dataCount + Mathf.Max(maxPerLine, 1) - 1) / Mathf.Max(maxPerLine, 1);
-        Vector2 size = rect.sizeDelta;
-        if (horizontal)
-            size.x = lines * cellWidth;
-        else
-            size.y = lines * cellHeight;
-        rect.sizeDelta = size;
+        rect.sizeDelta = new Vector2(rect.sizeDelta.x, lines * cellHeight);
     }
 
     /// <summary> Shows count items from the first one, dropping the cells of the previous list. </summary>
@@ -110,8 +103,6 @@ public class UIWrapContent : MonoBehaviour
         int perLine = Mathf.Max(maxPerLine, 1);
         int line = index / perLine;
         int col = index % perLine;
-        if (horizontal)
-            return new Vector3(line * cellWidth + cellWidth / 2f, -(col * cellHeight + cellHeight / 2f), 0f);
         return new Vector3(col * cellWidth + cellWidth / 2f, -(line * cellHeight + cellHeight / 2f), 0f);
     }
 
@@ -122,7 +113,7 @@ public class UIWrapContent : MonoBehaviour
         RectTransform rect = transform as RectTransform;
         if (rect == null)
             return;
-        float scrolled = horizontal ? -rect.anchoredPosition.x / cellWidth : rect.anchoredPosition.y / cellHeight;
+        float scrolled = rect.anchoredPosition.y / cellHeight;
         int first = Mathf.Clamp(Mathf.FloorToInt(scrolled) * Mathf.Max(maxPerLine, 1), 0, dataCount - items.Count);
         int last = first + items.Count;
 

@@ -1,6 +1,6 @@
 // Stands in for the SteamVR plug-in 1.x (Valve.VR.EVRButtonId and the SteamVR_* components) as src/ uses it.
-// No headset or controller is connected: device queries answer false/zero, and the controller events fire
-// only when something raises them. The laser pointer raycasts along its forward axis as the plug-in does.
+// No headset or controller is connected: device queries answer false/zero, and the controller events never
+// fire. The laser pointer raycasts along its forward axis as the plug-in does.
 using System.Collections.Generic;
 using UnityEngine;
 using Valve.VR;
@@ -33,7 +33,7 @@ public class SteamVR_Render : MonoBehaviour
 
 public class SteamVR_TrackedObject : MonoBehaviour
 {
-    public enum EIndex { None = -1, Hmd = 0 }
+    public enum EIndex { }
 
     public EIndex index;
     public Transform origin;
@@ -67,9 +67,6 @@ public class SteamVR_TrackedController : MonoBehaviour
 {
     public event ClickedEventHandler TriggerClicked;
     public event ClickedEventHandler TriggerUnclicked;
-
-    public virtual void OnTriggerClicked(ClickedEventArgs e) { if (TriggerClicked != null) TriggerClicked(this, e); }
-    public virtual void OnTriggerUnclicked(ClickedEventArgs e) { if (TriggerUnclicked != null) TriggerUnclicked(this, e); }
 }
 
 public struct PointerEventArgs { public Transform target; }

@@ -1,5 +1,5 @@
 // Stands in for the VRTK 3.x plug-in (namespace VRTK) as src/ uses it: controller and destination-marker
-// events (fired only when something raises them) and the SDK manager. No VR device is present, so no SDK
+// events (never raised) and the SDK manager. No VR device is present, so no SDK
 // Setup loads.
 using UnityEngine;
 using UnityEngine.XR;
@@ -15,11 +15,6 @@ namespace VRTK
         public event ControllerInteractionEventHandler TriggerReleased;
         public event ControllerInteractionEventHandler ButtonTwoPressed;
         public event ControllerInteractionEventHandler ButtonTwoReleased;
-
-        public virtual void OnTriggerPressed(ControllerInteractionEventArgs e) { if (TriggerPressed != null) TriggerPressed(this, e); }
-        public virtual void OnTriggerReleased(ControllerInteractionEventArgs e) { if (TriggerReleased != null) TriggerReleased(this, e); }
-        public virtual void OnButtonTwoPressed(ControllerInteractionEventArgs e) { if (ButtonTwoPressed != null) ButtonTwoPressed(this, e); }
-        public virtual void OnButtonTwoReleased(ControllerInteractionEventArgs e) { if (ButtonTwoReleased != null) ButtonTwoReleased(this, e); }
     }
 
     public struct DestinationMarkerEventArgs { public Transform target; }
@@ -29,9 +24,6 @@ namespace VRTK
     {
         public event DestinationMarkerEventHandler DestinationMarkerEnter;
         public event DestinationMarkerEventHandler DestinationMarkerExit;
-
-        public virtual void OnDestinationMarkerEnter(DestinationMarkerEventArgs e) { if (DestinationMarkerEnter != null) DestinationMarkerEnter(this, e); }
-        public virtual void OnDestinationMarkerExit(DestinationMarkerEventArgs e) { if (DestinationMarkerExit != null) DestinationMarkerExit(this, e); }
     }
 
     public class VRTK_SDKSetup : MonoBehaviour { }

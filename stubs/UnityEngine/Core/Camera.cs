@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3 }
 
     public class Camera : Behaviour
     {
@@ -19,14 +19,10 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public int eventMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public RenderTexture targetTexture { get; set; }
-        public bool allowHDR { get; set; } = true;
-        public bool allowMSAA { get; set; } = true;
-        public bool useOcclusionCulling { get; set; } = true;
 
         internal override void OnAttach() { s_All.Add(this); }
         internal override void OnDetach() { s_All.Remove(this); }
@@ -38,14 +34,11 @@ namespace UnityEngine
             get { Rect r = rect; int w = TargetWidth, h = TargetHeight; return new Rect(r.x * w, r.y * h, r.width * w, r.height * h); }
             set { int w = TargetWidth, h = TargetHeight; rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h); }
         }
-        public int pixelWidth => (int)pixelRect.width;
-        public int pixelHeight => (int)pixelRect.height;
         public float aspect
         {
             get { if (m_Aspect.HasValue) return m_Aspect.Value; Rect r = pixelRect; return r.height > 0 ? r.width / r.height : 1f; }
             set => m_Aspect = value;
         }
-        public void ResetAspect() => m_Aspect = null;
 
         // OpenGL-style projection as Unity reports it (camera looks down -z in camera space).
         public Matrix4x4 projectionMatrix
@@ -75,8 +68,6 @@ namespace UnityEngine
             get => m_View ?? Matrix4x4.Scale(new Vector3(1, 1, -1)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
             set => m_View = value;
         }
-        public void ResetWorldToCameraMatrix() => m_View = null;
-        public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
 
         // ---- conversions (screen: pixels of pixelRect with z = distance along the view; viewport: 0..1) ----
         public Vector3 ScreenToViewportPoint(Vector3 position)
@@ -120,13 +111,6 @@ namespace UnityEngine
 
         /// <summary>Draws nothing (the stand-in has no renderer).</summary>
         public void Render() { }
-        public void CopyFrom(Camera other)
-        {
-            fieldOfView = other.fieldOfView; nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane; orthographic = other.orthographic;
-            orthographicSize = other.orthographicSize; depth = other.depth; cullingMask = other.cullingMask; clearFlags = other.clearFlags;
-            backgroundColor = other.backgroundColor; rect = other.rect; targetTexture = other.targetTexture;
-            transform.position = other.transform.position; transform.rotation = other.transform.rotation;
-        }
 
         static List<Camera> Enabled()
         {
@@ -135,9 +119,7 @@ namespace UnityEngine
             return l;
         }
         public static Camera main { get { foreach (var c in s_All) if (c.m_Enabled && !c.m_Destroyed && c.m_GameObject.m_ActiveInHierarchy && c.m_GameObject.m_Tag == "MainCamera" && !c.m_GameObject.IsAsset) return c; return null; } }
-        public static Camera current => null;
         public static Camera[] allCameras => Enabled().ToArray();
-        public static int allCamerasCount => Enabled().Count;
     }
 
     public struct Resolution
@@ -148,21 +130,14 @@ namespace UnityEngine
         public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
     }
 
-    public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
-
     public static class Screen
     {
         static int s_Width = 1920, s_Height = 1080;
         public static int width => s_Width;
         public static int height => s_Height;
         public static bool fullScreen { get; set; }
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.Windowed;
-        public static float dpi => 96f;
-        public static int sleepTimeout { get; set; }
         public static Resolution currentResolution => new Resolution { width = 1920, height = 1080, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
         public static void SetResolution(int width, int height, bool fullscreen) { s_Width = width; s_Height = height; fullScreen = fullscreen; }
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) => SetResolution(width, height, fullscreen);
         internal static void ResetAll() { s_Width = 1920; s_Height = 1080; fullScreen = false; }
     }
 }

@@ -31,14 +31,12 @@ namespace UnityEngine
     public sealed class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
         public override bool keepWaiting => m_Predicate();
     }
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
         float m_Until = -1;
         public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
         public override bool keepWaiting
         {
             get
@@ -56,14 +54,6 @@ namespace UnityEngine
         internal bool m_IsDone;
         Action<AsyncOperation> m_Completed;
         public virtual bool isDone => m_IsDone;
-        public virtual float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (isDone) value(this); else m_Completed += value; }
-            remove { m_Completed -= value; }
-        }
         /// <summary>Marks the operation finished and raises <see cref="completed"/> (subclasses call it when they finish).</summary>
         protected internal void InvokeCompletionEvent()
         {
@@ -72,12 +62,6 @@ namespace UnityEngine
             m_Completed = null;
             c?.Invoke(this);
         }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        public Object asset => m_Asset;
     }
 
     public sealed class Coroutine : YieldInstruction

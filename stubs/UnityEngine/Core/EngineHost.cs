@@ -22,7 +22,6 @@ namespace UnityEngine
         internal const int PhaseFixed = 1, PhaseMain = 2, PhaseEnd = 3;
         internal static int s_Phase;
         internal static readonly List<GameObject> s_Roots = new List<GameObject>();
-        internal static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         internal static string s_ActiveScene = "";
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly List<Object> s_DestroyQueue = new List<Object>();
@@ -32,8 +31,6 @@ namespace UnityEngine
         static bool s_InFrame;
         static GameObject s_MouseOver, s_MouseDown;
 
-        internal sealed class InvokeEntry { public MonoBehaviour owner; public string method; public float time, rate; public bool dead; }
-
         public static void RegisterScene(string name, Action build) => s_Scenes[name] = build;
         /// <summary>The scene roots (kept ones too) in hierarchy order.</summary>
         public static GameObject[] RootObjects() => s_Roots.ToArray();
@@ -41,11 +38,8 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 p) => Input.s_MousePosition = p;
         public static void SetMouseButton(int button, bool down) => Input.SetButton(button, down);
         public static void PressKey(KeyCode k) => Input.Press(k);
-        public static void SetInputString(string s) => Input.s_InputString = s ?? "";
-        /// <summary>Mouse wheel notches for the next frame (Input.mouseScrollDelta.y).</summary>
-        public static void SetScroll(float delta) => Input.s_Scroll = delta;
 
-        /// <summary>One frame: time, Start, FixedUpdate, mouse messages, Update, Invoke, coroutines, LateUpdate, end of frame, destroys, scene load.</summary>
+        /// <summary>One frame: time, Start, FixedUpdate, mouse messages, Update, coroutines, LateUpdate, end of frame, destroys, scene load.</summary>
         public static void Frame()
         {
             s_InFrame = true;
@@ -61,7 +55,6 @@ namespace UnityEngine
                 s_Phase = PhaseMain;
                 SendMouseEvents();
                 foreach (var mb in live) if (mb.m_LcLive && mb.m_LcStarted) Call(mb, "Update");
-                RunInvokes();
                 Coroutine.RunPhase(PhaseMain);
                 foreach (var mb in live) if (mb.m_LcLive && mb.m_LcStarted) Call(mb, "LateUpdate");
                 s_Phase = PhaseEnd; Coroutine.RunPhase(PhaseEnd);
@@ -78,7 +71,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in s_Roots.ToArray()) DestroyNow(go);
-            s_Roots.Clear(); s_Scenes.Clear(); s_DestroyQueue.Clear(); s_Timed.Clear(); s_Invokes.Clear(); Coroutine.s_All.Clear();
+            s_Roots.Clear(); s_Scenes.Clear(); s_DestroyQueue.Clear(); s_Timed.Clear(); Coroutine.s_All.Clear();
             Collider.s_All.Clear(); Camera.s_All.Clear();
             s_PendingScene = null; s_ActiveScene = ""; s_MouseOver = s_MouseDown = null;
             QuitRequested = false; Exceptions.Clear(); FrameTime = 1f / 30f;
@@ -149,20 +142,6 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             catch (ArgumentException e) { Debug.LogException(e); }
             return true;
-        }
-
-        static void RunInvokes()
-        {
-            foreach (var e in s_Invokes.ToArray())
-            {
-                if (e.dead) continue;
-                if (Object.IsNull(e.owner)) { e.dead = true; continue; }
-                if (Time.time < e.time) continue;
-                if (e.rate > 0) e.time += e.rate; else e.dead = true;
-                if (FindMessage(e.owner.GetType(), e.method, false) == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
-                else Call(e.owner, e.method);
-            }
-            s_Invokes.RemoveAll(e => e.dead);
         }
 
         // OnMouseEnter/Over/Exit/Down/Drag/Up/UpAsButton from a ray through Camera.main at the mouse.
@@ -281,24 +260,17 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
         internal string m_Name;
         public string name => m_Name;
-        public string path => m_Name == null ? null : "Assets/Scenes/" + m_Name + ".unity";
-        public int buildIndex => -1;
-        public bool isLoaded => !string.IsNullOrEmpty(m_Name);
-        public bool IsValid() => isLoaded;
-        public int rootCount => EngineHost.s_Roots.Count;
-        public GameObject[] GetRootGameObjects() => EngineHost.s_Roots.ToArray();
     }
 
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) => EngineHost.LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => EngineHost.LoadScene(sceneName, mode);
         public static Scene GetActiveScene() => new Scene { m_Name = EngineHost.s_ActiveScene };
     }
 }

@@ -4,19 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-    public enum TouchType { Direct = 0, Indirect = 1, Stylus = 2 }
+    public enum TouchPhase { Began = 0 }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public TouchType type { get; set; }
     }
 
     public static class Input
@@ -64,16 +58,9 @@ namespace UnityEngine
 
         public static Vector3 mousePosition => s_MousePosition;
         public static Vector2 mouseScrollDelta => new Vector2(0, s_FrameScroll);
-        public static bool mousePresent => true;
         public static string inputString => s_InputString;
-        public static bool anyKey => s_Held.Count > 0 || Array.IndexOf(s_Button, true) >= 0;
-        public static bool anyKeyDown => s_Down.Count > 0 || Array.IndexOf(s_ButtonDown, true) >= 0;
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
-        public static bool touchSupported => false;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
 
         public static bool GetMouseButton(int button) => button >= 0 && button < 7 && s_Button[button];
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < 7 && s_ButtonDown[button];
@@ -82,31 +69,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6 ? GetMouseButton(key - KeyCode.Mouse0) : s_Held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6 ? GetMouseButtonDown(key - KeyCode.Mouse0) : s_Down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6 ? GetMouseButtonUp(key - KeyCode.Mouse0) : s_Up.Contains(key);
-        public static bool GetKey(string name) => GetKey(KeyFromName(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(KeyFromName(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(KeyFromName(name));
-
-        // Unity's key names: "a", "1", "[1]" (keypad), "left ctrl", "space", "return", "enter", "up", "f1", "mouse 0"...
-        static readonly Dictionary<string, KeyCode> s_Names = new Dictionary<string, KeyCode>
-        {
-            ["backspace"] = KeyCode.Backspace, ["tab"] = KeyCode.Tab, ["return"] = KeyCode.Return, ["enter"] = KeyCode.KeypadEnter, ["escape"] = KeyCode.Escape,
-            ["space"] = KeyCode.Space, ["delete"] = KeyCode.Delete, ["insert"] = KeyCode.Insert, ["home"] = KeyCode.Home, ["end"] = KeyCode.End,
-            ["page up"] = KeyCode.PageUp, ["page down"] = KeyCode.PageDown, ["up"] = KeyCode.UpArrow, ["down"] = KeyCode.DownArrow,
-            ["left"] = KeyCode.LeftArrow, ["right"] = KeyCode.RightArrow, ["left shift"] = KeyCode.LeftShift, ["right shift"] = KeyCode.RightShift,
-            ["left ctrl"] = KeyCode.LeftControl, ["right ctrl"] = KeyCode.RightControl, ["left alt"] = KeyCode.LeftAlt, ["right alt"] = KeyCode.RightAlt,
-            ["left cmd"] = KeyCode.LeftCommand, ["right cmd"] = KeyCode.RightCommand, ["caps lock"] = KeyCode.CapsLock,
-        };
-        static KeyCode KeyFromName(string name)
-        {
-            string n = (name ?? "").ToLowerInvariant();
-            if (s_Names.TryGetValue(n, out var k)) return k;
-            if (n.Length == 1 && n[0] >= 'a' && n[0] <= 'z') return KeyCode.A + (n[0] - 'a');
-            if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return KeyCode.Alpha0 + (n[0] - '0');
-            if (n.Length == 3 && n[0] == '[' && n[2] == ']' && char.IsDigit(n[1])) return KeyCode.Keypad0 + (n[1] - '0');
-            if (n.StartsWith("f") && int.TryParse(n.Substring(1), out int f) && f >= 1 && f <= 15) return KeyCode.F1 + (f - 1);
-            if (n.StartsWith("mouse ") && int.TryParse(n.Substring(6), out int m) && m >= 0 && m <= 6) return KeyCode.Mouse0 + m;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
 
         public static float GetAxis(string axisName)
         {
@@ -120,16 +82,12 @@ namespace UnityEngine
             }
             throw new ArgumentException("Input Axis " + axisName + " is not setup.");
         }
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
     }
 
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+    public enum CursorMode { Auto = 0 }
 
     public static class Cursor
     {
-        public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         /// <summary>The texture last set (the stand-in draws no cursor).</summary>
         internal static Texture2D s_Texture;
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { s_Texture = texture; }

@@ -1,11 +1,10 @@
-// Stand-in for UnityEngine.Physics queries (Raycast, RaycastAll, OverlapSphere), colliders, Rigidbody, joints and LayerMask.
+// Stand-in for UnityEngine.Physics queries (Raycast, OverlapSphere), colliders, Rigidbody, joints and LayerMask.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
+    public enum QueryTriggerInteraction { UseGlobal = 0, Collide = 2 }
 
     public struct RaycastHit
     {
@@ -14,10 +13,8 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public int triangleIndex { get; internal set; }
-        public Vector3 barycentricCoordinate { get; set; }
         public Collider collider => m_Collider;
         public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
     }
 
     public struct LayerMask
@@ -31,26 +28,18 @@ namespace UnityEngine
             Array.Copy(n, s_Names, n.Length);
         }
         int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
         public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : "";
         public static int NameToLayer(string layerName) => Array.IndexOf(s_Names, layerName);
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
+        public const int DefaultRaycastLayers = -5, AllLayers = -1;
         const float Inf = float.PositiveInfinity;
         public static bool queriesHitTriggers { get; set; } = true;
         public static bool queriesHitBackfaces { get; set; }
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Raycast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
@@ -60,19 +49,8 @@ namespace UnityEngine
             if (direction.sqrMagnitude < 1e-20f) return false;
             return Cast(new Ray(origin, direction.normalized), maxDistance, layerMask, queryTriggerInteraction, out hitInfo, null);
         }
-        public static bool Raycast(Ray ray, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask, queryTriggerInteraction);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            var all = new List<RaycastHit>();
-            if (direction.sqrMagnitude >= 1e-20f) Cast(new Ray(origin, direction.normalized), maxDistance, layerMask, queryTriggerInteraction, out _, all);
-            return all.ToArray();
-        }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -114,11 +92,6 @@ namespace UnityEngine
         internal static readonly List<Collider> s_All = new List<Collider>();
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public float contactOffset { get; set; } = 0.01f;
-        public Rigidbody attachedRigidbody
-        {
-            get { for (var t = transform; t != null; t = t.m_Parent) { var r = t.m_GameObject.GetComponentRaw(typeof(Rigidbody)); if (r != null) return (Rigidbody)r; } return null; }
-        }
         internal override void OnAttach() { s_All.Add(this); }
         internal override void OnDetach() { s_All.Remove(this); }
 
@@ -141,11 +114,6 @@ namespace UnityEngine
             return r;
         }
 
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default;
-            return enabled && m_GameObject.m_ActiveInHierarchy && RaycastInternal(new Ray(ray.origin, ray.direction.normalized), maxDistance, out hitInfo);
-        }
         internal bool RaycastInternal(Ray ray, float max, out RaycastHit hit)
         {
             hit = default;
@@ -156,7 +124,6 @@ namespace UnityEngine
         /// <summary>Nearest entry of the (normalised) ray into this collider: distance t and world normal.</summary>
         internal virtual bool Hit(Ray ray, out float t, out Vector3 normal, out int triangle) { t = 0; normal = Vector3.zero; triangle = -1; return false; }
 
-        public Vector3 ClosestPoint(Vector3 position) => ClosestPointInternal(position);
         public Vector3 ClosestPointOnBounds(Vector3 position)
         {
             Bounds b = bounds;
@@ -386,22 +353,12 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public float maxAngularVelocity { get; set; } = 7f;
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
     }
 
     [RequireComponent(typeof(Rigidbody))]
     public class Joint : Component
     {
         public Rigidbody connectedBody { get; set; }
-        public float breakForce { get; set; } = float.PositiveInfinity;
-        public float breakTorque { get; set; } = float.PositiveInfinity;
     }
     public class FixedJoint : Joint { }
 }

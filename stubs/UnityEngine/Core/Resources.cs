@@ -31,38 +31,12 @@ namespace UnityEngine
             return s_Cache[key] = o;
         }
 
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            string dir = Path.Combine(Root, path ?? "");
-            if (!Directory.Exists(dir)) return new Object[0];
-            var r = new List<Object>();
-            foreach (var f in Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal))
-            {
-                if (f.EndsWith(".meta")) continue;
-                string rel = (path.Length > 0 ? path.TrimEnd('/') + "/" : "") + Path.GetFileNameWithoutExtension(f);
-                var o = FromFile(rel, systemTypeInstance);
-                if (o != null) { o.name = Path.GetFileNameWithoutExtension(f); r.Add(o); }
-            }
-            return r.ToArray();
-        }
-
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest { m_Asset = Load(path, type) };
-            r.InvokeCompletionEvent();
-            return r;
-        }
         public static AsyncOperation UnloadUnusedAssets()
         {
             var op = new AsyncOperation();
             op.InvokeCompletionEvent();
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         internal static void ResetAll() { s_Cache.Clear(); }
 

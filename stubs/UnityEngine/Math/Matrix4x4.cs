@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Matrix4x4 (column-major 4x4 matrix: m<row><column>, TRS, projection and inverse).
+// Stand-in for UnityEngine.Matrix4x4 (column-major 4x4 matrix: m<row><column>, TRS and inverse).
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -35,23 +35,11 @@ namespace UnityEngine
 
         public Vector4 GetColumn(int index) => new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
         public Vector4 GetRow(int index) => new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-        public void SetColumn(int index, Vector4 column) { for (int r = 0; r < 4; r++) this[r, index] = column[r]; }
         public void SetRow(int index, Vector4 row) { for (int c = 0; c < 4; c++) this[index, c] = row[c]; }
 
         public Matrix4x4 transpose
         {
             get { var t = new Matrix4x4(); for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) t[c, r] = this[r, c]; return t; }
-        }
-        public bool isIdentity => this == identity;
-        public Vector3 lossyScale => new Vector3(((Vector3)GetColumn(0)).magnitude, ((Vector3)GetColumn(1)).magnitude, ((Vector3)GetColumn(2)).magnitude);
-        public Quaternion rotation
-        {
-            get
-            {
-                Vector3 ax = ((Vector3)GetColumn(0)).normalized, ay = ((Vector3)GetColumn(1)).normalized, az = ((Vector3)GetColumn(2)).normalized;
-                if (Vector3.Dot(Vector3.Cross(ax, ay), az) < 0f) ax = -ax;
-                return Quaternion.FromBasis(ax, ay, az);
-            }
         }
 
         // Cofactor expansion over 2x2 minors of the top and bottom row pairs.
@@ -87,24 +75,8 @@ namespace UnityEngine
             return new Matrix4x4(new Vector4(ax.x, ax.y, ax.z, 0f), new Vector4(ay.x, ay.y, ay.z, 0f), new Vector4(az.x, az.y, az.z, 0f), new Vector4(pos.x, pos.y, pos.z, 1f));
         }
         public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) => this = TRS(pos, q, s);
-        public static Matrix4x4 Translate(Vector3 vector) { var m = identity; m.m03 = vector.x; m.m13 = vector.y; m.m23 = vector.z; return m; }
         public static Matrix4x4 Rotate(Quaternion q) => TRS(Vector3.zero, q, Vector3.one);
         public static Matrix4x4 Scale(Vector3 vector) { var m = identity; m.m00 = vector.x; m.m11 = vector.y; m.m22 = vector.z; return m; }
-        // An object-to-world matrix placed at from and looking towards to.
-        public static Matrix4x4 LookAt(Vector3 from, Vector3 to, Vector3 up) => TRS(from, Quaternion.LookRotation(to - from, up), Vector3.one);
-
-        // OpenGL-style clip space (z in -1..1), camera looking down -z, as Unity's projection matrices.
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float cot = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f), depth = zNear - zFar;
-            return new Matrix4x4 { m00 = cot / aspect, m11 = cot, m22 = (zFar + zNear) / depth, m23 = 2f * zFar * zNear / depth, m32 = -1f };
-        }
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar) => new Matrix4x4
-        {
-            m00 = 2f / (right - left), m03 = -(right + left) / (right - left),
-            m11 = 2f / (top - bottom), m13 = -(top + bottom) / (top - bottom),
-            m22 = -2f / (zFar - zNear), m23 = -(zFar + zNear) / (zFar - zNear), m33 = 1f,
-        };
 
         public Vector3 MultiplyPoint(Vector3 p)
         {

@@ -13,7 +13,7 @@ namespace UnityEngine.Rendering
 
 namespace UnityEngine
 {
-    public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
+    public enum MeshTopology { Triangles = 0 }
 
     public struct CombineInstance
     {
@@ -35,7 +35,6 @@ namespace UnityEngine
         public Mesh() { name = ""; }
 
         public IndexFormat indexFormat { get; set; } = IndexFormat.UInt16;
-        public int vertexCount => _vertices.Length;
         public Bounds bounds { get => _bounds; set => _bounds = value; }
 
         public Vector3[] vertices
@@ -79,7 +78,6 @@ namespace UnityEngine
         }
 
         public Vector3[] normals { get => (Vector3[])_normals.Clone(); set => _normals = Channel(value, "normals") ?? _normals; }
-        public Vector4[] tangents { get => (Vector4[])_tangents.Clone(); set => _tangents = Channel(value, "tangents") ?? _tangents; }
         public Color[] colors { get => (Color[])_colors.Clone(); set => _colors = Channel(value, "colors") ?? _colors; }
         public Vector2[] uv { get => (Vector2[])_uvs[0].Clone(); set => SetUVs(0, value); }
         public Vector2[] uv2 { get => (Vector2[])_uvs[1].Clone(); set => SetUVs(1, value); }
@@ -93,7 +91,6 @@ namespace UnityEngine
             set[channel] = Channel(uvs, channel == 0 ? "uv" : "uv" + (channel + 1)) ?? _uvs[channel];
             _uvs = set;
         }
-        public void GetVertices(List<Vector3> list) { list.Clear(); list.AddRange(_vertices); }
 
         public int subMeshCount
         {
@@ -122,30 +119,12 @@ namespace UnityEngine
                 RecalculateBounds();
             }
         }
-        // No-copy views for the engine's own readers (MeshCollider raycasts); the triangle list is cached per index set.
-        internal Vector3[] rawVertices => _vertices;
-        internal int[] rawTriangles
-        {
-            get
-            {
-                if (_triKey != _indices || _triTop != _topology) { _triCache = triangles; _triKey = _indices; _triTop = _topology; }
-                return _triCache;
-            }
-        }
-        int[][] _triKey;
-        MeshTopology[] _triTop;
-        int[] _triCache;
 
         public int[] GetTriangles(int submesh) =>
             CheckSubMesh(submesh, "GetTriangles") && _topology[submesh] == MeshTopology.Triangles ? (int[])_indices[submesh].Clone() : new int[0];
-        public void GetTriangles(List<int> triangles, int submesh) { triangles.Clear(); triangles.AddRange(GetTriangles(submesh)); }
-        public int[] GetIndices(int submesh) => CheckSubMesh(submesh, "GetIndices") ? (int[])_indices[submesh].Clone() : new int[0];
 
         public void SetTriangles(int[] triangles, int submesh) => SetIndices(triangles, MeshTopology.Triangles, submesh, true);
-        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds) => SetIndices(triangles, MeshTopology.Triangles, submesh, calculateBounds);
         public void SetTriangles(List<int> triangles, int submesh) => SetIndices(triangles?.ToArray(), MeshTopology.Triangles, submesh, true);
-        public void SetTriangles(List<int> triangles, int submesh, bool calculateBounds) => SetIndices(triangles?.ToArray(), MeshTopology.Triangles, submesh, calculateBounds);
-        public void SetIndices(int[] indices, MeshTopology topology, int submesh) => SetIndices(indices, topology, submesh, true);
         public void SetIndices(int[] indices, MeshTopology topology, int submesh, bool calculateBounds)
         {
             indices ??= new int[0];
@@ -184,9 +163,6 @@ namespace UnityEngine
             _topology = new[] { MeshTopology.Triangles };
             _bounds = default;
         }
-
-        public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
 
         public void RecalculateBounds()
         {

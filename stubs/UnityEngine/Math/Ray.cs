@@ -12,6 +12,5 @@ namespace UnityEngine
         public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
 
         public override string ToString() => $"Origin: {m_Origin}, Dir: {m_Direction}";
-        public string ToString(string format) => $"Origin: {m_Origin.ToString(format)}, Dir: {m_Direction.ToString(format)}";
     }
 }

@@ -53,13 +53,11 @@ namespace UnityEngine
     {
         public AssetBundle assetBundle { get; internal set; }
         public override bool isDone => true;
-        public override float progress => 1f;
     }
 
     public class AssetBundleRequest : AsyncOperation
     {
         public Object asset { get; internal set; }
         public override bool isDone => true;
-        public override float progress => 1f;
     }
 }

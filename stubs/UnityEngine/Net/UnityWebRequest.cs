@@ -15,7 +15,6 @@ namespace UnityEngine.Networking
     {
         internal byte[] bytes;
         public byte[] data => bytes;
-        public string text => bytes == null ? null : Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
         public void Dispose() { }
     }
 
@@ -37,7 +36,6 @@ namespace UnityEngine.Networking
     {
         public UnityWebRequest webRequest { get; internal set; }
         public override bool isDone => webRequest.isDone;
-        public override float progress => webRequest.downloadProgress;
     }
 
     public class UnityWebRequest : IDisposable
@@ -62,7 +60,6 @@ namespace UnityEngine.Networking
         public float downloadProgress { get; private set; }
         public float uploadProgress { get; private set; }
 
-        public UnityWebRequest(string url, string method) : this(url, method, null, null) { }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
             this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler;

@@ -14,10 +14,6 @@ namespace UnityEngine
 
         public WWW(string url) : this(UnityWebRequest.Get(url), null) { }
         public WWW(string url, WWWForm form) : this(UnityWebRequest.Post(url, form), null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-            : this(new UnityWebRequest(url, postData == null ? "GET" : "POST", new DownloadHandlerBuffer(),
-                postData == null ? null : new UploadHandlerRaw(postData) { contentType = "application/x-www-form-urlencoded" }), headers) { }
 
         WWW(UnityWebRequest request, Dictionary<string, string> headers)
         {
@@ -26,7 +22,6 @@ namespace UnityEngine
             request.SendWebRequest();
         }
 
-        public string url => request.url;
         public bool isDone => request.isDone;
         public override bool keepWaiting => !isDone;
         public new bool MoveNext() => !isDone;

@@ -5,10 +5,10 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum TextureWrapMode { Repeat = 0 }
+    public enum FilterMode { Bilinear = 1 }
+    public enum RenderTextureFormat { Default = 7 }
 
     public class Texture : Object
     {
@@ -26,7 +26,6 @@ namespace UnityEngine
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) => Reinitialize(width, height, textureFormat, mipChain);
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
 
         // Formats without alpha read back opaque.
         Color32 Fit(Color32 c) => format == TextureFormat.RGB24 ? new Color32(c.r, c.g, c.b, 255) : c;
@@ -37,22 +36,10 @@ namespace UnityEngine
             if (px == null && f == TextureFormat.RGB24) Array.Fill(pixels, new Color32(0, 0, 0, 255));
         }
 
-        public bool Reinitialize(int width, int height) => Reinitialize(width, height, format, true);
         public bool Reinitialize(int width, int height, TextureFormat format, bool hasMipMap) { SetAll(width, height, format, null); return true; }
-        public bool Resize(int width, int height) => Reinitialize(width, height);
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) => Reinitialize(width, height, format, hasMipMap);
 
-        int Index(int x, int y)
-        {
-            if (wrapMode == TextureWrapMode.Repeat) { x = ((x % width) + width) % width; y = ((y % height) + height) % height; }
-            else { x = Math.Clamp(x, 0, width - 1); y = Math.Clamp(y, 0, height - 1); }
-            return y * width + x;
-        }
-
-        public Color GetPixel(int x, int y) => pixels[Index(x, y)];
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = Fit(color); }
         public Color32[] GetPixels32() => (Color32[])pixels.Clone();
-        public Color[] GetPixels() => GetPixels(0, 0, width, height);
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -76,7 +63,6 @@ namespace UnityEngine
         }
 
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 
         // Nothing is rendered, so the read rectangle (from RenderTexture.active or the screen) is black.
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
@@ -92,16 +78,9 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        bool created;
 
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; this.depth = depth; this.format = format; }
-
-        public bool Create() => created = true;
-        public void Release() => created = false;
-        public bool IsCreated() => created;
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) => new RenderTexture(width, height, depthBuffer);
-        public static void ReleaseTemporary(RenderTexture temp) => temp?.Release();
     }
 
     public class Sprite : Object
@@ -122,7 +101,6 @@ namespace UnityEngine
         public TextAsset() : this(string.Empty) { }
         public TextAsset(string text) => data = Encoding.UTF8.GetBytes(text ?? string.Empty);
         internal TextAsset(byte[] bytes) => data = bytes;
-        public byte[] bytes => data;
         public string text => Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
         public override string ToString() => text;
     }

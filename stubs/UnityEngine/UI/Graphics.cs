@@ -20,7 +20,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+        public enum Type { Simple = 0, Sliced = 1 }
 
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Type m_Type = Type.Simple;
@@ -50,7 +50,6 @@ namespace UnityEngine.UI
     {
         private Canvas canvas { get { return Canvas.Own<Canvas>(this); } }
 
-        public override Camera eventCamera { get { Canvas c = canvas; return c == null ? null : c.EventCamera; } }
         public override int sortOrderPriority { get { Canvas c = canvas; return c == null ? int.MinValue : c.rootCanvas.sortingOrder; } }
 
         // The raycast-target graphics of this canvas (not those of a nested canvas, which has its own

@@ -11,7 +11,7 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour, IPointerDownHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
 
         private static readonly List<Selectable> s_Selectables = new List<Selectable>();
 
@@ -35,13 +35,6 @@ namespace UnityEngine.UI
 
         protected override void OnEnable() { if (!s_Selectables.Contains(this)) s_Selectables.Add(this); }
         protected override void OnDisable() { s_Selectables.Remove(this); }
-
-        public virtual void Select()
-        {
-            EventSystem es = EventSystem.current;
-            if (es == null || es.alreadySelecting) return;
-            es.SetSelectedGameObject(gameObject);
-        }
 
         public virtual Selectable FindSelectableOnLeft() { return FindSelectable(transform.rotation * Vector3.left); }
         public virtual Selectable FindSelectableOnRight() { return FindSelectable(transform.rotation * Vector3.right); }
