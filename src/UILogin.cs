@@ -471,7 +471,6 @@ public class UILogin: UIBase
     //消息管理器
     private void HintManager(string str, int id)
     {
-        CommonUtils.SetTips(true, str, false);
         switch (id)
         {
             case 0:
