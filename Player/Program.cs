@@ -1,5 +1,5 @@
 // The host: starts scene "Login", runs the frame loop and feeds the typed input (one command a line):
-// click PATH | set PATH VALUE | mouse X Y | down N | up N | key NAME | frames N | wait | tree [PATH] | quit
+// click PATH | set PATH VALUE | mouse X Y | down N | up N | key NAME | scroll N | frames N | wait | tree [PATH] | quit
 using System;
 using System.Globalization;
 using System.Text;
@@ -47,6 +47,7 @@ public static class Program
             case "down": EngineHost.SetMouseButton(int.Parse(w[1]), true); break;
             case "up": EngineHost.SetMouseButton(int.Parse(w[1]), false); break;
             case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
+            case "scroll": EngineHost.Scroll(F(w[1])); break;
             case "frames": Frames(int.Parse(w[1])); return true;
             case "wait": Wait(); return true;
             case "tree": output.Write(Tree(rest)); return true;

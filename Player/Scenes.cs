@@ -33,7 +33,8 @@ public static class Scenes
         return canvas;
     }
 
-    // Scene "Login": the kept UI root (cameras, canvases, event system) and the start scripts.
+    // Scene "Login": the kept UI root (cameras, canvases with the label layer m_import, event system), the
+    // start scripts, and the update check, which the Main scene doesn't keep.
     static void BuildLogin()
     {
         var root = new GameObject("UIRoot");
@@ -44,7 +45,10 @@ public static class Scenes
         cam.orthographic = true;
         cam.clearFlags = CameraClearFlags.Depth;
         cam.depth = 10;
-        MakeCanvas("Canvas", root.transform, cam, 0);
+        var import = (RectTransform)Ui("m_import", MakeCanvas("Canvas", root.transform, cam, 0).transform).transform;
+        import.anchorMin = Vector2.zero;
+        import.anchorMax = Vector2.one;
+        import.sizeDelta = Vector2.zero;
         var top = MakeCanvas("TopCanvas", root.transform, cam, 10).transform;
         var tips = Ui("tipsPanel", top);
         Ui("Instruction", tips.transform).AddComponent<Text>();
@@ -59,10 +63,37 @@ public static class Scenes
         es.AddComponent<StandaloneInputModule>();
         root.AddComponent<SystemEvt>();
         root.AddComponent<GameInit>();
-        root.AddComponent<AppUpdate>();
+        new GameObject("AppUpdate").AddComponent<AppUpdate>();
     }
 
-    // Scene "Main": the main camera, the scene scripts and the light.
+    static GameObject Button(string name, Transform parent, string text)
+    {
+        var go = Ui(name, parent);
+        go.AddComponent<Image>();
+        go.AddComponent<Button>();
+        if (text != null) Ui("Text", go.transform).AddComponent<Text>().text = text;
+        return go;
+    }
+
+    // The view bar: the buttons "2D" (with its plan/top choice, shown on hover), "3D" and "MY" (walkthrough).
+    static void ViewBar(Transform canvas)
+    {
+        var bar = Ui("ViewMode", canvas);
+        foreach (var (name, text) in new[] { ("2D", "平面"), ("3D", "3D"), ("MY", "漫游") })
+        {
+            var btn = Button(name, bar.transform, text);
+            Ui("isOn", btn.transform);
+            if (name != "2D") continue;
+            btn.AddComponent<BtnChangePanel>();
+            var pnl = Ui("Pnl", btn.transform);
+            Button("pingmian", pnl.transform, "平面");
+            Button("dingmian", pnl.transform, "顶面");
+            pnl.SetActive(false);
+        }
+        bar.AddComponent<ViewMode>();
+    }
+
+    // Scene "Main": the main camera with its view scripts, the scene scripts, the view bar and the light.
     static void BuildMain()
     {
         var camGo = new GameObject("Main Camera");
@@ -70,11 +101,14 @@ public static class Scenes
         var cam = camGo.AddComponent<Camera>();
         cam.fieldOfView = 60;
         camGo.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
+        camGo.AddComponent<Camera3D>().enabled = false;
+        camGo.AddComponent<CameraMY>().enabled = false;
         camGo.transform.position = new Vector3(0, 10, -10);
         camGo.transform.eulerAngles = new Vector3(45, 0, 0);
         new GameObject("Main").AddComponent<Main>();
         new GameObject("SystemInit").AddComponent<SystemInit>();
-        var light = new GameObject("Directional Light").AddComponent<Light>();
+        ViewBar(GameObject.Find("UIRoot/Canvas").transform);
+        var light = new GameObject("Directional Light") { tag = "LightDirectional" }.AddComponent<Light>();
         light.type = LightType.Directional;
         light.transform.eulerAngles = new Vector3(50, -30, 0);
     }

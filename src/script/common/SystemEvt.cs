@@ -76,9 +76,9 @@ public class SystemEvt : MonoBehaviour
     public static void InitManager()
     {
         CreateEarth();
+        CameraCtr.InitMgr();
         FloorTileMng.Initialize(false);
         new MouseController();
-        CameraCtr.InitMgr();
 
         // Existing DrawGridEvt and DrawSizeLineEvt handlers are kept; DrawHouseUnit's handlers are
         // assigned only when none is set.

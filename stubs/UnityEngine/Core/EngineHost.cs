@@ -38,8 +38,10 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 p) => Input.s_MousePosition = p;
         public static void SetMouseButton(int button, bool down) => Input.SetButton(button, down);
         public static void PressKey(KeyCode k) => Input.Press(k);
+        /// <summary>Turns the mouse wheel by n notches (positive: away from the user) for the next frame.</summary>
+        public static void Scroll(float n) => Input.s_Scroll += n;
 
-        /// <summary>One frame: time, Start, FixedUpdate, mouse messages, Update, coroutines, LateUpdate, end of frame, destroys, scene load.</summary>
+        /// <summary>One frame: time, Start, FixedUpdate, mouse messages, Update, coroutines, LateUpdate, render callbacks, end of frame, destroys, scene load.</summary>
         public static void Frame()
         {
             s_InFrame = true;
@@ -57,6 +59,7 @@ namespace UnityEngine
                 foreach (var mb in live) if (mb.m_LcLive && mb.m_LcStarted) Call(mb, "Update");
                 Coroutine.RunPhase(PhaseMain);
                 foreach (var mb in live) if (mb.m_LcLive && mb.m_LcStarted) Call(mb, "LateUpdate");
+                Render(LiveBehaviours());
                 s_Phase = PhaseEnd; Coroutine.RunPhase(PhaseEnd);
                 s_Phase = 0;
                 for (int i = s_Timed.Count - 1; i >= 0; i--)
@@ -97,6 +100,18 @@ namespace UnityEngine
             foreach (var go in ActiveObjects())
                 foreach (var c in go.m_Components) if (c is MonoBehaviour mb && mb.m_LcLive) l.Add(mb);
             return l;
+        }
+
+        // Each enabled camera in depth order renders (drawing nothing): OnPreRender and OnPostRender to the
+        // behaviours on its object, OnRenderObject to every active behaviour in between.
+        static void Render(List<MonoBehaviour> live)
+        {
+            foreach (var cam in Camera.allCameras)
+            {
+                Broadcast(cam.m_GameObject, "OnPreRender");
+                foreach (var mb in live) if (mb.m_LcLive && !mb.m_Destroyed) Call(mb, "OnRenderObject");
+                Broadcast(cam.m_GameObject, "OnPostRender");
+            }
         }
 
         // ---- lifecycle ----

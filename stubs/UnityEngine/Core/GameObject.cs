@@ -14,7 +14,7 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true, m_ActiveInHierarchy, m_AssetRoot, m_Kept, m_Destroying;
         internal int m_Layer;
         internal string m_Tag = "Untagged";
-        /// <summary>Stands for a prefab whose asset is absent: Transform.Find makes missing children, GetComponent adds missing components.</summary>
+        /// <summary>Stands for a prefab whose asset is absent: Transform.Find makes missing children, GetComponent adds missing engine components.</summary>
         internal bool isPlaceholder;
         [ThreadStatic] internal static int s_Building, s_AssetMode;
         [ThreadStatic] internal static GameObject s_NewOwner;
@@ -136,11 +136,12 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             var c = GetComponentRaw(type);
-            if (c == null && isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters && CalledFromScripts())
+            if (c == null && isPlaceholder && type.Assembly == typeof(GameObject).Assembly && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters && CalledFromScripts())
                 c = AddComponent(type);
             return c;
         }
-        // Placeholders fill in components for the scripts' lookups only, not for the engine's own ones.
+        // Placeholders fill in engine components for the scripts' lookups only, not for the engine's own ones;
+        // the program's own scripts come from a prefab file or the code's AddComponent.
         static bool CalledFromScripts()
         {
             foreach (var f in new System.Diagnostics.StackTrace(1, false).GetFrames())
@@ -210,8 +211,7 @@ namespace UnityEngine
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
             var go = new GameObject(type.ToString());
-            Mesh mesh = type == PrimitiveType.Plane ? PlaneMesh() : type == PrimitiveType.Quad ? QuadMesh() : CubeMesh();
-            mesh.name = type.ToString();
+            Mesh mesh = PrimitiveMesh(type);
             go.AddComponent<MeshFilter>().sharedMesh = mesh;
             go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
             switch (type)
@@ -221,6 +221,22 @@ namespace UnityEngine
                 case PrimitiveType.Cube: go.AddComponent<BoxCollider>(); break;
                 default: go.AddComponent<MeshCollider>().sharedMesh = mesh; break;
             }
+            return go;
+        }
+
+        internal static Mesh PrimitiveMesh(PrimitiveType type)
+        {
+            Mesh mesh = type == PrimitiveType.Plane ? PlaneMesh() : type == PrimitiveType.Quad ? QuadMesh() : CubeMesh();
+            mesh.name = type.ToString();
+            return mesh;
+        }
+
+        // An object made for an absent asset: as a UI object it takes no room on the screen.
+        internal static GameObject Placeholder(string name, bool ui)
+        {
+            var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            go.isPlaceholder = true;
+            if (ui) ((RectTransform)go.m_Transform).sizeDelta = Vector2.zero;
             return go;
         }
 

@@ -94,8 +94,7 @@ namespace UnityEngine
             GameObject.s_AssetMode++;
             try
             {
-                var go = path.StartsWith("Prefabs/UI") ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-                go.isPlaceholder = true;
+                var go = GameObject.Placeholder(name, path.StartsWith("Prefabs/UI"));
                 var ct = ComponentType(name);
                 if (ct != null) Wire(go.AddComponent(ct), 0);
                 return go;
@@ -105,7 +104,10 @@ namespace UnityEngine
 
         // A prefab file (Assets/Resources/<path>.prefab), the plainest form of a prefab: one object a line,
         // two spaces of indent a level, "name" or "name: Component Component ..." (class names, the
-        // project's first). It stays a placeholder: what its code looks up and the file lacks is made.
+        // project's first), then the inspector values the code reads, each "| key=value": active=false,
+        // text=... (its Text), isOn=true (its Toggle), options=a,b,c (its Dropdown), size=WxH (its
+        // RectTransform), mesh=Cube (a primitive in its MeshFilter), box=XxYxZ (its BoxCollider's size).
+        // It stays a placeholder: what its code looks up and the file lacks is made.
         static GameObject PrefabFile(string file, bool ui)
         {
             GameObject.s_AssetMode++;
@@ -118,20 +120,38 @@ namespace UnityEngine
                     string text = line.Trim();
                     if (text.Length == 0 || text.StartsWith("#")) continue;
                     int depth = (line.Length - line.TrimStart().Length) / 2;
-                    string[] parts = text.Split(':');
-                    var go = ui ? new GameObject(parts[0].Trim(), typeof(RectTransform)) : new GameObject(parts[0].Trim());
-                    go.isPlaceholder = true;
+                    string[] parts = text.Split('|');
+                    int colon = parts[0].IndexOf(':');
+                    var go = GameObject.Placeholder((colon < 0 ? parts[0] : parts[0].Substring(0, colon)).Trim(), ui);
                     if (depth > 0) go.transform.SetParent(levels[depth - 1], false);
                     levels.RemoveRange(depth, levels.Count - depth);
                     levels.Add(go.transform);
-                    if (parts.Length > 1)
-                        foreach (var cn in parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries))
+                    if (colon >= 0)
+                        foreach (var cn in parts[0].Substring(colon + 1).Split(' ', StringSplitOptions.RemoveEmptyEntries))
                             made.Add(go.AddComponent(ComponentType(cn) ?? throw new ArgumentException(file + ": no component " + cn)));
+                    foreach (var value in parts.Skip(1)) SetValue(go, value.Split('=', 2)[0].Trim(), value.Split('=', 2)[1].Trim());
                 }
                 foreach (var c in made) Wire(c, 0);
                 return levels[0].gameObject;
             }
             finally { GameObject.s_AssetMode--; }
+        }
+
+        static T Part<T>(GameObject go) where T : Component => (T)(go.GetComponentRaw(typeof(T)) ?? go.AddComponent(typeof(T)));
+        static void SetValue(GameObject go, string key, string value)
+        {
+            float[] n = key == "size" || key == "box" ? value.Split('x').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
+            switch (key)
+            {
+                case "active": go.SetActive(bool.Parse(value)); break;
+                case "text": Part<UI.Text>(go).text = value; break;
+                case "isOn": Part<UI.Toggle>(go).isOn = bool.Parse(value); break;
+                case "options": Part<UI.Dropdown>(go).options = value.Split(',').Select(o => new UI.Dropdown.OptionData { text = o }).ToList(); break;
+                case "size": ((RectTransform)go.transform).sizeDelta = new Vector2(n[0], n[1]); break;
+                case "mesh": Part<MeshFilter>(go).sharedMesh = GameObject.PrimitiveMesh((PrimitiveType)Enum.Parse(typeof(PrimitiveType), value)); break;
+                case "box": Part<BoxCollider>(go).size = new Vector3(n[0], n[1], n[2]); break;
+                default: throw new ArgumentException("prefab value " + key);
+            }
         }
 
         // The nearest descendant of that name, else a new child of it.
@@ -148,22 +168,23 @@ namespace UnityEngine
         }
 
         // The inspector references of a script on a placeholder: each empty public or [SerializeField] field that
-        // holds a GameObject or a component is pointed at the descendant named after the field (made if missing).
+        // holds a GameObject or a component, and is not hidden from the inspector, is pointed at the descendant
+        // named after the field (made if missing).
         static void Wire(Component c, int depth)
         {
             if (depth > 2 || c.GetType().Assembly == typeof(Object).Assembly) return;
             for (var type = c.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(c) != null) continue;
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector)) || f.GetValue(c) != null) continue;
                     var ft = f.FieldType;
-                    if (ft.IsArray && typeof(Component).IsAssignableFrom(ft.GetElementType()))
+                    if (ft.IsArray && (typeof(Component).IsAssignableFrom(ft.GetElementType()) || ft.GetElementType() == typeof(GameObject)))
                     {
-                        // An array: that type's parts on the children of the child named after the field, in order.
-                        var items = new List<Component>();
+                        // An array: the children of the child named after the field (or that type's parts on them), in order.
+                        var items = new List<Object>();
                         var holder = Named(c.transform, f.Name);
                         for (int i = 0; holder != null && i < holder.childCount; i++)
-                            items.Add(holder.GetChild(i).gameObject.GetComponentRaw(ft.GetElementType()));
+                            items.Add(ft.GetElementType() == typeof(GameObject) ? holder.GetChild(i).gameObject : (Object)holder.GetChild(i).gameObject.GetComponentRaw(ft.GetElementType()));
                         var array = Array.CreateInstance(ft.GetElementType(), items.Count(x => x != null));
                         int n = 0;
                         foreach (var item in items) if (item != null) array.SetValue(item, n++);

@@ -138,8 +138,7 @@ namespace UnityEngine
                 foreach (var c in t.m_Children) if (c.m_GameObject.m_Name == seg) { next = c; break; }
                 if (next == null && t.m_GameObject.isPlaceholder)
                 {
-                    var go = t is RectTransform ? new GameObject(seg, typeof(RectTransform)) : new GameObject(seg);
-                    go.isPlaceholder = true;
+                    var go = GameObject.Placeholder(seg, t is RectTransform);
                     go.layer = t.m_GameObject.m_Layer;
                     go.m_Transform.SetParent(t, false);
                     next = go.m_Transform;
