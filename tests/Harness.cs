@@ -52,4 +52,24 @@ public static class Harness
     }
 
     public static GameObject Panel(string name) => GameObject.Find("UIRoot/Canvas/" + name);
+
+    static int users;
+    /// <summary>A fresh start, a new user registered and logged in: the Main scene with its welcome screen.</summary>
+    public static void EnterMain()
+    {
+        BootLogin();
+        string form = "UIRoot/Canvas/UILogin/", user = "user" + Environment.ProcessId + "x" + ++users;
+        Run("wait", "click " + form + "loginPanel/Register", "set " + form + "registerPanel/User " + user,
+            "set " + form + "registerPanel/Pass pw", "set " + form + "registerPanel/Rpass pw", "click " + form + "registerPanel/Register",
+            "wait", "frames 40", "set " + form + "loginPanel/User " + user, "set " + form + "loginPanel/Pass pw",
+            "click " + form + "loginPanel/Login", "wait", "frames 5");
+    }
+
+    /// <summary>From the welcome screen: draw, a left click at each screen point, a right click to end.</summary>
+    public static void Draw(params (int x, int y)[] points)
+    {
+        Run("click UIRoot/Canvas/UIWelcomePanel/btn/DrawHuxing", "frames 5");
+        foreach (var (x, y) in points) Run($"mouse {x} {y}", "down 0", "up 0", "frames 2");
+        Run("down 1", "up 1", "frames 5");
+    }
 }
