@@ -1,9 +1,11 @@
 #!/usr/bin/env bash
 # Starts the program against the server replacement (stubs/Server): builds both, starts the server on a
 # free loopback port, runs the Player with http_proxy pointing at it, and stops the server when the
-# Player ends. Input lines for the Player are read from standard input. DATA_DIR keeps what the run adds.
+# Player ends. Input lines for the Player are read from standard input. DATA_DIR keeps what the run adds
+# (the server's data, and the Player's persistent data in DATA_DIR/persistent).
 set -euo pipefail
 cd "$(dirname "$0")"
+bash stubs/Native/setup.sh
 dotnet build stubs/Server/Server.csproj --nologo -v q -o stubs/Server/bin/run >/dev/null
 dotnet build Player --nologo -v q >/dev/null
 data="${DATA_DIR:-$(mktemp -d -t designhub-data-XXXXXX)}"
@@ -19,4 +21,4 @@ for _ in $(seq 100); do
 done
 [ -n "$port" ] || { echo "server did not start" >&2; exit 1; }
 echo "server on 127.0.0.1:$port, data in $data" >&2
-http_proxy="http://127.0.0.1:$port" HTTP_PROXY="http://127.0.0.1:$port" no_proxy= NO_PROXY= dotnet run --project Player --no-build "$@"
+UNITY_PERSISTENT_DATA="$data/persistent" http_proxy="http://127.0.0.1:$port" HTTP_PROXY="http://127.0.0.1:$port" no_proxy= NO_PROXY= dotnet run --project Player --no-build "$@"

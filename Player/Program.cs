@@ -1,7 +1,10 @@
 // The host: starts scene "Login", runs the frame loop and feeds the typed input (one command a line):
-// click PATH | set PATH VALUE | mouse X Y | down N | up N | key NAME | frames N | wait | tree [PATH] | quit
+// click PATH | set PATH VALUE | mouse X Y | down N | up N | key NAME | frames N | wait | tree [PATH] |
+// file PATH (the file the next open-file dialog picks) | quit
 using System;
 using System.Globalization;
+using System.IO;
+using System.Runtime.InteropServices;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -10,8 +13,13 @@ using UnityEngine.UI;
 
 public static class Program
 {
+    // The open-file dialog's stand-in (stubs/Native/comdlg32.c): the next GetOpenFileName answers with this path.
+    [DllImport("Comdlg32.dll")]
+    static extern void SetOpenFileAnswer(string path);
+
     public static int Main(string[] args)
     {
+        Directory.CreateDirectory("C:"); // the folder of "C:/log.txt", which src/RegainHouseMgr.cs writes
         Scenes.Register();
         SceneManager.LoadScene("Login");
         Frames(3);
@@ -50,6 +58,7 @@ public static class Program
             case "frames": Frames(int.Parse(w[1])); return true;
             case "wait": Wait(); return true;
             case "tree": output.Write(Tree(rest)); return true;
+            case "file": SetOpenFileAnswer(Path.GetFullPath(rest)); return true;
             case "quit": return false;
             default: output.WriteLine("unknown command: " + w[0]); return true;
         }

@@ -17,6 +17,7 @@ public static class Harness
         while (!File.Exists(Path.Combine(dir, "Assembly-CSharp.csproj"))) dir = Path.GetDirectoryName(dir);
         Root = dir;
         Directory.SetCurrentDirectory(Root);
+        Directory.CreateDirectory("C:"); // the folder of "C:/log.txt", which src/RegainHouseMgr.cs writes
         string temp = Directory.CreateTempSubdirectory("design-tests-").FullName;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Path.Combine(temp, "persistent"));
         StartServer(Path.Combine(temp, "server"));

@@ -1,6 +1,7 @@
 // Stands in for the download host: pictures (blank PNGs of the size named in their address), uploaded
 // pictures, and model bundles in the stand-in engine's AssetBundle format (UTF-8 asset names, one a line,
-// the first the main asset), AES-128/CBC/PKCS7-encrypted with data/bundle-key.txt as key and IV.
+// the first the main asset, followed by the good's "size" [width, depth, height] in mm as "WxDxH"),
+// AES-128/CBC/PKCS7-encrypted with data/bundle-key.txt as key and IV.
 using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
@@ -24,7 +25,8 @@ namespace DesignHubServer
             m = Regex.Match(path, @"^/files/bundle/(\d+)\.bundle$");
             if (m.Success && db.goods.FirstOrDefault(g => (int)g["id"] == int.Parse(m.Groups[1].Value)) is { } goods)
             {
-                var names = goods["asset"]?.AsArray().Select(a => (string)a) ?? new[] { "Goods_" + goods["id"] };
+                var names = (goods["asset"]?.AsArray().Select(a => (string)a) ?? new[] { "Goods_" + goods["id"] }).ToArray();
+                if (goods["size"] != null) names[0] += " " + string.Join("x", goods["size"].AsArray().Select(x => (int)x));
                 return (200, "application/octet-stream", Encrypt(Encoding.UTF8.GetBytes(string.Join("\n", names) + "\n"), db.bundleKey));
             }
             return (404, "text/plain", Encoding.UTF8.GetBytes("not found"));

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Application, Debug, Time, Random, SystemInfo and PlayerPrefs (kept in a file).
+// Stand-in for UnityEngine.Application (its paths absolute, from the working folder), Debug, Time, Random,
+// SystemInfo and PlayerPrefs (kept in a file).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,8 +9,8 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static string dataPath => "Assets";
-        public static string streamingAssetsPath => "Assets/StreamingAssets";
+        public static string dataPath => Path.GetFullPath("Assets");
+        public static string streamingAssetsPath => Path.GetFullPath("Assets/StreamingAssets");
         public static string persistentDataPath
         {
             get
@@ -17,7 +18,7 @@ namespace UnityEngine
                 string p = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA");
                 if (string.IsNullOrEmpty(p)) p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".unity-standin", "persistent");
                 Directory.CreateDirectory(p);
-                return p;
+                return Path.GetFullPath(p);
             }
         }
         public static string version => "1.0.0";
