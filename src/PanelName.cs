@@ -51,5 +51,6 @@ public enum PanelName
     UIWaterTank,
     UIWelcomePanel,
     UIYiGui,
+    UIYiGUI,
     UIYiMen,
 }

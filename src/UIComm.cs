@@ -20,6 +20,8 @@ public class UIComm : UIBase {
         GameMessage<MessageDef.UnitNavIson>.msgHandler += OnUnitNavIson;
         GameMessage<MessageDef.OnViewState>.msgHandler += OnPatternchange;
         m_poX = m_xunaRanBtn.gameObject.transform.localPosition.x;
+        transform.Find("yiguiBtn").GetComponent<Button>().onClick.AddListener(() => UIYiGUI.OnOpen(Define.DefaultType.YiGui));
+        transform.Find("chuguiBtn").GetComponent<Button>().onClick.AddListener(() => UIYiGUI.OnOpen(Define.DefaultType.ChuGui));
     }
 
     private void OnUnitNavIson(MessageDef.UnitNavIson arg) {

@@ -72,6 +72,17 @@ public class UIYiGUI : UIBase
         m_input.text = string.Empty;
     }
 
+    /// <summary> 进入衣柜/橱柜定制: the mirror of OnClose </summary>
+    public static void OnOpen(Define.DefaultType m_type)
+    {
+        Mess.OnViewState(EnumList.ViewType.ThreeD);
+        EnumList.payProject = m_type == Define.DefaultType.YiGui ? EnumList.PayProjec.YiGui : EnumList.PayProjec.ChuGui;
+        Define.defType = m_type;
+        Message_Deal.IsTagType(true, EnumList.m_mainState);
+        CommInter.OnOpenWindow(PanelName.UIYiGUI);
+        GameMessage<MessageDef.OnEditeDefine>.Dispatch(new MessageDef.OnEditeDefine { arg_type = m_type });
+    }
+
     void OnClose()
     {
 
@@ -87,7 +98,7 @@ public class UIYiGUI : UIBase
         Camera.main.GetComponent<Camera3D>().enabled = true;
 
         Alchemy.ClosetTools.ClearNeedDestoryCabinet();
-        CommInter.OnCloseWindow(PanelName.UIYiGui, true);
+        CommInter.OnCloseWindow(PanelName.UIYiGUI, true);
         UIManager.Instance.CloseWindow("UIYiGUI", true);
         Message_Deal.IsTagType(false, EnumList.m_mainState);
     }
