@@ -225,6 +225,8 @@ public class UICommonAttribute : UIBase
         {
             return;
         }
+        for (int j = m_seniorObj.transform.childCount - 1; j >= 0; j--)
+            DestroyImmediate(m_seniorObj.transform.GetChild(j).gameObject);
 
         //这个对象包含几个参数
         Dictionary<MessageDef.AdvParameters, MessageDef.ParaName> m_ParaDic = Para.attrDic;

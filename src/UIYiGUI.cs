@@ -76,6 +76,7 @@ public class UIYiGUI : UIBase
     public static void OnOpen(Define.DefaultType m_type)
     {
         Mess.OnViewState(EnumList.ViewType.ThreeD);
+        CameraCtr.ChangeProjection = false; // YiGuiViewCtr.On3D sets the projection itself
         EnumList.payProject = m_type == Define.DefaultType.YiGui ? EnumList.PayProjec.YiGui : EnumList.PayProjec.ChuGui;
         Define.defType = m_type;
         Message_Deal.IsTagType(true, EnumList.m_mainState);

@@ -172,7 +172,7 @@ public class YiGui_BanJianDownLoad : MonoBehaviour, IPointerDownHandler, IPointe
         }
 
         Destroy (pBar);
-        loadedObj.name += System.DateTime.Now;
+        loadedObj.name += System.DateTime.Now.Ticks;
         loadedObj.name = loadedObj.name.Replace ( "/" , string.Empty );
         loadedObj.name = loadedObj.name.Replace ( ":" , string.Empty );
         loadedObj.name = loadedObj.name.Replace ( " " , string.Empty );

@@ -134,15 +134,15 @@ public class DingZhi_UIControl
         dropdownItem.options.Add(tempData);
     }
 
-    public static IEnumerator LoadTexture(string ID = "", string m_str = "", int m_layer = 0, string m_parentID = "")
+    public static IEnumerator LoadTexture(string ID = "", string m_str = "", int m_layer = 0, string m_parentID = "", int m_page = 1)
     {
         string url = string.Empty;
         if (ID == string.Empty)
-            url = string.Format(IUrl.serach, m_str, currentType);
+            url = string.Format(IUrl.serach, m_str, currentType) + "&curpage=" + m_page;
         else
         {
             currentType = ID;
-            url = string.Format(IUrl.GetRalationGoodsByCate, ID, 1);
+            url = string.Format(IUrl.GetRalationGoodsByCate, ID, m_page);
         }
         WWW www = new WWW(url);
         yield return www;
@@ -159,7 +159,7 @@ public class DingZhi_UIControl
                     m_total = int.Parse(jsonMsg["page_count"].ToString());
                 else
                     m_total = int.Parse(jsonMsg["extend_data"]["page_total"].ToString());
-                CommonUtils.SetPageData(yigui_PageItem, 1, m_total);
+                CommonUtils.SetPageData(yigui_PageItem, m_page, m_total, (int m_id) => SystemEvt.StartCoroutineAction(LoadTexture(ID, m_str, 0, string.Empty, m_id)));
                 int m_count = jsonMsg.Count - 1;
                 WrapCotent.viewCount = m_count;
                 WrapCotent.setDataCount(m_count);
