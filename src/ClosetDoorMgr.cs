@@ -206,6 +206,7 @@ public class ClosetDoorMgr
                         metetialData.name = tempMat.name;
 
                         part.attrDic.Add(AttrType.converTheDoorMaterial, metetialData);
+                        part.attrDic.Add(AttrType.doorModel, new AttrData { obj = obj, texture2D = styleData.texture2D, name = "门板" });
 
                         AttrData handleMaterialData = new AttrData();
                         foreach (Transform door in item.Key.transform)

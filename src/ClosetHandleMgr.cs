@@ -75,6 +75,7 @@ public class ClosetHandleMgr
                 if (data.arg_obj)
                 {
                     data.arg_obj.transform.position = Get9Pos(SelectionMgr.selectedObj, data.arg_obj, newData.arg_position);
+                    data.arg_obj.transform.position += SelectionMgr.selectedObj.transform.rotation * (Vector3)newData.arg_dist * 0.001f;
                     data.arg_obj.transform.localEulerAngles = new Vector3(0, 0, newData.arg_angle);
                 }
 

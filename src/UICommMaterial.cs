@@ -50,7 +50,7 @@ public class UICommMaterial : UIBase {
         if (rawimage.texture) {
             mMyData.rawImg.texture = rawimage.texture;
             YiMenMgr.currentSelect = int.Parse(go.name);
-            ClosetHandleMgr.LoadHanldeModelAll(IUrl.goods_info + YiMenMgr.currentSelect, ClosetHandleMgr.handleParentList, mMyData.attrType);
+            ClosetHandleMgr.LoadHanldeModelAll(IUrl.goods_info + YiMenMgr.currentSelect, UICommonAttribute.handleParentList, mMyData.attrType);
             OnClose();
         }            
     }

@@ -28,10 +28,11 @@ public class CabinetTests
         return loaded;
     }
 
-    static void Click(GameObject go)
+    /// <summary>Left click on a point of the scene (the camera settles first: it may move while a drag ends).</summary>
+    static void Click(Vector3 point)
     {
-        var p = Camera.main.WorldToScreenPoint(go.transform.position);
-        Harness.Run($"mouse {p.x} {p.y}", "down 0", "frames 2", "up 0", "frames 3");
+        for (int i = 0; i < 2; i++) { var p = Camera.main.WorldToScreenPoint(point); Harness.Run($"mouse {p.x} {p.y}", "frames 1"); }
+        Harness.Run("down 0", "frames 2", "up 0", "frames 3");
     }
 
     static string Text(string path) => GameObject.Find(path).GetComponents<InputField>()[0].text;
@@ -64,7 +65,7 @@ public class CabinetTests
         Assert.True(Physics.Raycast(cab.transform.position, -cab.transform.forward, out var wall, 5, 1 << LayerMask.NameToLayer("WallLayer")));
         Assert.InRange(wall.distance, 0.27f, 0.3f);
 
-        Click(cab.transform.Find("diban-qian").gameObject);
+        Click(cab.transform.Find("diban-qian").position);
         Assert.Equal(cab, SelectionMgr.selectedObj);
         Assert.Equal("800", Text(Attr + "mObj/width/InputField"));
         Assert.Equal(2, GameObject.Find(Attr + "m_seniorObj").transform.childCount); // kick height, corner line
@@ -72,5 +73,20 @@ public class CabinetTests
         Assert.Equal(1.5f, cab.transform.localScale.x, 3);
         Assert.Equal("2600", Text(Attr + "mObj/height/InputField"));
         Assert.Equal(0.018f, cab.transform.Find("zuoceban").localScale.x * cab.transform.localScale.x, 4);
+    }
+
+    [Fact]
+    public void ADoorStyleAndAHandlePickedInTheAttributePanelReplaceTheWardrobesDoorsAndHandles()
+    {
+        Enter("yiguiBtn");
+        var cab = Drop("7001", (920, 500), (1000, 500), (1100, 500));
+        Click(cab.transform.Find("diban-qian").position);
+        string rows = Attr + "styleLabelObj/UIStyleLabel(Clone)/", pick = "UIRoot/Canvas/UICommMaterial/m_wrapContent/";
+        Harness.Run("click " + rows + "btn", "frames 3", "click " + rows + "parentTrans/3/btn", "wait", "click " + pick + "6686", "wait", "frames 3");
+        Assert.Equal(2, cab.GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("Handle_6686")));
+        Harness.Run("click " + rows + "parentTrans/0/btn", "wait", "click " + pick + "7201", "wait", "frames 3");
+        var doors = cab.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("pingbanmen")).ToList();
+        Assert.Equal(new[] { "pingbanmen_7201(Clone)", "pingbanmen_7201(Clone)" }, doors.Select(d => d.name));
+        Assert.All(doors, d => Assert.NotNull(d.Find("Handle_6686(Clone)")));
     }
 }

@@ -167,7 +167,7 @@ namespace Alchemy
                     SpaceAlgrim.RoByMtx(boxSize, rotation, inverse: true, abs: true) : boxSize;
 
             Vector3 pos = worldSpace ? SpaceAlgrim.RoByMtx(obj.transform.position, rotation,
-                inverse: false, abs: false) : obj.transform.position;
+                inverse: true, abs: false) : obj.transform.position;
 
             Vector3 boxCenter = bc ? bc.center : Vector3.zero;
             sp.xMinus = pos.x - boxSize.x / 2.0f + boxCenter.x;
