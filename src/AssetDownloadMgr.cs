@@ -36,6 +36,11 @@ public class AssetDownloadMgr
     private static IEnumerator LoadM_P2(string json, LoadModelCpl func, object data)
     {
         JsonData jsonObj = LitJson.JsonMapper.ToObject(json);
+        if (jsonObj["code"].ToString() == "100")
+        {
+            UFrame.ZDebug(new object[] { "return code == 100" });
+            yield break;
+        }
         JsonData arr = jsonObj["data"]["package"];
         string m_name = jsonObj["data"]["name"].ToString();
 

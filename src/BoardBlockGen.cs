@@ -437,7 +437,7 @@ public class BoardBlockGen
                                 {
 
 
-                                    Vector3 vertex = objs[i].transform.GetChild(j).localToWorldMatrix * new Vector4(meshvertices[k].x, meshvertices[k].y, meshvertices[k].z, 1);
+                                    Vector3 vertex = objs[i].transform.GetChild(j).GetChild(d).localToWorldMatrix * new Vector4(meshvertices[k].x, meshvertices[k].y, meshvertices[k].z, 1);
 
                                     if (vertex.y < maxY - 0.03f)
                                     {
@@ -464,6 +464,7 @@ public class BoardBlockGen
                                     }
                                 }
                             }
+                            continue;
                         }
                         else
                         {

@@ -25,7 +25,7 @@ public class BoardHole : MonoBehaviour
                     // A missing collider ends the whole method, so later children and cabinets get
                     // no holes.
                     if(bc == null) { return; }
-                    cb.transform.localPosition = Vector3.zero;
+                    cb.transform.localPosition = bc.center;
                     cb.transform.localScale = bc.bounds.size;
 
                     GetComponent<MeshFilter>().sharedMesh = CSG.Subtract(gameObject, cb, false, false);

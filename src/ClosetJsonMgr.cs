@@ -158,7 +158,7 @@ public  class ClosetJsonMgr {
 			FrameSize frameSize = ClosetTools.CalculateFrameSize(obj);
 			BoxCollider bc = obj.AddComponent<BoxCollider>();
 			bc.size = frameSize.size;
-			bc.center -= frameSize.offset;
+			bc.center = frameSize.center - frameSize.offset;
 			float minAxis = GetMinSize(obj);
 			closet.minAxis = minAxis;
 			closet.oriSize = frameSize.size;

@@ -60,7 +60,7 @@ public class ClosetOpenDrawer
 
     void ClickOpen()
     {
-
+        OpenOrClose(curDrawer);
     }
 
 

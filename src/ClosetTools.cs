@@ -25,7 +25,11 @@ public class UI_OpenDoor
 
     void Click()
     {
-        if (ClickEvt != null)
+        if (ClosetTools.GetData(SelectionMgr.selectedObj).type == BoxType.Drawer)
+        {
+            if (UI_OpenDrawer.ClickEvt != null) UI_OpenDrawer.ClickEvt();
+        }
+        else if (ClickEvt != null)
         {
             ClickEvt();
         }

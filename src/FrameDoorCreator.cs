@@ -18,6 +18,11 @@ public class FrameDoorCreator
 
     void ConfirmHdl(int modelID, EnumList.Shannumber number)
     {
+        if (!SelectionMgr.selectedFrame)
+        {
+            CommonUtils.SetTips(true, "请选择框架");
+            return;
+        }
         AssetDownloadMgr.LoadModel(script.common.IUrl.goods_info + modelID, LoadCpl);
     }
 

@@ -419,6 +419,7 @@ public class SelectionMgr
                 switch (boxData.type)
                 {
                     case BoxType.Door:
+                    case BoxType.Drawer:
                         UI_OpenDoor.Show(true, UI_OpenDoor.ShowPos.MousePos);
                         break;
                     default:

@@ -50,6 +50,7 @@ public class UICommMaterial : UIBase {
         if (rawimage.texture) {
             mMyData.rawImg.texture = rawimage.texture;
             YiMenMgr.currentSelect = int.Parse(go.name);
+            GameMessage<MessageDef.PartAttrStruct>.Dispatch(new MessageDef.PartAttrStruct { arg_partType = PartType.none, arg_attrType = mMyData.attrType, arg_attr = new AttrData { id = go.name, texture2D = rawimage.texture as Texture2D } });
             ClosetHandleMgr.LoadHanldeModelAll(IUrl.goods_info + YiMenMgr.currentSelect, UICommonAttribute.handleParentList, mMyData.attrType);
             OnClose();
         }            

@@ -36,18 +36,11 @@ public class CabinetTests : System.IDisposable
         ((System.Collections.IDictionary)typeof(SelectionMgr).GetField("dicCallback", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
     }
 
-    /// <summary>Logged in, the catalogue loaded (its last groups are built over frames without downloads: 'wait' may end first).</summary>
-    static void Start()
-    {
-        DropFormerManagers();
-        Harness.EnterMain();
-        for (int i = 0; i < 30 && Harness.Panel("UIWelcomePanel") == null; i++) Harness.Run("frames 5", "wait");
-    }
-
     /// <summary>A room drawn, then the mode of that UIComm button entered.</summary>
     static void Enter(string button)
     {
-        Start();
+        DropFormerManagers();
+        Harness.EnterMain();
         Harness.Draw((700, 300), (1100, 300), (1100, 700), (700, 700), (700, 300));
         Harness.Run("click UIRoot/Canvas/UIComm/" + button, "wait", "frames 40");
     }
@@ -69,12 +62,15 @@ public class CabinetTests : System.IDisposable
         Harness.Run("down 0", "frames 2", "up 0", "frames 3");
     }
 
+    static (int, int) At(float x, float y, float z) { var p = Camera.main.WorldToScreenPoint(new Vector3(x, y, z)); return ((int)p.x, (int)p.y); }
+
     static string Text(string path) => GameObject.Find(path).GetComponents<InputField>()[0].text;
 
     [Fact]
     public void EachModeOpensItsPanelAndListsItsCatalogue()
     {
-        Start();
+        DropFormerManagers();
+        Harness.EnterMain();
         Harness.Run("click UIRoot/Canvas/UIComm/yiguiBtn", "wait", "frames 5");
         Assert.Equal(EnumList.PayProjec.YiGui, EnumList.payProject);
         Assert.Equal("7001,7002,7003", Items());
@@ -122,5 +118,68 @@ public class CabinetTests : System.IDisposable
         var doors = cab.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("pingbanmen")).ToList();
         Assert.Equal(new[] { "pingbanmen_7201(Clone)", "pingbanmen_7201(Clone)" }, doors.Select(d => d.name));
         Assert.All(doors, d => Assert.NotNull(d.Find("Handle_6686(Clone)")));
+    }
+
+    [Fact]
+    public void OpenAllSwingsEachDoorOnItsHingeAndSlidesTheDrawerWhichItsButtonClosesAgain()
+    {
+        Enter("yiguiBtn");
+        var cab = Drop("7002", (920, 500), (1000, 500), (1100, 500));
+        var door = cab.transform.Find("pingbanmen_1");
+        var drawer = cab.transform.Find("chouti_1");
+        Click(cab.transform.Find("diban-qian").position);
+        Vector3 doorShut = door.position, shut = drawer.position;
+        Harness.Run("click " + Panel + "UIYIGUiTools/m_btnOpenDoor", "frames 110");
+        Assert.Equal(100f, Mathf.Abs(((door.eulerAngles.y - cab.transform.eulerAngles.y + 540) % 360) - 180), 0);
+        Assert.True(Vector3.Distance(door.position, doorShut) < 0.35f, "turned on its own edge");
+        Assert.Equal(0.4f, Vector3.Dot(drawer.position - shut, cab.transform.forward), 3);
+
+        Harness.Run("click " + Panel + "UIYIGUiTools/m_btnBoard");
+        Click(drawer.Find("choutimenban").position);
+        Assert.Same(drawer.gameObject, SelectionMgr.selectedObj);
+        Harness.Run("click UIRoot/Canvas/BtnOpen(Clone)", "frames 110");
+        Assert.True(Vector3.Distance(shut, drawer.position) < 0.001f, "closed");
+    }
+
+    [Fact]
+    public void ASlidingDoorGoesIntoTheSelectedFrameOnceOneIsPicked()
+    {
+        Enter("yiguiBtn");
+        var frame = Drop("7003", (920, 500), (1000, 500), (1100, 500));
+        Click(frame.transform.Find("difengban").position);
+        Harness.Run("click " + Panel + "UIYIGUiTools/m_shengchengTrans/yimenBtn", "frames 3", "click UIRoot/Canvas/UISureAndCancle/sure", "frames 3");
+        Harness.Run("click UIRoot/Canvas/UIYiMen/sureBtn", "wait"); // nothing picked yet: the server knows no good 0
+        Assert.Empty(EngineHost.Exceptions);
+        Harness.Run("click " + Panel + "UIYIGUiTools/m_shengchengTrans/yimenBtn", "frames 3", "click UIRoot/Canvas/UISureAndCancle/sure", "frames 3",
+            "click UIRoot/Canvas/UIYiMen/materialBtn", "wait", "click UIRoot/Canvas/UICommMaterial/m_wrapContent/7501", "wait", "click UIRoot/Canvas/UIYiMen/sureBtn", "wait");
+        var panels = frame.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("89_Door")).ToList();
+        Assert.Equal(2, panels.Count);
+        Assert.All(panels, p => Assert.Equal(0.782f, Mathf.Max(p.GetComponent<BoxCollider>().bounds.size.x, p.GetComponent<BoxCollider>().bounds.size.z), 3)); // half the base board each
+    }
+
+    [Fact]
+    public void AWorktopCoversTwoBaseUnitsAndIsCutForTheSinkPickedInItsPanel()
+    {
+        Enter("chuguiBtn");
+        var a = Drop("7101", (920, 500), At(2.5f, 0.4f, 1.4f), At(2.6f, 0.4f, 1.4f));
+        var b = Drop("7101", (920, 500), At(2.5f, 0.4f, 0.9f), At(2.6f, 0.4f, 0.85f));
+        Click(a.transform.Find("diban-qian").position);
+        Harness.Run("click " + Panel + "UIYIGUiTools/m_shengchengTrans/IsWaterTank", "frames 3", "click UIRoot/Canvas/UISureAndCancle/sure", "frames 3",
+            "click UIRoot/Canvas/UIWaterTank/styleBtn", "wait", "click UIRoot/Canvas/UICommMaterial/m_wrapContent/6007", "wait", "click UIRoot/Canvas/UIWaterTank/sureBtn", "wait");
+        var sink = a.transform.Find("chutai36").GetComponent<BoxCollider>();
+        Assert.Equal(0.5f, sink.size.x, 3); // the picked sink, not the panel's first (6005, 600 wide)
+
+        Harness.Run("click " + Panel + "UIYIGUiTools/m_shengchengTrans/taimianBtn", "frames 3", "set UIRoot/Canvas/UISureAndCancle/multiSeleTogg true");
+        Click(a.transform.Find("diban-qian").position);
+        Click(b.transform.Find("diban-qian").position);
+        Harness.Run("click UIRoot/Canvas/UISureAndCancle/sure", "frames 3", "click UIRoot/Canvas/UITaiMian/sureBtn", "wait");
+        var top = EngineHost.RootObjects().Single(r => r.name == "taimian");
+        var size = top.GetComponent<MeshRenderer>().bounds.size;
+        Assert.Equal(1.24f, Mathf.Max(size.x, size.z), 2); // two 600 units and 20 over each end
+        Assert.Equal(0.92f, top.transform.position.y, 3);  // on the units' tops
+        top.GetComponent<MeshCollider>().sharedMesh = top.GetComponent<MeshFilter>().sharedMesh;
+        bool Covers(Vector3 p) => Physics.Raycast(new Ray(new Vector3(p.x, 2, p.z), Vector3.down), out var hit, 3, 1 << LayerMask.NameToLayer("Closet")) && hit.collider.gameObject == top;
+        Assert.False(Covers(sink.bounds.center), "cut for the sink");
+        Assert.True(Covers(b.transform.position));
     }
 }
