@@ -593,7 +593,7 @@ public class SelectionMgr
         }
     }
 
-    void Clear()
+    public void Clear()
     {
         if (EnumList.payProject == EnumList.PayProjec.YiGui || EnumList.m_EngineState == EnumList.EngineType.LOGIN)
         {

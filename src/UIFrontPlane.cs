@@ -25,6 +25,7 @@ public class UIFrontPlane : UIBase {
         m_sureBtn.interactable = false;
         m_sureBtn.onClick.AddListener(OnSure);
         m_cancleBtn.onClick.AddListener(OnCancle);
+        OnInit();
     }
 
     private void OnInit() {

@@ -49,6 +49,7 @@ public class UIYIGUiTools:MonoBehaviour
         SetTogg(m_FrontBtn);
         SetTogg(m_topBtn);
         Alchemy.UFrame.IsPatternEvt += OnIsPattern;
+        Alchemy.UFrame.YiGuiCabinetsShowEvt += OnShowLayers;
         Alchemy.UFrame.IsPatternEvt(EnumList.YiGuiView.SanD);
     }
 
@@ -100,13 +101,13 @@ public class UIYIGUiTools:MonoBehaviour
         switch (togg.name)
         {
 
-            case "3DBtn":
+            case "m_3dBtn":
                 Alchemy.UFrame.IsPatternEvt(EnumList.YiGuiView.SanD);
                 break;
-            case "topBtn":
+            case "m_topBtn":
                 Alchemy.UFrame.IsPatternEvt(EnumList.YiGuiView.Top);
                 break;
-            case "frontBtn":
+            case "m_FrontBtn":
                 Alchemy.UFrame.IsPatternEvt(EnumList.YiGuiView.Front);
                 CommInter.OnOpenWindow(PanelName.UIFrontPlane, null);
                 break;
@@ -121,6 +122,18 @@ public class UIYIGUiTools:MonoBehaviour
     void OnCabinetsShow(bool m_ison, int m_index)
     {
         Alchemy.UFrame.YiGuiCabinetsShowEvt((EnumList.CabinetsShow)m_index, m_ison);
+    }
+
+    // 显隐: the layers of that kind in the main camera's culling mask
+    void OnShowLayers(EnumList.CabinetsShow m_show, bool m_ison)
+    {
+        int[] layers = m_show == EnumList.CabinetsShow.Cabinets ? new[] { LyMgr.L_Closet, LyMgr.L_Frame, LyMgr.L_Board }
+            : m_show == EnumList.CabinetsShow.wall ? new[] { LyMgr.L_WallLayer }
+            : m_show == EnumList.CabinetsShow.doorsAndWindows ? new[] { LyMgr.L_Jiaju_wall }
+            : m_show == EnumList.CabinetsShow.ceiling ? new[] { LyMgr.L_RoofLayer, LyMgr.L_Jiaju_roof }
+            : new[] { LyMgr.L_Jiaju_floor };
+        foreach (int layer in layers)
+            Camera.main.cullingMask = m_ison ? Camera.main.cullingMask | 1 << layer : Camera.main.cullingMask & ~(1 << layer);
     }
 
     // 进入衣柜模式
@@ -200,8 +213,7 @@ public class UIYIGUiTools:MonoBehaviour
     {
         CommInter.OnOpenWindow(PanelName.UICommonTips, new UICommonTipData("温馨提示", "是否清空当前界面所有衣柜？", string.Empty, TipsType.sureAndCancel, null, () =>
          {
-            CommonUtils.SetErrorLog("这里应该没执行");
-             SystemEvt.CleanData();
+             SelectionMgr.Instance.Clear();
          }));
 
     }
@@ -209,6 +221,7 @@ public class UIYIGUiTools:MonoBehaviour
     private void OnDestroy()
     {
         Alchemy.UFrame.IsPatternEvt -= OnIsPattern;
+        Alchemy.UFrame.YiGuiCabinetsShowEvt -= OnShowLayers;
         if (YiMenMgr.UImgr != null)
             YiMenMgr.UImgr -= UIctr;
     }

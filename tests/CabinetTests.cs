@@ -14,20 +14,21 @@ public class CabinetTests : System.IDisposable
         DropFormerManagers();
     }
 
-    const string Panel = "UIRoot/Canvas/UIYiGUI/", Attr = "UIRoot/Canvas/UICommonAttribute/";
+    const string Panel = "UIRoot/Canvas/UIYiGUI/", Tools = Panel + "UIYIGUiTools/", Attr = "UIRoot/Canvas/UICommonAttribute/";
 
     static string Items() => string.Join(",", GameObject.Find(Panel + "m_wrapCotent").GetComponentsInChildren<YiGui_BanJianDownLoad>().Select(d => d.name));
 
     /// <summary>
     /// The managers that SystemInit makes at each Main scene live in static events and SelectionMgr's callback
-    /// table: the program loads Main once, the tests once each, so a former test's managers are dropped first.
+    /// table: the program loads Main once, the tests once each, so a former test's managers (and the handlers of
+    /// its destroyed objects) are dropped first.
     /// </summary>
     static void DropFormerManagers()
     {
         var managers = new[] { typeof(ClosetDrag), typeof(ClosetScale), typeof(FrameDoorCreator), typeof(WaterTankCreator), typeof(SelectionMgr),
             typeof(ClosetHandleMgr), typeof(UI_OpenDoor), typeof(UI_OpenDrawer), typeof(ClosetOpenDoor), typeof(ClosetOpenDrawer), typeof(BoundsLine),
             typeof(PillarScale), typeof(ClosetDoorMgr), typeof(ClosetAttrMgr), typeof(ClosetDrawerAttr), typeof(Message_Deal) };
-        bool Former(System.Delegate d) { for (var t = d.Target?.GetType(); t != null; t = t.DeclaringType) if (managers.Contains(t)) return true; return false; }
+        bool Former(System.Delegate d) { if (d.Target is Object o && o == null) return true; for (var t = d.Target?.GetType(); t != null; t = t.DeclaringType) if (managers.Contains(t)) return true; return false; }
         var types = typeof(SystemInit).Assembly.GetTypes();
         foreach (var type in types.Where(t => !t.ContainsGenericParameters).Concat(types.Select(t => { try { return typeof(GameMessage<>).MakeGenericType(t); } catch { return null; } }).Where(t => t != null)))
             foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(System.Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.FieldType.ContainsGenericParameters))
@@ -129,12 +130,12 @@ public class CabinetTests : System.IDisposable
         var drawer = cab.transform.Find("chouti_1");
         Click(cab.transform.Find("diban-qian").position);
         Vector3 doorShut = door.position, shut = drawer.position;
-        Harness.Run("click " + Panel + "UIYIGUiTools/m_btnOpenDoor", "frames 110");
+        Harness.Run("click " + Tools + "m_btnOpenDoor", "frames 110");
         Assert.Equal(100f, Mathf.Abs(((door.eulerAngles.y - cab.transform.eulerAngles.y + 540) % 360) - 180), 0);
         Assert.True(Vector3.Distance(door.position, doorShut) < 0.35f, "turned on its own edge");
         Assert.Equal(0.4f, Vector3.Dot(drawer.position - shut, cab.transform.forward), 3);
 
-        Harness.Run("click " + Panel + "UIYIGUiTools/m_btnBoard");
+        Harness.Run("click " + Tools + "m_btnBoard");
         Click(drawer.Find("choutimenban").position);
         Assert.Same(drawer.gameObject, SelectionMgr.selectedObj);
         Harness.Run("click UIRoot/Canvas/BtnOpen(Clone)", "frames 110");
@@ -147,10 +148,10 @@ public class CabinetTests : System.IDisposable
         Enter("yiguiBtn");
         var frame = Drop("7003", (920, 500), (1000, 500), (1100, 500));
         Click(frame.transform.Find("difengban").position);
-        Harness.Run("click " + Panel + "UIYIGUiTools/m_shengchengTrans/yimenBtn", "frames 3", "click UIRoot/Canvas/UISureAndCancle/sure", "frames 3");
+        Harness.Run("click " + Tools + "m_shengchengTrans/yimenBtn", "frames 3", "click UIRoot/Canvas/UISureAndCancle/sure", "frames 3");
         Harness.Run("click UIRoot/Canvas/UIYiMen/sureBtn", "wait"); // nothing picked yet: the server knows no good 0
         Assert.Empty(EngineHost.Exceptions);
-        Harness.Run("click " + Panel + "UIYIGUiTools/m_shengchengTrans/yimenBtn", "frames 3", "click UIRoot/Canvas/UISureAndCancle/sure", "frames 3",
+        Harness.Run("click " + Tools + "m_shengchengTrans/yimenBtn", "frames 3", "click UIRoot/Canvas/UISureAndCancle/sure", "frames 3",
             "click UIRoot/Canvas/UIYiMen/materialBtn", "wait", "click UIRoot/Canvas/UICommMaterial/m_wrapContent/7501", "wait", "click UIRoot/Canvas/UIYiMen/sureBtn", "wait");
         var panels = frame.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("89_Door")).ToList();
         Assert.Equal(2, panels.Count);
@@ -164,12 +165,12 @@ public class CabinetTests : System.IDisposable
         var a = Drop("7101", (920, 500), At(2.5f, 0.4f, 1.4f), At(2.6f, 0.4f, 1.4f));
         var b = Drop("7101", (920, 500), At(2.5f, 0.4f, 0.9f), At(2.6f, 0.4f, 0.85f));
         Click(a.transform.Find("diban-qian").position);
-        Harness.Run("click " + Panel + "UIYIGUiTools/m_shengchengTrans/IsWaterTank", "frames 3", "click UIRoot/Canvas/UISureAndCancle/sure", "frames 3",
+        Harness.Run("click " + Tools + "m_shengchengTrans/IsWaterTank", "frames 3", "click UIRoot/Canvas/UISureAndCancle/sure", "frames 3",
             "click UIRoot/Canvas/UIWaterTank/styleBtn", "wait", "click UIRoot/Canvas/UICommMaterial/m_wrapContent/6007", "wait", "click UIRoot/Canvas/UIWaterTank/sureBtn", "wait");
         var sink = a.transform.Find("chutai36").GetComponent<BoxCollider>();
         Assert.Equal(0.5f, sink.size.x, 3); // the picked sink, not the panel's first (6005, 600 wide)
 
-        Harness.Run("click " + Panel + "UIYIGUiTools/m_shengchengTrans/taimianBtn", "frames 3", "set UIRoot/Canvas/UISureAndCancle/multiSeleTogg true");
+        Harness.Run("click " + Tools + "m_shengchengTrans/taimianBtn", "frames 3", "set UIRoot/Canvas/UISureAndCancle/multiSeleTogg true");
         Click(a.transform.Find("diban-qian").position);
         Click(b.transform.Find("diban-qian").position);
         Harness.Run("click UIRoot/Canvas/UISureAndCancle/sure", "frames 3", "click UIRoot/Canvas/UITaiMian/sureBtn", "wait");
@@ -181,5 +182,43 @@ public class CabinetTests : System.IDisposable
         bool Covers(Vector3 p) => Physics.Raycast(new Ray(new Vector3(p.x, 2, p.z), Vector3.down), out var hit, 3, 1 << LayerMask.NameToLayer("Closet")) && hit.collider.gameObject == top;
         Assert.False(Covers(sink.bounds.center), "cut for the sink");
         Assert.True(Covers(b.transform.position));
+    }
+
+    [Fact]
+    public void TheViewTogglesSwitchTheCameraAndTheShowTogglesHideTheirLayers()
+    {
+        Enter("yiguiBtn");
+        Harness.Run("set " + Tools + "m_topBtn true", "frames 3");
+        Assert.True(Camera.main.orthographic && Camera.main.transform.eulerAngles.x == 90, "top view");
+        Harness.Run("set " + Tools + "m_3dBtn true", "frames 3");
+        Assert.False(Camera.main.orthographic);
+        Harness.Run("set " + Tools + "m_FrontBtn true", "frames 3");
+        Assert.True(Camera.main.orthographic, "the front view's wall picker looks from above");
+        Harness.Run("click UIRoot/Canvas/UIFrontPlane/m_cancleBtn", "frames 2");
+        Harness.Run("set " + Tools + "m_showStateTrans/wall false", "frames 2");
+        Assert.Equal(0, Camera.main.cullingMask & 1 << LayerMask.NameToLayer("WallLayer"));
+        Harness.Run("set " + Tools + "m_showStateTrans/wall true", "frames 2");
+        Assert.NotEqual(0, Camera.main.cullingMask & 1 << LayerMask.NameToLayer("WallLayer"));
+    }
+
+    [Fact]
+    public void UndoHidesTheLastCabinetAndRedoBringsItBack()
+    {
+        Enter("yiguiBtn");
+        var cab = Drop("7001", (920, 500), (1000, 500), (1100, 500));
+        Harness.Run("click " + Tools + "m_btnRevoke", "frames 2");
+        Assert.False(cab.activeSelf);
+        Harness.Run("click " + Tools + "m_btnRecover", "frames 2");
+        Assert.True(cab.activeSelf);
+    }
+
+    [Fact]
+    public void ClearRemovesTheWardrobesAndKeepsTheRoom()
+    {
+        Enter("yiguiBtn");
+        var cab = Drop("7001", (920, 500), (1000, 500), (1100, 500));
+        Harness.Run("click " + Tools + "mClearBtn", "frames 2", "click UIRoot/Canvas/UICommonTips/m_bg/btn1", "frames 2");
+        Assert.True(cab == null, "wardrobe gone");
+        Assert.NotNull(GameObject.Find("Room0wall2"));
     }
 }
