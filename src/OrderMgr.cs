@@ -38,7 +38,7 @@ public class OrderMgr
 
      private static void SetDistanceTime(object source, System.Timers.ElapsedEventArgs e)
     {
-        if(RegainHouseMgr.backmgr != RegainHouseMgr.BackMgr.close)
+        if(!string.IsNullOrEmpty(PlaneUIMgr.BaseInfo.planeName))
         {
             autoSO = AutoSaveOrder.open;
         }else{
@@ -53,6 +53,7 @@ public class OrderMgr
             if(EnumList.mType != EnumList.ViewType.TwoD && DataMgr.AllModelInfoList.Count > 0)
             {
                 autoSO = AutoSaveOrder.close;
+                SystemEvt.StartCoroutineAction(SaveOrder());
             }
         }
     }
@@ -76,10 +77,15 @@ public class OrderMgr
         CommonUtils.SetTips(true, "数据处理中...",true);
         CreatTopCAD();
         JieGouMgr.JieGouObjOrder();//创建结构物体保存
+        SpellingOrder.CleanData();
+        foreach (var yz in MatData.yzInfo)//拼砖数据记录
+            SpellingOrder.GetData(yz.Value.thisObj.transform.parent.name, ((int)yz.Value.matInfo.programMapType).ToString(), string.Join("&", yz.Value.texturIds), yz.Key);
         string orderDesign = Alchemy.ClosetTools.AddCabinetJsonDataToServer();
         IEnumerator iDetail = UpToService(Detail(), Goods(),orderDesign);
         while (iDetail.MoveNext())
             yield return Message_Deal.IEwaitForEndOfFrame;
+        if (QuitAppMgr.quitAfterSave)
+            Application.Quit();
     }
 
     public static void CreatTopCAD()
@@ -91,6 +97,7 @@ public class OrderMgr
         //设置camera参数
         GameObject go = new GameObject("TopCamera");
         mCamera = go.AddComponent<Camera>();
+        UFrame tempFrame = UFrame.inst;
         go.AddComponent<UFrame>();
 
         Action tempsline = UFrame.DrawSizeLineEvt;
@@ -116,7 +123,11 @@ public class OrderMgr
         mCamera.orthographicSize = maxLength / 2f + DHConfig.slOffset / 2f + 0.4f;
         mCamera.depth = -2;
         Texture2D mTex = ShareFunction.CaptureCamera(mCamera, new Rect(0, 0, size.x, size.y));
-        GameObject.Destroy(mCamera);
+        Action tempDestroy = UFrame.DestroyEvt;//临时的UFrame不触发销毁事件
+        UFrame.DestroyEvt = null;
+        GameObject.DestroyImmediate(go);
+        UFrame.DestroyEvt = tempDestroy;
+        UFrame.inst = tempFrame;
         CommonUtils.CADtex = mTex;
         CadData = Convert.ToBase64String(mTex.EncodeToJPG());
         HouseMng.SetRoomUIActive(tempActive);
@@ -257,25 +268,21 @@ public class OrderMgr
             if (PlaneUIMgr.BaseInfo.telphone != null)
             {
                 form.AddField("mobile", PlaneUIMgr.BaseInfo.telphone);
-                form.AddField("room_type_id", LoginSucces.orderID.ToString());
                 form.AddField("accept_name", PlaneUIMgr.BaseInfo.UserName);
-
-                form.AddField("built_area", PlaneUIMgr.PlaneInfo.text_build);
-                form.AddField("house_type", PlaneUIMgr.PlaneInfo.buildType == null?string.Empty : PlaneUIMgr.PlaneInfo.buildType);
-                form.AddField("room_style_id", PlaneUIMgr.BaseInfo.fengge == null ? string.Empty : PlaneUIMgr.BaseInfo.fengge);
-                form.AddField("room_type_id", PlaneUIMgr.BaseInfo.houseType == null ? string.Empty : PlaneUIMgr.BaseInfo.houseType);
-                form.AddField("village_id", PlaneUIMgr.PlaneInfo.propertiesType == null ? string.Empty : PlaneUIMgr.PlaneInfo.propertiesType);
             }
+            form.AddField("built_area", PlaneUIMgr.PlaneInfo.text_build);
+            form.AddField("house_type", PlaneUIMgr.PlaneInfo.buildType == null?string.Empty : PlaneUIMgr.PlaneInfo.buildType);
+            form.AddField("room_style_id", PlaneUIMgr.BaseInfo.fengge == null ? string.Empty : PlaneUIMgr.BaseInfo.fengge);
+            form.AddField("room_type_id", PlaneUIMgr.BaseInfo.houseType == null ? string.Empty : PlaneUIMgr.BaseInfo.houseType);
+            form.AddField("village_id", PlaneUIMgr.PlaneInfo.propertiesType == null ? string.Empty : PlaneUIMgr.PlaneInfo.propertiesType);
 
             WWWForm door = new WWWForm();
             if (LoginSucces.tokens != null)
             {
                 door.AddField("token", LoginSucces.tokens);
             }
-            door.AddField("orderId", LoginSucces.orderID.ToString());
             door.AddField("json", orderDesign);
             WWW www1 = new WWW(IUrl.service, form);
-            WWW www2 = new WWW(IUrl.yigui_order, door);
             while(!www1.isDone)
             {
                 string str = "上传进度"+(www1.uploadProgress*100).ToString("F0") + "%";
@@ -287,11 +294,7 @@ public class OrderMgr
                 }
                 yield return false;
             }
-            if(www1.MoveNext() || www2.MoveNext())
-            {
-                yield return Message_Deal.IEwaitForEndOfFrame;
-            }
-            if (www1.isDone && www1.error == null && www2.isDone && www2.error == null)
+            if (www1.isDone && www1.error == null)
             {
                 JsonData data = JsonMapper.ToObject(www1.text);
                 if (data["code"].ToString() == "200")
@@ -309,9 +312,16 @@ public class OrderMgr
                         orderID =renderID =  LoginSucces.orderID;
                         saveNum = SaveNum.more;
                     }
+                    //柜子和拼砖数据随订单ID上传
+                    door.AddField("orderId", LoginSucces.orderID.ToString());
+                    WWW www2 = new WWW(IUrl.yigui_order, door);
+                    while (!www2.isDone)
+                        yield return false;
+                    www2.Dispose();
+                    SpellingOrder.CreateJsonFile();
                     if (xuanRanPanelAnim.isCreateRenderingPanel)
                     {
-                        CommonUtils.SetCanvas().Find("UIComm/xuanran/xuanranPanel").GetComponent<xuanRanPanelAnim>().InitialRender();
+                        CommonUtils.SetCanvas().Find("UIComm/xuanran/xuanranPanel").GetComponent<xuanRanPanelAnim>().EnterAnimation();
                         RenderSet.CreateRenderPlane();
                     }
                     yield return new WaitForSeconds(2);
@@ -324,7 +334,6 @@ public class OrderMgr
                 }
             }
             www1.Dispose();
-            www2.Dispose();
         }
         else
         {
@@ -758,6 +767,7 @@ public class QuitAppMgr
     static Action sh, si;
     static UICommonTipData.OnFunc1Btn sj;
     static UICommonTipData.OnFunc2Btn sk;
+    public static bool quitAfterSave = false;
 
     public static void QuitApp()
     {
@@ -766,7 +776,7 @@ public class QuitAppMgr
             if (RenderCtrl.rendCtrl != null && EnumList.payProject == EnumList.PayProjec.MVR)
             {
                 SystemEvt.StartCoroutineAction.Invoke(GameObject.Find("rendCtrl").GetComponent<RenderCtrl>().EndRend());
-                SystemEvt.updateEvt += VRCameraMgr.CloseVrSet;
+                VRCameraMgr.CloseVrSet();
                 SystemEvt.updateEvt -= VRCameraMgr.SetEnabled;           
                 EnumList.payProject = EnumList.PayProjec.NONE;
                 return;
@@ -797,6 +807,6 @@ public class QuitAppMgr
     private static void Quit()
     {
         CommonUtils.UISave("78.5", "82.6", "2", "1", "1", "1");
-        Application.Quit();                         //退出
+        quitAfterSave = true;                         //保存后退出
     }
 }

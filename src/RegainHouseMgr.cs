@@ -117,6 +117,8 @@ public class RegainHouseMgr
         CommonUtils.IsImportObj().gameObject.SetActive(true);
         DWMng.UI_Visible(true);
         CommInter.OnCloseWindow(PanelName.UIWaitFor, true);
+        if (ReadJSON.ContainsKey(data, "order_design"))
+            Alchemy.ClosetTools.RegainYGData(data["order_design"]);
     }
 
     //获取构件数据

@@ -197,8 +197,10 @@ public class RenderCtrl :MonoBehaviour {
 			}
 			else if(EnumList._renderType == EnumList.RenderType.Top)
 			{
-
-
+				isRendeding = true;
+				LightRenderManager.Intance.Reload(trans_lights.transform, rooms[roomIndex], lightfixtures);
+				MatChange();
+				RenderSet.renderTopCam.targetTexture = fainalImage;
 			}
         }
     }
@@ -223,6 +225,7 @@ public class RenderCtrl :MonoBehaviour {
 		if(!RenderSet.testModel && EnumList.payProject != EnumList.PayProjec.MVR)
 		{
 			switch (EnumList._renderType) {
+			case EnumList.RenderType.Top:
 			case EnumList.RenderType.Normal:
 
 				string path = "C:/Users/Administrator/AppData/Roaming/Unity/Caches";

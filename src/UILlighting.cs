@@ -14,9 +14,13 @@ public class UILlighting : UIBase {
     protected override void Start() {
         base.Start();
         m_closeBtn.onClick.AddListener(OnClose);
+        for (int i = 0; i < m_togg.Length; i++)
+        {
+            m_togg[i].onValueChanged.AddListener(m_obj[i].SetActive);
+        }
     }
 
     private void OnClose() {
-        CommInter.OnCloseWindow(PanelName.UILineSection, true);
+        CommInter.OnCloseWindow(PanelName.UILlighting, true);
     }
 }

@@ -29,6 +29,7 @@ public  class UIRender: UIBase
     public Button resetBtn;
 
     public Button m_renderBtn;
+    public Button m_vrBtn;
     public  GameObject tipsBtn;
 
     public Toggle[] m_jisuPotoTogg;
@@ -58,6 +59,7 @@ public  class UIRender: UIBase
         OnNorTogg(true);
         closeBtn.onClick.AddListener(OnClose);
         m_renderBtn.onClick.AddListener(OnRender);
+        m_vrBtn.onClick.AddListener(RenderSet.EnterVR);
         OnCameraInit();
         Message_Deal.OnTips(tipsBtn,new Vector3(20,0,0),"极速渲染速度更快");
 

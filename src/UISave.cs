@@ -160,10 +160,7 @@ public class UISave : UIBase
 
     void OnRoomName(string str)
     {
-        if (PlaneUIMgr.BaseInfo.planeName == null || PlaneUIMgr.BaseInfo.planeName.Length == 0)
-        {
-            PlaneUIMgr.BaseInfo.planeName = str;
-        }
+        PlaneUIMgr.BaseInfo.planeName = str;
     }
     void OnRoomStyle(int m_value)
     {

@@ -55,15 +55,25 @@ public static class Harness
     public static GameObject Panel(string name) => GameObject.Find("UIRoot/Canvas/" + name);
 
     static int users;
+    public static string User; // the user of the last EnterMain
     /// <summary>A fresh start, a new user registered and logged in: the Main scene with its welcome screen.</summary>
     public static void EnterMain()
     {
         BootLogin();
-        string form = "UIRoot/Canvas/UILogin/", user = "user" + Environment.ProcessId + "x" + ++users;
+        string form = "UIRoot/Canvas/UILogin/", user = User = "user" + Environment.ProcessId + "x" + ++users;
         Run("wait", "click " + form + "loginPanel/Register", "set " + form + "registerPanel/User " + user,
             "set " + form + "registerPanel/Pass pw", "set " + form + "registerPanel/Rpass pw", "click " + form + "registerPanel/Register",
             "wait", "frames 40", "set " + form + "loginPanel/User " + user, "set " + form + "loginPanel/Pass pw",
             "click " + form + "loginPanel/Login", "wait", "frames 5");
+    }
+
+    /// <summary>A fresh start logged in again as the user of the last EnterMain.</summary>
+    public static void LogInAgain()
+    {
+        BootLogin();
+        EnumList.m_EngineState = EnumList.EngineType.LOGIN; // as a new process starts
+        string form = "UIRoot/Canvas/UILogin/";
+        Run("wait", "set " + form + "loginPanel/User " + User, "set " + form + "loginPanel/Pass pw", "click " + form + "loginPanel/Login", "wait", "frames 5");
     }
 
     /// <summary>From the welcome screen: draw, a left click at each screen point, a right click to end.</summary>

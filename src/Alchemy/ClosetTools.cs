@@ -701,14 +701,17 @@ namespace Alchemy
                 UnityEngine.Debug.Log(data[i]["id"].ToString());
                 UnityEngine.Debug.Log(data[i]["json"].ToString());
                 JsonData jsonData = JsonMapper.ToObject(data[i]["json"].ToString());
-                JsonData boardData = jsonData[0]["boards"];
-                UnityEngine.Debug.Log("jsonCount: " + jsonData.Count + " cabinetName: " + jsonData[0]["name"] + " cabinetBoard: " + jsonData[0]["boards"].Count);
-                UnityEngine.Debug.Log("boarlist[0].vertices:  " + jsonData[0]["boards"][0]["meshData"].Count);
-                string cabinetName = jsonData[0]["name"].ToString();
+                for (int j = 0; j < jsonData.Count; j++)//每个柜子
+                {
+                JsonData boardData = jsonData[j]["boards"];
+                UnityEngine.Debug.Log("jsonCount: " + jsonData.Count + " cabinetName: " + jsonData[j]["name"] + " cabinetBoard: " + jsonData[j]["boards"].Count);
+                UnityEngine.Debug.Log("boarlist[0].vertices:  " + jsonData[j]["boards"][0]["meshData"].Count);
+                string cabinetName = jsonData[j]["name"].ToString();
                 //在箱体下创建衣柜
                 string AllodbID = string.Empty;
                 UnityEngine.Debug.Log(cabinetName);
-                BoxData aimBox = ClosetJsonMgr.ParseJsonToData2(jsonData[0], cabinetName, AllodbID);
+                BoxData aimBox = ClosetJsonMgr.ParseJsonToData2(jsonData[j], cabinetName, AllodbID);
+                }
             }
         }
     }

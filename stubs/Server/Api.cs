@@ -294,7 +294,7 @@ namespace DesignHubServer
             var rows = db.Table(table);
             var old = rows.FirstOrDefault(r => (int)r["user_id"] == (int)user["id"] && S(r["order_id"]) == f["orderId"]);
             if (old != null) rows.Remove(old);
-            rows.Add(new JsonObject { ["user_id"] = (int)user["id"], ["order_id"] = f["orderId"], ["json"] = f["json"], ["time"] = Now() });
+            rows.Add(new JsonObject { ["id"] = db.NextId(table, 1), ["user_id"] = (int)user["id"], ["order_id"] = f["orderId"], ["json"] = f["json"], ["time"] = Now() });
             db.Save();
             return Ok("保存成功");
         }
@@ -318,7 +318,9 @@ namespace DesignHubServer
                 return Ok(new JsonObject
                 {
                     ["id"] = S(o["id"]), ["user_id"] = S(o["user_id"]), ["name"] = S(o["name"]), ["pay_status"] = S(o["pay_status"]),
-                    ["order_detail"] = S(o["order_detail"]), ["goods_info"] = o["goods_info"].DeepClone(), ["create_time"] = S(o["create_time"])
+                    ["order_detail"] = S(o["order_detail"]), ["goods_info"] = o["goods_info"].DeepClone(), ["create_time"] = S(o["create_time"]),
+                    // the order's cabinet designs (orderDesign), as ClosetTools.RegainYGData reads them
+                    ["order_design"] = Rows(db.Table("designs").Where(r => S(r["order_id"]) == S(o["id"])).Select(r => r.AsObject()), r => new JsonObject { ["id"] = S(r["id"]), ["json"] = S(r["json"]) })
                 });
             var h = Samples().FirstOrDefault(x => S(x["id"]) == f["oid"]);
             if (h == null) return Fail("订单不存在");

@@ -1,11 +1,10 @@
 // Stands in for Unity's UnityEngine.XR (XRSettings) and UnityEngine.AI namespaces as src/ uses them.
-// No XR device is loaded on this host, so XR cannot be switched on.
+// No XR device is connected to this host: XR keeps the state it is set to and shows nothing.
 namespace UnityEngine.XR
 {
     public static class XRSettings
     {
-        // XR runs only with a loaded device; none is loaded, so a request to enable it leaves it off.
-        public static bool enabled { get { return false; } set { } }
+        public static bool enabled { get; set; }
     }
 }
 

@@ -130,6 +130,18 @@ public class RenderSet : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// VR漫游：按渲染相机所在房间布光后进入VR，Esc退出（QuitAppMgr）
+    /// </summary>
+    public static void EnterVR()
+    {
+        EnumList.payProject = EnumList.PayProjec.MVR;
+        SystemEvt.updateEvt += VRCameraMgr.SetEnabled;
+        renderCtrl.StartRend();
+        CloseRenderPanel();
+        VRCameraMgr.OpenVrSet();
+    }
+
     static IEnumerator EndRender()
     {
         yield return new WaitForSeconds(1f);
@@ -454,6 +466,7 @@ public class xuanRanPanelAnim : MonoBehaviour
         {
             if (CommonUtils.SetHouseTips(false))
                 ModelSelect.UnSelect();
+            EnterAnimation();
         });
     }
 

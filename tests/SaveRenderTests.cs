@@ -1,0 +1,131 @@
+using LitJson;
+using script.common;
+using script.loginRegister;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.XR;
+using Xunit;
+
+public class SaveRenderTests
+{
+    const string X = "UIRoot/Canvas/UIComm/xuanran/", S = "UIRoot/Canvas/UISave/", R = "UIRoot/Canvas/UIRender/";
+
+    // A fresh start with a drawn room and no order: a new process starts without the order state these tests share.
+    static void DrawnRoom()
+    {
+        LoginSucces.orderID = 0;
+        OrderMgr.saveNum = OrderMgr.SaveNum.none;
+        QuitAppMgr.quitAfterSave = false;
+        Harness.EnterMain();
+        Harness.Draw((700, 300), (1100, 300), (1100, 700), (700, 700), (700, 300));
+    }
+
+    // The render entry on an unsaved design asks to save first (保存场景): UISave, the names typed in turn, 确定.
+    static void SaveFromRender(params string[] names)
+    {
+        Harness.Run("click " + X + "xuanran_Btn/Image", "frames 5", "click " + X + "xuanranPanel/RenderEffectTexture",
+            "click UIRoot/Canvas/UICommonTips/m_bg/btn1", "wait", "frames 5");
+        foreach (var name in names) Harness.Run("set " + S + "bg/jibenPanel/InputField " + name);
+        Harness.Run("click " + S + "sureBtn", "wait", "frames 80");
+    }
+
+    static JsonData Order(int id)
+    {
+        var www = new WWW(IUrl.backHuxingOrderDeatail + LoginSucces.tokens + "&oid=" + id);
+        while (!www.isDone) System.Threading.Thread.Sleep(10);
+        return JsonMapper.ToObject(www.text)["data"];
+    }
+
+    [Fact]
+    public void SavedDesignComesBackWithItsWallsAndGood()
+    {
+        DrawnRoom();
+        var at = DrawHouseUnit.unique.Center();
+        SystemEvt.StartCoroutineAction(Model.DownGood(new GoodData { goodID = "1001", position = at, scale = Vector3.one }));
+        Harness.Run("wait", "frames 5");
+        SaveFromRender("Ann", "Bob flat");
+        int id = LoginSucces.orderID;
+        Assert.NotEqual(0, id);
+        Assert.Null(GameObject.Find("TopCamera"));
+        var order = Order(id);
+        Assert.Equal("Bob flat", order["name"].ToString());
+        Assert.Equal(1, order["order_design"].Count); // the cabinet design is filed under the new order
+
+        // the auto-save timer's next tick saves the moved good
+        var good = DownAssetController.Model.transform.GetChild(0);
+        good.position = at + Vector3.right;
+        OrderMgr._time.Interval = 100;
+        System.Threading.Thread.Sleep(300);
+        OrderMgr._time.Interval = 60000;
+        Harness.Run("frames 2", "wait", "frames 5");
+
+        SystemEvt.CleanData();
+        Harness.Run("frames 2");
+        Assert.Equal(0, DrawHouseUnit.unique.allEdges.Count);
+        RegainCommFun.RegainHouseData(id);
+        Harness.Run("wait", "frames 10");
+        Assert.Equal(4, DrawHouseUnit.unique.allEdges.Count);
+        good = DownAssetController.Model.transform.GetChild(0);
+        Assert.EndsWith("&1001", good.name);
+        Assert.Equal(at.x + 1, good.position.x, 3);
+        Assert.Equal(at.z, good.position.z, 3);
+    }
+
+    [Fact]
+    public void RenderIsUploadedAndListedInTheRestoredDesignsGallery()
+    {
+        DrawnRoom();
+        SaveFromRender("Ann flat");
+        Harness.Run("click " + R + "m_lightTogg/custom", "frames 2", "click UIRoot/Canvas/UILlighting/m_closeBtn", "frames 2");
+        Assert.Null(Harness.Panel("UILlighting"));
+        Harness.Run("click " + R + "m_topTogg", "set " + R + "m_jisuPotoObj/jisu/M1600_1200 true", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
+        var gallery = GameObject.Find(X + "xuanranPanel/scrollRect/gridLayoutContent").transform;
+        Assert.Equal(1, gallery.childCount);
+        Assert.False(gallery.GetChild(0).Find("waitfor").gameObject.activeSelf); // uploaded
+        Assert.Equal(1600, gallery.GetChild(0).GetComponent<RawImage>().texture.width);
+        Assert.False(RenderCtrl.isRendeding);
+
+        int id = LoginSucces.orderID;
+        Harness.LogInAgain();
+        RegainCommFun.RegainHouseData(id);
+        Harness.Run("wait", "click " + X + "xuanran_Btn/Image", "wait", "frames 5");
+        gallery = GameObject.Find(X + "xuanranPanel/scrollRect/gridLayoutContent").transform;
+        Assert.Equal(1, gallery.childCount);
+        Harness.Run("click " + X + "xuanranPanel/RenderEffectTexture", "frames 5", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
+        Assert.Equal(2, gallery.childCount);
+    }
+
+    [Fact]
+    public void VrWalkthroughTurnsTheUiCameraOffUntilLeft()
+    {
+        DrawnRoom();
+        SaveFromRender("Ann flat");
+        var ui = GameObject.Find("UIRoot/UI Camera");
+        for (int i = 0; i < 2; i++) // entered twice: leaving the first doesn't close the second
+        {
+            if (i > 0) Harness.Run("click " + X + "xuanran_Btn/Image", "frames 5", "click " + X + "xuanranPanel/RenderEffectTexture", "frames 5");
+            Harness.Run("click " + R + "m_vrBtn", "frames 5");
+            Assert.False(ui.activeSelf);
+            Assert.True(XRSettings.enabled);
+            var centre = RenderCtrl.rooms[0].PolygonCenter;
+            var rig = GameObject.Find("VR").transform.position;
+            Assert.Equal(centre.x, rig.x, 3);
+            Assert.Equal(centre.y, rig.z, 3);
+            Harness.Run("key Escape", "frames 5");
+            Assert.True(ui.activeSelf);
+            Assert.Null(GameObject.Find("VR"));
+            Assert.False(XRSettings.enabled);
+        }
+    }
+
+    [Fact]
+    public void QuitWithSaveQuitsOnceSaved()
+    {
+        DrawnRoom();
+        Harness.Run("key Escape", "frames 2", "click UIRoot/Canvas/UICommonTips/m_bg/btn2", "wait", "frames 5");
+        Assert.False(EngineHost.QuitRequested);
+        Harness.Run("set " + S + "bg/jibenPanel/InputField Ann flat", "click " + S + "sureBtn", "wait", "frames 10");
+        Assert.True(EngineHost.QuitRequested);
+        Assert.Equal("Ann flat", Order(LoginSucces.orderID)["name"].ToString());
+    }
+}
