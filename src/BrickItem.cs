@@ -6,8 +6,8 @@ using UnityEngine.UI;
 /// </summary>
 public class BrickItem : MonoBehaviour
 {
-    public Image img;
-    public Toggle togg;
+    [HideInInspector] public Image img;
+    [HideInInspector] public Toggle togg;
 
     void Awake()
     {

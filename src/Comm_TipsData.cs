@@ -1,7 +1,7 @@
 /*
  * Opens Comm_Tips, the right-click menu of a surface: where it shows (canvas point) and one
- * callback per menu button, null where the surface has no such action (ObjectMeta gives edit
- * region, clear covering and help).
+ * callback per menu button, null where the surface has no such action (ObjectMeta gives tile
+ * editor, edit region, clear covering and help).
  */
 using System;
 using UnityEngine;

@@ -146,14 +146,17 @@ public class FloorTileMng
 	/// </summary>
 	public static void Initialize(bool showYingZhuang = false)
 	{
-		// payProject is set to YingZhuang only around the view switch and the optional tag call,
-		// then reset to NONE. Those two calls therefore see the hard-decoration project, and the
-		// code after them does not.
+		// With showYingZhuang the mode is entered: payProject stays YingZhuang until
+		// UIHardFitting.OnClose resets it. Otherwise it is set only around the view switch.
 		EnumList.payProject = EnumList.PayProjec.YingZhuang;
 		Mess.OnViewState(EnumList.ViewType.ThreeD);
 		if (showYingZhuang)
+		{
 			Message_Deal.IsTagType(true, MainState.YingZhuang);
-		EnumList.payProject = EnumList.PayProjec.NONE;
+			CommInter.OnOpenWindow(PanelName.UIHardFitting);
+		}
+		else
+			EnumList.payProject = EnumList.PayProjec.NONE;
 		// A repeated call only switches the view and tag again. It adds no second coroutine host
 		// or handler set.
 		if (active)
@@ -741,13 +744,14 @@ public class FloorTileMng
 
 				var kl = KickingLine(textures[0], roomIndex);
 				YZInfo yzInfo = new YZInfo(new List<Texture>(textures), kl, YZ_type.KickingLine, AlignmentType.LeftUp, 0f, 0f,
-					0f, 1f);
+					0f, 1f) { texturIds = new List<string>(Ids) };
 				// Skirting objects are named KickingLine_ plus the room index, so a room holds one
 				// skirting. The new strip is built first, then the previous strip's object is
-				// destroyed at once and its record replaced.
+				// destroyed at once and its record and createdObjs entry replaced.
 				if (MatData.yzInfo.ContainsKey(kl.name))
 				{
 					UnityEngine.Object.DestroyImmediate(MatData.yzInfo[kl.name].thisObj);
+					createdObjs.Remove(kl.name);
 
 					if (MatData.yzInfo.ContainsKey(kl.name))
 						MatData.yzInfo.Remove(kl.name);
@@ -820,6 +824,7 @@ public class FloorTileMng
 				if (MatData.yzInfo.ContainsKey(go.name))
 				{
 					UnityEngine.Object.DestroyImmediate(MatData.yzInfo[go.name].thisObj);
+					createdObjs.Remove(go.name);
 
 					if (MatData.yzInfo.ContainsKey(go.name))
 						MatData.yzInfo.Remove(go.name);
@@ -1366,6 +1371,7 @@ public class FloorTileMng
 		}
 
 		Material material = UnityEngine.Object.Instantiate(Resources.Load("Materials/Mat")) as Material;
+		material.mainTexture = textures[0];
 		material.SetFloat("_Metallic", 0.33f);
 		material.SetFloat("_Glossiness", 0.6f);
 		// The profile is lofted along the path with Vector3.down as the direction. The object goes
@@ -1400,24 +1406,23 @@ public class FloorTileMng
 			var lineObj = DecoratingLine(textures[0], ver.ToArray(), hit);
 
 			// Inside an edit region the line is added to that region. Otherwise it is parented to
-			// the clicked object and takes its layer.
+			// the clicked object, whose own space the outline is in, and takes its layer.
 			if (EditRegion.curEditRg != null)
 			{
 				EditRegion.curEditRg.AddObj(lineObj);
+				var curPos = hitObj.transform.localPosition;
+				// x and z come from the clicked plane's local position under the same parent. y is
+				// read from the line's world position and written back as a local value.
+				lineObj.transform.localPosition = new Vector3(curPos.x, lineObj.transform.position.y, curPos.z);
 			}
 			else
 			{
-				lineObj.transform.SetParent(hitObj.transform);
+				lineObj.transform.SetParent(hitObj.transform, false);
 				lineObj.layer = hitObj.layer;
 			}
 
-			var curPos = hitObj.transform.localPosition;
-			// x and z come from the clicked object's local position. y is read from the line's
-			// world position and written back as a local value.
-			lineObj.transform.localPosition = new Vector3(curPos.x, lineObj.transform.position.y, curPos.z);
-
 			YZInfo yzInfo = new YZInfo(new List<Texture>(textures), lineObj, YZ_type.DecoratingLine, AlignmentType.LeftUp, 0f, 0f,
-				0f, 1f);
+				0f, 1f) { texturIds = new List<string>(Ids) };
 			// The key is DecoratingLine_ plus the clicked object's name, so a second moulding on
 			// the same surface overwrites the record. The earlier line object is not destroyed
 			// here.
@@ -1548,6 +1553,7 @@ public class FloorTileMng
 		}
 
 		Material material = UnityEngine.Object.Instantiate(Resources.Load("Materials/Mat")) as Material;
+		material.mainTexture = _tex;
 		material.SetFloat("_Metallic", 0.33f);
 		material.SetFloat("_Glossiness", 0.6f);
 

@@ -208,13 +208,35 @@ public static class FloorTiledMgr
 		return l;
 	}
 
+	/// <summary>Cube face by tile counts, the digits after the texture count in the name (MoFangPu241:
+	/// two textures, 4 tiles and 1): k x k blocks three cells wide, block (i, j) of texture (i + j) mod k,
+	/// cut into that texture's count of tiles, a grid where the count is a square, else strips that
+	/// turn from block to block.</summary>
+	private static Layout Cube(params int[] counts)
+	{
+		int k = counts.Length;
+		var l = new Layout(3 * k);
+		for (int i = 0; i < k; i++)
+			for (int j = 0; j < k; j++)
+			{
+				int t = (i + j) % k, c = counts[t], g = (int)Math.Round(Math.Sqrt(c));
+				float s = 3f / (g * g == c ? g : c);
+				for (int p = 0; p < c; p++)
+					if (g * g == c) l.Rect(3 * i + p % g * s, 3 * j + p / g * s, s, s, t);
+					else if ((i + j) % 2 == 0) l.Rect(3 * i, 3 * j + p * s, 3, s, t);
+					else l.Rect(3 * i + p * s, 3 * j, s, 3, t);
+			}
+		return l;
+	}
+
 	// Hexagon centres of the unit 4 x 4 and the corners of a hexagon round (0, 0).
 	private static readonly float[] HexCentres = { 0, 0, 2, 0, 1, 2, 3, 2 };
 	private static readonly float[] Hex = { 1, -0.75f, 1, 0.75f, 0, 1.25f, -1, 0.75f, -1, -0.75f, 0, -1.25f };
 
 	/// <summary>Hexagons; with cubes, each hexagon is cut into three rhombi (top, left, right: textures
-	/// 0, 1, 2), the tumbling-blocks picture of a cube.</summary>
-	private static Layout Hexagons(bool cubes)
+	/// 0, 1, 2), the tumbling-blocks picture of a cube; with turn, the three textures take the three
+	/// rhombi in turn from hexagon to hexagon.</summary>
+	private static Layout Hexagons(bool cubes, bool turn = false)
 	{
 		var l = new Layout(4);
 		for (int c = 0; c < HexCentres.Length; c += 2)
@@ -226,7 +248,7 @@ public static class FloorTiledMgr
 			for (int r = 0; r < 3; r++)
 			{
 				int a = (2 * r + 1) % 6, b = (2 * r + 2) % 6, d = (2 * r + 3) % 6;
-				l.Poly(r, cx, cy, v[2 * a], v[2 * a + 1], v[2 * b], v[2 * b + 1], v[2 * d], v[2 * d + 1]);
+				l.Poly(turn ? (r + c / 2) % 3 : r, cx, cy, v[2 * a], v[2 * a + 1], v[2 * b], v[2 * b + 1], v[2 * d], v[2 * d + 1]);
 			}
 		}
 		return l;
@@ -305,29 +327,30 @@ public static class FloorTiledMgr
 		{ "YuGuPin", () => Herringbone(new[] { 0, 2 }, new[] { 1 }) },
 		// big brick with small brick inlaid
 		{ "DaZhuanQianXiaoZhuan", () => Inlaid(1, 1, 0, new[] { 1 }, 's') },
+		// _NMM: N x N big bricks, small brick MM: 01 square, 02 diamond, 03 two triangles
 		{ "DaZhuanQianXiaoZhuan_201", () => Inlaid(2, 1, 0, new[] { 1, 2 }, 's') },
-		{ "DaZhuanQianXiaoZhuan_202", () => Inlaid(2, 1, 0, new[] { 1, 2 }, 's') },
-		{ "DaZhuanQianXiaoZhuan_301", () => Inlaid(2, 1, 0, new[] { 1, 2 }, 's') },
-		{ "DaZhuanQianXiaoZhuan_302", () => Inlaid(2, 1, 0, new[] { 1, 2 }, 's') },
-		{ "DaZhuanQianXiaoZhuan_303", () => Inlaid(2, 1, 0, new[] { 1, 2 }, 's') },
+		{ "DaZhuanQianXiaoZhuan_202", () => Inlaid(2, 1, 0, new[] { 1, 2 }, 'd') },
+		{ "DaZhuanQianXiaoZhuan_301", () => Inlaid(3, 1, 0, new[] { 1, 2 }, 's') },
+		{ "DaZhuanQianXiaoZhuan_302", () => Inlaid(3, 1, 0, new[] { 1, 2 }, 'd') },
+		{ "DaZhuanQianXiaoZhuan_303", () => Inlaid(3, 1, 0, new[] { 1, 2 }, 't') },
 		{ "DaZhuanQianXiaoZhuan_304", () => Hopscotch(0, 1) },
 		{ "DaZhuanQianXiaoSanJiaoZhuan", () => Inlaid(1, 1.5f, 0, new[] { 1, 2 }, 't') },
 		{ "XingGuangCuiCan", () => Inlaid(1, 2, 0, new[] { 1 }, 'd') },
 		{ "XingGuangCuiCan2", () => Inlaid(2, 2, 0, new[] { 1, 2 }, 'd') },
 		// cube faces
-		{ "MoFangPu211", () => MoFang(3, new[] { 0 }, new[] { 1 }) },
-		{ "MoFangPu241", () => MoFang(3, new[] { 0 }, new[] { 1 }) },
-		{ "MoFangPu246", () => MoFang(3, new[] { 0 }, new[] { 1 }) },
-		{ "MoFangPu253", () => MoFang(3, new[] { 0 }, new[] { 1 }) },
-		{ "MoFangPu3184", () => MoFang(3, new[] { 0 }, new[] { 1, 2 }) },
-		{ "MoFangPu38122", () => MoFang(3, new[] { 0 }, new[] { 1, 2 }) },
-		{ "MoFangPu3984", () => MoFang(3, new[] { 0 }, new[] { 1, 2 }) },
+		{ "MoFangPu211", () => Cube(1, 1) },
+		{ "MoFangPu241", () => Cube(4, 1) },
+		{ "MoFangPu246", () => Cube(4, 6) },
+		{ "MoFangPu253", () => Cube(5, 3) },
+		{ "MoFangPu3184", () => Cube(1, 8, 4) },
+		{ "MoFangPu38122", () => Cube(8, 12, 2) },
+		{ "MoFangPu3984", () => Cube(9, 8, 4) },
 		{ "MoFangJuXing1", () => MoFang(3, new[] { 0, 1 }, new[] { 2, 3 }, true) },
 		{ "MoFangJuXing2", () => MoFang(3, new[] { 0 }, new[] { 1, 2 }, true) },
 		// cubes, triangles, chessboard
 		{ "LiTiPu", () => Hexagons(true) },
-		{ "SanWeiYiTi", () => Hexagons(true) },
-		{ "SanWeiYiTi2", () => Hexagons(true).T() },
+		{ "SanWeiYiTi", () => Hexagons(true, true) },
+		{ "SanWeiYiTi2", () => Hexagons(true, true).T() },
 		{ "SanJiaoPu", () => Triangles(false) },
 		{ "SanJiaoPu_2", () => Triangles(true) },
 		{ "SanJiaoXingPuFa3", () => new Layout(1).Poly(0, 0, 0, 1, 0, 0.5f, 0.5f).Poly(1, 1, 0, 1, 1, 0.5f, 0.5f).Poly(0, 1, 1, 0, 1, 0.5f, 0.5f).Poly(1, 0, 1, 0, 0, 0.5f, 0.5f) },

@@ -67,8 +67,8 @@ public class Message_Deal
 
     /// <summary>
     /// Entering a mode shows that mode's panels and calls WindowState(false). Leaving hides them,
-    /// falls back to General, and applies General's panel layout. Example: leaving Ceiling hides
-    /// FloorTile and UITitle. The General pass then hides GongJu, xuanran_Btn and UnitNavBtn.
+    /// falls back to General, and applies General's panel layout. Example: leaving Ceiling shows
+    /// FloorTile and UITitle again. The General pass then hides GongJu, xuanran_Btn and UnitNavBtn.
     /// Finally OnExitCelling closes the ceiling windows.
     /// </summary>
     private void OnIsTagType(MessageDef.IsTagType arg)
@@ -105,14 +105,14 @@ public class Message_Deal
     /// <summary>
     /// Wall's four panels follow the flag. For any other mode, GongJu, xuanran_Btn and UnitNavBtn
     /// take the opposite of the flag. Ceiling and YingZhuang also set FloorTile and UITitle to the
-    /// flag.
+    /// opposite of the flag.
     /// </summary>
     private void ViewModelPanelShow(MainState m_type, bool m_flag)
     {
         if (m_type == MainState.Ceiling || m_type == MainState.YingZhuang)
         {
-            CommonUtils.SmallPanelState("UIComm/FloorTile", m_flag);
-            CommonUtils.SmallPanelState("UITitle", m_flag);
+            CommonUtils.SmallPanelState("UIComm/FloorTile", !m_flag);
+            CommonUtils.SmallPanelState("UITitle", !m_flag);
         }
 
         if (m_type == MainState.Wall)

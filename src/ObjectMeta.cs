@@ -134,8 +134,6 @@ public class ObjectMeta : MonoBehaviour
                 if (MatData.yzInfo.ContainsKey(this.gameObject.name))
                     MatData.yzInfo.Remove(this.gameObject.name);
 
-                Tile.num--;
-
                 Tile.DeleteAttachPoint(this.gameObject);
                 break;
 
@@ -170,7 +168,7 @@ public class ObjectMeta : MonoBehaviour
                 CommInter.OnOpenWindow(PanelName.Comm_Tips, new Comm_TipsData(
                     pos,
 
-                    null, null, () => Func3(), () => Func4(), () => Func5()
+                    () => Func1(), null, () => Func3(), () => Func4(), () => Func5()
 
                 ), true, null);
                 break;
@@ -196,7 +194,7 @@ public class ObjectMeta : MonoBehaviour
 
     void Func1()
     {
-        CommonUtils.SetEditorButton(true, Tile.EndTileMode);
+        Tile.StartTileMode(this.gameObject);
     }
 
     void Func3()

@@ -44,12 +44,12 @@ public class Tile
 
     public static void StartTileMode(GameObject _selctObj, GameObject[] objs = null)
     {
-        // Room floors are named "floor" followed by an index. For example, "floor3" gives
-        // Substring(5) = "3", so the index is 3.
-        if (_selctObj.name.Contains("floor"))
+        // Room floors are named "Room", an index and "_Floor" (HouseMng). For example,
+        // "Room3_Floor" gives the index 3.
+        if (_selctObj.name.Contains("_Floor"))
         {
             objPos_y = _selctObj.transform.position.y;
-            roomIndex = int.Parse(_selctObj.name.Substring(5));
+            roomIndex = int.Parse(_selctObj.name.Substring(4, _selctObj.name.Length - 10));
             poly = DrawHouseUnit.unique.regions[roomIndex].ToArray();
             CreateAuxiliaryObjs(_selctObj);
         }
@@ -58,7 +58,7 @@ public class Tile
             // A tile was picked instead, so the room is found from the tile's position and its
             // floor is looked up by name.
             int roomIndex = DrawHouseUnit.unique.CheckWhichRoomIn(_selctObj.transform.position);
-            GameObject floors = GameObject.Find("floor" + roomIndex);
+            GameObject floors = GameObject.Find("Room" + roomIndex + "_Floor");
             if (floors)
             {
                 objPos_y = floors.transform.position.y;
@@ -160,7 +160,7 @@ public class Tile
         // nothing. A miss leaves the previous grid in objsPos.
         if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitInfo, float.PositiveInfinity, 1 << LayerMask.NameToLayer("FloorLayer")))
         {
-            if (!hitInfo.collider.name.Contains("floor"))
+            if (!hitInfo.collider.name.Contains("_Floor"))
             {
                 objsPos = null;
                 return;
@@ -230,6 +230,10 @@ public class Tile
     {
         if (objsPos != null)
         {
+            // PolygonOffset offsets closed outlines only, and the room outline may still be open.
+            var closed = new List<Point>(poly);
+            if (closed[0] != closed[closed.Count - 1])
+                closed.Add(closed[0]);
             //生成瓷砖
             for (int i = 0; i < objsPos.Length; i++)
             {
@@ -243,8 +247,8 @@ public class Tile
                 v2sObj[3] = new Vector2(objsPos[i].x - v3ObjOffset.x, objsPos[i].z + v3ObjOffset.z);
 
                 //添加偏移量，规范计算精度误差
-                Vector2[] offsetPoly = Polygon.PolygonOffset(poly, 0.01f);
-                Vector2[] offsetPoly2 = Polygon.PolygonOffset(poly, -0.003f);
+                Vector2[] offsetPoly = Polygon.PolygonOffset(closed, 0.01f);
+                Vector2[] offsetPoly2 = Polygon.PolygonOffset(closed, -0.003f);
 
                 if (CheckInPoly(offsetPoly, v2sObj))
                 {

@@ -16,6 +16,7 @@ public class UIComm : UIBase {
     protected override void Start() {
         base.Start();
         linmotuObj.gameObject.SetActive(false);
+        transform.Find("FloorTile").GetComponent<Button>().onClick.AddListener(() => FloorTileMng.Initialize(true));
         GameMessage<MessageDef.OnRulerScale>.msgHandler += OnPanelchange;
         GameMessage<MessageDef.UnitNavIson>.msgHandler += OnUnitNavIson;
         GameMessage<MessageDef.OnViewState>.msgHandler += OnPatternchange;

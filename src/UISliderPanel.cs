@@ -184,6 +184,7 @@ public class UISliderPanel : UIBase
                     if (m_type == CommIngType.cell_dingjiaoxian || m_type == CommIngType.cell_DecoratingLine || m_type == CommIngType.cell_tuliao ||
                     m_type == CommIngType.cell_youqi ||
                     m_type == CommIngType.yz_ceramicTile ||
+                    m_type == CommIngType.yz_grindingKnife ||
                     m_type == CommIngType.yz_Bodaxian ||
                     m_type == CommIngType.yz_DecoratingLine ||
                     m_type == CommIngType.yz_KickingLine ||

@@ -19,13 +19,14 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        // Layer table: Unity's built-in layers and the project's layers (numbers as Global.GEnum.Layer; EditRegion 23).
+        // Layer table: Unity's built-in layers and the project's layers (numbers as Global.GEnum.Layer; EditRegion 31, as ObjectDrag numbers it).
         static readonly string[] s_Names = new string[32];
         static LayerMask()
         {
             string[] n = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "WallLayer", "FloorLayer", "RoofLayer",
-                "Jiaju_wall", "Jiaju_floor", "Jiaju_roof", "Tihuan_material", "DiMianLayer", "Tool", "Closet", "Frame", "Board", "JiaoXian", "JieGou", "Point", "EditRegion" };
+                "Jiaju_wall", "Jiaju_floor", "Jiaju_roof", "Tihuan_material", "DiMianLayer", "Tool", "Closet", "Frame", "Board", "JiaoXian", "JieGou", "Point" };
             Array.Copy(n, s_Names, n.Length);
+            s_Names[31] = "EditRegion";
         }
         int m_Mask;
         public static implicit operator int(LayerMask mask) => mask.m_Mask;

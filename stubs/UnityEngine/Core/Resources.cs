@@ -106,7 +106,8 @@ namespace UnityEngine
         // two spaces of indent a level, "name" or "name: Component Component ..." (class names, the
         // project's first), then the inspector values the code reads, each "| key=value": active=false,
         // text=... (its Text), isOn=true (its Toggle), options=a,b,c (its Dropdown), size=WxH (its
-        // RectTransform), mesh=Cube (a primitive in its MeshFilter), box=XxYxZ (its BoxCollider's size).
+        // RectTransform), mesh=Cube (a primitive in its MeshFilter), box=XxYxZ (its BoxCollider's size),
+        // scale=XxYxZ (its local scale).
         // It stays a placeholder: what its code looks up and the file lacks is made.
         static GameObject PrefabFile(string file, bool ui)
         {
@@ -140,7 +141,7 @@ namespace UnityEngine
         static T Part<T>(GameObject go) where T : Component => (T)(go.GetComponentRaw(typeof(T)) ?? go.AddComponent(typeof(T)));
         static void SetValue(GameObject go, string key, string value)
         {
-            float[] n = key == "size" || key == "box" ? value.Split('x').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
+            float[] n = key == "size" || key == "box" || key == "scale" ? value.Split('x').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
             switch (key)
             {
                 case "active": go.SetActive(bool.Parse(value)); break;
@@ -150,6 +151,7 @@ namespace UnityEngine
                 case "size": ((RectTransform)go.transform).sizeDelta = new Vector2(n[0], n[1]); break;
                 case "mesh": Part<MeshFilter>(go).sharedMesh = GameObject.PrimitiveMesh((PrimitiveType)Enum.Parse(typeof(PrimitiveType), value)); break;
                 case "box": Part<BoxCollider>(go).size = new Vector3(n[0], n[1], n[2]); break;
+                case "scale": go.transform.localScale = new Vector3(n[0], n[1], n[2]); break;
                 default: throw new ArgumentException("prefab value " + key);
             }
         }
