@@ -75,13 +75,15 @@ public static class Scenes
         return go;
     }
 
-    // The view bar: the buttons "2D" (with its plan/top choice, shown on hover), "3D" and "MY" (walkthrough).
+    // The view bar, a row at the top of the screen: the buttons "2D" (its plan/top choice shown while the pointer
+    // is over it, at screen 810,950), "3D" and "MY" (walkthrough).
     static void ViewBar(Transform canvas)
     {
         var bar = Ui("ViewMode", canvas);
         foreach (var (name, text) in new[] { ("2D", "平面"), ("3D", "3D"), ("MY", "漫游") })
         {
             var btn = Button(name, bar.transform, text);
+            ((RectTransform)btn.transform).anchoredPosition = new Vector2(110 * bar.transform.childCount - 220, 450);
             Ui("isOn", btn.transform);
             if (name != "2D") continue;
             btn.AddComponent<BtnChangePanel>();

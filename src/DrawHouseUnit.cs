@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -411,10 +412,10 @@ public class DrawHouseUnit : RegionAlgorism.Region
     /// </summary>
     public override void RefreshHashTable()
     {
-        allPoints = new Dictionary<Point, Point>(allPoints);
-        allEdges = new Dictionary<Edge, Edge>(allEdges);
-        walls = new Dictionary<Edge, GameObject>(walls);
-        points = new Dictionary<DHPoint, GameObject>(points);
+        allPoints = allPoints.ToDictionary(kv => kv.Key, kv => kv.Value);
+        allEdges = allEdges.ToDictionary(kv => kv.Key, kv => kv.Value);
+        walls = walls.ToDictionary(kv => kv.Key, kv => kv.Value);
+        points = points.ToDictionary(kv => kv.Key, kv => kv.Value);
 
         sortedVectors.Clear();
         foreach (var item in allEdges)

@@ -65,7 +65,7 @@ public class EdgeUnit : MonoBehaviour
     /// </summary>
     public void ReBuildMesh()
     {
-        var quad = Edge.GetQuad(e.p1, e.p2, DHConfig.wallWidth)[0];
+        var quad = Edge.GetQuad(e.p1, e.p2, e.width)[0];
         Vector2[] pos = new Vector2[quad.Length];
         for (int i = 0; i < quad.Length; i++)
         {
@@ -114,18 +114,48 @@ public class EdgeUnit : MonoBehaviour
         {
             e.drawHouseUnit.DelWall(e);
             selectedEdge = null;
+            CloseUI();
         }
     }
     private static void OpenUI()
     {
         CommInter.OnOpenWindow(PanelName.UIEditorWall, null);
+        CommInter.OnOpenWindow(PanelName.UIWall, new UIWallData(Mathf.RoundToInt(Point.Distance(selectedEdge.p1, selectedEdge.p2) * 1000),
+            Mathf.RoundToInt(selectedEdge.halfHeight * 2000), Mathf.RoundToInt(selectedEdge.width * 1000), EnumList.IsWall.commWall));
+        GameMessage<MessageDef.OnwallAttr>.msgHandler -= OnWallAttr;
+        GameMessage<MessageDef.OnwallAttr>.msgHandler += OnWallAttr;
         SystemEvt.mNull += CloseUI;
     }
 
     private static void CloseUI()
     {
         CommInter.OnCloseWindow(PanelName.UIEditorWall);
+        CommInter.OnCloseWindow(PanelName.UIWall);
+        GameMessage<MessageDef.OnwallAttr>.msgHandler -= OnWallAttr;
         SystemEvt.mNull -= CloseUI;
+    }
+
+    /// <summary>
+    /// The wall panel's values (mm): the selected wall takes its thickness and height, its end p2 moves
+    /// along it to the length, and the walls and rooms rebuild as after a corner drag.
+    /// </summary>
+    private static void OnWallAttr(MessageDef.OnwallAttr arg)
+    {
+        DHEdge e = selectedEdge;
+        e.width = arg.arg_depht / 1000f;
+        e.halfHeight = arg.arg_hegiht / 2000f;
+        float k = arg.arg_legth / 1000f / Point.Distance(e.p1, e.p2);
+        e.p2.x = e.p1.x + (e.p2.x - e.p1.x) * k;
+        e.p2.y = e.p1.y + (e.p2.y - e.p1.y) * k;
+        DHPoint p = e.p2 as DHPoint;
+        p.pInfo.transform.position = new Vector3(p.x, p.pInfo.transform.position.y, p.y);
+        foreach (DHEdge linked in p.linkedEdges)
+        {
+            linked.instanceObj.GetComponent<EdgeUnit>().ReBuildMesh();
+        }
+        e.drawHouseUnit.RefreshHashTable();
+        e.drawHouseUnit.ReCalcRegion();
+        e.drawHouseUnit.CalcHouse();
     }
 
     void Focus(bool b)

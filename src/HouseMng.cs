@@ -337,7 +337,7 @@ public class HouseMng
     public static void CreateSizeLineUI(Vector3 p1, Vector3 p2)
     {
         GameObject sizeLine = GameObject.Instantiate(Resources.Load<GameObject>("WallLine2D/Text"));
-        sizeLine.GetComponent<Text>().text = ((int)(Vector3.Distance(p1, p2) * 1000)).ToString();
+        sizeLine.GetComponent<Text>().text = Mathf.RoundToInt(Vector3.Distance(p1, p2) * 1000).ToString();
         sizeLine.transform.SetParent(CommonUtils.IsImportObj());
         sizeLine.transform.localScale = Vector3.one / 2;
         sizeLineUi.Add(sizeLine, (p1 + p2) / 2);

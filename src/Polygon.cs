@@ -717,6 +717,7 @@ public class Polygon
             DHEdge ce = (DHEdge)allEdges[te];
 
             ce.wallEdges.Add(te);
+            te.halfHeight = ce.halfHeight;
 
             result.Add(te);
             Vector2 dir = (te.normal.normalized * ce.width) / 2;

@@ -76,7 +76,7 @@ public class UIWall : UIBase
 
     private void OnInit()
     {
-        m_flag = true;
+        m_flag = false;
         int m_num = attrObj.Length;
         for (int i = 0; i < m_num; i++)
         {
@@ -97,6 +97,7 @@ public class UIWall : UIBase
             }
         }
         OnChangeType();
+        m_flag = true;
     }
 
     /// <summary>
@@ -126,6 +127,7 @@ public class UIWall : UIBase
 
     void OnData(int length, int hegiht, int depht, string m_name)
     {
+        if (!m_flag) return; // showing the wall's values (OnInit) changes nothing
         m_slider[0].value = length;
         m_input[0].text = length.ToString();
         m_slider[1].value = hegiht;

@@ -57,12 +57,14 @@ public static class Harness
     /// <summary>A fresh start, a new user registered and logged in: the Main scene with its welcome screen.</summary>
     public static void EnterMain()
     {
+        HouseMng.Clear();   // an earlier test's rooms, kept in statics that Reset leaves (as a new design clears them)
         BootLogin();
         string form = "UIRoot/Canvas/UILogin/", user = "user" + Environment.ProcessId + "x" + ++users;
         Run("wait", "click " + form + "loginPanel/Register", "set " + form + "registerPanel/User " + user,
             "set " + form + "registerPanel/Pass pw", "set " + form + "registerPanel/Rpass pw", "click " + form + "registerPanel/Register",
             "wait", "frames 40", "set " + form + "loginPanel/User " + user, "set " + form + "loginPanel/Pass pw",
             "click " + form + "loginPanel/Login", "wait", "frames 5");
+        for (int i = 0; i < 10 && Panel("UIWelcomePanel") == null; i++) Run("wait");   // wait can end between two catalogue groups
     }
 
     /// <summary>From the welcome screen: draw, a left click at each screen point, a right click to end.</summary>

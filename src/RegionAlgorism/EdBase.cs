@@ -183,8 +183,8 @@ namespace RegionAlgorism
         /// </summary>
         public virtual void RefreshHashTable()
         {
-            allPoints = new Dictionary<Point, Point>(allPoints);
-            allEdges = new Dictionary<Edge, Edge>(allEdges);
+            allPoints = allPoints.ToDictionary(kv => kv.Key, kv => kv.Value);
+            allEdges = allEdges.ToDictionary(kv => kv.Key, kv => kv.Value);
 
             sortedVectors.Clear();
 
