@@ -308,7 +308,6 @@ public class DWinfo : MonoBehaviour
 
     private void Selecte()
     {
-        OpenUI();
         if (this == selected)
         {
             UnSelecte();
@@ -318,6 +317,7 @@ public class DWinfo : MonoBehaviour
         {
             selected.UnSelecte();
         }
+        OpenUI();
         selected = this;
         p0.gameObject.SetActive(true);
         p1.gameObject.SetActive(true);

@@ -401,9 +401,10 @@ public class FloorTileMng
 		// A press over a UI element never reaches the scene.
 		if (EventSystem.current.IsPointerOverGameObject())
 			return;
-		// mNull is invoked on every scene press. ShowInfo hooks ClosePlane to it, so an open
-		// settings panel closes when the user clicks into the scene.
-		if (SystemEvt.mNull != null)
+		// mNull is invoked on every scene press but one on a structure or its handles (JieGouDrag
+		// calls it itself, then opens the structure's size panel and outline). ShowInfo hooks
+		// ClosePlane to it, so an open settings panel closes when the user clicks into the scene.
+		if (SystemEvt.mNull != null && !Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out _, float.PositiveInfinity, 1 << LayerMask.NameToLayer("JieGou")))
 			SystemEvt.mNull();
 		// Only the first collider under the cursor counts, and OnObjClick filters it by tag. A ray
 		// that hits nothing skips the pick entirely.

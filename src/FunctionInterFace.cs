@@ -83,6 +83,7 @@ public class FunctionInterFace
     {
         RegainHouseMgr.backmgr = RegainHouseMgr.BackMgr.close;
 
+        SystemEvt.StartCoroutineAction(TurnModel());
         JieGouMgr.CreateJieGou(JieGouMgr.JieGouType.ditai);
     }
     static void Hole(BaseEventData data)

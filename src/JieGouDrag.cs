@@ -116,6 +116,7 @@ public class JieGouDrag : MonoBehaviour {
     {
         JieGouMgr.DelObj();
         StrokeMgr.UnabelText();
+        MergeDrag.HideShowPoints(false);
     }
 
     private void OnDestroy()

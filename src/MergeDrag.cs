@@ -101,6 +101,9 @@ public class MergeDrag
             dragPoints.Clear();
             GameObject.Destroy(pointsParent);
         }
+        // Handles destroyed with their container (a cleared canvas) are built again.
+        if (pointsParent == null)
+            dragPoints.Clear();
         if (SelectedMat == null || UnselctedMat == null)
         {
             SelectedMat = Resources.Load("ShuiDao/Materials/selectedMat") as Material;

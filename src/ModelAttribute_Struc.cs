@@ -130,8 +130,6 @@ public class ModelAttribute_Struc
 
             if (attrName == AttrNameType.struct_hengliang)
             {
-                GameMessage<MessageDef.OnAttr>.msgHandler -= OnAttr_Mess;
-
                 onAttrDataX.arg_onLock = false;
                 onAttrDataZ.arg_onLock = false;
                 onAttrDataY.arg_onLock = false;

@@ -1,7 +1,7 @@
 /*
  * Makes a piece selectable and draggable. A press selects it and builds handles for the mode
  * matching its layer, and a drag moves floor-painting regions and keeps the handles on the piece.
- * A release shows the handles and hands OnDel to CommonUtils.SetDel for deletion.
+ * A release shows the handles and hands OnDel to CommonUtils.SetDel for deletion (a structure's delete is JieGouDrag's).
  */
 using System;
 using UnityEngine;
@@ -78,7 +78,8 @@ public class ObjectDrag : MonoBehaviour
     {
         if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.ViewType.TwoD)
             return;
-        CommonUtils.SetDel(true, OnDel, EnumList.IsDel.yingzhuan_del);
+        if (gameObject.layer != LayerMask.NameToLayer("JieGou"))
+            CommonUtils.SetDel(true, OnDel, EnumList.IsDel.yingzhuan_del);
         CameraCtr._DragCanvas = CameraCtr.DragCanvas.yes;
         MergeDrag.HideShowPoints(true);
     }

@@ -177,6 +177,7 @@ namespace DesignHubServer
                 ["store_nums"] = "100", ["grade"] = S(g["grade"] ?? "0"), ["comments"] = "0", ["weight"] = S(g["weight"] ?? "0"), ["unit"] = S(g["unit"] ?? "件"),
                 ["seller_id"] = S(g["seller"]), ["brand_id"] = S(g["brand"] ?? "0"), ["color"] = S(g["color"]),
                 ["may"] = S(g["may"] ?? "1"), ["layer"] = S(g["layer"]), ["variable"] = S(g["variable"] ?? "0"),
+                ["size"] = g["size"] is JsonArray size ? string.Join("*", size.Select(x => (int)x)) : "", // width*depth*height in mm
                 // package: a closet's board description, or a profile's section outline, as JSON text
                 ["package"] = g["package"] != null ? g["package"].ToJsonString(Out)
                     : g["section"] is JsonArray sec ? new JsonArray(sec.Select(p => (JsonNode)new JsonObject { ["x"] = p[0].GetValue<double>(), ["y"] = p[1].GetValue<double>() }).ToArray()).ToJsonString() : "",
