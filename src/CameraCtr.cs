@@ -187,8 +187,8 @@ public class CameraCtr
                 {
                     // slowly move towards the desired distance
                     currentSize = Mathf.Lerp(currentSize, desiredSize, Time.deltaTime * zoomDampening);
+                    cam.orthographicSize = currentSize;
                 }
-                cam.orthographicSize = currentSize;
 
 
                 Drag();

@@ -1,7 +1,9 @@
 /*
  * Runs the ceiling-editing mode. Initialize and UnInitialize pass MainState.Ceiling to
- * Message_Deal.IsTagType to switch the mode on and off; leaving the mode also ends the current
- * region edit, returns to the 3D view and closes the tips window. OnItemClick keeps exactly one
+ * Message_Deal.IsTagType to switch the mode on and off. Entering also opens UICeiling, sets
+ * payProject to YingZhuang (a roof, wall or floor then opens its menu) and hooks OnItemClick and
+ * Update; leaving undoes those, ends the current region edit, returns to the 3D view and closes
+ * the tips window. OnItemClick keeps exactly one
  * selected texture, id and type and shows the texture as the mouse cursor. Update routes mouse
  * button edges to handlers; left-press and right-release close the tips window unless the pointer
  * is over UI.
@@ -30,7 +32,11 @@ public class Ceiling
     public static void Initialize()
     {
         Debug.Log("进入吊顶模式");
+        EnumList.payProject = EnumList.PayProjec.YingZhuang;
         Message_Deal.IsTagType(true, MainState.Ceiling);
+        CommInter.OnOpenWindow(PanelName.UICeiling);
+        GameMessage<MessageDef.IsCommTexture>.msgHandler += OnItemClick;
+        script.common.SystemEvt.updateEvt += Update;
 
     }
     public static void UnInitialize()
@@ -44,6 +50,9 @@ public class Ceiling
         Mess.OnViewState(EnumList.ViewType.ThreeD);
         CommInter.OnCloseWindow(PanelName.Comm_Tips, false);
         Message_Deal.IsTagType(false, MainState.Ceiling);
+        EnumList.payProject = EnumList.PayProjec.NONE;
+        GameMessage<MessageDef.IsCommTexture>.msgHandler -= OnItemClick;
+        script.common.SystemEvt.updateEvt -= Update;
     }
     private static void OnItemClick(MessageDef.IsCommTexture arg)
     {

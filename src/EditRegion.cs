@@ -29,7 +29,7 @@ public class EditRegion : RegionAlgorism.Region
     private readonly Vector3 origNormal;//地面原始法向量，为了判断地面对象是否有改变方向等
     private readonly string key;//地面的名字
     private readonly LayerMask oLayer;//原始地面对象所在图层
-    private readonly string oTag;//地面对象 标签
+    public readonly string oTag;//地面对象 标签
     private readonly PolygonInfo polygonInfo;//地面对象的多边形信息
     
     private readonly Vector3 origUp = Vector3.forward;//当时绘制地面时xz平面上的局部up方向
@@ -898,8 +898,15 @@ public class EditRegion : RegionAlgorism.Region
 
 	}
 
-    static void OnInputMsg(MessageDef.OnEditorInput arg)
+    static void OnInputMsg(MessageDef.OnEditorInput arg)//卡尺输入：边移到离其平行边所输入的距离处
     {
+        EdEdge e0 = arg.arg_edg0, e1 = arg.arg_edg1;
+        float d = arg.arg_newValue / 1000f;
+        if (e1.dir == EdgeDir.Up || e1.dir == EdgeDir.Down)
+            e1.p1.y = e1.p2.y = e0.p1.y + Mathf.Sign(e1.p1.y - e0.p1.y) * d;
+        else
+            e1.p1.x = e1.p2.x = e0.p1.x + Mathf.Sign(e1.p1.x - e0.p1.x) * d;
+        curEditRg.ReCalcRegion();
     }
     public static GameObject selectedObj = null;  //选中的平面对象
     static EdPoint fstHitPoint = null;//小轮廓的左下角点

@@ -194,7 +194,7 @@ public class HouseMng
                 List<Vector3> v = new List<Vector3>(roomGroup.Value[roomNum].Count);
                 for (int i = 0; i < roomGroup.Value[roomNum].Count; i++)
                 {
-                    v.Add(new Vector3(roomGroup.Value[roomNum][i].p1.x, DHConfig.wallHeight, roomGroup.Value[roomNum][i].p1.y));
+                    v.Add(new Vector3(roomGroup.Value[roomNum][i].p1.x, 0, roomGroup.Value[roomNum][i].p1.y));
                 }
                 roof.AddComponent<PolygonInfo>().polygon = v;
                 roof.transform.Translate(0, DHConfig.wallHeight, 0);

@@ -103,10 +103,10 @@ public class ImportMgr
         float deltaSize = orthographicSize - Camera.main.orthographicSize;
         Vector2 movePerTime = distance / deltaTime;
         float sizePerTime = deltaSize / deltaTime;
-        // The loop runs only while both the x offset and the size difference exceed 0.04, so it
-        // ends as soon as either one is close. CameraCtr.target moves with the camera so that
-        // their offset stays the same.
-        while (Mathf.Abs(Camera.main.transform.position.x - pos.x) > 0.04f && Mathf.Abs(Camera.main.orthographicSize - orthographicSize) > 0.04f)
+        // The loop runs while the x offset or the size difference exceeds 0.04, so it ends when
+        // both are close. CameraCtr.target moves with the camera so that their offset stays the
+        // same.
+        while (Mathf.Abs(Camera.main.transform.position.x - pos.x) > 0.04f || Mathf.Abs(Camera.main.orthographicSize - orthographicSize) > 0.04f)
         {
             Vector3 move = new Vector3(movePerTime.x * Time.deltaTime, 0, movePerTime.y * Time.deltaTime);
             CameraCtr.target.transform.position = CameraCtr.target.transform.position + move;

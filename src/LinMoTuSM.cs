@@ -30,6 +30,7 @@ public class LinMoTuSM : MonoBehaviour
         m0 = Resources.Load<Material>("Materials/floor2D");
         m1 = Resources.Load<Material>("Materials/floor3D");
         Resources.UnloadUnusedAssets();
+        GameMessage< MessageDef.OnRulerScale >.msgHandler+= OnRulerScale;
     }
 
     private void Start()
@@ -45,7 +46,6 @@ public class LinMoTuSM : MonoBehaviour
         onCancelBtn.onClick.AddListener(OnCancel);
         OnsureBtn.onClick.AddListener(OnSure);
 
-        GameMessage< MessageDef.OnRulerScale >.msgHandler+= OnRulerScale;
         GameMessage< MessageDef.OnViewState >.msgHandler+= OnPatternchange_Mess;
     }
 

@@ -68,7 +68,7 @@ public class Message_Deal
     /// <summary>
     /// Entering a mode shows that mode's panels and calls WindowState(false). Leaving hides them,
     /// falls back to General, and applies General's panel layout. Example: leaving Ceiling hides
-    /// FloorTile and UITitle. The General pass then hides GongJu, xuanran_Btn and UnitNavBtn.
+    /// FloorTile and UITitle. The General pass then shows GongJu, xuanran_Btn and UnitNavBtn.
     /// Finally OnExitCelling closes the ceiling windows.
     /// </summary>
     private void OnIsTagType(MessageDef.IsTagType arg)
@@ -88,7 +88,7 @@ public class Message_Deal
             EnumList.m_mainState = MainState.General;
             Singleton<UIManager>.Instance.WindowState(true);
 
-            ViewModelPanelShow(EnumList.m_mainState, true);
+            ViewModelPanelShow(EnumList.m_mainState, false);
 
             if (m_type == MainState.Ceiling)
             {

@@ -41,6 +41,10 @@ public class ObjectMeta : MonoBehaviour
                 FloorTileMng.createdObjs.Add(gameObject.name, gameObject);
                 Tile.AddAttachPoint(gameObject);
                 break;
+
+            case "Ceil_DingJiaoXian":
+                Ceiling.ceilingObjsInfo[gameObject.name] = new CeilingInfo { thisObj = gameObject, ceilingType = CommIngType.cell_dingjiaoxian };
+                break;
         }
     }
 

@@ -29,7 +29,8 @@ public class PlaneEditor : MonoBehaviour
 
         var vec = Camera.main.WorldToScreenPoint(new Vector3(transform.position.x + width.x, transform.position.y + width.y, transform.position.z - width.z));
         vec -= new Vector3(Screen.width / 2, Screen.height / 2, 0);
-        uiObj = CommonUtils.IsConvex(vec, ConvexType.IsCeiling, gameObject, EnumList.IsDrawingPoint.BottomRight);
+        string tag = EditRegion.allEdRegions[key].oTag;
+        uiObj = CommonUtils.IsConvex(vec, tag == "FLOOR" ? ConvexType.IsGround : tag == "WALL" ? ConvexType.IsWall : ConvexType.IsCeiling, gameObject, EnumList.IsDrawingPoint.BottomRight);
 
         GameMessage<MessageDef.IsConvexValue>.msgHandler += this.CreatExtrude;
     }
@@ -59,7 +60,7 @@ public class PlaneEditor : MonoBehaviour
             {
                 var edRegion = EditRegion.allEdRegions[key];
 
-                var attachObj = edRegion.CreatExtrude(outLine, holes, -(ceilHeight / 1000), curMats[0], this.name);
+                var attachObj = edRegion.CreatExtrude(outLine, holes, arg.arg_type == ConvexType.IsCeiling ? -(ceilHeight / 1000) : ceilHeight / 1000, curMats[0], this.name);
 
                 if (createdObj != null) Destroy(createdObj);
                 createdObj = attachObj;

@@ -20,6 +20,7 @@ public class UIComm : UIBase {
         GameMessage<MessageDef.UnitNavIson>.msgHandler += OnUnitNavIson;
         GameMessage<MessageDef.OnViewState>.msgHandler += OnPatternchange;
         m_poX = m_xunaRanBtn.gameObject.transform.localPosition.x;
+        transform.Find("GongJu/tool/Ceiling").GetComponent<Button>().onClick.AddListener(Ceiling.Initialize);
     }
 
     private void OnUnitNavIson(MessageDef.UnitNavIson arg) {

@@ -149,6 +149,7 @@ public class UIWelcomePanel : UIBase
         else if (welcomeType == WelcomeType.lingmutu)
         {
             EnumList.mPanelType = EnumList.PanelType.linmoTu;
+            Message_Deal.OnDrawHouseHold();
             LocalLoadImage.OpenImage();
             OnClose();
         }

@@ -64,6 +64,10 @@ public static class Harness
             "set " + form + "registerPanel/Pass pw", "set " + form + "registerPanel/Rpass pw", "click " + form + "registerPanel/Register",
             "wait", "frames 40", "set " + form + "loginPanel/User " + user, "set " + form + "loginPanel/Pass pw",
             "click " + form + "loginPanel/Login", "wait", "frames 5");
+        // A gap between downloads can outlast the wait; the start's switch to 3D blends the camera over some frames;
+        // a panel just opened starts on the next frame.
+        for (int i = 0; i < 300 && (!Panel("UIWelcomePanel") || CameraCtr._changing || CameraCtr.ChangeProjection); i++) Program.Frames(1);
+        Program.Frames(2);
     }
 
     /// <summary>From the welcome screen: draw, a left click at each screen point, a right click to end.</summary>

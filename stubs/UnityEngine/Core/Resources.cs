@@ -169,7 +169,7 @@ namespace UnityEngine
 
         // The inspector references of a script on a placeholder: each empty public or [SerializeField] field that
         // holds a GameObject or a component, and is not hidden from the inspector, is pointed at the descendant
-        // named after the field (made if missing).
+        // named after the field (made if missing); a material field gets a blank material.
         static void Wire(Component c, int depth)
         {
             if (depth > 2 || c.GetType().Assembly == typeof(Object).Assembly) return;
@@ -191,6 +191,7 @@ namespace UnityEngine
                         f.SetValue(c, array);
                         continue;
                     }
+                    if (ft == typeof(Material)) { f.SetValue(c, new Material(Shader.Find("Standard"))); continue; } // missing art: blank
                     if (ft != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)) continue;
                     var child = Named(c.transform, f.Name);
                     if (ft == typeof(GameObject)) { f.SetValue(c, child.gameObject); continue; }
