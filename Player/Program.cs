@@ -1,5 +1,5 @@
 // The host: starts scene "Login", runs the frame loop and feeds the typed input (one command a line):
-// click PATH | set PATH VALUE | mouse X Y | down N | up N | key NAME | scroll N | frames N | wait | tree [PATH] |
+// click PATH | hover PATH | set PATH VALUE | mouse X Y | down N | up N | key NAME | scroll N | frames N | wait | tree [PATH] |
 // file PATH (the file the next open-file dialog picks) | quit
 using System;
 using System.Globalization;
@@ -47,6 +47,7 @@ public static class Program
         switch (w[0])
         {
             case "click": Click(Find(rest)); break;
+            case "hover": Hover(Find(rest)); break;
             case "set":
                 int sp = rest.IndexOf(' ');
                 Set(Find(sp < 0 ? rest : rest.Substring(0, sp)), sp < 0 ? "" : rest.Substring(sp + 1));
@@ -94,6 +95,19 @@ public static class Program
         ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
         ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
         ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+    }
+
+    static GameObject hovered;
+    /// <summary>The pointer moves onto GO: exit for the objects left (up to the common parent), enter for the new ones.</summary>
+    public static void Hover(GameObject go)
+    {
+        var data = new PointerEventData(EventSystem.current);
+        bool Under(Transform t, GameObject top) { while (top && t != null && t != top.transform) t = t.parent; return top && t != null; }
+        for (var t = hovered ? hovered.transform : null; t != null && !Under(go.transform, t.gameObject); t = t.parent)
+            ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
+        for (var t = go.transform; t != null && !Under(hovered ? hovered.transform : null, t.gameObject); t = t.parent)
+            ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
+        hovered = go;
     }
 
     public static void Set(GameObject go, string value)

@@ -80,12 +80,12 @@ public class DownAssetController
             DowningMoveCtr.obj = pBar;
             previewOvj.AddComponent<DowningMoveCtr>().hitInfo = hitInfo;
             previewOvj.GetComponent<DowningMoveCtr>().layer = m_layer;
-            pBar.SetActive(true);
+            if (pBar) pBar.SetActive(true);
 
             while (!www.isDone)
             {
                 yield return Message_Deal.IEwaitForEndOfFrame;
-                pBar.transform.GetChild(0).localScale = new Vector3(1, www.progress, 1);
+                if (pBar) pBar.transform.GetChild(0).localScale = new Vector3(1, www.progress, 1);
                 if(EnumList.mType == EnumList.ViewType.Top)
                 {
                     MouseController.SetMouseCursor(CoordinateTrans.cursor[0], EnumList.MouseStyle.Wait);
@@ -98,7 +98,7 @@ public class DownAssetController
             //请求成功
             if (www.isDone && www.error == null)
             {
-                pBar.SetActive(false);
+                if (pBar) pBar.SetActive(false);
 
                 yield return DecryptAsset(www, json, pBar, key,hitInfo);
                  if(EnumList.mType == EnumList.ViewType.Top)
@@ -126,12 +126,6 @@ public class DownAssetController
             bundle.Unload(false);
             www.Dispose();
             www = null;
-            //卸载预览视频物体，位置到实例化物体上面
-            if (EnumList.relese == EnumList.MouseRelese.NO && RegainHouseMgr.backmgr == RegainHouseMgr.BackMgr.close)
-            {
-                downObj.transform.position = pBar.transform.position;
-            }
-
             if (!downObj.GetComponent<MeshFilter>())
             {
                 downObj.AddComponent<MeshFilter>();
@@ -159,7 +153,7 @@ public class DownAssetController
             //判断是否满足吸附鼠标物体中心条件
             if (hitInfo.hitPosition != Vector3.zero)
             {
-                downObj.transform.position = new Vector3(hitInfo.hitPosition.x, pBar.transform.position.y, hitInfo.hitPosition.z);
+                downObj.transform.position = new Vector3(hitInfo.hitPosition.x, downObj.transform.position.y, hitInfo.hitPosition.z);
             }
 
 

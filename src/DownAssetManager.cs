@@ -66,7 +66,8 @@ public class DownAssetManager : MonoBehaviour, IPointerDownHandler, IPointerEnte
                 this.transform.name,
                 jsonData["name"].ToString(),
                 jsonData["seller_id"].ToString(),
-                transform.Find("frame").GetComponent<RawImage>().texture
+                transform.Find("frame").GetComponent<RawImage>().texture,
+                jsonData["size"].ToString()
             ), true, null);
     }
     //属性按钮鼠标划出

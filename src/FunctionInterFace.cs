@@ -118,9 +118,9 @@ public class FunctionInterFace
                 break;
         }
     }
-    public static IEnumerator LoadTempletList(UIWrapContent wrapContent)
+    public static IEnumerator LoadTempletList(UIWrapContent wrapContent, string m_query = "")
     {
-        string url_t = IUrl.TempletHouse + "&token=" + LoginSucces.tokens;
+        string url_t = IUrl.TempletHouse + "&token=" + LoginSucces.tokens + m_query;
         WWW www = new WWW(url_t);
         yield return www;
         JsonData json_t;
@@ -527,7 +527,7 @@ public class FunctionInterFace
     }
     private static IEnumerator CreateBrands(JsonData json)
     {
-        Transform parent = CommonUtils.SetCanvas().Find("UIMain/bg/panel/panel_4/panel_0/obj");
+        Transform parent = CommonUtils.SetCanvas().Find("UIMain/panelTrans/panel_4/panel_0/obj");
         for (int i = 0; i < json["data"].Count; i++)
             yield return CreateLabel(parent, json["data"][i]["name"].ToString(), json["data"][i]["id"].ToString(), "10");
     }
@@ -548,7 +548,7 @@ public class FunctionInterFace
     {
         tryTimes = 0;
         EnumList._branBtnLoadMode = EnumList.BranBtnLoadMode.Brand;
-        UIBrand m_uibrand = CommonUtils.SetCanvas().Find("UIMain/bg/panel/panel_4").GetComponent<UIBrand>();
+        UIBrand m_uibrand = CommonUtils.SetCanvas().Find("UIMain/panelTrans/panel_4").GetComponent<UIBrand>();
         wrapContent = m_uibrand.content;
         pageItem = m_uibrand.itemPage;
         m_uibrand.searchInput.text = string.Empty;

@@ -35,6 +35,7 @@ public class TuoDongFloor : MonoBehaviour
             draging = false;
             CameraCtr.moveCamera = CameraCtr.MoveCamera.open;
             Record(gameObject);
+            GameTool.GameToolCtr.ActiveTool(transform); // 抬起后显示旋转/升降工具(按下时场景点击会把它关掉)
             return;
         }
         RaycastHit hit;

@@ -50,6 +50,10 @@ public class UIBrand : MonoBehaviour {
     }
     private void IsArgDataArg(MessageDef.IsArgData arg) {
         int m_count = arg.arg_jsonData.Count - 1;
+        var m_list = new System.Collections.Generic.List<GoodsListData>();
+        for (int i = 0; i < m_count; i++)
+            m_list.Add(new GoodsListData { _goodsId = arg.arg_jsonData[i]["id"].ToString(), _img = arg.arg_jsonData[i]["logo"].ToString() });
+        FunctionInterFace.list = m_list;
         content.viewCount = m_count;
         content.setDataCount(m_count);
         content.Init(m_count);
@@ -62,6 +66,8 @@ public class UIBrand : MonoBehaviour {
             case "":
                 break;
             default:
+                EnumList._branBtnLoadMode = EnumList.BranBtnLoadMode.search;
+                SearchList.Brand_Serach(IUrl.Brand_Serach + "&keywords=" + keyWord);
                 break;
         }
     }
@@ -73,6 +79,8 @@ public class UIBrand : MonoBehaviour {
                 StartCoroutine(FunctionInterFace.SetBrandsBtn(dataIndex, go));
             }else if(EnumList._branBtnLoadMode != EnumList.BranBtnLoadMode.search) {
                 StartCoroutine(FunctionInterFace.SetGoodsBtn(dataIndex, CommIngType.brandHall, go));
+            } else {
+                StartCoroutine(FunctionInterFace.SetSearchBtn(dataIndex, go));
             }
         }
     }

@@ -3,7 +3,7 @@
  * CommonUtils.commonSlidePanel, fills content with the goods of a category (one cell per good,
  * filled by FunctionInterFace.SetGoodsBtn) and sets the pager. pageIndex is the page listed; a page
  * pick sets it and lists that page of the same category (a combination library lists the packages
- * of the brand last picked, which IsBrand tells).
+ * of the brand last picked, which IsBrand tells), or of the last keyword search (searchInput, searchBtn).
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,12 +14,15 @@ public class UICommSliderPanel : UIBase
     public UIWrapContent content;
     public GameObject pageObj;
     public PageItem itemPage;
+    public InputField searchInput;
+    public Button searchBtn;
 
     public static int pageIndex = 1;
 
     private UICommSliderPanelData m_data;
     private CommIngType m_type;
     private string m_brand = string.Empty;
+    private string m_search = string.Empty;
     private GameObject m_itemGo;
 
     public override bool Init(UIData data)
@@ -59,6 +62,19 @@ public class UICommSliderPanel : UIBase
     {
         base.Start();
         GameMessage<MessageDef.IsBrand>.msgHandler += OnBrand;
+        searchBtn.onClick.AddListener(OnSearch);
+    }
+
+    private void OnSearch()
+    {
+        if (searchInput.text == string.Empty)
+        {
+            CommonUtils.SetTips(true, "请输入搜索内容");
+            return;
+        }
+        pageIndex = 1;
+        m_search = searchInput.text;
+        Message_Deal.OnSearch(m_search, gameObject);
     }
 
     protected override void OnDestroy()
@@ -80,6 +96,10 @@ public class UICommSliderPanel : UIBase
         if (m_data != null && m_data.mFunc != null)
         {
             m_data.mFunc(id);
+        }
+        else if (EnumList.onGoodsClss == EnumList.OnGoodsClass.getSearch)
+        {
+            Message_Deal.OnSearch(m_search, gameObject);
         }
         else if (EnumList.m_commType == CommIngType.CombinatorialLibrary)
         {

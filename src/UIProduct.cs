@@ -416,7 +416,7 @@ public class UIProduct : UIBase
     void OnXiangQingEnter(GameObject go)
     {
         Message_Deal.IsCloseDetails = true;
-        CommInter.OnOpenWindow(PanelName.UIProperty, new UIPropertyData(jsonData["id"].ToString(), jsonData["name"].ToString(), jsonData["seller_id"].ToString(), m_info.m_texture));
+        CommInter.OnOpenWindow(PanelName.UIProperty, new UIPropertyData(jsonData["id"].ToString(), jsonData["name"].ToString(), jsonData["seller_id"].ToString(), m_info.m_texture, jsonData["size"].ToString()));
     }
 
     void OnXiangQingExit(GameObject go)

@@ -64,7 +64,7 @@ public class UIProperty : UIBase
 
 
         m_productName.text = mMyData.m_name;
-        m_size.text = string.Format("尺寸：{0}(mm)", "0x0x0");
+        m_size.text = string.Format("尺寸：{0}(mm)", mMyData.m_size);
         m_sellerid.text = string.Format("商家:{0}", mMyData.m_seller_id);
 
     }

@@ -23,6 +23,7 @@ public class UIYangBanJian : MonoBehaviour
     private Transform m_typeObj;
     private Transform m_roomTypeObj;
     private Transform m_roomStyleObj; 
+    private Dictionary<string, string> m_filter = new Dictionary<string, string>();
 
     void Start()
     {
@@ -35,10 +36,10 @@ public class UIYangBanJian : MonoBehaviour
         searchBtn.onClick.AddListener(OnSearch);
 
         SystemEvt.StartCoroutineAction(FunctionInterFace.LoadTempletList(content));
-        m_sortObj = AddSortItem("排序", sort);
-        m_typeObj = AddSortItem("类型", type);
-        m_roomTypeObj = AddSortItem("房间", roomType);
-        m_roomStyleObj = AddSortItem("风格", roomStyle);
+        m_sortObj = AddSortItem("排序", sort, "sort");
+        m_typeObj = AddSortItem("类型", type, "type");
+        m_roomTypeObj = AddSortItem("房间", roomType, "room_type_id");
+        m_roomStyleObj = AddSortItem("风格", roomStyle, "room_style_id");
 
         CommonUtils.SortUI(leftObj.transform, 0);
     }
@@ -55,7 +56,7 @@ public class UIYangBanJian : MonoBehaviour
             CommonUtils.SetTextColor(m_roomStyleObj);
     }
 
-    Transform AddSortItem(string name, List<FunctionInterFace.TempletIfo> ifo)
+    Transform AddSortItem(string name, List<FunctionInterFace.TempletIfo> ifo, string key)
     {
         GameObject go = UIManager.Instance.AddPrefabs(leftObj.transform, "sortItem", Vector3.one);
         SortItem item = go.GetComponent<SortItem>();
@@ -70,6 +71,8 @@ public class UIYangBanJian : MonoBehaviour
             child.GetComponent<Button>().onClick.AddListener(() =>
             {
                 CommonUtils.SetTextColor(m_parent, child);
+                m_filter[key] = child.name;
+                Reload();
             });
         }
         return m_parent;
@@ -85,9 +88,19 @@ public class UIYangBanJian : MonoBehaviour
                 CommonUtils.SetErrorLog("搜索框 没内容");
                 break;
             default:
-                CommonUtils.SetErrorLog("搜索");
+                m_filter["keywords"] = text;
+                Reload();
                 break;
         }
+    }
+
+    /// <summary> 按所选条件和关键字重新加载样板间列表 </summary>
+    void Reload()
+    {
+        string query = string.Empty;
+        foreach (var f in m_filter)
+            query += "&" + f.Key + "=" + f.Value;
+        SystemEvt.StartCoroutineAction(FunctionInterFace.LoadTempletList(content, query));
     }
 
     void OnInititem(GameObject go, int dataIndex)

@@ -42,6 +42,7 @@ public static class Harness
     public static void BootLogin()
     {
         EngineHost.Reset();
+        EnumList.m_mainState = MainState.LobbyHome; // the start state, which leaving a mode (tiles, ceiling) turns to General
         Scenes.Register();
         SceneManager.LoadScene("Login");
         Program.Frames(5);

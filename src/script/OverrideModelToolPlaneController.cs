@@ -126,6 +126,7 @@ namespace script
                 case "ShouCang":
 
                     sType = ToolSelect.XuanZhuan;
+                    SystemEvt.StartCoroutineAction.Invoke(CommonUtils.OnAddCollection(string.Format(IUrl.AddMyCollection, script.loginRegister.LoginSucces.tokens, _pTool.current.GetComponent<ModelInfo>().info.json["id"])));
                     break;
                 //删除   
                 case "Del":
@@ -335,6 +336,7 @@ namespace script
                 HistroyRecode(_pTool.current, HistroyRecodMgr.MgrType.destroy);
                 //暂时使其不可见，用于保存
                 _pTool.current.SetActive(false);
+                ModelSelect.UnSelect();
             }
         }
 

@@ -29,7 +29,7 @@ namespace DesignHubServer
                 ["sapi/getGoodsInfo"] = GoodsInfo,
                 ["sapis/materialList"] = MaterialList, ["sapis/materialCategoryList"] = MaterialCategories,
                 ["sapis/materialDetail"] = MaterialDetail,
-                ["sapi/brand_list"] = BrandList, ["sapis/getBrandCategory"] = f => Ok(Rows(catalog("brandCategories"), c => new JsonObject { ["id"] = S(c["id"]), ["name"] = S(c["name"]) })),
+                ["sapi/brand_list"] = BrandList, ["sapi/getBrandListByGoodsCategoryId"] = BrandList, ["sapis/getBrandCategory"] = f => Ok(Rows(catalog("brandCategories"), c => new JsonObject { ["id"] = S(c["id"]), ["name"] = S(c["name"]) })),
                 ["sapis/getAdList"] = f => Ok(Rows(catalog("adverts"), a => new JsonObject
                 {
                     ["id"] = S(a["id"]), ["position_id"] = S(a["position_id"]), ["name"] = S(a["name"]),
@@ -42,7 +42,7 @@ namespace DesignHubServer
                 ["sapi/getOrderAll"] = Orders, ["sapi/getOrderDetail"] = OrderDetail,
                 ["sapi/insertOrderImage"] = InsertImage, ["sapi/orderImageList"] = ImageList,
                 ["sapis/getVillageList"] = Villages, ["sapis/getHouseTypePic"] = HouseTypes,
-                ["sapi/getOrderSeller"] = f => Ok(Rows(Samples(), h => new JsonObject
+                ["sapi/getOrderSeller"] = f => Ok(Rows(Templates(f), h => new JsonObject
                 {
                     ["id"] = S(h["id"]), ["name"] = S(h["name"]), ["order_img"] = Store.PicUrl(Store.PicSample, (int)h["id"], h["img"]),
                     ["create_time"] = S(h["create_time"]), ["seller_id"] = S(h.Parent.Parent["id"])
@@ -70,6 +70,13 @@ namespace DesignHubServer
         IEnumerable<JsonObject> catalog(string name) => db.catalog[name].AsArray().Select(n => n.AsObject());
         static JsonArray Rows(IEnumerable<JsonObject> rows, Func<JsonObject, JsonObject> map) => new(rows.Select(r => (JsonNode)map(r)).ToArray());
         IEnumerable<JsonObject> Samples() => db.sellers.SelectMany(s => s["houses"]?.AsArray() ?? new JsonArray()).Select(h => h.AsObject());
+
+        // the template rooms of the filters picked (type, room type, style), the keyword in their name, newest or recommended first
+        IEnumerable<JsonObject> Templates(Fields f)
+        {
+            var rows = Samples().Where(h => S(h["name"]).Contains(f["keywords"].Trim()) && new[] { "type", "room_type_id", "room_style_id" }.All(k => f[k] == "" || S(h[k]) == f[k]));
+            return f["sort"] == "最新" ? rows.OrderByDescending(h => S(h["create_time"])) : f["sort"] == "推荐" ? rows.OrderByDescending(h => h["commend"] != null) : rows;
+        }
 
         static JsonObject Paged(IEnumerable<JsonObject> rows, Fields f, bool extend)
         {
@@ -141,8 +148,11 @@ namespace DesignHubServer
         {
             ["goods_id"] = S(g["id"]), ["name"] = S(g["name"]), ["goods_no"] = S(g["no"]), ["sale"] = Sales((int)g["id"]).ToString(),
             ["grade"] = S(g["grade"] ?? "0"), ["comments"] = "0", ["store_nums"] = "100", ["img"] = Store.PicUrl(Store.PicGoods, (int)g["id"], g["img"]),
-            ["sell_price"] = S(g["price"]), ["layer"] = S(g["layer"]), ["seller_id"] = S(g["seller"]),
+            ["sell_price"] = S(g["price"]), ["layer"] = S(g["layer"]), ["seller_id"] = S(g["seller"]), ["size"] = Size(g),
         };
+
+        // width*depth*height in mm, as goods_info gives it: the details card shows it
+        static string Size(JsonObject g) => g["size"] is JsonArray z ? string.Join("*", z.Select(x => (int)x)) : "";
 
         IEnumerable<JsonObject> InCategory(Fields f)
         {
@@ -210,17 +220,18 @@ namespace DesignHubServer
         JsonObject BrandList(Fields f)
         {
             string cid = f["cid"];
-            return Paged(catalog("brands").Where(b => (cid == "" || S(b["cid"]) == cid) && db.goods.Any(g => S(g["brand"]) == S(b["id"])))
+            return Paged(catalog("brands").Where(b => (cid == "" || S(b["cid"]) == cid) && S(b["name"]).Contains(f["keywords"].Trim()) && db.goods.Any(g => S(g["brand"]) == S(b["id"])))
                 .Select(b => new JsonObject { ["id"] = S(b["id"]), ["name"] = S(b["name"]), ["logo"] = Store.PicUrl(Store.PicBrand, (int)b["id"], b["img"]) }), f, true);
         }
 
         JsonObject PackageList(Fields f)
         {
             string cid = f["cid"];
-            return Paged(catalog("packages").Where(p => cid == "" || S(p["cid"]) == cid).Select(p => new JsonObject
+            // a package is a good of its own (its bundle holds the set), in a package category (pcid)
+            return Paged(db.goods.Where(p => p["pcid"] != null && (cid == "" || S(p["pcid"]) == cid)).Select(p => new JsonObject
             {
-                ["id"] = S(p["id"]), ["name"] = S(p["name"]), ["image"] = Store.PicUrl(Store.PicPackage, (int)p["id"], p["img"]),
-                ["layer"] = S(p["layer"]), ["seller_id"] = S(p["seller"]), ["goods"] = string.Join(",", p["goods"].AsArray().Select(S)),
+                ["id"] = S(p["id"]), ["name"] = S(p["name"]), ["image"] = Store.PicUrl(Store.PicGoods, (int)p["id"], p["img"]),
+                ["layer"] = S(p["layer"]), ["seller_id"] = S(p["seller"]), ["size"] = Size(p),
             }), f, true);
         }
 

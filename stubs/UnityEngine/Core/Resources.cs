@@ -106,8 +106,9 @@ namespace UnityEngine
         // two spaces of indent a level, "name" or "name: Component Component ..." (class names, the
         // project's first), then the inspector values the code reads, each "| key=value": active=false,
         // text=... (its Text), isOn=true (its Toggle), options=a,b,c (its Dropdown), size=WxH (its
-        // RectTransform), mesh=Cube (a primitive in its MeshFilter), box=XxYxZ (its BoxCollider's size),
-        // scale=XxYxZ (its local scale).
+        // RectTransform), mesh=Cube (a primitive in its MeshFilter and MeshCollider), box=XxYxZ (its BoxCollider's size),
+        // scale=XxYxZ (its local scale), position=XxYxZ (its local position), layer=Tool (its layer by name),
+        // field=Name (the scripts' inspector field Name points at it).
         // It stays a placeholder: what its code looks up and the file lacks is made.
         static GameObject PrefabFile(string file, bool ui)
         {
@@ -116,6 +117,7 @@ namespace UnityEngine
             {
                 var levels = new List<Transform>();
                 var made = new List<Component>();
+                var refs = new List<(GameObject go, string field)>();
                 foreach (var line in File.ReadAllLines(file))
                 {
                     string text = line.Trim();
@@ -130,8 +132,14 @@ namespace UnityEngine
                     if (colon >= 0)
                         foreach (var cn in parts[0].Substring(colon + 1).Split(' ', StringSplitOptions.RemoveEmptyEntries))
                             made.Add(go.AddComponent(ComponentType(cn) ?? throw new ArgumentException(file + ": no component " + cn)));
-                    foreach (var value in parts.Skip(1)) SetValue(go, value.Split('=', 2)[0].Trim(), value.Split('=', 2)[1].Trim());
+                    foreach (var value in parts.Skip(1))
+                        if (value.Split('=', 2)[0].Trim() == "field") refs.Add((go, value.Split('=', 2)[1].Trim()));
+                        else SetValue(go, value.Split('=', 2)[0].Trim(), value.Split('=', 2)[1].Trim());
                 }
+                foreach (var c in made)
+                    foreach (var (go, name) in refs)
+                        if (c.GetType().GetField(name) is FieldInfo f)
+                            f.SetValue(c, f.FieldType == typeof(GameObject) ? go : (object)go.GetComponentRaw(f.FieldType));
                 foreach (var c in made) Wire(c, 0);
                 return levels[0].gameObject;
             }
@@ -141,7 +149,7 @@ namespace UnityEngine
         static T Part<T>(GameObject go) where T : Component => (T)(go.GetComponentRaw(typeof(T)) ?? go.AddComponent(typeof(T)));
         static void SetValue(GameObject go, string key, string value)
         {
-            float[] n = key == "size" || key == "box" || key == "scale" ? value.Split('x').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
+            float[] n = key == "size" || key == "box" || key == "scale" || key == "position" ? value.Split('x').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
             switch (key)
             {
                 case "active": go.SetActive(bool.Parse(value)); break;
@@ -149,9 +157,14 @@ namespace UnityEngine
                 case "isOn": Part<UI.Toggle>(go).isOn = bool.Parse(value); break;
                 case "options": Part<UI.Dropdown>(go).options = value.Split(',').Select(o => new UI.Dropdown.OptionData { text = o }).ToList(); break;
                 case "size": ((RectTransform)go.transform).sizeDelta = new Vector2(n[0], n[1]); break;
-                case "mesh": Part<MeshFilter>(go).sharedMesh = GameObject.PrimitiveMesh((PrimitiveType)Enum.Parse(typeof(PrimitiveType), value)); break;
+                case "mesh":
+                    Part<MeshFilter>(go).sharedMesh = GameObject.PrimitiveMesh((PrimitiveType)Enum.Parse(typeof(PrimitiveType), value));
+                    if (go.GetComponentRaw(typeof(MeshCollider)) is MeshCollider mc) mc.sharedMesh = Part<MeshFilter>(go).sharedMesh;
+                    break;
                 case "box": Part<BoxCollider>(go).size = new Vector3(n[0], n[1], n[2]); break;
                 case "scale": go.transform.localScale = new Vector3(n[0], n[1], n[2]); break;
+                case "position": go.transform.localPosition = new Vector3(n[0], n[1], n[2]); break;
+                case "layer": go.layer = LayerMask.NameToLayer(value); break;
                 default: throw new ArgumentException("prefab value " + key);
             }
         }
