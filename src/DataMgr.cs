@@ -448,16 +448,16 @@ public class RegainCommFun
     /// 设计概览图还原成设计图
     /// </summary>
     /// <param name="orderID"></param>
-    public static void RegainHouseData(int orderID)
+    public static void RegainHouseData(int orderID, string planeName)
     {
         RegainHouseMgr.modelList.Clear();
         RegainHouseMgr.jiegouList.Clear();
         RegainHouseMgr.Floor_hpoint_List.Clear();
         RegainHouseMgr.Floor_goods_List.Clear();
-        SystemEvt.StartCoroutineAction.Invoke(StartRegain(orderID));
+        SystemEvt.StartCoroutineAction.Invoke(StartRegain(orderID, planeName));
     }
 
-    static IEnumerator StartRegain(int orderID)
+    static IEnumerator StartRegain(int orderID, string planeName)
     {
         if (DrawHouseUnit.unique.allEdges.Count != 0)
         {
@@ -467,6 +467,7 @@ public class RegainCommFun
             SystemEvt.CleanData.Invoke();
 
         }
+        PlaneUIMgr.BaseInfo.planeName = planeName;
 
 
         RegainHouseMgr.RegainHouse(orderID);

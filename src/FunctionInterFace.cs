@@ -198,8 +198,7 @@ public class FunctionInterFace
 
     private static void mBackYanBanHouse(GameObject go)
     {
-        PlaneUIMgr.BaseInfo.planeName = go.transform.Find("UserName").GetComponent<Text>().text;
-        RegainCommFun.RegainHouseData(int.Parse(go.name));
+        RegainCommFun.RegainHouseData(int.Parse(go.name), go.transform.Find("UserName").GetComponent<Text>().text);
     }
     public static IEnumerator IniTempletPanl()
     {

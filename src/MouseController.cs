@@ -29,7 +29,7 @@ public class MouseController
 
     public static void DefaultMouseCursor()
     {
-        if (Input.GetMouseButtonUp(1) && script.common.ShareFunction.CheckGuiRaycastObjects() == false)
+        if (Input.GetMouseButtonUp(1) && script.common.ShareFunction.CheckGuiRaycastObjects() == false && (int)EnumList.mType != (int)EnumList.ViewType.ThreeD)
         {
             CoordinateTrans.mouseStyle = null;
             CoordinateTrans.json = null;

@@ -11,7 +11,7 @@ public class ReadJSON
     public static void GetData()
     {
         CommInter.OnOpenWindow(PanelName.UIProgress, null, true, null);
-        SystemEvt.StartCoroutineAction(ReadFenLei(IUrl.goodscategory, EnumList.ModelOrCombination.ModelLibrary));
+        SystemEvt.StartCoroutineAction(ReadFenLei(string.Format(IUrl.goodscategory, 0), EnumList.ModelOrCombination.ModelLibrary));
         SystemEvt.StartCoroutineAction(ReadFenLei(IUrl.ModelPackageCategoryList,
             EnumList.ModelOrCombination.CombinationLibrary));
         FunctionInterFace.LoadBrands();

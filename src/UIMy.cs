@@ -170,8 +170,7 @@ using UnityEngine.UI;
     }
     private void OnHome(GameObject go)
     {
-        PlaneUIMgr.BaseInfo.planeName = (go.transform.Find("UserName").GetComponent<Text>()).text;
-        RegainCommFun.RegainHouseData(int.Parse(go.name));
+        RegainCommFun.RegainHouseData(int.Parse(go.name), (go.transform.Find("UserName").GetComponent<Text>()).text);
     }
 
     public IEnumerator SetGoodsBtn(int i, GameObject btn)

@@ -9,6 +9,7 @@ using script.common;
 public class UISearchBuild : UIBase
 {
     private Transform trans;
+    private string village;
 
     public Button closeBtn;
     public GameObject m_serchObj;
@@ -93,7 +94,7 @@ public class UISearchBuild : UIBase
     }
     IEnumerator LoadTexCad(string id, Transform parent, string m_layout = "", string m_acreage = "")
     {
-        string url = string.Format(IUrl.HouseCAD, "6", m_layout, m_acreage);
+        string url = string.Format(IUrl.HouseCAD, village, m_layout, m_acreage);
         WWW www = new WWW(url);
         yield return www;
         if (www.isDone && www.error == null)
@@ -187,7 +188,8 @@ public class UISearchBuild : UIBase
     }
     IEnumerator GetHuXing(string str)
     {
-        WWW www = new WWW(string.Format(IUrl.HouseCAD, "6", string.Empty, string.Empty));
+        village = str;
+        WWW www = new WWW(string.Format(IUrl.HouseCAD, village, string.Empty, string.Empty));
         yield return www;
         if (www.isDone && www.error == null)
         {

@@ -103,9 +103,8 @@ public class UIWelcomePanel : UIBase
         mapItem.btn.onClick.RemoveAllListeners();
         mapItem.btn.onClick.AddListener(() =>
         {
-            PlaneUIMgr.BaseInfo.planeName = mapItem.lab.text;
-            CommonUtils.SetErrorLog("执行还原户型+该订单名称" + PlaneUIMgr.BaseInfo.planeName);
-            RegainCommFun.RegainHouseData(int.Parse(info[i]["id"].ToString()));
+            CommonUtils.SetErrorLog("执行还原户型+该订单名称" + mapItem.lab.text);
+            RegainCommFun.RegainHouseData(int.Parse(info[i]["id"].ToString()), mapItem.lab.text);
             OnClose();
         });
         if (info[i]["order_img"] != null)

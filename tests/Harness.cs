@@ -9,6 +9,8 @@ using UnityEngine.SceneManagement;
 public static class Harness
 {
     public static readonly string Root;
+    /// <summary>The server replacement's data folder (its store.json holds what the runs added).</summary>
+    public static readonly string ServerData;
     static Process server;
 
     static Harness()
@@ -20,7 +22,7 @@ public static class Harness
         Directory.CreateDirectory("C:"); // the folder of "C:/log.txt", which src/RegainHouseMgr.cs writes
         string temp = Directory.CreateTempSubdirectory("design-tests-").FullName;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Path.Combine(temp, "persistent"));
-        StartServer(Path.Combine(temp, "server"));
+        StartServer(ServerData = Path.Combine(temp, "server"));
         Scenes.Register();
     }
 
@@ -55,17 +57,22 @@ public static class Harness
     public static GameObject Panel(string name) => GameObject.Find("UIRoot/Canvas/" + name);
 
     static int users;
-    /// <summary>A fresh start, a new user registered and logged in: the Main scene with its welcome screen.</summary>
-    public static void EnterMain()
+    /// <summary>A fresh start, a new user (or the one named) registered and logged in: the Main scene with its welcome screen.</summary>
+    public static string EnterMain(string user = null)
     {
         HouseMng.Clear();   // an earlier test's rooms, kept in statics that Reset leaves (as a new design clears them)
+        DrawHouseUnit.SetActive(false);   // its drawing, which would run on in the next login scene,
+        FloorTileMng.clickMode = FloorTileMng.LeftMouseClickMode.None;   // a picked covering, which a click would lay,
+        EnumList.m_mainState = MainState.LobbyHome;   // and the mode left, which hides the lobby tabs
         BootLogin();
-        string form = "UIRoot/Canvas/UILogin/", user = "user" + Environment.ProcessId + "x" + ++users;
+        string form = "UIRoot/Canvas/UILogin/";
+        user = user ?? "user" + Environment.ProcessId + "x" + ++users;
         Run("wait", "click " + form + "loginPanel/Register", "set " + form + "registerPanel/User " + user,
             "set " + form + "registerPanel/Pass pw", "set " + form + "registerPanel/Rpass pw", "click " + form + "registerPanel/Register",
             "wait", "frames 40", "set " + form + "loginPanel/User " + user, "set " + form + "loginPanel/Pass pw",
             "click " + form + "loginPanel/Login", "wait", "frames 5");
         for (int i = 0; i < 10 && Panel("UIWelcomePanel") == null; i++) Run("wait");   // wait can end between two catalogue groups
+        return user;
     }
 
     /// <summary>From the welcome screen: draw, a left click at each screen point, a right click to end.</summary>

@@ -44,7 +44,7 @@ public class LoginTests
         Assert.Equal("前后密码不一样", Tip());
         Harness.Run("set " + Form + "registerPanel/Rpass pw-dave", "click " + Form + "registerPanel/Register", "wait", "frames 40");
         Register("dave", "pw-dave", "pw-dave");
-        Assert.NotEqual("注册成功，返回登录", Tip());
+        Assert.Equal("用户名已存在", Tip());
         Harness.Run("click " + Form + "registerPanel/fanhui", "frames 20");
         LogIn("dave", "wrong");
         Assert.Equal("密码错误", Tip());

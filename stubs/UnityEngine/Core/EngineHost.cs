@@ -41,7 +41,7 @@ namespace UnityEngine
         /// <summary>Turns the mouse wheel by n notches (positive: away from the user) for the next frame.</summary>
         public static void Scroll(float n) => Input.s_Scroll += n;
 
-        /// <summary>One frame: time, Start, FixedUpdate, mouse messages, Update, coroutines, LateUpdate, render callbacks, end of frame, destroys, scene load.</summary>
+        /// <summary>One frame: time, Start (also of what the Starts make), FixedUpdate, mouse messages, Update, coroutines, LateUpdate, render callbacks, end of frame, destroys, scene load.</summary>
         public static void Frame()
         {
             s_InFrame = true;
@@ -51,7 +51,8 @@ namespace UnityEngine
                 Input.BeginFrame();
                 BeforeUpdate?.Invoke();
                 var live = LiveBehaviours();
-                foreach (var mb in live) if (mb.m_LcLive && !mb.m_LcStarted) { mb.m_LcStarted = true; Call(mb, "Start"); }
+                for (var fresh = live; fresh.Count > 0; fresh = LiveBehaviours().FindAll(mb => !mb.m_LcStarted))
+                    foreach (var mb in fresh) if (mb.m_LcLive && !mb.m_LcStarted) { mb.m_LcStarted = true; Call(mb, "Start"); }
                 foreach (var mb in live) if (mb.m_LcLive && mb.m_LcStarted) Call(mb, "FixedUpdate");
                 s_Phase = PhaseFixed; Coroutine.RunPhase(PhaseFixed);
                 s_Phase = PhaseMain;
