@@ -83,6 +83,7 @@ public class FunctionInterFace
     {
         RegainHouseMgr.backmgr = RegainHouseMgr.BackMgr.close;
 
+        SystemEvt.StartCoroutineAction(TurnModel());
         JieGouMgr.CreateJieGou(JieGouMgr.JieGouType.ditai);
     }
     static void Hole(BaseEventData data)
@@ -117,9 +118,9 @@ public class FunctionInterFace
                 break;
         }
     }
-    public static IEnumerator LoadTempletList(UIWrapContent wrapContent)
+    public static IEnumerator LoadTempletList(UIWrapContent wrapContent, string m_query = "")
     {
-        string url_t = IUrl.TempletHouse + "&token=" + LoginSucces.tokens;
+        string url_t = IUrl.TempletHouse + "&token=" + LoginSucces.tokens + m_query;
         WWW www = new WWW(url_t);
         yield return www;
         JsonData json_t;
@@ -198,8 +199,7 @@ public class FunctionInterFace
 
     private static void mBackYanBanHouse(GameObject go)
     {
-        PlaneUIMgr.BaseInfo.planeName = go.transform.Find("UserName").GetComponent<Text>().text;
-        RegainCommFun.RegainHouseData(int.Parse(go.name));
+        RegainCommFun.RegainHouseData(int.Parse(go.name), go.transform.Find("UserName").GetComponent<Text>().text);
     }
     public static IEnumerator IniTempletPanl()
     {
@@ -526,7 +526,7 @@ public class FunctionInterFace
     }
     private static IEnumerator CreateBrands(JsonData json)
     {
-        Transform parent = CommonUtils.SetCanvas().Find("UIMain/bg/panel/panel_4/panel_0/obj");
+        Transform parent = CommonUtils.SetCanvas().Find("UIMain/panelTrans/panel_4/panel_0/obj");
         for (int i = 0; i < json["data"].Count; i++)
             yield return CreateLabel(parent, json["data"][i]["name"].ToString(), json["data"][i]["id"].ToString(), "10");
     }
@@ -547,7 +547,7 @@ public class FunctionInterFace
     {
         tryTimes = 0;
         EnumList._branBtnLoadMode = EnumList.BranBtnLoadMode.Brand;
-        UIBrand m_uibrand = CommonUtils.SetCanvas().Find("UIMain/bg/panel/panel_4").GetComponent<UIBrand>();
+        UIBrand m_uibrand = CommonUtils.SetCanvas().Find("UIMain/panelTrans/panel_4").GetComponent<UIBrand>();
         wrapContent = m_uibrand.content;
         pageItem = m_uibrand.itemPage;
         m_uibrand.searchInput.text = string.Empty;

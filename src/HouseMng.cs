@@ -194,7 +194,7 @@ public class HouseMng
                 List<Vector3> v = new List<Vector3>(roomGroup.Value[roomNum].Count);
                 for (int i = 0; i < roomGroup.Value[roomNum].Count; i++)
                 {
-                    v.Add(new Vector3(roomGroup.Value[roomNum][i].p1.x, DHConfig.wallHeight, roomGroup.Value[roomNum][i].p1.y));
+                    v.Add(new Vector3(roomGroup.Value[roomNum][i].p1.x, 0, roomGroup.Value[roomNum][i].p1.y));
                 }
                 roof.AddComponent<PolygonInfo>().polygon = v;
                 roof.transform.Translate(0, DHConfig.wallHeight, 0);
@@ -337,7 +337,7 @@ public class HouseMng
     public static void CreateSizeLineUI(Vector3 p1, Vector3 p2)
     {
         GameObject sizeLine = GameObject.Instantiate(Resources.Load<GameObject>("WallLine2D/Text"));
-        sizeLine.GetComponent<Text>().text = ((int)(Vector3.Distance(p1, p2) * 1000)).ToString();
+        sizeLine.GetComponent<Text>().text = Mathf.RoundToInt(Vector3.Distance(p1, p2) * 1000).ToString();
         sizeLine.transform.SetParent(CommonUtils.IsImportObj());
         sizeLine.transform.localScale = Vector3.one / 2;
         sizeLineUi.Add(sizeLine, (p1 + p2) / 2);

@@ -41,6 +41,10 @@ public class ObjectMeta : MonoBehaviour
                 FloorTileMng.createdObjs.Add(gameObject.name, gameObject);
                 Tile.AddAttachPoint(gameObject);
                 break;
+
+            case "Ceil_DingJiaoXian":
+                Ceiling.ceilingObjsInfo[gameObject.name] = new CeilingInfo { thisObj = gameObject, ceilingType = CommIngType.cell_dingjiaoxian };
+                break;
         }
     }
 
@@ -134,8 +138,6 @@ public class ObjectMeta : MonoBehaviour
                 if (MatData.yzInfo.ContainsKey(this.gameObject.name))
                     MatData.yzInfo.Remove(this.gameObject.name);
 
-                Tile.num--;
-
                 Tile.DeleteAttachPoint(this.gameObject);
                 break;
 
@@ -170,7 +172,7 @@ public class ObjectMeta : MonoBehaviour
                 CommInter.OnOpenWindow(PanelName.Comm_Tips, new Comm_TipsData(
                     pos,
 
-                    null, null, () => Func3(), () => Func4(), () => Func5()
+                    () => Func1(), null, () => Func3(), () => Func4(), () => Func5()
 
                 ), true, null);
                 break;
@@ -196,7 +198,7 @@ public class ObjectMeta : MonoBehaviour
 
     void Func1()
     {
-        CommonUtils.SetEditorButton(true, Tile.EndTileMode);
+        Tile.StartTileMode(this.gameObject);
     }
 
     void Func3()

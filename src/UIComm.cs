@@ -16,10 +16,12 @@ public class UIComm : UIBase {
     protected override void Start() {
         base.Start();
         linmotuObj.gameObject.SetActive(false);
+        transform.Find("FloorTile").GetComponent<Button>().onClick.AddListener(() => FloorTileMng.Initialize(true));
         GameMessage<MessageDef.OnRulerScale>.msgHandler += OnPanelchange;
         GameMessage<MessageDef.UnitNavIson>.msgHandler += OnUnitNavIson;
         GameMessage<MessageDef.OnViewState>.msgHandler += OnPatternchange;
         m_poX = m_xunaRanBtn.gameObject.transform.localPosition.x;
+        transform.Find("GongJu/tool/Ceiling").GetComponent<Button>().onClick.AddListener(Ceiling.Initialize);
     }
 
     private void OnUnitNavIson(MessageDef.UnitNavIson arg) {

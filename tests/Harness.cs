@@ -9,6 +9,8 @@ using UnityEngine.SceneManagement;
 public static class Harness
 {
     public static readonly string Root;
+    /// <summary>The server replacement's data folder (its store.json holds what the runs added).</summary>
+    public static readonly string ServerData;
     static Process server;
 
     static Harness()
@@ -20,7 +22,7 @@ public static class Harness
         Directory.CreateDirectory("C:"); // the folder of "C:/log.txt", which src/RegainHouseMgr.cs writes
         string temp = Directory.CreateTempSubdirectory("design-tests-").FullName;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Path.Combine(temp, "persistent"));
-        StartServer(Path.Combine(temp, "server"));
+        StartServer(ServerData = Path.Combine(temp, "server"));
         Scenes.Register();
     }
 
@@ -42,6 +44,7 @@ public static class Harness
     public static void BootLogin()
     {
         EngineHost.Reset();
+        EnumList.m_mainState = MainState.LobbyHome; // the start state, which leaving a mode (tiles, ceiling) turns to General
         Scenes.Register();
         SceneManager.LoadScene("Login");
         Program.Frames(5);
@@ -55,25 +58,25 @@ public static class Harness
     public static GameObject Panel(string name) => GameObject.Find("UIRoot/Canvas/" + name);
 
     static int users;
-    public static string User; // the user of the last EnterMain
-    /// <summary>A fresh start, a new user registered and logged in: the Main scene with its welcome screen.</summary>
-    public static void EnterMain()
+    /// <summary>A fresh start, a new user (or the one named) registered and logged in: the Main scene with its welcome screen.</summary>
+    public static string EnterMain(string user = null)
     {
+        HouseMng.Clear();   // an earlier test's rooms, kept in statics that Reset leaves (as a new design clears them)
+        DrawHouseUnit.SetActive(false);   // its drawing, which would run on in the next login scene,
+        FloorTileMng.clickMode = FloorTileMng.LeftMouseClickMode.None;   // a picked covering, which a click would lay,
+        EnumList.m_mainState = MainState.LobbyHome;   // and the mode left, which hides the lobby tabs
         BootLogin();
-        string form = "UIRoot/Canvas/UILogin/", user = User = "user" + Environment.ProcessId + "x" + ++users;
+        string form = "UIRoot/Canvas/UILogin/";
+        user = user ?? "user" + Environment.ProcessId + "x" + ++users;
         Run("wait", "click " + form + "loginPanel/Register", "set " + form + "registerPanel/User " + user,
             "set " + form + "registerPanel/Pass pw", "set " + form + "registerPanel/Rpass pw", "click " + form + "registerPanel/Register",
             "wait", "frames 40", "set " + form + "loginPanel/User " + user, "set " + form + "loginPanel/Pass pw",
             "click " + form + "loginPanel/Login", "wait", "frames 5");
-    }
-
-    /// <summary>A fresh start logged in again as the user of the last EnterMain.</summary>
-    public static void LogInAgain()
-    {
-        BootLogin();
-        EnumList.m_EngineState = EnumList.EngineType.LOGIN; // as a new process starts
-        string form = "UIRoot/Canvas/UILogin/";
-        Run("wait", "set " + form + "loginPanel/User " + User, "set " + form + "loginPanel/Pass pw", "click " + form + "loginPanel/Login", "wait", "frames 5");
+        // A gap between downloads can outlast the wait; the start's switch to 3D blends the camera over some frames;
+        // a panel just opened starts on the next frame.
+        for (int i = 0; i < 300 && (!Panel("UIWelcomePanel") || CameraCtr._changing || CameraCtr.ChangeProjection); i++) Program.Frames(1);
+        Program.Frames(2);
+        return user;
     }
 
     /// <summary>From the welcome screen: draw, a left click at each screen point, a right click to end.</summary>
