@@ -1,3 +1,4 @@
+using System.Linq;
 using LitJson;
 using script.common;
 using script.loginRegister;
@@ -11,13 +12,20 @@ public class SaveRenderTests
     const string X = "UIRoot/Canvas/UIComm/xuanran/", S = "UIRoot/Canvas/UISave/", R = "UIRoot/Canvas/UIRender/";
 
     // A fresh start with a drawn room and no order: a new process starts without the order state these tests share.
-    static void DrawnRoom()
+    static string DrawnRoom()
     {
         LoginSucces.orderID = 0;
         OrderMgr.saveNum = OrderMgr.SaveNum.none;
         QuitAppMgr.quitAfterSave = false;
-        Harness.EnterMain();
+        string user = Harness.EnterMain();
         Harness.Draw((700, 300), (1100, 300), (1100, 700), (700, 700), (700, 300));
+        return user;
+    }
+
+    // Opens the saved design in the list's only cell (the welcome list, my designs).
+    static void Open(string list, string cell = "")
+    {
+        Harness.Run("click " + list + "/" + GameObject.Find(list).GetComponentsInChildren<UIWarpContentItem>().Single().name + cell, "wait", "frames 10");
     }
 
     // The render entry on an unsaved design asks to save first (保存场景): UISave, the names typed in turn, 确定.
@@ -41,7 +49,8 @@ public class SaveRenderTests
     {
         DrawnRoom();
         var at = DrawHouseUnit.unique.Center();
-        SystemEvt.StartCoroutineAction(Model.DownGood(new GoodData { goodID = "1001", position = at, scale = Vector3.one }));
+        // a good no other test places: Model.Get's cache outlives each test's objects
+        SystemEvt.StartCoroutineAction(Model.DownGood(new GoodData { goodID = "1004", position = at, scale = Vector3.one }));
         Harness.Run("wait", "frames 5");
         SaveFromRender("Ann", "Bob flat");
         int id = LoginSucces.orderID;
@@ -57,16 +66,15 @@ public class SaveRenderTests
         OrderMgr._time.Interval = 100;
         System.Threading.Thread.Sleep(300);
         OrderMgr._time.Interval = 60000;
-        Harness.Run("frames 2", "wait", "frames 5");
+        Harness.Run("frames 2", "wait");
+        Assert.Equal(good.position.x.ToString(), JsonMapper.ToObject(Order(id)["goods_info"][0]["goods_detail"].ToString())[0]["px"].ToString());
 
-        SystemEvt.CleanData();
-        Harness.Run("frames 2");
-        Assert.Equal(0, DrawHouseUnit.unique.allEdges.Count);
-        RegainCommFun.RegainHouseData(id);
-        Harness.Run("wait", "frames 10");
+        Harness.Run("click UIRoot/Canvas/UIMain/Togg1Obj/Togg1/Toggle1", "wait");
+        Open("UIRoot/Canvas/UIMain/panelTrans/panel_1/wrapContent");
+        Assert.True(good == null); // made anew
         Assert.Equal(4, DrawHouseUnit.unique.allEdges.Count);
         good = DownAssetController.Model.transform.GetChild(0);
-        Assert.EndsWith("&1001", good.name);
+        Assert.EndsWith("&1004", good.name);
         Assert.Equal(at.x + 1, good.position.x, 3);
         Assert.Equal(at.z, good.position.z, 3);
     }
@@ -74,7 +82,7 @@ public class SaveRenderTests
     [Fact]
     public void RenderIsUploadedAndListedInTheRestoredDesignsGallery()
     {
-        DrawnRoom();
+        string user = DrawnRoom();
         SaveFromRender("Ann flat");
         Harness.Run("click " + R + "m_lightTogg/custom", "frames 2", "click UIRoot/Canvas/UILlighting/m_closeBtn", "frames 2");
         Assert.Null(Harness.Panel("UILlighting"));
@@ -85,10 +93,9 @@ public class SaveRenderTests
         Assert.Equal(1600, gallery.GetChild(0).GetComponent<RawImage>().texture.width);
         Assert.False(RenderCtrl.isRendeding);
 
-        int id = LoginSucces.orderID;
-        Harness.LogInAgain();
-        RegainCommFun.RegainHouseData(id);
-        Harness.Run("wait", "click " + X + "xuanran_Btn/Image", "wait", "frames 5");
+        Harness.EnterMain(user); // a new run opens the design from the welcome list
+        Open("UIRoot/Canvas/UIWelcomePanel/warpContent", "/btn");
+        Harness.Run("click " + X + "xuanran_Btn/Image", "wait", "frames 5");
         gallery = GameObject.Find(X + "xuanranPanel/scrollRect/gridLayoutContent").transform;
         Assert.Equal(1, gallery.childCount);
         Harness.Run("click " + X + "xuanranPanel/RenderEffectTexture", "frames 5", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");

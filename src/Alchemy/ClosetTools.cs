@@ -703,14 +703,14 @@ namespace Alchemy
                 JsonData jsonData = JsonMapper.ToObject(data[i]["json"].ToString());
                 for (int j = 0; j < jsonData.Count; j++)//每个柜子
                 {
-                JsonData boardData = jsonData[j]["boards"];
-                UnityEngine.Debug.Log("jsonCount: " + jsonData.Count + " cabinetName: " + jsonData[j]["name"] + " cabinetBoard: " + jsonData[j]["boards"].Count);
-                UnityEngine.Debug.Log("boarlist[0].vertices:  " + jsonData[j]["boards"][0]["meshData"].Count);
-                string cabinetName = jsonData[j]["name"].ToString();
-                //在箱体下创建衣柜
-                string AllodbID = string.Empty;
-                UnityEngine.Debug.Log(cabinetName);
-                BoxData aimBox = ClosetJsonMgr.ParseJsonToData2(jsonData[j], cabinetName, AllodbID);
+                    JsonData boardData = jsonData[j]["boards"];
+                    UnityEngine.Debug.Log("jsonCount: " + jsonData.Count + " cabinetName: " + jsonData[j]["name"] + " cabinetBoard: " + jsonData[j]["boards"].Count);
+                    UnityEngine.Debug.Log("boarlist[0].vertices:  " + jsonData[j]["boards"][0]["meshData"].Count);
+                    string cabinetName = jsonData[j]["name"].ToString();
+                    //在箱体下创建衣柜
+                    string AllodbID = string.Empty;
+                    UnityEngine.Debug.Log(cabinetName);
+                    BoxData aimBox = ClosetJsonMgr.ParseJsonToData2(jsonData[j], cabinetName, AllodbID);
                 }
             }
         }
