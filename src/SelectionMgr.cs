@@ -599,6 +599,7 @@ public class SelectionMgr
         {
             foreach (var item in allObjs)
             {
+                if (item) CabinetData.CabinetObjsDic.Remove(item.name);
                 UnityEngine.Object.Destroy(item);
             }
             allObjs.Clear();

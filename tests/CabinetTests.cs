@@ -35,6 +35,8 @@ public class CabinetTests : System.IDisposable
                 if (f.GetValue(null) is System.Delegate d && d.GetInvocationList().Any(Former))
                     f.SetValue(null, System.Delegate.Combine(d.GetInvocationList().Where(x => !Former(x)).ToArray()));
         ((System.Collections.IDictionary)typeof(SelectionMgr).GetField("dicCallback", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        CabinetData.CabinetObjsDic.Clear(); // the cabinets of a former test are gone with its objects
+
     }
 
     /// <summary>A room drawn, then the mode of that UIComm button entered.</summary>
@@ -217,8 +219,10 @@ public class CabinetTests : System.IDisposable
     {
         Enter("yiguiBtn");
         var cab = Drop("7001", (920, 500), (1000, 500), (1100, 500));
+        string name = cab.name;
         Harness.Run("click " + Tools + "mClearBtn", "frames 2", "click UIRoot/Canvas/UICommonTips/m_bg/btn1", "frames 2");
         Assert.True(cab == null, "wardrobe gone");
+        Assert.False(CabinetData.CabinetObjsDic.ContainsKey(name), "nor saved with the design");
         Assert.NotNull(GameObject.Find("Room0wall2"));
     }
 }
