@@ -450,10 +450,6 @@ public class RegainCommFun
     /// <param name="orderID"></param>
     public static void RegainHouseData(int orderID, string planeName)
     {
-        RegainHouseMgr.modelList.Clear();
-        RegainHouseMgr.jiegouList.Clear();
-        RegainHouseMgr.Floor_hpoint_List.Clear();
-        RegainHouseMgr.Floor_goods_List.Clear();
         SystemEvt.StartCoroutineAction.Invoke(StartRegain(orderID, planeName));
     }
 
@@ -467,6 +463,14 @@ public class RegainCommFun
             SystemEvt.CleanData.Invoke();
 
         }
+        RegainHouseMgr.modelList.Clear();
+        RegainHouseMgr.jiegouList.Clear();
+        RegainHouseMgr.Floor_hpoint_List.Clear();
+        RegainHouseMgr.Floor_goods_List.Clear();
+        OrderMgr.FloorLayerHouseData.Clear();
+        OrderMgr.FloorLayerGoodsData.Clear();
+        OrderMgr.floorID = "1";
+        UIFloor.OnFlooeID(1);
         PlaneUIMgr.BaseInfo.planeName = planeName;
 
 

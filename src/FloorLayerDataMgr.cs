@@ -9,19 +9,11 @@ public class FloorLayerDataMgr
     public static System.Collections.IEnumerator mDelFloorLayer(string floorID, RegainHouseMgr.LayerType type)
     {
 
-        if (RegainHouseMgr.Floor_hpoint_List.Count != 0 && RegainHouseMgr.Floor_hpoint_List.ToString().Contains("FloorLayer"))
+        if (RegainHouseMgr.Floor_hpoint_List.Count != 0)
         {
-            for (int i = 0; i < RegainHouseMgr.Floor_hpoint_List.Count; i++)
-            {
-                JsonData jd = RegainHouseMgr.Floor_hpoint_List[i];
-                if (floorID == jd[i]["FloorLayer"].ToString())
-                    jd.Clear();
-            }
+            ((System.Collections.IDictionary)RegainHouseMgr.Floor_hpoint_List[0]).Remove("FloorLayer" + floorID);
         }
-        else if (RegainHouseMgr.Floor_hpoint_List.Count == 0 && OrderMgr.FloorLayerHouseData.Count > 1)
-        {
-            OrderMgr.FloorLayerHouseData.Remove("FloorLayer" + floorID);
-        }
+        OrderMgr.FloorLayerHouseData.Remove("FloorLayer" + floorID);
 
         yield return true;
         if (RegainHouseMgr.Floor_goods_List.Count != 0)
@@ -34,29 +26,23 @@ public class FloorLayerDataMgr
                 for (int l = 0; l < jd1.Count; l++)
                 {
                     //商品中的详细信息
-                    JsonData jd2 = jd1[l]["goods_detail"];
+                    JsonData jd2 = JsonMapper.ToObject(jd1[l]["goods_detail"].ToString());
                     //遍历详细信息
                     for (int h = 0; h < jd2.Count; h++)
                     {
-                        if (jd2[h].ToJson().Contains("FloorLayer") && jd2[h]["FloorLayer"].ToString() == "FloorLayer" + OrderMgr.floorID)
+                        if (jd2[h].ToJson().Contains("FloorLayer") && jd2[h]["FloorLayer"].ToString() == "FloorLayer" + floorID)
                         {
                             string goodsNum = jd1[l]["goods_nums"].ToString();
                             goodsNum = (int.Parse(goodsNum) - 1).ToString();
                             jd1[l]["goods_nums"] = goodsNum;
                             jd2[h].Clear();
-
-                            CommonUtils.SetErrorLog("这里没做完，还有些问题");
-                            break;
                         }
                     }
+                    jd1[l]["goods_detail"] = jd2.ToJson();
                 }
             }
         }
-        else if (RegainHouseMgr.Floor_goods_List.Count == 0 && OrderMgr.FloorLayerGoodsData.Count > 1)
-        {
-            if (OrderMgr.FloorLayerGoodsData.ContainsKey("FloorLayer" + floorID))
-                OrderMgr.FloorLayerGoodsData.Remove("FloorLayer" + floorID);
-        }
+        OrderMgr.FloorLayerGoodsData.Remove("FloorLayer" + floorID);
         for (int m = 0; m < RegainHouseMgr.Floor_goods_List.Count; m++)
         {
             JsonData jd3 = RegainHouseMgr.Floor_goods_List[m];
@@ -69,8 +55,10 @@ public class FloorLayerDataMgr
         }
 
         yield return true;
-        //获取下层
-        yield return RegainHouseMgr.mGetFloorIDdata((int.Parse(floorID) - 1).ToString(), type);
+        //删的是当前层时，获取下层（地下层获取上层）
+        int n = int.Parse(floorID);
+        if (floorID == OrderMgr.floorID)
+            yield return RegainHouseMgr.mGetFloorIDdata((n > 0 ? n - 1 : n == -1 ? 1 : n + 1).ToString(), type);
     }
     /// <summary>
     //拿去除楼层后的stirngHouse信息，添加上新加的楼层信息
@@ -84,10 +72,10 @@ public class FloorLayerDataMgr
             return orderOther;
         orderOther = orderOther.Remove(orderOther.Length - 1);
         JsonData jd = RegainHouseMgr.Floor_hpoint_List[0];
-        for (int i = 0; i < jd.Count; i++)
+        foreach (string key in jd.Keys)
         {
-            if (floorID == (i + 1).ToString()) continue;
-            orderOther = orderOther + "," + '"' + "FloorLayer" + (i + 1) + '"' + ':' + jd[i].ToJson();
+            if (OrderMgr.FloorLayerHouseData.ContainsKey(key)) continue;
+            orderOther = orderOther + "," + '"' + key + '"' + ':' + jd[key].ToJson();
         }
         orderOther += "}";
         return orderOther;
@@ -153,83 +141,22 @@ public class FloorLayerDataMgr
     /// <returns></returns>
     public static string mTogtherGoodsData(string floorID, string orderGood)
     {
-        if (RegainHouseMgr.Floor_goods_List.Count == 0)
-        {
-            return orderGood;
-        }
-
-        //遍历所有的隔层
-        Dictionary<string, AllLayerInfo> allLayerDic = new Dictionary<string, AllLayerInfo>();
+        //加上恢复的、这次没保存过的楼层的商品
         for (int i = 0; i < RegainHouseMgr.Floor_goods_List.Count; i++)
         {
             JsonData jd1 = RegainHouseMgr.Floor_goods_List[i];
             for (int l = 0; l < jd1.Count; l++)
             {
                 //商品中的详细信息
-                JsonData jd2 = jd1[l]["goods_detail"];
+                JsonData jd2 = JsonMapper.ToObject(jd1[l]["goods_detail"].ToString());
                 for (int h = 0; h < jd2.Count; h++)
                 {
-                    if (jd2[h].ToJson().Contains("FloorLayer") && !("FloorLayer" + floorID == jd2[h]["FloorLayer"].ToString()))
-                    {
-                        string goodsid = jd1[l]["goods_id"].ToString();
-
-                        AllLayerInfo allLayer = new AllLayerInfo();
-                        allLayer.k = h;
-                        allLayer.goodsDetail = jd2;
-                        allLayer.num = int.Parse(jd1[l]["goods_nums"].ToString());
-                        allLayerDic.Add(goodsid, allLayer);
-                    }
+                    if (jd2[h].ToJson().Contains("FloorLayer") && !OrderMgr.FloorLayerHouseData.ContainsKey(jd2[h]["FloorLayer"].ToString()))
+                        orderGood += (orderGood.Length == 0 ? string.Empty : ";") + jd1[l]["goods_id"] + "|1|[" + jd2[h].ToJson() + "]";
                 }
             }
         }
-
-        //遍历各个楼层，字符串转换商品格式
-        string tempString = string.Empty;
-        string[] strArr = orderGood.Split(';');
-        for (int i = 0; i < strArr.Length; i++)
-        {
-            string temp = string.Empty;
-
-            string valueNum = string.Empty;
-            string[] str = strArr[i].Split('|');
-            string str1 = str[2].Replace("[", string.Empty);
-            str1 = str1.Replace("]", string.Empty);
-            string goodsId = str[0];
-            AllLayerInfo allLayer;
-            if (allLayerDic.TryGetValue(goodsId, out allLayer))
-            {
-                string addstr = string.Empty;
-                for (int s = 0; s < allLayer.goodsDetail.Count; s++)
-                {
-                    if (allLayer.goodsDetail[s]["FloorLayer"].ToString() != "FloorLayer" + OrderMgr.floorID)
-                    {
-                        valueNum = (int.Parse(str[1]) + allLayer.num).ToString();
-                    }
-                    else
-                    {
-                        valueNum = allLayer.num.ToString();
-                    }
-                }
-                addstr = mAddData(orderGood, allLayer.goodsDetail, allLayer.k);
-                temp = str[2].Replace("]", ",");
-                temp += addstr;
-                temp = temp.Remove(temp.Length - 1);
-                temp += "]";
-                tempString += ";" + goodsId + "|" + valueNum + "|" + temp;
-            }
-            else
-            {
-                valueNum = str[1];
-                temp = str[2];
-                tempString += ";" + goodsId + "|" + valueNum + "|[" + str1 + "]";
-            }
-        }
-        if (tempString.Substring(0, 1) == ";")
-        {
-            tempString = tempString.Remove(0, 1);
-        }
-
-        return tempString;
+        return orderGood;
     }
     /// <summary>
     /// 修改添加字符串方法2017-1-20 代表之前的

@@ -81,7 +81,7 @@ public class OrderMgr
         foreach (var yz in MatData.yzInfo)//拼砖数据记录
             SpellingOrder.GetData(yz.Value.thisObj.transform.parent.name, ((int)yz.Value.matInfo.programMapType).ToString(), string.Join("&", yz.Value.texturIds), yz.Key);
         string orderDesign = Alchemy.ClosetTools.AddCabinetJsonDataToServer();
-        IEnumerator iDetail = UpToService(Detail(), Goods(),orderDesign);
+        IEnumerator iDetail = UpToService(FloorLayerDataMgr.mTogtherHouseData(floorID, Detail()), FloorLayerDataMgr.mTogtherGoodsData(floorID, Goods()), orderDesign);
         while (iDetail.MoveNext())
             yield return Message_Deal.IEwaitForEndOfFrame;
         if (QuitAppMgr.quitAfterSave)
@@ -172,6 +172,7 @@ public class OrderMgr
         //生成商品清单
         Order_Model();
         string str = string.Empty;
+        FloorLayerGoodsData.Remove("FloorLayer" + floorID);
         if (DataMgr.sameIDList.Count > 0)
         {
             foreach (var items in DataMgr.sameIDList)
@@ -224,7 +225,6 @@ public class OrderMgr
                 str = str.Remove(str.Length - 1, 1);
             }
             string storeStr = str;
-            str = mSortGoodsData(str);
             if (FloorLayerGoodsData.ContainsKey("FloorLayer" + floorID))
             {
                 FloorLayerGoodsData.Remove("FloorLayer" + floorID);
@@ -235,7 +235,7 @@ public class OrderMgr
                 FloorLayerGoodsData.Add("FloorLayer" + floorID, storeStr);
             }
         }
-        return DWMng.SaveData(str);
+        return DWMng.SaveData(mSortGoodsData(str));
     }
     /// <summary>
     /// 处理上传数据
@@ -337,6 +337,7 @@ public class OrderMgr
         }
         else
         {
+            CommonUtils.SetTips(false, string.Empty, false);
             yield break;
         }
         yield return true;
@@ -453,7 +454,7 @@ public class OrderMgr
     private static string mSortGoodsData(string str)
     {
         string mStr = str;
-        string[] strArry = mStr.Split(';');
+        string[] strArry = mStr.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         List<GoodsDataInfo> goodsIDList = new List<GoodsDataInfo>();
 
         for (int i = 0; i < strArry.Length; i++)

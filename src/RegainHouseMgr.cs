@@ -67,7 +67,13 @@ public class RegainHouseMgr
         JsonData goodsDetail = data["goods_info"];
 
         //存储总层
-        Message_Deal.floorMaxID = orderDetail.Count;
+        Message_Deal.floorMaxID = 1;
+        Message_Deal.floorMinID = 0;
+        foreach (string key in orderDetail.Keys)
+        {
+            Message_Deal.floorMaxID = Mathf.Max(Message_Deal.floorMaxID, int.Parse(key.Substring(10)));
+            Message_Deal.floorMinID = Mathf.Min(Message_Deal.floorMinID, int.Parse(key.Substring(10)));
+        }
 
         //存储每层的户型信息
         Floor_hpoint_List.Add(orderDetail);
@@ -237,7 +243,10 @@ public class RegainHouseMgr
             float point_pz = float.Parse(goodsDetail["pz"].ToString());
             vector2List.Add(new Vector2(point_px, point_pz));
         }
-
+        RegainWalls(vector2List);
+    }
+    private static void RegainWalls(List<Vector2> vector2List)
+    {
         List<Edge> list = new List<Edge>();
         for (int j = 0; j * 2 < vector2List.Count; j++)
         {
@@ -373,6 +382,7 @@ public class RegainHouseMgr
                 if (DrawHouseUnit.unique.regions.Count != 0)
                 {
                     yield return OrderMgr.SaveOrder();
+                    floorLayerMgr = FloorLayerMgr.CLOSE;
                 }
                 else
                 {
@@ -387,21 +397,21 @@ public class RegainHouseMgr
         yield return new WaitUntil(() => { return floorLayerMgr == FloorLayerMgr.CLOSE; });
         backmgr = BackMgr.open;
         OrderMgr.floorID = floorID;
-        if (backmgr == BackMgr.open && (int.Parse(OrderMgr.floorID) - 1) < Floor_hpoint_List.Count)
+        UIFloor.OnFlooeID(int.Parse(floorID));
+        //先清空场景，才能恢复数据
+        SystemEvt.CleanData();
+        modelList.Clear();
+        if (OrderMgr.FloorLayerHouseData.ContainsKey("FloorLayer" + floorID))//这次保存过的层
         {
-            Debug.Log("先暂时不清空,这里还没最终确定实现方式，下面功能也暂时不用");
-            if (Floor_hpoint_List.Count == 0) { yield break; }
+            yield return mBackHouse();//请求户型数据
+            yield return mBackGoods();//请求产品数据
+        }
+        else if (Floor_hpoint_List.Count != 0 && ReadJSON.ContainsKey(Floor_hpoint_List[0], "FloorLayer" + floorID))
+        {
             RegainWalls(Floor_hpoint_List[0]["FloorLayer" + floorID]["point"]);
-            SystemEvt.StartCoroutineAction(GetTheFloorIDGoodsData());//解析当前层户型产品
+            yield return GetTheFloorIDGoodsData();//解析当前层户型产品
         }
-        else if (backmgr == BackMgr.open && Floor_hpoint_List.Count == 0 && OrderMgr.FloorLayerHouseData.Count > 0)
-        {
-            //先清空内存数据，才能恢复数据
-            if ((int.Parse(OrderMgr.floorID) - 1) < OrderMgr.FloorLayerHouseData.Count)
-                SystemEvt.StartCoroutineAction(mBackHouse());//请求户型数据
-            if ((int.Parse(OrderMgr.floorID) - 1) < OrderMgr.FloorLayerGoodsData.Count)
-                SystemEvt.StartCoroutineAction(mBackGoods());//请求产品数据
-        }
+        RestoreModels(modelList);
     }
     //恢复本层户型信息
     static IEnumerator mBackHouse()
@@ -428,6 +438,7 @@ public class RegainHouseMgr
                 Vector2 point1 = new Vector2(point_px, point_pz);
                 vector2List.Add(point1);
             }
+            RegainWalls(vector2List);
             if (data.TryGetValue("HouseType", out object ht))
             {
                 Debug.Log("需要重新编写");
@@ -503,7 +514,7 @@ public class RegainHouseMgr
             JsonData goodsDetail1 = Floor_goods_List[j];
             for (int i = 0; i < goodsDetail1.Count; i++)
             {
-                JsonData goodsDetail = goodsDetail1[i]["goods_detail"];
+                JsonData goodsDetail = LitJson.JsonMapper.ToObject(goodsDetail1[i]["goods_detail"].ToString());
                 for (int k = 0; k < goodsDetail.Count; k++)
                 {
                     GoodData data1 = new GoodData();

@@ -38,7 +38,7 @@ public class UIFloor : UIBase {
         newFloorBtn.onClick.AddListener(OnNewFloor);
         newBasementBtn.onClick.AddListener(OnNewBaseMent);
         UIEventTriggerListener.Get(m_bg).onClick = OnClose;
-        OnFloor(minID, maxID, 1);
+        OnFloor(minID, maxID, int.Parse(OrderMgr.floorID));
     }
 
     private void OnClose(GameObject go = null) {
@@ -48,6 +48,7 @@ public class UIFloor : UIBase {
     private void OnNewBaseMent() {
         Message_Deal.floorMinID--;
         OnFlooeID(Message_Deal.floorMinID);
+        script.common.SystemEvt.mBackMoreHouse(Message_Deal.floorMinID.ToString(), RegainHouseMgr.LayerType.BUILD);
         OnClose();
     }
 
@@ -57,6 +58,7 @@ public class UIFloor : UIBase {
     private void OnNewFloor() {
         Message_Deal.floorMaxID++;
         OnFlooeID(Message_Deal.floorMaxID);
+        script.common.SystemEvt.mBackMoreHouse(Message_Deal.floorMaxID.ToString(), RegainHouseMgr.LayerType.BUILD);
         OnClose();
     }
 
@@ -93,18 +95,13 @@ public class UIFloor : UIBase {
 
     private void OnDel(GameObject go) {
         int floorIndex = int.Parse(go.transform.parent.name);
-        int oldFloorIndex = floorIndex;
         if (floorIndex == minID) {
-            floorIndex += 1;
+            Message_Deal.floorMinID++;
         } else if (floorIndex == maxID) {
-            floorIndex -= 1;
+            Message_Deal.floorMaxID--;
         }
 
         script.common.SystemEvt.mBackMoreHouse(floorIndex.ToString(), RegainHouseMgr.LayerType.DEL);
-
-        if (floorIndex != oldFloorIndex) {
-            OnFlooeID(floorIndex);
-        }
         OnClose(null);
     }
 
@@ -112,7 +109,7 @@ public class UIFloor : UIBase {
     /// 每层楼点击
     /// </summary>
     private void OnFloorClicked(GameObject go) {
-        if (OrderMgr.floorID == "1")//单层的情况不需要点击
+        if (OrderMgr.floorID == go.name)//当前层不需要点击
         {
             return;
         }
@@ -120,7 +117,7 @@ public class UIFloor : UIBase {
         script.common.SystemEvt.mBackMoreHouse(go.name, RegainHouseMgr.LayerType.BUILD);
     }
 
-    private void OnFlooeID(int m_id) {
+    public static void OnFlooeID(int m_id) {
         string m_str = string.Empty;
         if (m_id > 0) {
             m_str = m_id + "层";
