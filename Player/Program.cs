@@ -76,11 +76,11 @@ public static class Program
         return go;
     }
 
-    /// <summary>Frames until no download has been in flight for ten frames running (at most 60 s).</summary>
+    /// <summary>Frames until no download has been in flight for thirty frames running (at most 60 s).</summary>
     public static void Wait()
     {
         var until = DateTime.UtcNow.AddSeconds(60);
-        for (int idle = 0; idle < 10 && DateTime.UtcNow < until && !EngineHost.QuitRequested; )
+        for (int idle = 0; idle < 30 && DateTime.UtcNow < until && !EngineHost.QuitRequested; )
         {
             Frames(1);
             System.Threading.Thread.Sleep(2);

@@ -51,11 +51,14 @@ public static class Scenes
         import.sizeDelta = Vector2.zero;
         var top = MakeCanvas("TopCanvas", root.transform, cam, 10).transform;
         var tips = Ui("tipsPanel", top);
-        Ui("Instruction", tips.transform).AddComponent<Text>();
+        Ui("Instruction", tips.transform).AddComponent<Text>().raycastTarget = false;   // a tip lets clicks through
         tips.SetActive(false);
         var editor = Ui("EditorBtn", top);
         editor.AddComponent<Image>();
         editor.AddComponent<Button>();
+        var corner = (RectTransform)editor.transform;   // the bottom right corner
+        corner.anchorMin = corner.anchorMax = corner.pivot = new Vector2(1, 0);
+        corner.anchoredPosition = new Vector2(-20, 20);
         editor.SetActive(false);
         var es = new GameObject("EventSystem");
         es.transform.SetParent(root.transform, false);

@@ -13,6 +13,7 @@ public class DoorWindowTests
     [Fact]
     public void DoorOnAWallCutsItsHoleAndMovingItMovesTheHole()
     {
+        if (Harness.Elsewhere()) return;
         StructureTests.Room();
         StructureTests.Place("doorsAndwindowsTogg/dankaimen", 900, 700);
         // dragged 1.3 m along the wall (z 3.2), from x -0.3 to 1
@@ -31,6 +32,7 @@ public class DoorWindowTests
     [Fact]
     public void CatalogueDoorsMenuShowsItsSizeAndTheNextSelectionOpensItsOwnMenu()
     {
+        if (Harness.Elsewhere()) return;
         StructureTests.Room();
         Harness.Run("click UIRoot/Canvas/UIMain/Togg1Obj/Togg1/Toggle3", "frames 3", "click UIRoot/Canvas/UIMain/modelObj/1", "wait", "frames 5");
         Harness.Run("mouse 900 500", "down 0", "click UIRoot/Canvas/UIMain/panelTrans/UICommSliderPanel/content/1101", "frames 3",

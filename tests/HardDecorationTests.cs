@@ -44,6 +44,7 @@ public class HardDecorationTests : System.IDisposable
     [Fact]
     public void CoveringsGoOnAWallAndAFloorAndTheirSettingsAreKept()
     {
+        if (Harness.Elsewhere()) return;
         EnterMode();
         Assert.Equal(EnumList.PayProjec.YingZhuang, EnumList.payProject);
         Pick("Toggle5", "2031");
@@ -76,6 +77,7 @@ public class HardDecorationTests : System.IDisposable
     [Fact]
     public void APatternIsComposedOnAFloor()
     {
+        if (Harness.Elsewhere()) return;
         EnterMode();
         var item = Harness.Panel("UIProgramme").GetComponentsInChildren<BrickItem>()
             .First(b => b.transform.Find("Background/Label").GetComponent<Text>().text == "工字铺");
@@ -91,6 +93,7 @@ public class HardDecorationTests : System.IDisposable
     [Fact]
     public void PatternsOfDifferentNamesComposeDifferentUnits()
     {
+        if (Harness.Elsewhere()) return;
         Texture2D Plain(byte r, byte g)
         {
             var t = new Texture2D(16, 16);
@@ -115,6 +118,7 @@ public class HardDecorationTests : System.IDisposable
     [Fact]
     public void ASkirtingLaidTwiceReplacesTheFirstAndAMouldingSitsOnItsWall()
     {
+        if (Harness.Elsewhere()) return;
         EnterMode();
         Pick("Toggle7", "2051");
         ClickAt(FloorSpot);
@@ -133,6 +137,7 @@ public class HardDecorationTests : System.IDisposable
     [Fact]
     public void APaintingIsLaidOnAnEditedFloorRegionAndDragged()
     {
+        if (Harness.Elsewhere()) return;
         EnterMode();
         ClickAt(FloorSpot);
         ClickAt(FloorSpot);
@@ -150,6 +155,7 @@ public class HardDecorationTests : System.IDisposable
     [Fact]
     public void TheTileEditorFillsARoom()
     {
+        if (Harness.Elsewhere()) return;
         EnterMode();
         ClickAt(FloorSpot);
         ClickAt(FloorSpot);

@@ -3,6 +3,11 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -20,8 +25,35 @@ public static class Harness
         Directory.CreateDirectory("C:"); // the folder of "C:/log.txt", which src/RegainHouseMgr.cs writes
         string temp = Directory.CreateTempSubdirectory("design-tests-").FullName;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Path.Combine(temp, "persistent"));
-        StartServer(Path.Combine(temp, "server"));
+        if (AppContext.GetData(nameof(server)) == null) StartServer(Path.Combine(temp, "server"));
         Scenes.Register();
+    }
+
+    // The program keeps its state in statics; a run starts them afresh. Each test runs in a fresh load of the
+    // program (and of this file), as the Player would be started anew.
+    static bool fresh;
+    static readonly string[] Own = { "Tests", "Player", "Assembly-CSharp", "UnityEngine", "Plugins", "LitJSON", "Newtonsoft.Json", "protobuf-net", "protobuf-net.Core" };
+
+    /// <summary>Runs the calling test in a fresh load of the program and returns true; false in that load, where the test goes on.</summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool Elsewhere([CallerMemberName] string test = null)
+    {
+        if (fresh) return false;
+        var load = new FreshLoad();
+        var type = load.LoadFromAssemblyName(new AssemblyName("Tests")).GetType(new StackFrame(1).GetMethod().DeclaringType.FullName);
+        type.Assembly.GetType(nameof(Harness)).GetField(nameof(fresh), BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        object instance = Activator.CreateInstance(type);
+        try { type.GetMethod(test).Invoke(instance, null); }
+        catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+        finally { (instance as IDisposable)?.Dispose(); load.Unload(); }
+        return true;
+    }
+
+    class FreshLoad : AssemblyLoadContext
+    {
+        public FreshLoad() : base(true) { }
+        protected override Assembly Load(AssemblyName name) =>
+            Own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
     }
 
     static void StartServer(string dataDir)
@@ -30,6 +62,7 @@ public static class Harness
         var info = new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0 --data-dir \"{dataDir}\"")
         { RedirectStandardOutput = true, UseShellExecute = false };
         server = Process.Start(info);
+        AppContext.SetData(nameof(server), server.Id);
         AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
         string line;
         while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on 127.0.0.1:")) { }

@@ -25,6 +25,7 @@ public class LoginTests
     [Fact]
     public void ARegisteredUserLogsInAndReachesTheMainScene()
     {
+        if (Harness.Elsewhere()) return;
         Harness.BootLogin();
         Harness.Run("wait");
         Register("carol", "pw-carol", "pw-carol");
@@ -38,6 +39,7 @@ public class LoginTests
     [Fact]
     public void WrongPasswordsAndTakenNamesShowTheServersMessage()
     {
+        if (Harness.Elsewhere()) return;
         Harness.BootLogin();
         Harness.Run("wait");
         Register("dave", "pw-dave", "other");

@@ -52,6 +52,7 @@ public class RegionTests
     [Fact]
     public void FloorAreaDrawnSizedByItsCaliperAndRaisedGivesItsExtrusion()
     {
+        if (Harness.Elsewhere()) return;
         Enter("3D", "mouse 900 300");
         var region = EditRegion.curEditRg;
         Assert.Equal("Room0_Floor", region.parent.parent.name);
@@ -69,6 +70,7 @@ public class RegionTests
     [Fact]
     public void CeilingAreaDroppedSitsUnderTheRoofAndTheModeEnds()
     {
+        if (Harness.Elsewhere()) return;
         // The walkthrough view, looking up at the roof.
         Enter("MY", "mouse 300 300", "down 1", "mouse 300 600", "frames 1", "mouse 300 900", "frames 1", "up 1", "mouse 600 100", "frames 2");
         Assert.Equal("roof0", EditRegion.curEditRg.parent.parent.name);

@@ -7,6 +7,7 @@ public class StartTests
     [Fact]
     public void LoginSceneOpensTheLoginPanel()
     {
+        if (Harness.Elsewhere()) return;
         Harness.BootLogin();
         var login = Harness.Panel("UILogin");
         Assert.NotNull(login);
@@ -16,6 +17,7 @@ public class StartTests
     [Fact]
     public void MainSceneOpensItsPanelsAndLoadsTheBrickTables()
     {
+        if (Harness.Elsewhere()) return;
         Harness.BootLogin();
         SceneManager.LoadScene("Main");
         Program.Frames(5);

@@ -26,6 +26,7 @@ public class StructureTests
     [Fact]
     public void PillarPlacedAndResizedByItsHandle()
     {
+        if (Harness.Elsewhere()) return;
         Room();
         Place("structureDrawTogg/zhuzi", 850, 450);
         var pillar = GameObject.Find("JieGouParent/zhuzi0").transform;
@@ -42,6 +43,7 @@ public class StructureTests
     [Fact]
     public void BeamSpansBetweenTwoWallsAndTakesTheHeightTypedInItsPanel()
     {
+        if (Harness.Elsewhere()) return;
         Room();
         Place("structureDrawTogg/hengliang", 850, 450);
         var beam = GameObject.Find("JieGouParent/hengliang0").transform;
@@ -56,6 +58,7 @@ public class StructureTests
     [Fact]
     public void PlatformPlacedFromThe3DViewAndAPillarDeletedThroughItsBar()
     {
+        if (Harness.Elsewhere()) return;
         Room();
         Harness.Run("click UIRoot/Canvas/ViewMode/3D", "frames 60");
         Harness.Run("mouse 900 500", "down 0", "click UIRoot/Canvas/UIComm/UIHuxing/structureDrawTogg/ditai", "frames 3");

@@ -7,6 +7,7 @@ public class TracingTests
     [Fact]
     public void PickedImageIsShownInTheDrawingViewAndRescaledByTheTypedRulerLength()
     {
+        if (Harness.Elsewhere()) return;
         Harness.EnterMain(); // the program starts in the 3D view
         string file = Path.Combine(Path.GetTempPath(), "tracing-2000x1000.png"), lmt = "UIRoot/Canvas/UIComm/linmotuObj/";
         File.WriteAllBytes(file, new Texture2D(2000, 1000).EncodeToPNG());

@@ -21,6 +21,7 @@ public class WallTests
     [Fact]
     public void TwoRoomsDrawnByMouseGiveTheirWallsFloorsAndAreas()
     {
+        if (Harness.Elsewhere()) return;
         DrawTwoRooms();
         Assert.Equal(7, Count("Draft2D", "Wall"));
         Assert.Equal(6, Count("Draft2D", "Point"));
@@ -36,6 +37,7 @@ public class WallTests
     [Fact]
     public void ADraggedCornerGivesTheNewAreaAndAWallDeletedAfterClosesItsPanel()
     {
+        if (Harness.Elsewhere()) return;
         DrawTwoRooms();
         Harness.Run("mouse 1500 700", "frames 1", "down 0", "mouse 1500 750", "mouse 1500 800", "up 0", "frames 3");
         Assert.Contains("area \"44.45m²\"", Labels());
@@ -52,6 +54,7 @@ public class WallTests
     [Fact]
     public void AWallsLengthChangedInItsPanelMovesItsEnd()
     {
+        if (Harness.Elsewhere()) return;
         DrawTwoRooms();
         Pick(1300, 300);
         DHEdge e = EdgeUnit.selectedEdge;
@@ -69,6 +72,7 @@ public class WallTests
     [Fact]
     public void TheViewBarSwitchesTo3DWalkthroughAndTopAndTheCameraFollowsTheMouseAndKeys()
     {
+        if (Harness.Elsewhere()) return;
         DrawTwoRooms();
         var cam = Camera.main.transform;
         Harness.Run("click UIRoot/Canvas/ViewMode/3D", "frames 40");
