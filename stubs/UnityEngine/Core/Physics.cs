@@ -286,7 +286,8 @@ namespace UnityEngine
             for (int i = 0; i < v.Length; i++) v[i] = m.MultiplyPoint3x4(v[i]);
             return v;
         }
-        // Triangles are hit from their front side (normal = cross(b-a, c-a)), both sides when convex or queriesHitBackfaces.
+        // Triangles are hit from their front side (normal = cross(b-a, c-a)), both sides when convex or queriesHitBackfaces;
+        // a ray through the edge two triangles share hits (a rounding margin on the edges).
         internal override bool Hit(Ray ray, out float t, out Vector3 normal, out int triangle)
         {
             t = float.PositiveInfinity; normal = Vector3.zero; triangle = -1;
@@ -303,10 +304,10 @@ namespace UnityEngine
                 float inv = 1f / det;
                 Vector3 s = ray.origin - a;
                 float u = Vector3.Dot(s, p) * inv;
-                if (u < 0 || u > 1) continue;
+                if (u < -1e-6f || u > 1 + 1e-6f) continue;
                 Vector3 q = Vector3.Cross(s, e1);
                 float w = Vector3.Dot(ray.direction, q) * inv;
-                if (w < 0 || u + w > 1) continue;
+                if (w < -1e-6f || u + w > 1 + 1e-6f) continue;
                 float d = Vector3.Dot(e2, q) * inv;
                 if (d >= 0 && d < t) { t = d; normal = Vector3.Cross(e1, e2); triangle = i / 3; }
             }
