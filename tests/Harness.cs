@@ -14,6 +14,8 @@ using UnityEngine.SceneManagement;
 public static class Harness
 {
     public static readonly string Root;
+    /// <summary>The server replacement's data folder (its store.json holds what the runs added).</summary>
+    public static readonly string ServerData;
     static Process server;
 
     static Harness()
@@ -26,6 +28,7 @@ public static class Harness
         string temp = Directory.CreateTempSubdirectory("design-tests-").FullName;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA", Path.Combine(temp, "persistent"));
         if (AppContext.GetData(nameof(server)) == null) StartServer(Path.Combine(temp, "server"));
+        ServerData = (string)AppContext.GetData(nameof(ServerData));
         Scenes.Register();
     }
 
@@ -63,6 +66,7 @@ public static class Harness
         { RedirectStandardOutput = true, UseShellExecute = false };
         server = Process.Start(info);
         AppContext.SetData(nameof(server), server.Id);
+        AppContext.SetData(nameof(ServerData), dataDir);
         AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
         string line;
         while ((line = server.StandardOutput.ReadLine()) != null && !line.Contains("listening on 127.0.0.1:")) { }
@@ -75,6 +79,7 @@ public static class Harness
     public static void BootLogin()
     {
         EngineHost.Reset();
+        EnumList.m_mainState = MainState.LobbyHome; // the start state, which leaving a mode (tiles, ceiling) turns to General
         Scenes.Register();
         SceneManager.LoadScene("Login");
         Program.Frames(5);
@@ -87,13 +92,17 @@ public static class Harness
 
     public static GameObject Panel(string name) => GameObject.Find("UIRoot/Canvas/" + name);
 
-    static int users;
-    /// <summary>A fresh start, a new user registered and logged in: the Main scene with its welcome screen.</summary>
-    public static void EnterMain()
+    static int users { get => (int?)AppContext.GetData(nameof(users)) ?? 0; set => AppContext.SetData(nameof(users), value); }   // counted across loads
+    /// <summary>A fresh start, a new user (or the one named) registered and logged in: the Main scene with its welcome screen.</summary>
+    public static string EnterMain(string user = null)
     {
         HouseMng.Clear();   // an earlier test's rooms, kept in statics that Reset leaves (as a new design clears them)
+        DrawHouseUnit.SetActive(false);   // its drawing, which would run on in the next login scene,
+        FloorTileMng.clickMode = FloorTileMng.LeftMouseClickMode.None;   // a picked covering, which a click would lay,
+        EnumList.m_mainState = MainState.LobbyHome;   // and the mode left, which hides the lobby tabs
         BootLogin();
-        string form = "UIRoot/Canvas/UILogin/", user = "user" + Environment.ProcessId + "x" + ++users;
+        string form = "UIRoot/Canvas/UILogin/";
+        user = user ?? "user" + Environment.ProcessId + "x" + ++users;
         Run("wait", "click " + form + "loginPanel/Register", "set " + form + "registerPanel/User " + user,
             "set " + form + "registerPanel/Pass pw", "set " + form + "registerPanel/Rpass pw", "click " + form + "registerPanel/Register",
             "wait", "frames 40", "set " + form + "loginPanel/User " + user, "set " + form + "loginPanel/Pass pw",
@@ -102,6 +111,7 @@ public static class Harness
         // a panel just opened starts on the next frame.
         for (int i = 0; i < 300 && (!Panel("UIWelcomePanel") || CameraCtr._changing || CameraCtr.ChangeProjection); i++) Program.Frames(1);
         Program.Frames(2);
+        return user;
     }
 
     /// <summary>From the welcome screen: draw, a left click at each screen point, a right click to end.</summary>
