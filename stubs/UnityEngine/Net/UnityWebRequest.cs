@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequest and its handlers: real HTTP through HttpClient (with the
-// proxy named by http_proxy), run off the frame thread and polled through isDone. WWW is built on it, as in Unity.
+// proxy named by http_proxy), run off the frame thread and polled through isDone (done on a frame after the one that
+// sent it, as in Unity, where the player loop reports it). WWW is built on it, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,6 +47,7 @@ namespace UnityEngine.Networking
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         volatile bool done;
+        int sentFrame;
         internal string reason;
 
         public string url { get; set; }
@@ -56,7 +58,7 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
-        public bool isDone => done;
+        public bool isDone => done && Time.frameCount > sentFrame;
         public float downloadProgress { get; private set; }
         public float uploadProgress { get; private set; }
 
@@ -91,6 +93,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             Interlocked.Increment(ref EngineHost.PendingDownloads);
+            sentFrame = Time.frameCount;
             Task.Run(Run);
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }
