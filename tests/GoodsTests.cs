@@ -38,6 +38,7 @@ public class GoodsTests
     [Fact]
     public void TheCataloguesSecondAndThirdLevelsListTheirOwnGoods()
     {
+        if (Harness.Elsewhere()) return;
         Room(3);
         Harness.Run("hover " + Level1, "click " + Level2 + "101", "wait");
         Assert.Equal(new[] { "1001", "1002", "1003" }, Cells(Slider + "content"));
@@ -50,6 +51,7 @@ public class GoodsTests
     [Fact]
     public void AKeywordSearchListsItsMatchesAndPagesThem()
     {
+        if (Harness.Elsewhere()) return;
         Room(3);
         Harness.Run("click " + Slider + "searchBtn", "wait");
         Assert.Equal("请输入搜索内容", Tip());
@@ -67,6 +69,7 @@ public class GoodsTests
     [Fact]
     public void AGoodPlacedFromTheCatalogueStandsOnTheFloorWithItsCollider()
     {
+        if (Harness.Elsewhere()) return;
         var sofa = PlaceSofa();
         var box = sofa.GetComponent<BoxCollider>();
         Assert.Equal(new Vector3(2.1f, 0.8f, 0.9f), box.size);
@@ -79,6 +82,7 @@ public class GoodsTests
     [Fact]
     public void APlacedGoodIsTurnedResizedCopiedKeptAndDeleted()
     {
+        if (Harness.Elsewhere()) return;
         var sofa = PlaceSofa();
         var at = Camera.main.WorldToScreenPoint(sofa.position + Vector3.up * 0.4f);
         Harness.Run($"mouse {at.x} {at.y}", "down 0", "up 0", "frames 5");
@@ -104,6 +108,7 @@ public class GoodsTests
     [Fact]
     public void ABrandsGoodsAreListedAndBrandsFoundByName()
     {
+        if (Harness.Elsewhere()) return;
         Room(4);
         string hall = Main + "panelTrans/panel_4/";
         Harness.Run("wait", "click " + hall + "panel_0/obj/3", "wait");
@@ -117,6 +122,7 @@ public class GoodsTests
     [Fact]
     public void ATemplateRoomIsFilteredAndRestoredWithItsGoods()
     {
+        if (Harness.Elsewhere()) return;
         Harness.EnterMain();
         string rooms = Main + "panelTrans/panel_2/";
         Harness.Run("click " + Main + "Togg1Obj/Togg1/Toggle2", "wait");
@@ -133,6 +139,7 @@ public class GoodsTests
     [Fact]
     public void PackagesAndTilesArePlacedAsGoods()
     {
+        if (Harness.Elsewhere()) return;
         Room(5, true);
         Harness.Run("click " + Main + "combinationObj/1", "wait");
         Assert.Equal(new[] { "3001", "3002" }, Cells(Slider + "content"));

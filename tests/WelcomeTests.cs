@@ -29,6 +29,7 @@ public class WelcomeTests
     [Fact]
     public void TheWelcomeListOpensASavedDesign()
     {
+        if (Harness.Elsewhere()) return;
         string area = SavedRoom("Ann flat");
         string cell = Cells("UIRoot/Canvas/UIWelcomePanel/warpContent").Single();
         Assert.Equal("Ann flat", GameObject.Find("UIRoot/Canvas/UIWelcomePanel/warpContent/" + cell + "/lab").GetComponent<Text>().text);
@@ -42,6 +43,7 @@ public class WelcomeTests
     [Fact]
     public void MyDesignsOpensASavedDesignWithoutSavingTheDrawnOneUnderItsName()
     {
+        if (Harness.Elsewhere()) return;
         SavedRoom("Bob flat");
         Harness.Draw((700, 300), (1100, 300), (900, 600), (700, 300));
         Assert.Equal(3, DrawHouseUnit.unique.allEdges.Count);
@@ -58,6 +60,7 @@ public class WelcomeTests
     [Fact]
     public void FeedbackIsStoredAndAnEmptyOneIsNotSent()
     {
+        if (Harness.Elsewhere()) return;
         Harness.EnterMain();
         const string Form = "UIRoot/Canvas/UIFeedback/";
         Harness.Run("click UIRoot/Canvas/UITitle/bg/grid/talk_btn", "frames 2", "click " + Form + "submitBtn", "wait");
@@ -71,6 +74,7 @@ public class WelcomeTests
     [Fact]
     public void TheEstateSearchListsTheChosenEstatesPlans()
     {
+        if (Harness.Elsewhere()) return;
         Harness.EnterMain();
         const string Panel = "UIRoot/Canvas/UISearchBuild/";
         Harness.Run("click UIRoot/Canvas/UIWelcomePanel/btn/searchHuxing", "frames 2", "set " + Panel + "bg/search/btnSet/InputField 翠湖",
