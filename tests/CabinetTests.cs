@@ -1,6 +1,5 @@
 // The custom-cabinet modes (wardrobe 衣柜, kitchen 橱柜) as a user runs them from the UIComm tool bar.
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,38 +10,15 @@ public class CabinetTests : System.IDisposable
     public void Dispose()
     {
         if (GameObject.Find(Panel + "closeBtn")) Harness.Run("click " + Panel + "closeBtn", "frames 3");
-        DropFormerManagers();
     }
 
     const string Panel = "UIRoot/Canvas/UIYiGUI/", Tools = Panel + "UIYIGUiTools/", Attr = "UIRoot/Canvas/UICommonAttribute/";
 
     static string Items() => string.Join(",", GameObject.Find(Panel + "m_wrapCotent").GetComponentsInChildren<YiGui_BanJianDownLoad>().Select(d => d.name));
 
-    /// <summary>
-    /// The managers that SystemInit makes at each Main scene live in static events and SelectionMgr's callback
-    /// table: the program loads Main once, the tests once each, so a former test's managers (and the handlers of
-    /// its destroyed objects) are dropped first.
-    /// </summary>
-    static void DropFormerManagers()
-    {
-        var managers = new[] { typeof(ClosetDrag), typeof(ClosetScale), typeof(FrameDoorCreator), typeof(WaterTankCreator), typeof(SelectionMgr),
-            typeof(ClosetHandleMgr), typeof(UI_OpenDoor), typeof(UI_OpenDrawer), typeof(ClosetOpenDoor), typeof(ClosetOpenDrawer), typeof(BoundsLine),
-            typeof(PillarScale), typeof(ClosetDoorMgr), typeof(ClosetAttrMgr), typeof(ClosetDrawerAttr), typeof(Message_Deal) };
-        bool Former(System.Delegate d) { if (d.Target is Object o && o == null) return true; for (var t = d.Target?.GetType(); t != null; t = t.DeclaringType) if (managers.Contains(t)) return true; return false; }
-        var types = typeof(SystemInit).Assembly.GetTypes();
-        foreach (var type in types.Where(t => !t.ContainsGenericParameters).Concat(types.Select(t => { try { return typeof(GameMessage<>).MakeGenericType(t); } catch { return null; } }).Where(t => t != null)))
-            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => typeof(System.Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.FieldType.ContainsGenericParameters))
-                if (f.GetValue(null) is System.Delegate d && d.GetInvocationList().Any(Former))
-                    f.SetValue(null, System.Delegate.Combine(d.GetInvocationList().Where(x => !Former(x)).ToArray()));
-        ((System.Collections.IDictionary)typeof(SelectionMgr).GetField("dicCallback", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-        CabinetData.CabinetObjsDic.Clear(); // the cabinets of a former test are gone with its objects
-
-    }
-
     /// <summary>A room drawn, then the mode of that UIComm button entered.</summary>
     static void Enter(string button)
     {
-        DropFormerManagers();
         Harness.EnterMain();
         Harness.Draw((700, 300), (1100, 300), (1100, 700), (700, 700), (700, 300));
         Harness.Run("click UIRoot/Canvas/UIComm/" + button, "wait", "frames 40");
@@ -72,7 +48,7 @@ public class CabinetTests : System.IDisposable
     [Fact]
     public void EachModeOpensItsPanelAndListsItsCatalogue()
     {
-        DropFormerManagers();
+        if (Harness.Elsewhere()) return;
         Harness.EnterMain();
         Harness.Run("click UIRoot/Canvas/UIComm/yiguiBtn", "wait", "frames 5");
         Assert.Equal(EnumList.PayProjec.YiGui, EnumList.payProject);
@@ -90,6 +66,7 @@ public class CabinetTests : System.IDisposable
     [Fact]
     public void AWardrobeDroppedNearAWallStandsAgainstItAndResizesWithItsBoards()
     {
+        if (Harness.Elsewhere()) return;
         Enter("yiguiBtn");
         var cab = Drop("7001", (920, 500), (1000, 500), (1100, 500));
         var second = Drop("7001", (700, 500), (650, 500));
@@ -111,6 +88,7 @@ public class CabinetTests : System.IDisposable
     [Fact]
     public void ADoorStyleAndAHandlePickedInTheAttributePanelReplaceTheWardrobesDoorsAndHandles()
     {
+        if (Harness.Elsewhere()) return;
         Enter("yiguiBtn");
         var cab = Drop("7001", (920, 500), (1000, 500), (1100, 500));
         Click(cab.transform.Find("diban-qian").position);
@@ -126,6 +104,7 @@ public class CabinetTests : System.IDisposable
     [Fact]
     public void OpenAllSwingsEachDoorOnItsHingeAndSlidesTheDrawerWhichItsButtonClosesAgain()
     {
+        if (Harness.Elsewhere()) return;
         Enter("yiguiBtn");
         var cab = Drop("7002", (920, 500), (1000, 500), (1100, 500));
         var door = cab.transform.Find("pingbanmen_1");
@@ -147,6 +126,7 @@ public class CabinetTests : System.IDisposable
     [Fact]
     public void ASlidingDoorGoesIntoTheSelectedFrameOnceOneIsPicked()
     {
+        if (Harness.Elsewhere()) return;
         Enter("yiguiBtn");
         var frame = Drop("7003", (920, 500), (1000, 500), (1100, 500));
         Click(frame.transform.Find("difengban").position);
@@ -163,6 +143,7 @@ public class CabinetTests : System.IDisposable
     [Fact]
     public void AWorktopCoversTwoBaseUnitsAndIsCutForTheSinkPickedInItsPanel()
     {
+        if (Harness.Elsewhere()) return;
         Enter("chuguiBtn");
         var a = Drop("7101", (920, 500), At(2.5f, 0.4f, 1.4f), At(2.6f, 0.4f, 1.4f));
         var b = Drop("7101", (920, 500), At(2.5f, 0.4f, 0.9f), At(2.6f, 0.4f, 0.85f));
@@ -189,6 +170,7 @@ public class CabinetTests : System.IDisposable
     [Fact]
     public void TheViewTogglesSwitchTheCameraAndTheShowTogglesHideTheirLayers()
     {
+        if (Harness.Elsewhere()) return;
         Enter("yiguiBtn");
         Harness.Run("set " + Tools + "m_topBtn true", "frames 3");
         Assert.True(Camera.main.orthographic && Camera.main.transform.eulerAngles.x == 90, "top view");
@@ -206,6 +188,7 @@ public class CabinetTests : System.IDisposable
     [Fact]
     public void UndoHidesTheLastCabinetAndRedoBringsItBack()
     {
+        if (Harness.Elsewhere()) return;
         Enter("yiguiBtn");
         var cab = Drop("7001", (920, 500), (1000, 500), (1100, 500));
         Harness.Run("click " + Tools + "m_btnRevoke", "frames 2");
@@ -217,6 +200,7 @@ public class CabinetTests : System.IDisposable
     [Fact]
     public void ClearRemovesTheWardrobesAndKeepsTheRoom()
     {
+        if (Harness.Elsewhere()) return;
         Enter("yiguiBtn");
         var cab = Drop("7001", (920, 500), (1000, 500), (1100, 500));
         string name = cab.name;

@@ -58,20 +58,9 @@ public class FloorTests
             string.Join(",", order["goods_info"].AsArray().SelectMany(g => JsonNode.Parse((string)g["goods_detail"]).AsArray()).Select(d => (string)d["FloorLayer"]));
     }
 
-    // A new user's room on floor 1; the statics a new start of the program has.
+    // A new user's room on floor 1.
     static void Start()
     {
-        LoginSucces.orderID = 0;
-        PlaneUIMgr.BaseInfo.planeName = null;
-        OrderMgr.floorID = "1";
-        OrderMgr.FloorLayerHouseData.Clear();
-        OrderMgr.FloorLayerGoodsData.Clear();
-        RegainHouseMgr.Floor_hpoint_List.Clear();
-        RegainHouseMgr.Floor_goods_List.Clear();
-        Message_Deal.floorMaxID = 1;
-        Message_Deal.floorMinID = 0;
-        SystemEvt.mBackMoreHouse = null;   // each start subscribes the switch once
-        OrderMgr.saveNum = OrderMgr.SaveNum.none;
         Harness.EnterMain();
         Harness.Draw((700, 300), (1100, 300), (1100, 700), (700, 700), (700, 300));
     }
@@ -87,6 +76,7 @@ public class FloorTests
     [Fact]
     public void TwoFloorsAreDrawnSwitchedSavedRestoredAndOneDeleted()
     {
+        if (Harness.Elsewhere()) return;
         Start();
         string a = Area();
         Floor("newFloorBtn");
@@ -124,6 +114,7 @@ public class FloorTests
     [Fact]
     public void ABasementComesBackWithTheDesignAndDeletingItShowsFloorOne()
     {
+        if (Harness.Elsewhere()) return;
         Start();
         string a = Area();
         Floor("newBasementBtn");

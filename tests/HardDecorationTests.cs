@@ -2,7 +2,6 @@
 // settings, tile patterns, strips, floor painting on an edited region and the tile editor.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,18 +12,10 @@ public class HardDecorationTests : System.IDisposable
     // A floor point clear of the view bar in the middle of the screen.
     static readonly Vector3 FloorSpot = new Vector3(-1.8f, 0, -1.2f);
 
-    /// <summary>A drawn room with the mode entered by its button, once the welcome screen is up (the
-    /// catalogue may still be loading after the downloads). The program builds Main once a run, the
-    /// tests once each: the canvas is cleared as the program clears it, and FloorTileMng's coroutine
-    /// host, made on the first Main's earth, is made again on this one.</summary>
+    /// <summary>A drawn room with the mode entered by its button.</summary>
     static void EnterMode()
     {
         Harness.EnterMain();
-        for (int i = 0; i < 20 && Harness.Panel("UIWelcomePanel") == null; i++)
-            Harness.Run("frames 10");
-        script.common.SystemEvt.CleanData();
-        typeof(FloorTileMng).GetField("coroutine", BindingFlags.NonPublic | BindingFlags.Static)
-            .SetValue(null, script.common.SystemEvt.Earth.AddComponent<FloorCoroutine>());
         Harness.Draw((700, 300), (1100, 300), (1100, 700), (700, 700), (700, 300));
         Harness.Run("click UIRoot/Canvas/UIComm/FloorTile", "wait", "frames 5");
     }

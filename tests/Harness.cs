@@ -79,7 +79,6 @@ public static class Harness
     public static void BootLogin()
     {
         EngineHost.Reset();
-        EnumList.m_mainState = MainState.LobbyHome; // the start state, which leaving a mode (tiles, ceiling) turns to General
         Scenes.Register();
         SceneManager.LoadScene("Login");
         Program.Frames(5);

@@ -11,12 +11,9 @@ public class SaveRenderTests
 {
     const string X = "UIRoot/Canvas/UIComm/xuanran/", S = "UIRoot/Canvas/UISave/", R = "UIRoot/Canvas/UIRender/";
 
-    // A fresh start with a drawn room and no order: a new process starts without the order state these tests share.
+    // A fresh start with a drawn room and no order.
     static string DrawnRoom()
     {
-        LoginSucces.orderID = 0;
-        OrderMgr.saveNum = OrderMgr.SaveNum.none;
-        QuitAppMgr.quitAfterSave = false;
         string user = Harness.EnterMain();
         Harness.Draw((700, 300), (1100, 300), (1100, 700), (700, 700), (700, 300));
         return user;
@@ -40,13 +37,14 @@ public class SaveRenderTests
     static JsonData Order(int id)
     {
         var www = new WWW(IUrl.backHuxingOrderDeatail + LoginSucces.tokens + "&oid=" + id);
-        while (!www.isDone) System.Threading.Thread.Sleep(10);
+        while (!www.isDone) EngineHost.Frame(); // also after a quit, which stops the Player's frames
         return JsonMapper.ToObject(www.text)["data"];
     }
 
     [Fact]
     public void SavedDesignComesBackWithItsWallsAndGood()
     {
+        if (Harness.Elsewhere()) return;
         DrawnRoom();
         var at = DrawHouseUnit.unique.Center();
         // a good no other test places: Model.Get's cache outlives each test's objects
@@ -82,6 +80,7 @@ public class SaveRenderTests
     [Fact]
     public void RenderIsUploadedAndListedInTheRestoredDesignsGallery()
     {
+        if (Harness.Elsewhere()) return;
         string user = DrawnRoom();
         SaveFromRender("Ann flat");
         Harness.Run("click " + R + "m_lightTogg/custom", "frames 2", "click UIRoot/Canvas/UILlighting/m_closeBtn", "frames 2");
@@ -105,6 +104,7 @@ public class SaveRenderTests
     [Fact]
     public void VrWalkthroughTurnsTheUiCameraOffUntilLeft()
     {
+        if (Harness.Elsewhere()) return;
         DrawnRoom();
         SaveFromRender("Ann flat");
         var ui = GameObject.Find("UIRoot/UI Camera");
@@ -128,6 +128,7 @@ public class SaveRenderTests
     [Fact]
     public void QuitWithSaveQuitsOnceSaved()
     {
+        if (Harness.Elsewhere()) return;
         DrawnRoom();
         Harness.Run("key Escape", "frames 2", "click UIRoot/Canvas/UICommonTips/m_bg/btn2", "wait", "frames 5");
         Assert.False(EngineHost.QuitRequested);
