@@ -113,6 +113,8 @@ public static class Program
 
     public static void Set(GameObject go, string value)
     {
+        var control = go.GetComponents<Selectable>();
+        if (control.Length > 0 && !control[0].IsInteractable()) throw new ArgumentException(go.name + " is not interactable");
         var input = go.GetComponents<InputField>();
         if (input.Length > 0) { input[0].text = value; input[0].onEndEdit.Invoke(value); return; }
         var slider = go.GetComponents<Slider>();

@@ -52,20 +52,24 @@ public class WallTests
     }
 
     [Fact]
-    public void AWallsLengthChangedInItsPanelMovesItsEnd()
+    public void AWallsThicknessChangedInItsPanelRebuildsItAndItsLengthStaysLocked()
     {
         if (Harness.Elsewhere()) return;
         DrawTwoRooms();
         Pick(1300, 300);
         DHEdge e = EdgeUnit.selectedEdge;
         var p1 = new Point(e.p1.x, e.p1.y);
-        Assert.Equal("6400", GameObject.Find("UIRoot/Canvas/UIWall/attrObj/length/InputField").GetComponent<UnityEngine.UI.InputField>().text);
+        string field = "UIRoot/Canvas/UIWall/attrObj/";
+        Assert.Equal("6400", GameObject.Find(field + "length/InputField").GetComponent<UnityEngine.UI.InputField>().text);
         Assert.Equal(1.45f, e.halfHeight);   // showing the panel leaves the wall as it was
-        Harness.Run("set UIRoot/Canvas/UIWall/attrObj/length/InputField 8000", "frames 3");
+        Assert.Throws<System.ArgumentException>(() => Harness.Run("set " + field + "length/InputField 8000"));   // UIWall.IsLock(0)
+        Harness.Run("set " + field + "thickness/InputField 300", "frames 3");
+        Assert.Equal(0.3f, e.width, 3);
         Assert.Equal(p1, e.p1);
-        Assert.Equal(8f, Point.Distance(e.p1, e.p2), 3);
-        Assert.Contains("\"14400\"", Labels());
-        Assert.Contains("area \"44.45m²\"", Labels());
+        Assert.Equal(6.4f, Point.Distance(e.p1, e.p2), 3);
+        var wall = e.instanceObj.GetComponent<MeshFilter>().sharedMesh.bounds.size;
+        Assert.Equal(0.3f, Mathf.Min(wall.x, wall.z), 3);
+        Assert.Contains("area \"38.87m²\"", Labels());   // the room beside it loses 6.4 m x 0.09 m of its inside
         Assert.Empty(EngineHost.Exceptions);
     }
 
