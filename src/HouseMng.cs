@@ -60,7 +60,7 @@ public class HouseMng
         {
             DrawHouseUnit.house3D = new GameObject("House3D").transform;
         }
-        DrawHouseUnit.house3D.SetParent(ROOT);
+        DrawHouseUnit.house3D.SetParent(Root());
         DrawHouseUnit.house3D.gameObject.SetActive(false);
         foreach (var house in houses)   //clear 3drooms
         {

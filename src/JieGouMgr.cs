@@ -51,6 +51,7 @@ public class JieGouMgr
 	//结构订单
 	public static void JieGouObjOrder()
 	{
+		JieGouList = new Dictionary<string, JieGouOrderInfo>();
 		if (JieGouParent == null)
 			return;
 		for (int i = 0; i < JieGouParent.transform.childCount; i++)

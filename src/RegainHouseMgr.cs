@@ -109,10 +109,10 @@ public class RegainHouseMgr
 
             DWMng.RestoreDW(datas);
         }
+        GetJieGouData(orderDetail);
         RegainModel(goodsDetail);
         yield return RegainEditeRegion(edrgs);
         RegainMats(mats);
-        GetJieGouData(orderDetail);
 
         while ((toltal - count) > 0.1f)
         {
@@ -130,11 +130,11 @@ public class RegainHouseMgr
     //获取构件数据
     private static void GetJieGouData(JsonData orderDetail)
     {
-        if (!ReadJSON.ContainsKey(orderDetail["FloorLayer1"], "BuJian"))
+        if (!ReadJSON.ContainsKey(orderDetail["FloorLayer" + OrderMgr.floorID], "BuJian"))
         {
             return;
         }
-        JsonData BuJian = orderDetail["FloorLayer1"]["BuJian"];
+        JsonData BuJian = orderDetail["FloorLayer" + OrderMgr.floorID]["BuJian"];
         for (int i = 0; i < BuJian.Count; i++)
         {
             if (!ReadJSON.ContainsKey(BuJian[i], "goodID"))
@@ -400,18 +400,39 @@ public class RegainHouseMgr
         UIFloor.OnFlooeID(int.Parse(floorID));
         //先清空场景，才能恢复数据
         SystemEvt.CleanData();
+        yield return null;//等清空的物体销毁后再恢复
         modelList.Clear();
+        jiegouList.Clear();
+        JsonData floor = null;
         if (OrderMgr.FloorLayerHouseData.ContainsKey("FloorLayer" + floorID))//这次保存过的层
         {
+            floor = JsonMapper.ToObject(JsonMapper.ToJson(OrderMgr.FloorLayerHouseData["FloorLayer" + floorID]));
             yield return mBackHouse();//请求户型数据
             yield return mBackGoods();//请求产品数据
         }
         else if (Floor_hpoint_List.Count != 0 && ReadJSON.ContainsKey(Floor_hpoint_List[0], "FloorLayer" + floorID))
         {
-            RegainWalls(Floor_hpoint_List[0]["FloorLayer" + floorID]["point"]);
+            floor = Floor_hpoint_List[0]["FloorLayer" + floorID];
+            RegainWalls(floor["point"]);
+            GetJieGouData(Floor_hpoint_List[0]);
             yield return GetTheFloorIDGoodsData();//解析当前层户型产品
         }
         RestoreModels(modelList);
+        if (floor != null)
+            yield return RegainFloor(floor);
+    }
+    //恢复本层的房间名、门窗墙洞、构件、编辑区域、地砖（同BackHouse）
+    private static IEnumerator RegainFloor(JsonData floor)
+    {
+        if (ReadJSON.ContainsKey(floor, "roomInfo"))
+            HouseMng.Regain(floor["roomInfo"]);
+        List<DWMng.Info> datas = new List<DWMng.Info>();
+        for (int i = 0; ReadJSON.ContainsKey(floor, "wallHole") && i < floor["wallHole"].Count; i++)
+            datas.Add(new DWMng.Info(floor["wallHole"][i]));
+        DWMng.RestoreDW(datas);
+        LoadJieGou();
+        yield return RegainEditeRegion(ReadJSON.ContainsKey(floor, "EditeRegion") ? floor["EditeRegion"] : null);
+        RegainMats(ReadJSON.ContainsKey(floor, "Mat_Info") ? floor["Mat_Info"] : null);
     }
     //恢复本层户型信息
     static IEnumerator mBackHouse()

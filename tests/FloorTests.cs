@@ -58,6 +58,10 @@ public class FloorTests
             string.Join(",", order["goods_info"].AsArray().SelectMany(g => JsonNode.Parse((string)g["goods_detail"]).AsArray()).Select(d => (string)d["FloorLayer"]));
     }
 
+    // Where floor 1's door and pillar stand and the kind of its floor covering.
+    static (Vector3, Vector3, ProgramMapType) Parts() => (DWMng.dwObjs.Single(d => d).transform.parent.position,
+        GameObject.Find("JieGouParent/zhuzi0").transform.position, MatData.yzInfo["Room0_Floor"].matInfo.programMapType);
+
     // A new user's room on floor 1.
     static void Start()
     {
@@ -79,9 +83,18 @@ public class FloorTests
         if (Harness.Elsewhere()) return;
         Start();
         string a = Area();
+        Harness.Run("down 1", "up 1", "frames 2");   // a door, a pillar and a floor covering on floor 1
+        StructureTests.Place("doorsAndwindowsTogg/dankaimen", 900, 700);
+        StructureTests.Place("structureDrawTogg/zhuzi", 850, 450);
+        Harness.Run("click UIRoot/Canvas/UIComm/FloorTile", "wait", "click UIRoot/Canvas/UIHardFitting/m_togg/Toggle2", "wait", "click UIRoot/Canvas/UISliderPanel/wrapContent/2001", "wait");
+        var spot = Camera.main.WorldToScreenPoint(new Vector3(-1.8f, 0, -1.2f));
+        Harness.Run($"mouse {(int)spot.x} {(int)spot.y}", "down 0", "up 0", "frames 3");
+        Harness.Panel("UIHardFitting").GetComponent<UIHardFitting>().OnClose();
+        var floor1 = Parts();
         Floor("newFloorBtn");
         Assert.Equal("2层", Text(T + "m_floorText"));
         Assert.Null(Area());
+        Assert.DoesNotContain(DWMng.dwObjs, d => d);
         Draw((300, 400), (500, 400), (500, 600), (300, 600), (300, 400));
         string b = Area();
         Assert.NotEqual(a, b);
@@ -91,14 +104,17 @@ public class FloorTests
         Assert.Equal("2层", Text(T + "m_floorText"));   // opening the list keeps the floor shown
         Floor("m_content/1");
         Assert.Equal(("1层", a, 0), (Text(T + "m_floorText"), Area(), Goods()));
+        Assert.Equal(floor1, Parts());
         Save("Two floors");   // on floor 1, which has no goods
         Assert.Equal("FloorLayer1,FloorLayer2 | FloorLayer2", Order());
         Floor("m_content/2");
 
         Reopen();   // from floor 2: the design opens on its floor 1
         Assert.Equal(("1层", a, 0), (Text(T + "m_floorText"), Area(), Goods()));
+        Assert.Equal(floor1, Parts());
         Floor("m_content/2");   // the restored floor 2, floor 1 saved on the way
         Assert.Equal(("2层", b, 1), (Text(T + "m_floorText"), Area(), Goods()));
+        Assert.Null(GameObject.Find("JieGouParent/zhuzi0"));
         Assert.Equal("FloorLayer1,FloorLayer2 | FloorLayer2", Order());
         Floor("m_content/1");
         Assert.Equal((a, 0), (Area(), Goods()));

@@ -44,6 +44,7 @@ namespace UnityEngine
         /// <summary>One frame: time, Start (also of what the Starts make), FixedUpdate, mouse messages, Update, coroutines, LateUpdate, render callbacks, end of frame, destroys, scene load.</summary>
         public static void Frame()
         {
+            FlushDestroys();   // what a command between frames destroyed is gone by the next frame, as a click's in Unity
             s_InFrame = true;
             try
             {
