@@ -6,7 +6,7 @@ using Xunit;
 
 public class CabinetTests : System.IDisposable
 {
-    /// <summary>Each test leaves the mode as a user does, and its managers (see DropFormerManagers).</summary>
+    /// <summary>Each test leaves the mode as a user does.</summary>
     public void Dispose()
     {
         if (GameObject.Find(Panel + "closeBtn")) Harness.Run("click " + Panel + "closeBtn", "frames 3");

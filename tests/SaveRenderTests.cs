@@ -78,6 +78,27 @@ public class SaveRenderTests
     }
 
     [Fact]
+    public void AWardrobeSavedWithTheDesignComesBackWhenItIsOpened()
+    {
+        if (Harness.Elsewhere()) return;
+        string user = DrawnRoom();
+        const string P = "UIRoot/Canvas/UIYiGUI/";
+        Harness.Run("click UIRoot/Canvas/UIComm/yiguiBtn", "wait", "frames 40", "mouse 920 500", "down 0", "click " + P + "m_wrapCotent/7001", "wait",
+            "mouse 1100 500", "frames 3", "up 0", "wait", "frames 3", "click " + P + "closeBtn", "frames 5");
+        var cabinet = CabinetData.CabinetObjsDic.Values.Single().thisObj;
+        string name = cabinet.name;
+        var at = cabinet.transform.position;
+        SaveFromRender("Ann flat");
+
+        Harness.EnterMain(user);
+        Open("UIRoot/Canvas/UIWelcomePanel/warpContent", "/btn");
+        var back = GameObject.Find(name);
+        Assert.Equal(at, back.transform.position);
+        Assert.NotEmpty(back.GetComponentsInChildren<MeshRenderer>());   // its boards, each with the body's material
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void RenderIsUploadedAndListedInTheRestoredDesignsGallery()
     {
         if (Harness.Elsewhere()) return;

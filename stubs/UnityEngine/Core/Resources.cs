@@ -106,7 +106,7 @@ namespace UnityEngine
         // two spaces of indent a level, "name" or "name: Component Component ..." (class names, the
         // project's first), then the inspector values the code reads, each "| key=value": active=false,
         // text=... (its Text), isOn=true (its Toggle), options=a,b,c (its Dropdown), size=WxH (its
-        // RectTransform), mesh=Cube (a primitive in its MeshFilter and MeshCollider), box=XxYxZ (its BoxCollider's size),
+        // RectTransform), mesh=Cube (a primitive in its MeshFilter and MeshCollider, a blank material on its renderer), box=XxYxZ (its BoxCollider's size),
         // scale=XxYxZ (its local scale), position=XxYxZ (its local position), layer=Tool (its layer by name),
         // field=Name (the scripts' inspector field Name points at it).
         // It stays a placeholder: what its code looks up and the file lacks is made.
@@ -160,6 +160,7 @@ namespace UnityEngine
                 case "mesh":
                     Part<MeshFilter>(go).sharedMesh = GameObject.PrimitiveMesh((PrimitiveType)Enum.Parse(typeof(PrimitiveType), value));
                     if (go.GetComponentRaw(typeof(MeshCollider)) is MeshCollider mc) mc.sharedMesh = Part<MeshFilter>(go).sharedMesh;
+                    if (go.GetComponentRaw(typeof(MeshRenderer)) is MeshRenderer mr) mr.sharedMaterial = new Material(Shader.Find("Standard")); // missing art: blank
                     break;
                 case "box": Part<BoxCollider>(go).size = new Vector3(n[0], n[1], n[2]); break;
                 case "scale": go.transform.localScale = new Vector3(n[0], n[1], n[2]); break;
