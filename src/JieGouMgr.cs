@@ -110,6 +110,8 @@ public class JieGouMgr
 		MEventType.gLType = MEventType.GLType.RAY_DIS;
 
 		//创建结构体时 关闭显示提示框
+		if (SystemEvt.mNull != null)
+			SystemEvt.mNull();
 		MBaseEvent.Instane.mVisibleCtr(MEventType.EngineType.JIEGOU, false);
 
 		if (type != JieGouType.hole)

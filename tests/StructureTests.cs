@@ -70,6 +70,12 @@ public class StructureTests
         Place("structureDrawTogg/zhuzi", p.x, p.y);
         var pillar = GameObject.Find("JieGouParent/zhuzi2");
         Click(p.x, p.y);
+        Assert.NotNull(Harness.Panel("UIDel"));
+        // one placed meanwhile closes the picked one's bar, which would delete the new one
+        Vector3 q = Camera.main.WorldToScreenPoint(new Vector3(-2, 0, 1));
+        Place("structureDrawTogg/zhuzi", q.x, q.y);
+        Assert.Null(Harness.Panel("UIDel"));
+        Click(p.x, p.y);
         Assert.NotNull(Harness.Panel("UIAttrParts"));
         Harness.Run("click UIRoot/Canvas/UIDel/m_bg/delBtn", "frames 2");
         Assert.True(pillar == null && platform != null);
