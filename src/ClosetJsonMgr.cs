@@ -195,7 +195,8 @@ public  class ClosetJsonMgr {
 		if (size == Vector3.zero || scale == Vector3.zero) {
 			obj = new GameObject(name);
 		} else {
-			var model = Resources.Load<GameObject>("YiGui/Model/Rectangle");
+			var model = Resources.Load<GameObject>("YiGui/Model/"+type.name);
+			if (!model) model = Resources.Load<GameObject>("YiGui/Model/Rectangle");
 			obj = GameObject.Instantiate(model);
 			var modelSize = obj.GetComponent<MeshRenderer>().bounds.size;
 			obj.transform.localScale = new Vector3(size.x/modelSize.x, size.y/modelSize.y, size.z/modelSize.z);

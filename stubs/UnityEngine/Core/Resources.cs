@@ -25,6 +25,7 @@ namespace UnityEngine
             string key = path + "|" + systemTypeInstance.FullName;
             if (s_Cache.TryGetValue(key, out var cached) && cached) return cached;
             string name = path.Substring(path.LastIndexOf('/') + 1);
+            if (name.Length == 0) return null; // a folder's path ("YiGui/Model/") names no asset
             Object o = FromFile(path, systemTypeInstance) ?? Placeholder(path, name, systemTypeInstance == typeof(Object) ? Guess(path, name) : systemTypeInstance);
             if (o == null) return null;
             if (!(o is Component)) o.name = name;
