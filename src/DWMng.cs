@@ -213,6 +213,8 @@ public static class DWMng
         CameraCtr.moveCamera = CameraCtr.MoveCamera.open;
         if (!dw || !drag)
             yield break;
+        drag = false;   // a drag selects nothing: the next click on the door opens its menu
+        dw.UnSelecte();
         if (dw.curAttach != null && legal && !ShareFunction.CheckGuiRaycastObjects())
         {
             if (!dwObjs.Contains(dw))

@@ -396,6 +396,8 @@ public static class MeshGenerator
         if (closed) p.RemoveAt(p.Count - 1);
         bool profClosed = profile.Length > 2 && profile[0] == profile[profile.Length - 1];
         var prof = Clean(new List<Vector2>(profile), profClosed);
+        // A section drawn below its path (y <= 0, as a ceiling line's) reaches along up by its depth.
+        if (prof.TrueForAll(q => q.y <= 0)) prof = prof.ConvertAll(q => new Vector2(q.x, -q.y));
         if (p.Count < 2 || prof.Count < 2) return b.ToMesh(name);
         int joints = p.Count, segs = closed ? joints : joints - 1;
         // Turn of the loop about up: counter-clockwise loops have their inside on Cross(up, tangent).

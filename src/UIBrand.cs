@@ -66,7 +66,7 @@ public class UIBrand : MonoBehaviour {
             case "":
                 break;
             default:
-                EnumList._branBtnLoadMode = EnumList.BranBtnLoadMode.search;
+                EnumList._branBtnLoadMode = EnumList.BranBtnLoadMode.Brand;
                 SearchList.Brand_Serach(IUrl.Brand_Serach + "&keywords=" + keyWord);
                 break;
         }
@@ -79,8 +79,6 @@ public class UIBrand : MonoBehaviour {
                 StartCoroutine(FunctionInterFace.SetBrandsBtn(dataIndex, go));
             }else if(EnumList._branBtnLoadMode != EnumList.BranBtnLoadMode.search) {
                 StartCoroutine(FunctionInterFace.SetGoodsBtn(dataIndex, CommIngType.brandHall, go));
-            } else {
-                StartCoroutine(FunctionInterFace.SetSearchBtn(dataIndex, go));
             }
         }
     }

@@ -22,6 +22,8 @@ public class DoorWindowTests
         Assert.Equal(1, door.transform.parent.position.x, 1);
         Assert.Equal(3.2f, door.transform.parent.position.z, 2);
         Assert.Equal(0.45f, door.HalfLentgh, 3);
+        StructureTests.Click(981, 700);   // the next click after a drag opens its menu
+        Assert.NotNull(GameObject.Find("UIRoot/Canvas/UIMenu/m_bg/size"));
         Harness.Run("click UIRoot/Canvas/ViewMode/3D", "frames 60");
         Assert.True(float.IsNaN(WallAlong(1, 0, 1)));
         Assert.True(WallAlong(1, 5, -1) < 0);

@@ -117,6 +117,8 @@ public class GoodsTests
         Assert.Equal(new[] { "1301" }, Cells(hall + "content"));
         Harness.Run("set " + hall + "searchInput 木", "click " + hall + "searchBtn", "wait");
         Assert.Equal(new[] { "2" }, Cells(hall + "content"));
+        Harness.Run("click " + hall + "content/2", "wait");   // a found brand lists its own goods
+        Assert.Contains("1003", Cells(hall + "content"));
     }
 
     [Fact]

@@ -87,4 +87,18 @@ public class RegionTests
         Assert.Equal(EnumList.PayProjec.NONE, EnumList.payProject);
         Assert.True(Harness.Panel("UIComm/GongJu/tool/Ceiling").activeInHierarchy);
     }
+
+    [Fact]
+    public void ACeilingLineHangsUnderTheCeilingAlongTheWalls()
+    {
+        if (Harness.Elsewhere()) return;
+        Harness.EnterMain();
+        Harness.Draw((700, 300), (1100, 300), (1100, 700), (700, 700), (700, 300));
+        Harness.Run("click UIRoot/Canvas/ViewMode/3D", "frames 20", "click UIRoot/Canvas/UIComm/GongJu/tool/Ceiling", "frames 5",
+            "set UIRoot/Canvas/UICeiling/m_grid/m_togg/Toggle2 true", "wait", "click UIRoot/Canvas/UISliderPanel/wrapContent/2101", "wait",
+            "mouse 900 500", "down 0", "up 0", "frames 3");
+        var line = GameObject.Find("CeilingLine_0").GetComponent<MeshRenderer>().bounds;
+        Assert.Equal(DHConfig.wallHeight, line.max.y, 3);
+        Assert.Equal(DHConfig.wallHeight - 0.12f, line.min.y, 3);
+    }
 }
