@@ -124,8 +124,9 @@ public class GoodsTests
     {
         if (Harness.Elsewhere()) return;
         Harness.EnterMain();
-        string rooms = Main + "panelTrans/panel_2/";
-        Harness.Run("click " + Main + "Togg1Obj/Togg1/Toggle2", "wait");
+        string rooms = Main + "panelTrans/panel_2/", tabs = "click " + Main + "Togg1Obj/Togg1/";
+        Harness.Run(tabs + "Toggle2", "wait", tabs + "Toggle1", "wait", tabs + "Toggle2", "wait"); // the tabs switch each other off
+        Assert.False(GameObject.Find(Main + "Togg1Obj/Togg1/Toggle1").GetComponent<Toggle>().isOn);
         Assert.Equal(new[] { "900001", "900002" }, Cells(rooms + "content"));
         Harness.Run("click " + rooms + "leftObj/sortItem(Clone)/Obj/全屋", "wait");
         Assert.Equal(new[] { "900002" }, Cells(rooms + "content"));

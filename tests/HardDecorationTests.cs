@@ -70,6 +70,7 @@ public class HardDecorationTests : System.IDisposable
     {
         if (Harness.Elsewhere()) return;
         EnterMode();
+        Assert.Equal(FloorTileMng.LeftMouseClickMode.None, FloorTileMng.clickMode); // no pattern armed before a pick
         var item = Harness.Panel("UIProgramme").GetComponentsInChildren<BrickItem>()
             .First(b => b.transform.Find("Background/Label").GetComponent<Text>().text == "工字铺");
         Program.Click(item.gameObject);

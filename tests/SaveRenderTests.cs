@@ -104,7 +104,11 @@ public class SaveRenderTests
         if (Harness.Elsewhere()) return;
         string user = DrawnRoom();
         SaveFromRender("Ann flat");
-        Harness.Run("click " + R + "m_lightTogg/custom", "frames 2", "click UIRoot/Canvas/UILlighting/m_closeBtn", "frames 2");
+        Harness.Run("click " + R + "m_lightTogg/Night_4000K", "click " + R + "m_lightTogg/Day_6500K", "frames 2");
+        Assert.Equal(EnumList.RenderLightMode.Day_6500K, EnumList._renderLightMode); // switched off by Night_4000K, so turned on again
+        Harness.Run("click " + R + "m_lightTogg/custom", "frames 2", "click UIRoot/Canvas/UILlighting/m_togg/Toggle1", "frames 2");
+        Assert.True(GameObject.Find("UIRoot/Canvas/UILlighting/m_obj/obj1").activeSelf);
+        Harness.Run("click UIRoot/Canvas/UILlighting/m_closeBtn", "frames 2");
         Assert.Null(Harness.Panel("UILlighting"));
         Harness.Run("click " + R + "m_topTogg", "set " + R + "m_jisuPotoObj/jisu/M1600_1200 true", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
         var gallery = GameObject.Find(X + "xuanranPanel/scrollRect/gridLayoutContent").transform;

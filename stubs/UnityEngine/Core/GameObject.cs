@@ -137,8 +137,18 @@ namespace UnityEngine
         {
             var c = GetComponentRaw(type);
             if (c == null && isPlaceholder && type.Assembly == typeof(GameObject).Assembly && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters && CalledFromScripts())
+            {
                 c = AddComponent(type);
+                // It stands for one the prefab held from the start: once the prefab's scripts have started, so has it.
+                if (c is MonoBehaviour mb) mb.m_LcStarted = mb.m_LcLive && PrefabStarted();
+            }
             return c;
+        }
+        bool PrefabStarted()
+        {
+            for (var t = m_Transform; t != null && t.m_GameObject.isPlaceholder; t = t.m_Parent)
+                if (t.m_GameObject.m_Components.Exists(x => x is MonoBehaviour b && b.m_LcStarted)) return true;
+            return false;
         }
         // Placeholders fill in engine components for the scripts' lookups only, not for the engine's own ones;
         // the program's own scripts come from a prefab file or the code's AddComponent.

@@ -109,7 +109,7 @@ namespace UnityEngine
         // text=... (its Text), isOn=true (its Toggle), options=a,b,c (its Dropdown), size=WxH (its
         // RectTransform), mesh=Cube (a primitive in its MeshFilter and MeshCollider, a blank material on its renderer), box=XxYxZ (its BoxCollider's size),
         // scale=XxYxZ (its local scale), position=XxYxZ (its local position), layer=Tool (its layer by name),
-        // field=Name (the scripts' inspector field Name points at it).
+        // field=Name (the scripts' inspector field Name points at it), group=Name (its Toggle's group: the ToggleGroup of its enclosing object Name).
         // It stays a placeholder: what its code looks up and the file lacks is made.
         static GameObject PrefabFile(string file, bool ui)
         {
@@ -135,6 +135,7 @@ namespace UnityEngine
                             made.Add(go.AddComponent(ComponentType(cn) ?? throw new ArgumentException(file + ": no component " + cn)));
                     foreach (var value in parts.Skip(1))
                         if (value.Split('=', 2)[0].Trim() == "field") refs.Add((go, value.Split('=', 2)[1].Trim()));
+                        else if (value.Split('=', 2)[0].Trim() == "group") Part<UI.Toggle>(go).group = Part<UI.ToggleGroup>(levels.Last(t => t.name == value.Split('=', 2)[1].Trim()).gameObject);
                         else SetValue(go, value.Split('=', 2)[0].Trim(), value.Split('=', 2)[1].Trim());
                 }
                 foreach (var c in made)
