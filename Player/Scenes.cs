@@ -45,6 +45,7 @@ public static class Scenes
         cam.orthographic = true;
         cam.clearFlags = CameraClearFlags.Depth;
         cam.depth = 10;
+        cam.cullingMask = 1 << LayerMask.NameToLayer("UI");
         var import = (RectTransform)Ui("m_import", MakeCanvas("Canvas", root.transform, cam, 0).transform).transform;
         import.anchorMin = Vector2.zero;
         import.anchorMax = Vector2.one;

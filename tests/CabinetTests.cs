@@ -147,7 +147,14 @@ public class CabinetTests : System.IDisposable
         Enter("chuguiBtn");
         var a = Drop("7101", (920, 500), At(2.5f, 0.4f, 1.4f), At(2.6f, 0.4f, 1.4f));
         var b = Drop("7101", (920, 500), At(2.5f, 0.4f, 0.9f), At(2.6f, 0.4f, 0.85f));
-        Click(a.transform.Find("diban-qian").position);
+        var kick = a.transform.Find("diban-qian");
+        Click(kick.position);
+        string line = Attr + "m_seniorObj/12/Dropdown"; // the corner line: 无 takes the kick board away, 有 brings it back
+        Assert.Equal("有", GameObject.Find(line + "/Label").GetComponent<Text>().text);
+        Harness.Run("set " + line + " 0", "frames 2");
+        Assert.False(kick.gameObject.activeSelf);
+        Harness.Run("set " + line + " 1", "frames 2");
+        Assert.True(kick.gameObject.activeSelf);
         Harness.Run("click " + Tools + "m_shengchengTrans/IsWaterTank", "frames 3", "click UIRoot/Canvas/UISureAndCancle/sure", "frames 3",
             "click UIRoot/Canvas/UIWaterTank/styleBtn", "wait", "click UIRoot/Canvas/UICommMaterial/m_wrapContent/6007", "wait", "click UIRoot/Canvas/UIWaterTank/sureBtn", "wait");
         var sink = a.transform.Find("chutai36").GetComponent<BoxCollider>();

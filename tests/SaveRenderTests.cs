@@ -104,6 +104,12 @@ public class SaveRenderTests
         if (Harness.Elsewhere()) return;
         string user = DrawnRoom();
         SaveFromRender("Ann flat");
+        // the render camera's handle, dragged in the top view, moves the camera along
+        Camera top = RenderSet.renderTopCam;
+        Transform cam = RenderCtrl.rendCamera.transform;
+        Vector3 p = top.WorldToScreenPoint(cam.position);
+        Harness.Run($"mouse {p.x} {p.y}", "down 0", "frames 2", $"mouse {p.x + 60} {p.y}", "frames 2", "up 0", "frames 2");
+        Assert.Equal(top.ScreenToWorldPoint(p + new Vector3(60, 0, 0)).x, cam.position.x, 3);
         Harness.Run("click " + R + "m_lightTogg/custom", "frames 2", "click UIRoot/Canvas/UILlighting/m_closeBtn", "frames 2");
         Assert.Null(Harness.Panel("UILlighting"));
         Harness.Run("click " + R + "m_topTogg", "set " + R + "m_jisuPotoObj/jisu/M1600_1200 true", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");

@@ -63,9 +63,14 @@ public class StructureTests
         Harness.Run("click UIRoot/Canvas/ViewMode/3D", "frames 60");
         Harness.Run("mouse 900 500", "down 0", "click UIRoot/Canvas/UIComm/UIHuxing/structureDrawTogg/ditai", "frames 3");
         Assert.Equal(EnumList.ViewType.TwoD, EnumList.mType);
-        Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(1.5f, 0, -1.5f));
+        Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(2.24f, 0, -1.5f));
         Harness.Run($"mouse {p.x} {p.y}", "frames 3", "up 0", "frames 5");
         var platform = GameObject.Find("JieGouParent/ditai0");
+        // under a quarter metre from the wall: its distance label there leaves it to a click a quarter metre off its centre
+        Assert.InRange(int.Parse(Text("UIRoot/Canvas/m_import/right")), 200, 250);
+        Vector3 c = Camera.main.WorldToScreenPoint(platform.transform.position + new Vector3(0.25f, 0, 0));
+        Click(c.x, c.y);
+        Assert.NotNull(Harness.Panel("UIAttrParts"));
         p = Camera.main.WorldToScreenPoint(new Vector3(-2, 0, -2));
         Place("structureDrawTogg/zhuzi", p.x, p.y);
         var pillar = GameObject.Find("JieGouParent/zhuzi2");

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Camera (perspective and orthographic projection, screen/viewport/world conversions), Screen and Resolution.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -114,9 +115,8 @@ namespace UnityEngine
 
         static List<Camera> Enabled()
         {
-            var l = s_All.FindAll(c => c.m_Enabled && !c.m_Destroyed && c.m_GameObject.m_ActiveInHierarchy && !c.m_GameObject.IsAsset);
-            l.Sort((a, b) => a.depth.CompareTo(b.depth));
-            return l;
+            return s_All.FindAll(c => c.m_Enabled && !c.m_Destroyed && c.m_GameObject.m_ActiveInHierarchy && !c.m_GameObject.IsAsset)
+                .OrderBy(c => c.depth).ToList();   // in the order made at one depth
         }
         public static Camera main { get { foreach (var c in s_All) if (c.m_Enabled && !c.m_Destroyed && c.m_GameObject.m_ActiveInHierarchy && c.m_GameObject.m_Tag == "MainCamera" && !c.m_GameObject.IsAsset) return c; return null; } }
         public static Camera[] allCameras => Enabled().ToArray();

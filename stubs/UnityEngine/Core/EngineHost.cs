@@ -161,18 +161,19 @@ namespace UnityEngine
             return true;
         }
 
-        // OnMouseEnter/Over/Exit/Down/Drag/Up/UpAsButton from a ray through Camera.main at the mouse.
+        // OnMouseEnter/Over/Exit/Down/Drag/Up/UpAsButton from a ray at the mouse through each camera drawing to the
+        // screen whose rect holds it, by depth: a later camera's hit wins; one that clears the screen and hits nothing clears it.
         static void SendMouseEvents()
         {
             GameObject hit = null;
-            Camera cam = Camera.main;
-            if (cam != null)
+            Vector3 mp = Input.mousePosition;
+            foreach (Camera cam in Camera.allCameras)
             {
-                Vector3 mp = Input.mousePosition;
                 Rect r = cam.pixelRect;
-                if (mp.x >= r.x && mp.x <= r.x + r.width && mp.y >= r.y && mp.y <= r.y + r.height
-                    && Physics.Raycast(cam.ScreenPointToRay(mp), out RaycastHit h, cam.farClipPlane - cam.nearClipPlane, cam.cullingMask & ~(1 << 2)))
+                if (cam.targetTexture != null || mp.x < r.x || mp.x > r.x + r.width || mp.y < r.y || mp.y > r.y + r.height) continue;
+                if (Physics.Raycast(cam.ScreenPointToRay(mp), out RaycastHit h, cam.farClipPlane - cam.nearClipPlane, cam.cullingMask & ~(1 << 2)))
                     hit = h.collider.gameObject;
+                else if (cam.clearFlags == CameraClearFlags.Skybox || cam.clearFlags == CameraClearFlags.SolidColor) hit = null;
             }
             if (Input.GetMouseButtonDown(0)) { if (hit != null) { s_MouseDown = hit; Broadcast(hit, "OnMouseDown"); } }
             else if (!Input.GetMouseButton(0))

@@ -108,6 +108,7 @@ namespace UnityEngine
         // project's first), then the inspector values the code reads, each "| key=value": active=false,
         // text=... (its Text), isOn=true (its Toggle), options=a,b,c (its Dropdown), size=WxH (its
         // RectTransform), mesh=Cube (a primitive in its MeshFilter and MeshCollider, a blank material on its renderer), box=XxYxZ (its BoxCollider's size),
+        // orthographic=true, depth=1, culling=Layer,Layer (its Camera's projection, depth and culling mask by layer names),
         // scale=XxYxZ (its local scale), position=XxYxZ (its local position), layer=Tool (its layer by name),
         // field=Name (the scripts' inspector field Name points at it).
         // It stays a placeholder: what its code looks up and the file lacks is made.
@@ -164,6 +165,9 @@ namespace UnityEngine
                     if (go.GetComponentRaw(typeof(MeshRenderer)) is MeshRenderer mr) mr.sharedMaterial = new Material(Shader.Find("Standard")); // missing art: blank
                     break;
                 case "box": Part<BoxCollider>(go).size = new Vector3(n[0], n[1], n[2]); break;
+                case "orthographic": Part<Camera>(go).orthographic = bool.Parse(value); break;
+                case "depth": Part<Camera>(go).depth = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture); break;
+                case "culling": Part<Camera>(go).cullingMask = value.Split(',').Aggregate(0, (m, l) => m | 1 << LayerMask.NameToLayer(l)); break;
                 case "scale": go.transform.localScale = new Vector3(n[0], n[1], n[2]); break;
                 case "position": go.transform.localPosition = new Vector3(n[0], n[1], n[2]); break;
                 case "layer": go.layer = LayerMask.NameToLayer(value); break;
