@@ -106,6 +106,12 @@ public class SaveRenderTests
         SaveFromRender("Ann flat");
         Harness.Run("click " + R + "m_lightTogg/Night_4000K", "click " + R + "m_lightTogg/Day_6500K", "frames 2");
         Assert.Equal(EnumList.RenderLightMode.Day_6500K, EnumList._renderLightMode); // switched off by Night_4000K, so turned on again
+        // the render camera's handle, dragged in the top view, moves the camera along
+        Camera top = RenderSet.renderTopCam;
+        Transform cam = RenderCtrl.rendCamera.transform;
+        Vector3 p = top.WorldToScreenPoint(cam.position);
+        Harness.Run($"mouse {p.x} {p.y}", "down 0", "frames 2", $"mouse {p.x + 60} {p.y}", "frames 2", "up 0", "frames 2");
+        Assert.Equal(top.ScreenToWorldPoint(p + new Vector3(60, 0, 0)).x, cam.position.x, 3);
         Harness.Run("click " + R + "m_lightTogg/custom", "frames 2", "click UIRoot/Canvas/UILlighting/m_togg/Toggle1", "frames 2");
         Assert.True(GameObject.Find("UIRoot/Canvas/UILlighting/m_obj/obj1").activeSelf);
         Harness.Run("click UIRoot/Canvas/UILlighting/m_closeBtn", "frames 2");
