@@ -9,6 +9,7 @@ bash stubs/Native/setup.sh
 dotnet build stubs/Server/Server.csproj --nologo -v q -o stubs/Server/bin/run >/dev/null
 dotnet build Player --nologo -v q >/dev/null
 data="${DATA_DIR:-$(mktemp -d -t designhub-data-XXXXXX)}"
+mkdir -p "$data"
 log="$data/server.log"
 dotnet stubs/Server/bin/run/Server.dll --port 0 --data-dir "$data" >"$log" 2>&1 &
 server=$!

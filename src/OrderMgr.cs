@@ -78,8 +78,8 @@ public class OrderMgr
         CreatTopCAD();
         JieGouMgr.JieGouObjOrder();//创建结构物体保存
         SpellingOrder.CleanData();
-        foreach (var yz in MatData.yzInfo)//拼砖数据记录
-            SpellingOrder.GetData(yz.Value.thisObj.transform.parent.name, ((int)yz.Value.matInfo.programMapType).ToString(), string.Join("&", yz.Value.texturIds), yz.Key);
+        foreach (var yz in MatData.yzInfo)//拼砖数据记录（踢脚线、波导线立在场景根下，记在自身名下）
+            SpellingOrder.GetData(yz.Value.thisObj.transform.parent == null ? yz.Key : yz.Value.thisObj.transform.parent.name, ((int)yz.Value.matInfo.programMapType).ToString(), string.Join("&", yz.Value.texturIds), yz.Key);
         string orderDesign = Alchemy.ClosetTools.AddCabinetJsonDataToServer();
         IEnumerator iDetail = UpToService(FloorLayerDataMgr.mTogtherHouseData(floorID, Detail()), FloorLayerDataMgr.mTogtherGoodsData(floorID, Goods()), orderDesign);
         while (iDetail.MoveNext())

@@ -2,6 +2,7 @@
 // settings, tile patterns, strips, floor painting on an edited region and the tile editor.
 using System.Collections.Generic;
 using System.Linq;
+using script.loginRegister;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -107,7 +108,7 @@ public class HardDecorationTests : System.IDisposable
     }
 
     [Fact]
-    public void ASkirtingLaidTwiceReplacesTheFirstAndAMouldingSitsOnItsWall()
+    public void ASkirtingLaidTwiceReplacesTheFirstAndAMouldingSitsOnItsWallAndTheDesignIsSavedWithThem()
     {
         if (Harness.Elsewhere()) return;
         EnterMode();
@@ -123,6 +124,18 @@ public class HardDecorationTests : System.IDisposable
         Assert.True(Vector3.Distance(line.bounds.center, Centre("Room0wall0")) < 0.2f);
         Assert.Equal(64, line.material.mainTexture.height);
         Assert.Equal(2, FloorTileMng.SaveMatInfo().Count);
+
+        // saved with a tile on the floor: the order and its pattern record (the skirting stands at the scene's root)
+        Pick("Toggle2", "2001");
+        ClickAt(FloorSpot);
+        Harness.Run("click UIRoot/Canvas/UIHardFitting/m_closeBtn", "frames 3");
+        SaveRenderTests.SaveFromRender("Ann flat");
+        string order = LoginSucces.orderID.ToString();
+        Assert.NotEqual("0", order);
+        var floors = LitJson.JsonMapper.ToObject(System.IO.File.ReadAllText(System.IO.Path.Combine(Harness.ServerData, "store.json")))["floors"];
+        var record = LitJson.JsonMapper.ToObject(Enumerable.Range(0, floors.Count).Select(i => floors[i]).Single(f => f["order_id"].ToString() == order)["json"].ToString());
+        Assert.Equal("2001", record["HouseFloor"]["Room0_Floor"]["1"].ToString()); // ZhiPu
+        Assert.Equal("", record["KickingLine_0"]["KickingLine_0"]["0"].ToString()); // a skirting names no good
     }
 
     [Fact]

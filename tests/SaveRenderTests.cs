@@ -26,7 +26,7 @@ public class SaveRenderTests
     }
 
     // The render entry on an unsaved design asks to save first (保存场景): UISave, the names typed in turn, 确定.
-    static void SaveFromRender(params string[] names)
+    internal static void SaveFromRender(params string[] names)
     {
         Harness.Run("click " + X + "xuanran_Btn/Image", "frames 5", "click " + X + "xuanranPanel/RenderEffectTexture",
             "click UIRoot/Canvas/UICommonTips/m_bg/btn1", "wait", "frames 5");
@@ -78,7 +78,7 @@ public class SaveRenderTests
     }
 
     [Fact]
-    public void AWardrobeSavedWithTheDesignComesBackWhenItIsOpened()
+    public void AWardrobeSavedWithTheDesignComesBackWhenItIsOpenedAndIsSavedAgain()
     {
         if (Harness.Elsewhere()) return;
         string user = DrawnRoom();
@@ -90,11 +90,18 @@ public class SaveRenderTests
         var at = cabinet.transform.position;
         SaveFromRender("Ann flat");
 
+        CabinetData.CabinetObjsDic.Clear();   // a new run: the placed wardrobe's entry goes with the last one
         Harness.EnterMain(user);
         Open("UIRoot/Canvas/UIWelcomePanel/warpContent", "/btn");
         var back = GameObject.Find(name);
         Assert.Equal(at, back.transform.position);
         Assert.NotEmpty(back.GetComponentsInChildren<MeshRenderer>());   // its boards, each with the body's material
+
+        // the quit's save keeps the wardrobe in the order
+        Harness.Run("key Escape", "frames 2", "click UIRoot/Canvas/UICommonTips/m_bg/btn2", "wait", "frames 5", "click " + S + "sureBtn", "wait", "frames 10");
+        var designs = JsonMapper.ToObject(Order(LoginSucces.orderID)["order_design"][0]["json"].ToString());
+        Assert.Equal(name, designs[0]["name"].ToString());
+        Assert.Equal(8, designs[0]["boards"].Count);
         Assert.Empty(EngineHost.Exceptions);
     }
 

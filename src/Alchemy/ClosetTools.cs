@@ -711,6 +711,9 @@ namespace Alchemy
                     string AllodbID = string.Empty;
                     UnityEngine.Debug.Log(cabinetName);
                     BoxData aimBox = ClosetJsonMgr.ParseJsonToData2(jsonData[j], cabinetName, AllodbID);
+                    //登记还原的柜子，再次保存时随订单上传
+                    BoxCollider bc = aimBox.box.GetComponent<BoxCollider>();
+                    CabinetData.CabinetObjsDic[cabinetName] = new CabinetInfo { thisObj = aimBox.box, bc_size = bc.size, bc_center = bc.center };
                 }
             }
         }
