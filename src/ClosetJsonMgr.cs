@@ -76,6 +76,9 @@ public  class ClosetJsonMgr {
 		var root = closet.box = new GameObject(name);
 		root.transform.position = ParseJsonToV3(data["position"]);
 		root.transform.localScale = ParseJsonToV3(data["scale"]);
+		JsonData rot = data["rotation"]; // 柜子朝向：碰撞盒随柜子，抽屉沿柜子正面拉出
+		root.transform.rotation = new Quaternion(float.Parse(rot["x"].ToString()), float.Parse(rot["y"].ToString()), float.Parse(rot["z"].ToString()), float.Parse(rot["w"].ToString()));
+		root.layer = LayerMask.NameToLayer("Closet"); // 如放下的柜子，可被选中
 		ClosetTools.dicClosets.Add(root, closet);
 		closet.type = GetTypeByName(layer);
 		JsonData boards = data["boards"];

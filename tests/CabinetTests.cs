@@ -35,7 +35,7 @@ public class CabinetTests : System.IDisposable
     }
 
     /// <summary>Left click on a point of the scene (the camera settles first: it may move while a drag ends).</summary>
-    static void Click(Vector3 point)
+    internal static void Click(Vector3 point)
     {
         for (int i = 0; i < 2; i++) { var p = Camera.main.WorldToScreenPoint(point); Harness.Run($"mouse {p.x} {p.y}", "frames 1"); }
         Harness.Run("down 0", "frames 2", "up 0", "frames 3");

@@ -42,14 +42,20 @@ public static class Harness
     public static bool Elsewhere([CallerMemberName] string test = null)
     {
         if (fresh) return false;
+        Anew(new StackFrame(1).GetMethod().DeclaringType, test);
+        return true;
+    }
+
+    /// <summary>Runs that method of the test class in a fresh load of the program: the Player started anew (also within a test).</summary>
+    public static void Anew(Type test, string method, params object[] args)
+    {
         var load = new FreshLoad();
-        var type = load.LoadFromAssemblyName(new AssemblyName("Tests")).GetType(new StackFrame(1).GetMethod().DeclaringType.FullName);
+        var type = load.LoadFromAssemblyName(new AssemblyName("Tests")).GetType(test.FullName);
         type.Assembly.GetType(nameof(Harness)).GetField(nameof(fresh), BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
         object instance = Activator.CreateInstance(type);
-        try { type.GetMethod(test).Invoke(instance, null); }
+        try { type.GetMethod(method).Invoke(instance, args); }
         catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         finally { (instance as IDisposable)?.Dispose(); load.Unload(); }
-        return true;
     }
 
     class FreshLoad : AssemblyLoadContext

@@ -83,25 +83,37 @@ public class SaveRenderTests
         if (Harness.Elsewhere()) return;
         string user = DrawnRoom();
         const string P = "UIRoot/Canvas/UIYiGUI/";
-        Harness.Run("click UIRoot/Canvas/UIComm/yiguiBtn", "wait", "frames 40", "mouse 920 500", "down 0", "click " + P + "m_wrapCotent/7001", "wait",
+        Harness.Run("click UIRoot/Canvas/UIComm/yiguiBtn", "wait", "frames 40", "mouse 920 500", "down 0", "click " + P + "m_wrapCotent/7002", "wait",
             "mouse 1100 500", "frames 3", "up 0", "wait", "frames 3", "click " + P + "closeBtn", "frames 5");
         var cabinet = CabinetData.CabinetObjsDic.Values.Single().thisObj;
-        string name = cabinet.name;
-        var at = cabinet.transform.position;
+        Vector3 at = cabinet.transform.position, forward = cabinet.transform.forward;
         SaveFromRender("Ann flat");
+        Assert.Empty(EngineHost.Exceptions);
+        Harness.Anew(GetType(), nameof(TheWardrobeReopened), user, cabinet.name, new[] { at.x, at.y, at.z, forward.x, forward.y, forward.z });
+    }
 
-        CabinetData.CabinetObjsDic.Clear();   // a new run: the placed wardrobe's entry goes with the last one
+    // A new run: the design opened from the welcome list, its wardrobe's drawer opened, the design saved again by a quit.
+    public void TheWardrobeReopened(string user, string name, float[] was)
+    {
+        const string P = "UIRoot/Canvas/UIYiGUI/";
         Harness.EnterMain(user);
         Open("UIRoot/Canvas/UIWelcomePanel/warpContent", "/btn");
         var back = GameObject.Find(name);
-        Assert.Equal(at, back.transform.position);
+        Assert.Equal(new Vector3(was[0], was[1], was[2]), back.transform.position);
         Assert.NotEmpty(back.GetComponentsInChildren<MeshRenderer>());   // its boards, each with the body's material
+        // its drawer comes back and opens: the wardrobe picked in its mode, open all
+        var drawer = back.transform.Find("chouti_1").GetComponent<MeshRenderer>();
+        Vector3 shut = drawer.bounds.center;
+        Harness.Run("click UIRoot/Canvas/UIComm/yiguiBtn", "wait", "frames 40");
+        CabinetTests.Click(shut);
+        Harness.Run("click " + P + "UIYIGUiTools/m_btnOpenDoor", "frames 110", "click " + P + "closeBtn", "frames 5");
+        Assert.Equal(0.4f, Vector3.Dot(drawer.bounds.center - shut, new Vector3(was[3], was[4], was[5])), 3);
 
         // the quit's save keeps the wardrobe in the order
         Harness.Run("key Escape", "frames 2", "click UIRoot/Canvas/UICommonTips/m_bg/btn2", "wait", "frames 5", "click " + S + "sureBtn", "wait", "frames 10");
         var designs = JsonMapper.ToObject(Order(LoginSucces.orderID)["order_design"][0]["json"].ToString());
         Assert.Equal(name, designs[0]["name"].ToString());
-        Assert.Equal(8, designs[0]["boards"].Count);
+        Assert.Equal(10, designs[0]["boards"].Count);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -617,31 +617,33 @@ namespace Alchemy
 
             foreach (Transform child in obj.transform)
             {
-                MeshFilter meshFilter = child.GetComponent<MeshFilter>();
-
                 MeshData meshinfos = new MeshData();
+                //抽屉是一组板件，没有自己的网格：存下它各板件合成的网格
+                foreach (MeshFilter meshFilter in child.GetComponent<MeshFilter>() ? new[] { child.GetComponent<MeshFilter>() } : child.GetComponentsInChildren<MeshFilter>())
+                {
+                    int first = meshinfos.vertices.Count;
+                    Vector3[] meshVertices = meshFilter.mesh.vertices;
+                    int[] meshIndex = meshFilter.mesh.triangles;
+                    Vector3[] meshNormals = meshFilter.mesh.normals;
+                    Vector2[] uv = meshFilter.mesh.uv;
 
-                Vector3[] meshVertices = meshFilter.mesh.vertices;
-                int[] meshIndex = meshFilter.mesh.triangles;
-                Vector3[] meshNormals = meshFilter.mesh.normals;
-                Vector2[] uv = meshFilter.mesh.uv;
-
-                for (int n = 0; n < meshVertices.Length; n++)
-                {
-                    meshVertices[n] = child.transform.TransformPoint(meshVertices[n]);
-                    meshinfos.vertices.Add(Vec3ToVec_3(meshVertices[n]));
-                }
-                for (int i = 0; i < meshIndex.Length; i++)
-                {
-                    meshinfos.index.Add(meshIndex[i]);
-                }
-                for (int n = 0; n < meshNormals.Length; n++)
-                {
-                    meshinfos.normals.Add(Vec3ToVec_3(meshNormals[n]));
-                }
-                for (int n = 0; n < uv.Length; n++)
-                {
-                    meshinfos.uv.Add(Vec2ToVec_2(uv[n]));
+                    for (int n = 0; n < meshVertices.Length; n++)
+                    {
+                        meshVertices[n] = meshFilter.transform.TransformPoint(meshVertices[n]);
+                        meshinfos.vertices.Add(Vec3ToVec_3(meshVertices[n]));
+                    }
+                    for (int i = 0; i < meshIndex.Length; i++)
+                    {
+                        meshinfos.index.Add(first + meshIndex[i]);
+                    }
+                    for (int n = 0; n < meshNormals.Length; n++)
+                    {
+                        meshinfos.normals.Add(Vec3ToVec_3(meshNormals[n]));
+                    }
+                    for (int n = 0; n < uv.Length; n++)
+                    {
+                        meshinfos.uv.Add(Vec2ToVec_2(uv[n]));
+                    }
                 }
                 data.Add(child.gameObject, meshinfos);
 
