@@ -135,7 +135,11 @@ public class SaveRenderTests
         Assert.True(GameObject.Find("UIRoot/Canvas/UILlighting/m_obj/obj1").activeSelf);
         Harness.Run("click UIRoot/Canvas/UILlighting/m_closeBtn", "frames 2");
         Assert.Null(Harness.Panel("UILlighting"));
-        Harness.Run("click " + R + "m_topTogg", "set " + R + "m_jisuPotoObj/jisu/M1600_1200 true", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
+        Harness.Run("click " + R + "tabs/m_CameraTogg", "frames 2");
+        Assert.True(GameObject.Find(R + "m_CameraObj").activeSelf);   // the tab shown, the render tab off
+        Harness.Run("click " + R + "tabs/m_xuanranTogg", "click " + R + "renderType/m_topTogg", "click " + R + "renderType/m_norTogg", "frames 2");
+        Assert.Equal(EnumList.RenderType.Normal, EnumList._renderType);
+        Harness.Run("click " + R + "renderType/m_topTogg", "set " + R + "m_jisuPotoObj/jisu/M1600_1200 true", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
         var gallery = GameObject.Find(X + "xuanranPanel/scrollRect/gridLayoutContent").transform;
         Assert.Equal(1, gallery.childCount);
         Assert.False(gallery.GetChild(0).Find("waitfor").gameObject.activeSelf); // uploaded
