@@ -25,7 +25,7 @@ public class CabinetTests : System.IDisposable
     }
 
     /// <summary>Press on a catalogue item (the button goes down first, as Input sees a press on the UI), hold while it loads, drag it along the screen points, release.</summary>
-    static GameObject Drop(string id, params (int x, int y)[] path)
+    internal static GameObject Drop(string id, params (int x, int y)[] path)
     {
         Harness.Run($"mouse {path[0].x} {path[0].y}", "down 0", "click " + Panel + "m_wrapCotent/" + id, "wait");
         var loaded = SelectionMgr.selectedObj;

@@ -152,4 +152,26 @@ public class GoodsTests
         Harness.Run("click " + Slider + "content/2001", "wait");
         Assert.EndsWith("&2001", GameObject.Find("Model").transform.GetChild(1).name);
     }
+
+    [Fact]
+    public void ADoorAGoodAndACabinetDroppedAtTheViewsCentreLandThereOnceTheCatalogueWasOpened()
+    {
+        if (Harness.Elsewhere()) return;
+        Harness.EnterMain();   // a room whose wall z 0.64 (screen y 540) crosses the view's centre
+        Harness.Draw((700, 300), (1100, 300), (1100, 540), (700, 540), (700, 300));
+        Harness.Run("down 1", "up 1", "frames 2", "click " + Main + "Togg1Obj/Togg1/Toggle3", "frames 3", "click " + Main + "modelObj/1", "wait");
+        Harness.Run("mouse 400 500", "down 0", "click " + Slider + "content/1101", "frames 3", "mouse 960 540", "wait", "frames 5", "up 0", "frames 5");
+        Assert.Equal(0.64f, DWMng.dwObjs.Single(d => d).transform.parent.position.x, 1);
+        Harness.Run("hover " + Level1, "click " + Level2 + "101", "wait", "click " + Slider + "content/1001", "mouse 960 420", "wait", "down 0", "up 0", "frames 5");
+        var sofa = GameObject.Find("Model").transform.GetChild(0).position;
+        Assert.Equal(0.64f, sofa.x, 1);
+        Assert.Equal(-1.28f, sofa.z, 1);
+        Harness.Run("click UIRoot/Canvas/UIComm/yiguiBtn", "wait", "frames 40");
+        var cab = CabinetTests.Drop("7001", (960, 420), (980, 440));
+        var at = cab.transform.position;
+        Harness.Run("mouse 700 600", "frames 3");   // no longer follows the mouse
+        Assert.Equal(at, cab.transform.position);
+        CabinetTests.Click(cab.transform.Find("diban-qian").position);
+        Assert.Equal(cab, SelectionMgr.selectedObj);
+    }
 }

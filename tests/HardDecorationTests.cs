@@ -55,7 +55,8 @@ public class HardDecorationTests : System.IDisposable
         ClickAt(FloorSpot);
         const string set = "UIRoot/Canvas/UIRegionalSetting/";
         Harness.Run("set " + set + "widthInput 3", "set " + set + "mObj/ofstX/InputField 250", "set " + set + "mObj/angle/InputField 30",
-            "click " + set + "m_dropDownPanel/gridLayoutContent/align4", "frames 3");
+            "click " + set + "m_dropDownPanel/gridLayoutContent/align4", "click " + set + "m_dropDownPanel/gridLayoutContent/align2",
+            "click " + set + "m_dropDownPanel/gridLayoutContent/align4", "frames 3");   // an alignment chosen again with one click
         var m = MatData.yzInfo["Room0_Floor"].matInfo;
         Assert.Equal((3f, 250f, 30f, AlignmentType.CenterCenter), (m.lineWidth, m.ofstX, m.angle, m.aliType));
 

@@ -131,14 +131,19 @@ public class SaveRenderTests
         Vector3 p = top.WorldToScreenPoint(cam.position);
         Harness.Run($"mouse {p.x} {p.y}", "down 0", "frames 2", $"mouse {p.x + 60} {p.y}", "frames 2", "up 0", "frames 2");
         Assert.Equal(top.ScreenToWorldPoint(p + new Vector3(60, 0, 0)).x, cam.position.x, 3);
-        Harness.Run("click " + R + "m_lightTogg/custom", "frames 2", "click UIRoot/Canvas/UILlighting/m_togg/Toggle1", "frames 2");
+        Harness.Run("click " + R + "m_lightTogg/custom", "frames 2", "click UIRoot/Canvas/UILlighting/m_togg/Toggle0", "click UIRoot/Canvas/UILlighting/m_togg/Toggle1", "frames 2");
         Assert.True(GameObject.Find("UIRoot/Canvas/UILlighting/m_obj/obj1").activeSelf);
+        Assert.Null(GameObject.Find("UIRoot/Canvas/UILlighting/m_obj/obj0"));   // the first page hidden by the second
         Harness.Run("click UIRoot/Canvas/UILlighting/m_closeBtn", "frames 2");
         Assert.Null(Harness.Panel("UILlighting"));
         Harness.Run("click " + R + "tabs/m_CameraTogg", "frames 2");
         Assert.True(GameObject.Find(R + "m_CameraObj").activeSelf);   // the tab shown, the render tab off
-        Harness.Run("click " + R + "tabs/m_xuanranTogg", "click " + R + "renderType/m_topTogg", "click " + R + "renderType/m_norTogg", "frames 2");
+        Harness.Run("click " + R + "renderType/m_360Togg", "click " + R + "tabs/m_CameraTogg", "frames 2");
+        Assert.NotNull(GameObject.Find(R + "m_CameraObj"));   // 360: the camera page without its angle and field of view
+        Assert.Null(GameObject.Find(R + "m_CameraObj/angle") ?? GameObject.Find(R + "m_CameraObj/fieldOfView"));
+        Harness.Run("click " + R + "tabs/m_xuanranTogg", "click " + R + "renderType/m_topTogg", "click " + R + "renderType/m_norTogg", "click " + R + "tabs/m_CameraTogg", "frames 2");
         Assert.Equal(EnumList.RenderType.Normal, EnumList._renderType);
+        Assert.True(GameObject.Find(R + "m_CameraObj/angle/angularInput") && GameObject.Find(R + "m_CameraObj/fieldOfView/fov"));
         Harness.Run("click " + R + "renderType/m_topTogg", "set " + R + "m_jisuPotoObj/jisu/M1600_1200 true", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
         var gallery = GameObject.Find(X + "xuanranPanel/scrollRect/gridLayoutContent").transform;
         Assert.Equal(1, gallery.childCount);
