@@ -34,6 +34,7 @@ public class ClosetScale
         SelectionMgr.AddSelectionEvtListener(Selection, BoxType.Drawer);
         SelectionMgr.AddSelectionEvtListener(Selection, BoxType.Frame);
         SelectionMgr.AddSelectionEvtListener(Selection, BoxType.GroupBoards);
+        SelectionMgr.AddSelectionEvtListener(Selection, BoxType.KitchenBox);
     }
 
     /// <summary>

@@ -147,6 +147,10 @@ public class CabinetTests : System.IDisposable
         Enter("chuguiBtn");
         var a = Drop("7101", (920, 500), At(2.5f, 0.4f, 1.4f), At(2.6f, 0.4f, 1.4f));
         var b = Drop("7101", (920, 500), At(2.5f, 0.4f, 0.9f), At(2.6f, 0.4f, 0.85f));
+        Click(b.transform.position); // the unit's own sizes, not its door's; a width typed keeps the others
+        Harness.Run("set " + Attr + "mObj/width/InputField 600", "frames 2");
+        Assert.Equal("578,820", Text(Attr + "mObj/depth/InputField") + "," + Text(Attr + "mObj/height/InputField"));
+        Assert.Equal(0.578f, Vector3.Scale(b.GetComponent<BoxCollider>().size, b.transform.lossyScale).z, 3);
         var kick = a.transform.Find("diban-qian");
         Click(kick.position);
         string line = Attr + "m_seniorObj/12/Dropdown"; // the corner line: 无 takes the kick board away, 有 brings it back

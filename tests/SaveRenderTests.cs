@@ -156,8 +156,9 @@ public class SaveRenderTests
         Harness.Run("click " + X + "xuanran_Btn/Image", "wait", "frames 5");
         gallery = GameObject.Find(X + "xuanranPanel/scrollRect/gridLayoutContent").transform;
         Assert.Equal(1, gallery.childCount);
-        Harness.Run("click " + X + "xuanranPanel/RenderEffectTexture", "frames 5", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
+        Harness.Run("click " + X + "xuanranPanel/RenderEffectTexture", "frames 5", "click " + R + "m_jisuPotoTogg/poto", "set " + R + "m_jisuPotoObj/poto/M400_300 true", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
         Assert.Equal(2, gallery.childCount);
+        Assert.Equal(400, gallery.GetChild(0).GetComponent<RawImage>().texture.width); // the new photo, at its smallest size
     }
 
     [Fact]

@@ -90,7 +90,7 @@ public class RenderSet : MonoBehaviour
             switch (arg.arg_potoSize)
             {
                 case EnumList.IsPotoSize.M400_300:
-                    renderTexSize = new Vector2(800, 600);
+                    renderTexSize = new Vector2(400, 300);
                     break;
                 case EnumList.IsPotoSize.M800_600:
                     renderTexSize = new Vector2(800, 600);
