@@ -50,15 +50,15 @@ namespace Alchemy
 
                 result = RayCheck(start, mask, closetHit.transform.rotation, cloBC.size, hitScale,closetHit.transform);
                 //raycasthit
+                //获取碰撞体的数据
+                SpaceAndSize sas = GetSpaceAndCenter(result, closetHit, start);
+                _sas = sas;
                 RaycastHit leftHit = result.lHit;
                 RaycastHit rightHit = result.rHit;
                 RaycastHit upHit = result.uHit;
                 RaycastHit downHit = result.dHit;
                 RaycastHit forwardHit = result.fHit;
                 RaycastHit backHit = result.bHit;
-                //获取碰撞体的数据
-                SpaceAndSize sas = GetSpaceAndCenter(result, closetHit, start);
-                _sas = sas;
                 #endregion
                 switch (bd.type) {
                     case BoxType.ClosetFloor:
@@ -82,8 +82,8 @@ namespace Alchemy
                         if (bd.type == BoxType.ClosetCeil) {
                             moveDis = result.minAxis;
                         }
-                        Vector3 ltp = RoByMtx(leftHit.point, checkObj.transform.rotation, true, false);
-                        Vector3 rtp = RoByMtx(rightHit.point, checkObj.transform.rotation, true, false);
+                        Vector3 ltp = RoByMtx(RoByMtx(leftHit.point, closetHit.transform.rotation), checkObj.transform.rotation, true, false);
+                        Vector3 rtp = RoByMtx(RoByMtx(rightHit.point, closetHit.transform.rotation), checkObj.transform.rotation, true, false);
                         bd.leftLimit = ltp.x + (boxSize.x * 0.5f * boxLs.x * parentScale.x) - moveDis;
                         bd.rightLimit = rtp.x - (boxSize.x * 0.5f * boxLs.x * parentScale.x) - moveDis;
                         break;
@@ -451,7 +451,7 @@ namespace Alchemy
         {
             SpaceAndSize result = new SpaceAndSize();
             Quaternion q = closetHit.transform.rotation;
-            Vector3 cloPos = closetHit.transform.TransformPoint(closetHit.transform.position);
+            Vector3 cloPos = closetHit.transform.position;
             Vector3 cloBS = (closetHit.collider as BoxCollider).size;
             Vector3 cloScale = closetHit.transform.localScale;
             Vector3 rayPos = cd.rayPos;
