@@ -70,6 +70,11 @@ namespace Alchemy
             if (AppExitEvt != null) AppExitEvt();
         }
 
+        private void OnApplicationQuit()
+        {
+            OnApplicationExit();
+        }
+
         protected void OnDestroy()
         {
             if (DestroyEvt != null) DestroyEvt();
