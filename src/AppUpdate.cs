@@ -121,9 +121,9 @@ public class AppUpdate : MonoBehaviour {
     {
         string newpath = null;
         string path = Application.dataPath;
-        // Splits on both '/' and '-', drops the last segment and rejoins with '/'; for example,
+        // Splits on '/', drops the last segment and rejoins with '/'; for example,
         // "C:/Game/App_Data" gives "C:/Game".
-        string[] sArray = path.Split(new char[] { '/', '-' });
+        string[] sArray = path.Split(new char[] { '/' });
         //去掉最后一个文件夹
         for (int i = 0; i < sArray.Length-1; i++)
         {
