@@ -69,6 +69,11 @@ public class AssetDownloadMgr
 
             WWW www = new WWW(arr["pc"].ToString());
             yield return www;
+            if (www.error != null)
+            {
+                UFrame.ZDebug(new object[] { "需要加载的 url 错误   ", arr["pc"].ToString(), www.error });
+                yield break;
+            }
 
             byte[] newBytes = AESEncryption.AESDecrypt(www.bytes, CommData.key);
             AssetBundleCreateRequest bundle = AssetBundle.LoadFromMemoryAsync(newBytes);
@@ -127,14 +132,14 @@ public class AssetDownloadMgr
 
         yield return www;
 
-
-        if (www.texture != null)
+        Texture2D texture = www.texture;
+        if (www.error == null && texture != null)
         {
-            func(www.texture, obj);
+            func(texture, obj);
         }
         else
         {
-            UFrame.ZDebug(new object[] { "texture is null" });
+            UFrame.ZDebug(new object[] { "texture is null", url, www.error });
         }
     }
 }
