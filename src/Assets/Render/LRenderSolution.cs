@@ -227,7 +227,7 @@ namespace Assets.Render
             else
             {
                 Vector3 pos = new Vector3();
-                for (int j = 0; ; j++)
+                for (int j = 0; count > 0; j++)
                 {
                     for (int i = 0; i < edgeList.Count; i++)
                     {
@@ -263,10 +263,10 @@ namespace Assets.Render
                                     light.color = new Color(0.97f, 0.97f, 0.97f);
                                     break;
                                 case EnumList.RenderLightMode.Night_4000K:
-                                    light.color = new Color(0.98f, 0.88f, 0.63f);
+                                    light.color = new Color(0.98f, 0.97f, 0.95f);
                                     break;
                                 case EnumList.RenderLightMode.Night_6500K:
-                                    light.color = new Color(0.97f, 0.97f, 0.97f);
+                                    light.color = new Color(0.98f, 0.97f, 0.95f);
                                     break;
                             }
 
