@@ -267,6 +267,10 @@ namespace Assets.Render
             else
             {
                 Vector3 pos = new Vector3();
+                if (count <= 0)
+                {
+                    return;
+                }
                 for (int j = 0; ; j++)
                 {
                     for (int i = 0; i < edgeList.Count; i++)
@@ -303,10 +307,10 @@ namespace Assets.Render
                                     light.color = new Color(0.97f, 0.97f, 0.97f);
                                     break;
                                 case EnumList.RenderLightMode.Night_4000K:
-                                    light.color = new Color(0.98f, 0.88f, 0.63f);
+                                    light.color = new Color(0.98f, 0.97f, 0.95f);
                                     break;
                                 case EnumList.RenderLightMode.Night_6500K:
-                                    light.color = new Color(0.97f, 0.97f, 0.97f);
+                                    light.color = new Color(0.98f, 0.97f, 0.95f);
                                     break;
                             }
 
