@@ -22,9 +22,9 @@ public class BoardHole : MonoBehaviour
                     GameObject cb = GameObject.CreatePrimitive(PrimitiveType.Cube);
                     cb.transform.SetParent(objs[i].transform.GetChild(j));
                     BoxCollider bc = objs[i].transform.GetChild(j).GetComponent<BoxCollider>();
-                    // A missing collider ends the whole method, so later children and cabinets get
-                    // no holes.
-                    if(bc == null) { return; }
+                    // A child without a collider gets no hole; its cube is removed and the
+                    // remaining children and cabinets are still processed.
+                    if(bc == null) { Destroy(cb); continue; }
                     cb.transform.localPosition = bc.center;
                     cb.transform.localScale = bc.bounds.size;
 
