@@ -209,9 +209,9 @@ public class Camera3D : MonoBehaviour
         {
             angle += 1f;
         }
-        if (angle > 180f)
+        if (angle > 360f)
         {
-            angle -= 180f;
+            angle -= 360f;
         }
         return Mathf.Clamp(angle, min, max);
     }
