@@ -99,14 +99,15 @@ public class CameraCtr
     }
 
     /// <summary>
-    /// Only raises ChangeProjection when the mode differs; the mode itself is switched later by
-    /// LateUpdate at the end of the transition.
+    /// Only toggles ChangeProjection when the mode the camera will end in differs; the mode itself
+    /// is switched later by LateUpdate at the end of the transition.
     /// </summary>
     public static void SetOrthographic(bool b)
     {
-        if (cam.orthographic != b)
+        bool endOrtho = cam.orthographic != (_changing != ChangeProjection);
+        if (endOrtho != b)
         {
-            ChangeProjection = true;
+            ChangeProjection = !ChangeProjection;
         }
     }
     /// <summary>
@@ -341,16 +342,16 @@ public class CameraCtr
     ////////////////////////////////////////////////////
     private static void Update()
     {
-        // While a transition runs, new requests are dropped by clearing the flag; otherwise a
+        // While a transition runs, new requests wait until it ends; otherwise a
         // pending flag starts a transition at t = 0.
         if (_changing)
         {
 
-            ChangeProjection = false;
             return;
         }
         if (ChangeProjection)
         {
+            ChangeProjection = false;
             _changing = true;
             _currentT = 0;
         }

@@ -123,7 +123,14 @@ public static class Harness
     public static void Draw(params (int x, int y)[] points)
     {
         Run("click UIRoot/Canvas/UIWelcomePanel/btn/DrawHuxing", "frames 5");
+        AwaitProjection();
         foreach (var (x, y) in points) Run($"mouse {x} {y}", "down 0", "up 0", "frames 2");
         Run("down 1", "up 1", "frames 5");
+    }
+
+    /// <summary>The start leaves a perspective camera (3D), which a plan view blends to orthographic over some frames.</summary>
+    public static void AwaitProjection()
+    {
+        for (int i = 0; i < 300 && (CameraCtr._changing || CameraCtr.ChangeProjection); i++) Program.Frames(1);
     }
 }

@@ -12,6 +12,7 @@ public class TracingTests
         string file = Path.Combine(Path.GetTempPath(), "tracing-2000x1000.png"), lmt = "UIRoot/Canvas/UIComm/linmotuObj/";
         File.WriteAllBytes(file, new Texture2D(2000, 1000).EncodeToPNG());
         Harness.Run("file " + file, "click UIRoot/Canvas/UIWelcomePanel/btn/lingmutu", "frames 5");
+        Harness.AwaitProjection();
         var plane = GameObject.Find("copyCAD");
         Assert.Equal(2000, plane.GetComponent<Renderer>().material.mainTexture.width);
         Assert.Equal(new Vector3(2, 1, 1), plane.transform.localScale);
