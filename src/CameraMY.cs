@@ -91,7 +91,7 @@ public class CameraMY : MonoBehaviour
         go = CreatePlayer();
         m_camTransform = Camera.main.transform;
         go.transform.position = m_camTransform.position + m_camTransform.forward * distance;
-        go.transform.rotation = Quaternion.Euler(go.transform.rotation.x, go.transform.rotation.y, 0f);
+        go.transform.rotation = Quaternion.Euler(0f, go.transform.eulerAngles.y, 0f);
         m_transform = go.transform;
         // When the house has outline regions, the player starts at the camera's position with a
         // pitch of 12 and a yaw of 30.
