@@ -93,9 +93,9 @@ namespace ClientCore
 
         /// <summary>
         /// The record is an Int32 column count, then for each column an Int32 byte length and that
-        /// many UTF-8 bytes. A later record is written into row 0's existing array, so its count
-        /// must not exceed that array's length. The end of the stream or a short array throws,
-        /// which is caught, and the method returns false.
+        /// many UTF-8 bytes. A later record is written into row 0's existing array when its count
+        /// matches that array's length, and otherwise replaces it with a new array of that count.
+        /// The end of the stream throws, which is caught, and the method returns false.
         /// </summary>
         public bool processOneLineEx(BinaryReader reader)
         {
@@ -111,6 +111,11 @@ namespace ClientCore
                 else
                 {
                     cols = mRows[0];
+                    if (cols.Length != colCount)
+                    {
+                        cols = new string[colCount];
+                        mRows[0] = cols;
+                    }
                 }
                 for (int i = 0; i < colCount; ++i)
                 {
