@@ -159,13 +159,13 @@ public class ClosetAccurate
             {
                 tsScale = bc.transform.localScale;
                 tsScale.x += fix;
-                if ((tsScale.x * bc.size.x) > (obj_scale.x * obj_bc.size.x - fpBoxSizeX * 3))
+                if ((tsScale.x * bc.size.x * obj_scale.x) > (obj_scale.x * obj_bc.size.x - fpBoxSizeX * 3))
                 {
-                    tsScale.x = (obj_scale.x * obj_bc.size.x - fpBoxSizeX * 3 - 0.01f) / bc.size.x;
+                    tsScale.x = (obj_scale.x * obj_bc.size.x - fpBoxSizeX * 3 - 0.01f) / (bc.size.x * obj_scale.x);
                 }
-                if ((tsScale.x * bc.size.x) < fpBoxSizeX * 3)
+                if ((tsScale.x * bc.size.x * obj_scale.x) < fpBoxSizeX * 3)
                 {
-                    tsScale.x = 0.01f;
+                    tsScale.x = fpBoxSizeX * 3 / (bc.size.x * obj_scale.x);
                 }
 
                 bc.transform.localScale = tsScale;
@@ -197,9 +197,9 @@ public class ClosetAccurate
                 lgbScale.y += fix;
 
                 lgSize = bc.size.x * lgbScale.x * obj_scale.x;
-                if (lgbScale.y < lgSize)
+                if (bc.size.y * lgbScale.y * obj_scale.y < lgSize)
                 {
-                    lgbScale.y = lgSize / bc.size.y;
+                    lgbScale.y = lgSize / (bc.size.y * obj_scale.y);
                 }
 
                 bc.transform.localScale = lgbScale;
