@@ -161,7 +161,11 @@ public class ClosetAttrMgr
         attr.id = "ffff";
         attr.index = 1;
         attr.name = "aaa";
-        attr.texture2D = obj.GetComponent<MeshRenderer>().material.mainTexture as Texture2D;
+        MeshRenderer renderer = obj.GetComponent<MeshRenderer>();
+        if (renderer)
+        {
+            attr.texture2D = renderer.material.mainTexture as Texture2D;
+        }
 
         content.attrDic.Add(AttrType.material, attr);
         return content;
