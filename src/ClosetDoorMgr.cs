@@ -232,7 +232,7 @@ public class ClosetDoorMgr
                                 handleMaterialData.texture2D = handleMat.mainTexture as Texture2D;
 
                                 handleMaterialData.name = handleMat.name;
-                                part.attrDic.Add(AttrType.handleStyle, handleMaterialData);
+                                part.attrDic[AttrType.handleStyle] = handleMaterialData;
                             }
                         }
                         CommInter.OnOpenWindow(PanelName.UICommonAttribute, new UICommonAttributeData(false, null, false, null, part));
@@ -263,8 +263,7 @@ public class ClosetDoorMgr
             foreach (Transform item in obj.transform)
             {
                 string[] tmps = item.name.Split('_');//寻找符合p_handle的名字
-                string tmp = tmps[0].ToLower();//不区别大小写
-                if (tmp != "handle")
+                if (!System.Array.Exists(tmps, s => s.ToLower() == "handle"))//不区别大小写
                 {
                     if (item.GetComponent<MeshRenderer>() != null)
                     {
