@@ -44,6 +44,7 @@ public class ClosetDrag
             //衣柜，橱柜则开启事件监听
             case Define.DefaultType.YiGui:
             case Define.DefaultType.ChuGui:
+                EvtListenerStatus(false);
                 EvtListenerStatus(true);
                 CommonUtils.SetLog("进入 衣柜&橱柜");
                 SelectionMgr.Instance.InitialSelectionMgr();
@@ -194,7 +195,7 @@ public class ClosetDrag
                         }
                         else if (minAxis == MinAxis.YAxis)
                         {
-                            Vector3 mes1 = dragObj.transform.parent.transform.position;
+                            Vector3 mes1 = dragObj.transform.parent != null ? dragObj.transform.parent.transform.position : hit.transform.position;
                             mes1.y = hit.point.y - relativePosBoard.y;
                             dragObj.transform.position = mes1;
                         }
@@ -299,7 +300,7 @@ public class ClosetDrag
                             //als板靠墙
                             bool resize = true;
                             RaycastHit rHit;
-                            hitTrans.y = hit.point.y;
+                            hitTrans = hit.point;
                             int layer = 1 << LayerMask.NameToLayer("Closet");
                             if (Physics.Raycast(hitTrans, Vector3.down, out rHit, Mathf.Infinity, layer))
                             {
@@ -412,8 +413,8 @@ public class ClosetDrag
                                         //判断当前是否在底部的位置
                                         if (_hitPor.y < hit.transform.position.y * 2)
                                         {
-                                            this.layer = 1 << LayerMask.NameToLayer("Closet");
-                                            bool _r = Physics.Raycast(dragObj.transform.position, Vector3.down, out rHit, Mathf.Infinity, this.layer);
+                                            int closetMask = 1 << LayerMask.NameToLayer("Closet");
+                                            bool _r = Physics.Raycast(dragObj.transform.position, Vector3.down, out rHit, Mathf.Infinity, closetMask);
                                             Vector3 _rloacl = Vector3.one;
                                             Vector3 _fatherLocal = Vector3.one;
                                             if (dragObj.transform.parent != null)
@@ -917,6 +918,7 @@ public class ClosetDrag
                 if (isAttached && attachObj != null)
                 {
                     obj.transform.SetParent(attachObj.transform);
+                    break;
                 }
                 if (!isAttached)
                 {
