@@ -87,7 +87,7 @@ public class ClosetHandleMgr
                 // 需要根据data中的id创建把手
                 lastHandleData = newData;
                 string url = script.common.IUrl.goods_info + newData.arg_id;
-                AssetDownloadMgr.LoadModel(url, LoadHandleCpl);
+                AssetDownloadMgr.LoadModel(url, LoadHandleCpl, SelectionMgr.selectedObj);
                 break;
             case EditHandleType.delete:
                 OnEditHandle handle = dicHandle[SelectionMgr.selectedObj];
@@ -101,10 +101,11 @@ public class ClosetHandleMgr
     public OnEditHandle lastHandleData;
     private void LoadHandleCpl(GameObject handle, object data)
     {
+        GameObject target = data as GameObject;
         OnEditHandle handleData = null;
-        if (dicHandle.ContainsKey(SelectionMgr.selectedObj))
+        if (dicHandle.ContainsKey(target))
         {
-            handleData = dicHandle[SelectionMgr.selectedObj];
+            handleData = dicHandle[target];
         }
         if (handleData != null)
         {
@@ -112,12 +113,12 @@ public class ClosetHandleMgr
         }
         else
         {
-            dicHandle.Add(SelectionMgr.selectedObj, handleData = new OnEditHandle());
+            dicHandle.Add(target, handleData = new OnEditHandle());
         }
 
         handleData.arg_obj = handle;
         handleData.arg_rawImg = lastHandleData.arg_rawImg;
-        handleData.arg_obj.transform.position = Get9Pos(SelectionMgr.selectedObj, handleData.arg_obj, lastHandleData.arg_position);
+        handleData.arg_obj.transform.position = Get9Pos(target, handleData.arg_obj, lastHandleData.arg_position);
         handleData.arg_obj.transform.localEulerAngles = new Vector3(0, 0, lastHandleData.arg_angle);
         handleData.arg_position = lastHandleData.arg_position;
         handleData.arg_angle = lastHandleData.arg_angle;
@@ -156,13 +157,13 @@ public class ClosetHandleMgr
         List<GameObject> oldHandle = new List<GameObject>();
         for (int i = 0; i < handleData.Count; i++)
         {
-            GameObject webHandle = UnityEngine.Object.Instantiate(handle);
             Collider[] colliders = handleData[i].GetComponentsInChildren<Collider>();
 
             foreach (Collider item in colliders)
             {
                 if (item.name.Contains("Handle"))
                 {
+                    GameObject webHandle = UnityEngine.Object.Instantiate(handle);
                     webHandle.transform.position = item.transform.position;
                     webHandle.transform.rotation = item.transform.rotation;
                     webHandle.transform.SetParent(item.transform.parent);
@@ -244,6 +245,13 @@ public class ClosetHandleMgr
                 {
                     collider.transform.SetParent(webHandle.transform);
                 }
+            }
+
+            if (dicHandle.ContainsKey(item))
+            {
+                OnEditHandle moved = dicHandle[item];
+                dicHandle.Remove(item);
+                dicHandle[webHandle] = moved;
             }
 
             UnityEngine.Object.Destroy(item);
