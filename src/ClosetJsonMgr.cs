@@ -360,7 +360,7 @@ public  class ClosetJsonMgr {
 	//类型
 	private static BoxType GetTypeByName(string name, string m_name = null) {
 		BoxType type = BoxType.Board;
-		name = name.ToLower();
+		name = (name ?? "").ToLower();
 		switch(name.Split('_')[0]) {
 		case "80":
 			type = BoxType.Frame;
@@ -586,7 +586,8 @@ public  class ClosetJsonMgr {
 				return Mathf.Min(size.x, size.y, size.z);
 			}
 			if (t.childCount > 0) {
-				GetMinSize(t.gameObject);
+				float childMin = GetMinSize(t.gameObject);
+				if (childMin > 0) return childMin;
 			}
 		}
 		return 0;
