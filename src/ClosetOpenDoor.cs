@@ -60,6 +60,7 @@ public class ClosetOpenDoor
             {
                 dd.openDir = dd.oldDir;
             }
+            GetLerpDir(dd);
         }
     }
 
@@ -198,6 +199,13 @@ public class ClosetOpenDoor
 
         if (dicDoorData.ContainsKey(door))
         {
+            dd = dicDoorData[door];
+        }
+        else
+        {
+            GameObject prevDoor = curtDoor;
+            SelectedDoor(door);
+            curtDoor = prevDoor;
             dd = dicDoorData[door];
         }
 
@@ -365,8 +373,7 @@ public class ClosetOpenDoor
     {
         foreach (Transform child in obj.transform)
         {
-            string strchild = child.name.Split('_')[0].ToLower();
-            if (strchild == "handle")
+            if (System.Array.Exists(child.name.Split('_'), s => s.ToLower() == "handle"))
             {
                 return child.gameObject;
             }
