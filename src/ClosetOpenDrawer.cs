@@ -45,6 +45,7 @@ public class ClosetOpenDrawer
         {
             drawerDataDic.Remove(item);
         }
+        DeletePrepare.Clear();
 
     }
 
@@ -77,6 +78,11 @@ public class ClosetOpenDrawer
        BoundsLine.CancelLastDraw();
 
         DrawerData dd = null;
+
+        if(!drawerDataDic.ContainsKey(drawer))
+        {
+            drawerDataDic.Add(drawer, new DrawerData());
+        }
 
         if(drawerDataDic.ContainsKey(drawer))
         {
