@@ -184,6 +184,7 @@ public class ClosetScale
             if (ch.name == "diban") ziNei = ch.GetInstanceID();
             if (ch.name == "diban-qian") qianHou = ch.GetInstanceID();
         }
+        if (!CabinetData.CabinetObjsDic.ContainsKey(obj.name)) return;
         Dictionary<int, Vector3> childScaleRecode = CabinetData.CabinetObjsDic[obj.name].childScale;
         //循环这个字典把子部件的缩放信息记录下来（这个字典中装的是 物体InvID  和 子部件的缩放信息）
         foreach (Transform ch in obj.transform)
@@ -483,7 +484,7 @@ public class ClosetScale
                 kickBoard.transform.localScale.y * bc2.size.y * obj_Scale.y -
                  bottomBoard.transform.localScale.y * bc3.size.y * obj_Scale.y -
                  topBoard.transform.localScale.y * bc4.size.y * obj_Scale.y)/
-                bc5.size.y;
+                bc5.size.y / obj_Scale.y;
             tempPos = obj.transform.position + obj.transform.up * (obj_Scale.y * bc.size.y * 0.5f - tempScale.y *
                  bc5.size.y * 0.5f * obj_Scale.y - topBoard.transform.localScale.y * bc4.size.y *obj_Scale.y) -
                  obj.transform.forward * (obj_Scale.z * bc.size.z * 0.5f - tempScale.z * bc5.size.z * 0.5f * obj_Scale.z);
@@ -494,7 +495,7 @@ public class ClosetScale
                 (obj_Scale.y * bc.size.y -
                 bottomBoard.transform.localScale.y * bc3.size.y * obj_Scale.y -
                  topBoard.transform.localScale.y * bc4.size.y * obj_Scale.y) /
-                bc5.size.y;
+                bc5.size.y / obj_Scale.y;
             tempPos = obj.transform.position -
                  obj.transform.forward * (obj_Scale.z * bc.size.z * 0.5f - tempScale.z * bc5.size.z * 0.5f * obj_Scale.z);
         }
