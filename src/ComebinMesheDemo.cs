@@ -21,7 +21,7 @@ public class ComebinMesheDemo : MonoBehaviour {
                 meshFilters[j].transform.parent = transform;
 	            continue;
 	        }
-	        combine.mesh = meshFilters[j].mesh;
+	        combine.mesh = meshFilters[j].sharedMesh;
             combine.transform = meshFilters[j].transform.localToWorldMatrix;
 
 	        if (!meshFilters[j].GetComponent<MeshRenderer>())
@@ -57,7 +57,7 @@ public class ComebinMesheDemo : MonoBehaviour {
 	        gameObject.transform.parent = o.transform;
 	        gameObject.transform.localPosition = Vector3.zero;
 	        MeshFilter meshFilter = gameObject.AddComponent<MeshFilter>();
-	        meshFilter.mesh = new Mesh();
+	        meshFilter.mesh = new Mesh { indexFormat = IndexFormat.UInt32 };
 	        if (!combineInstances.ContainsKey(l.Key))
 	            continue;
             string ss = l.Key;
