@@ -44,7 +44,7 @@ public class CommonUtils
     public static List<InputField> InputCountList = new List<InputField>();
     public static GameObject commonSlidePanel;
     public static string menuPic = "png/m_menu/";
-    public static string commonPic = "png/m_common//";
+    public static string commonPic = "png/m_common/";
     public static string brickPic = "png/m_brick/";
     public static string huxingPic = "png/m_huxing/";
     public static string cleanIcon = "CleanScene/Clean_Icon/";
@@ -93,11 +93,12 @@ public class CommonUtils
         {
             m_inputField.GetComponent<Image>().color = new Color32(0, 0, 0, 0);
             string _str = m_inputField.text;
-            if (_str == string.Empty || _str == m_id1.ToString())
+            int _newValue;
+            if (_str == string.Empty || _str == m_id1.ToString() || !int.TryParse(_str, out _newValue))
                 return;
-            GameMessage<MessageDef.OnEditorInput>.Dispatch(new MessageDef.OnEditorInput() { arg_newValue = int.Parse(_str), arg_edg0 = m_edg0, arg_edg1 = m_edg1,arg_oldValue = m_id1 });
+            GameMessage<MessageDef.OnEditorInput>.Dispatch(new MessageDef.OnEditorInput() { arg_newValue = _newValue, arg_edg0 = m_edg0, arg_edg1 = m_edg1,arg_oldValue = m_id1 });
 
-            m_id1 = int.Parse(_str);
+            m_id1 = _newValue;
         });
         InputCountList.Add(m_prefanc.GetComponent<InputField>());
         return m_prefanc.transform;
@@ -144,9 +145,9 @@ public class CommonUtils
         float m_spacingX = m_GridLayout.spacing.x;//间距X
         float m_spacingY = m_GridLayout.spacing.y;//间距Y
 
-        float m_GridCount = m_rect.sizeDelta.x / (m_cellSizeX + m_spacingX);//固定格子的列数
+        int m_GridCount = Mathf.Max(1, (int)(m_rect.sizeDelta.x / (m_cellSizeX + m_spacingX)));//固定格子的列数
         float m_max1 = m_count / m_GridCount; //行数
-        if (m_count / m_GridCount != 0)
+        if (m_count % m_GridCount != 0)
             m_max1++;
         float m_height = m_max1 * (m_cellSizeY + m_spacingY); //高度
         m_trans.GetComponent<RectTransform>().sizeDelta = new Vector2(m_rect.sizeDelta.x, m_height);
