@@ -117,6 +117,7 @@ public class MatData
             {
                 JsonData jd = (JsonData)www.text;
                 GoodsInfoByID goodsInfo = JsonDataParser.GetGoodsInfoByID(www.text);
+                www.Dispose();
 
                 WWW wwwpic = new WWW(goodsInfo.img);
 
@@ -128,22 +129,27 @@ public class MatData
                 {
                     if (!textsInMemery.ContainsKey(ID))
                     {
-                        textsInMemery.Add(ID, wwwpic.texture);
-                        yield return wwwpic.texture;
+                        Texture2D tex = wwwpic.texture;
+                        wwwpic.Dispose();
+                        textsInMemery.Add(ID, tex);
+                        yield return tex;
                     }
                     else
                     {
+                        wwwpic.Dispose();
                         yield return textsInMemery[ID];
                     }
                 }
                 else
                 {
+                    wwwpic.Dispose();
                     Debug.Log("下载错误");
                     yield break;
                 }
             }
             else
             {
+                www.Dispose();
                 Debug.Log("下载错误");
                 yield break;
             }
@@ -169,14 +175,17 @@ public class MatData
             }
             if (www.isDone && www.error == null)
             {
+                Texture2D tex = www.texture;
+                www.Dispose();
                 if (!textsInMemery.ContainsKey(texID))
                 {
-                    textsInMemery.Add(texID, www.texture);
+                    textsInMemery.Add(texID, tex);
                 }
-                yield return www.texture;
+                yield return tex;
             }
             else
             {
+                www.Dispose();
                 Debug.Log("下载错误");
                 yield break;
             }
@@ -239,10 +248,11 @@ public class Model
     {
         if (modelObjInMemery.ContainsKey(ID))
         {
-            while (modelObjInMemery[ID] == null)
+            while (modelObjInMemery.ContainsKey(ID) && modelObjInMemery[ID] == null)
             {
                 yield return Message_Deal.IEwaitForEndOfFrame;
             }
+            if (!modelObjInMemery.ContainsKey(ID)) yield break;
             DownModel model = new DownModel(GameObject.Instantiate(modelObjInMemery[ID].gameObject), modelObjInMemery[ID].json);
 
             if (pBar)
@@ -269,6 +279,7 @@ public class Model
                 if (url == null)
                 {
                     Debug.Log("DonwLoad Err");
+                    modelObjInMemery.Remove(ID);
                     yield break;
                 }
                 WWW ab_www = new WWW(url);
@@ -292,6 +303,8 @@ public class Model
                     if (acr.assetBundle == null)
                     {
                         Debug.Log("DonwLoad Err");
+                        modelObjInMemery.Remove(ID);
+                        yield break;
                     }
                     AssetBundle ab = acr.assetBundle;
                     AssetBundleRequest asr = ab.LoadAssetAsync<GameObject>(ab.mainAsset.name);
@@ -311,6 +324,14 @@ public class Model
 
                     yield return model;
                 }
+                else
+                {
+                    modelObjInMemery.Remove(ID);
+                }
+            }
+            else
+            {
+                modelObjInMemery.Remove(ID);
             }
         }
     }
@@ -377,7 +398,6 @@ public class Model
             pBar.transform.localScale = data.size;
         }
         var e = Get(int.Parse(data.goodID), pBar);
-        SystemEvt.StartCoroutineAction.Invoke(e);
         while (e.MoveNext()) { yield return Message_Deal.IEwaitForEndOfFrame; }
         DownModel model = e.Current as DownModel;
         if (model == null)
