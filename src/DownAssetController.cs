@@ -29,7 +29,8 @@ public class DownAssetController
     //下载型号信息
     public static IEnumerator GoodInfo(int ID, string key)
     {
-        WWW www = new WWW(IUrl.goods_info + ID);
+        using (WWW www = new WWW(IUrl.goods_info + ID))
+        {
         yield return www;
         //请求成功
         if (www.isDone && www.error == null)
@@ -49,6 +50,7 @@ public class DownAssetController
                     ModelPlatformSelect(str, 1,key);
                 }
             }
+        }
         }
     }
     //模型平台选择
@@ -105,6 +107,17 @@ public class DownAssetController
                 {
                     CoordinateTrans.mouseStyle = null;
                      MouseController.SetMouseCursor(null, EnumList.MouseStyle.None);
+                }
+            }
+            else
+            {
+                if (pBar) pBar.SetActive(false);
+                GameObject.Destroy(previewOvj);
+                GameObject.Destroy(pBar);
+                if(EnumList.mType == EnumList.ViewType.Top)
+                {
+                    CoordinateTrans.mouseStyle = null;
+                    MouseController.SetMouseCursor(null, EnumList.MouseStyle.None);
                 }
             }
         }
@@ -206,8 +219,8 @@ public class DownAssetController
         if (www.isDone && www.error == null)
         {
             info.m_texture = www.texture;
-            obj.AddComponent<ModelInfo>().info = info;
         }
+        obj.AddComponent<ModelInfo>().info = info;
     }
 }
 
