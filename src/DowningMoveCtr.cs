@@ -62,6 +62,10 @@ public class DowningMoveCtr : MonoBehaviour
             }
         }
     }
+    void OnDestroy()
+    {
+        ViewMode.DelDowning -= this.DelObj;
+    }
     void Update ()
     {
         if (ShareFunction.CheckGuiRaycastObjects())
