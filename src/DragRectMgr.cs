@@ -175,7 +175,7 @@ public class DragRectMgr
             MBaseEvent.Instane.CubeObj.transform.position = centTmp;
         }
         MBaseEvent.Instane.CubeObj.transform.localScale = new Vector3(scaleTmp, scale.y, scale.z);
-        CreateUIBtn(new Vector3[] { Temp1, Temp2 }, obj);
+        CreateUIBtn(new Vector3[] { Temp1, Temp2 }, MBaseEvent.Instane.CubeObj);
     }
     #endregion
 }
