@@ -296,7 +296,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
                     {
                         AddPoint(p);
                     }
-                    sd.Add(Point.Distance(edges[i].p1, p), p);
+                    sd[Point.Distance(edges[i].p1, p)] = p;
                     if (p.Equals(collision[j].p1) || p.Equals(collision[j].p2))
                     {
                         continue;
