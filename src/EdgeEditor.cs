@@ -278,8 +278,7 @@ public partial class EdgeEditor : MonoBehaviour
 
     void OnDestroy()
     {
-        if (e.dir != EdgeDir.Tilted)
-            UFrame.OnPostREvt -= DrawCaliper;
+        UFrame.OnPostREvt -= DrawCaliper;
         UFrame.OnLineHighLightEvt -= HighLight;
     }
 }
