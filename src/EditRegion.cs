@@ -206,11 +206,11 @@ public class EditRegion : RegionAlgorism.Region
     private void Done()//编辑完成退出
     {
 		Active=false;
-		drawType=NDrawType.None;
+		CancelDraw();
 		
 		foreach (GameObject line in lineObjs)
 		{
-			GameObject.Destroy(line);
+			DestroyEdgeObj(line);
 		}
 		lineObjs.Clear();
 		if (Vector3.Angle(origNormal,-Vector3.up)<80f)
@@ -329,10 +329,20 @@ public class EditRegion : RegionAlgorism.Region
         }
 		for (int i = 0; i < linesToDel.Count; i++)
 		{
-			GameObject.Destroy(linesToDel[i]);
+			DestroyEdgeObj(linesToDel[i]);
 			lineObjs.Remove(linesToDel[i]);
 		}
         linesToDel.Clear();
+	}
+	private static void DestroyEdgeObj(GameObject line)//销毁边对象及其材质和网格
+	{
+		MeshRenderer r = line.GetComponent<MeshRenderer>();
+		if (r != null) { GameObject.Destroy(r.sharedMaterial); }
+		MeshFilter f = line.GetComponent<MeshFilter>();
+		if (f != null) { GameObject.Destroy(f.sharedMesh); }
+		MeshCollider c = line.GetComponent<MeshCollider>();
+		if (c != null) { GameObject.Destroy(c.sharedMesh); }
+		GameObject.Destroy(line);
 	}
     private List<GameObject> linesToDel = new List<GameObject>();//用于在重绘边之前消除当前编辑区域中的所有边对象，类似的还有planesToDel
     private List<GameObject> planesToDel = new List<GameObject>();//用于在重绘多边形之前消除当前编辑区域中的所有多边形组成的面片对象
@@ -675,7 +685,7 @@ public class EditRegion : RegionAlgorism.Region
 	{
         foreach (var item in lineObjs)
 		{
-			GameObject.Destroy(item);
+			DestroyEdgeObj(item);
 		}
         foreach (var item in planeObjs)
 		{
@@ -942,6 +952,10 @@ public class EditRegion : RegionAlgorism.Region
     static void ToggRect()
     {
         drawType = NDrawType.Rect;
+        if (curEditRg != null) { curEditRg.clickTimes = EnumList.ClickTimes.zero; }
+        fstHitPoint = null;
+        secHitPoint = null;
+        Alchemy.UFrame.OnPostREvt -= DrawGLQuads;
         CommonUtils.SetTips(true, "按<color='red'> F3 </color>打开或关闭轴吸附",false);
         Alchemy.UFrame.OnPostREvt -= DrawGLLine;
         MouseController.SetMouseCursor(CoordinateTrans.cursor[1], EnumList.MouseStyle.Draw);
