@@ -123,8 +123,8 @@ public class FloorTileMng
 
 	/// <summary>
 	/// False while DownTex is loading textures, and OnObjClick ignores scene clicks while it is
-	/// false. Only a completed GetTextures sets it back to true. If the download is stopped early,
-	/// for example by a right press, it stays false until another download completes.
+	/// false. A completed GetTextures sets it back to true, and so does stopping the download with
+	/// a right press or a pick that needs no download.
 	/// </summary>
 	private static bool readyToClick = true;
 
@@ -258,6 +258,8 @@ public class FloorTileMng
 			// Grinding keeps only the cursor image; textures and Ids are left as they were.
 			// OnObjClick later passes CoordinateTrans.mouseStyle to PinHuaMgr.
 			case CommIngType.yz_grindingKnife:
+				coroutine.StopAllCoroutines();
+				readyToClick = true;
 				MouseController.SetMouseCursor(arg.arg_texture as Texture2D, EnumList.MouseStyle.Tex);
 				clickMode = LeftMouseClickMode.GrindingKnife;
 				break;
@@ -282,12 +284,14 @@ public class FloorTileMng
 					// Tile.num is incremented after use, so the names run Tile0, Tile1 and so on.
 					Tile.dragObj = Tile.CreateTileObj(pos, arg.arg_texture, "Tile" + Tile.num++);
 					Tile.firstTile = true;
+					offset = Vector3.zero;
 				}
 				else
 				{
 					// Outside the editor a single tile is applied straight-laid with the texture
-					// already in the message. No download starts, so readyToClick is left as it
-					// is.
+					// already in the message. No download starts, and any running one is stopped.
+					coroutine.StopAllCoroutines();
+					readyToClick = true;
 					MouseController.SetMouseCursor(arg.arg_texture as Texture2D, EnumList.MouseStyle.Tex);
 					clickMode = LeftMouseClickMode.ProgramTex;
 					curType = ProgramMapType.ZhiPu;
@@ -317,6 +321,8 @@ public class FloorTileMng
 				break;
 			case CommIngType.yz_KickingLine:
 				// Skirting uses the message texture directly and has no ID, so Ids is emptied.
+				coroutine.StopAllCoroutines();
+				readyToClick = true;
 				Ids.Clear();
 				textures.Clear();
 				textures.Add(arg.arg_texture);
@@ -370,6 +376,8 @@ public class FloorTileMng
 	/// </summary>
 	private static void DecLine(Texture m_texture, LeftMouseClickMode m_clickedMode)
 	{
+		coroutine.StopAllCoroutines();
+		readyToClick = true;
 		Ids.Clear();
 		textures.Clear();
 		textures.Add(m_texture);
@@ -464,6 +472,7 @@ public class FloorTileMng
 		// A right press cancels the pending pick. Downloads stop and clickMode returns to None, so
 		// the next left click only opens settings for a recorded object.
 		coroutine.StopAllCoroutines();
+		readyToClick = true;
 		clickMode = LeftMouseClickMode.None;
 		if (EnumList.payProject == EnumList.PayProjec.TileEidtor)
 		{
@@ -526,7 +535,7 @@ public class FloorTileMng
 		// Wall faces stand upright, so their polygon is first laid flat. It is centred on its
 		// centroid, rotated so the face normal points up, then turned so the first edge points
 		// along +Z. UVs built from that flat copy follow the wall's own edges.
-		if (arg.arg_obj.CompareTag("WALL"))
+		if (arg.arg_obj.CompareTag("WALL") && arg.arg_obj.GetComponent<PolygonInfo>() != null)
 		{
 			var poly = arg.arg_obj.GetComponent<PolygonInfo>();
 			//将多边形旋转到XZ平面
@@ -573,7 +582,8 @@ public class FloorTileMng
 		}
 		else
 		{
-			// Other objects are mapped from their own mesh, with no flattening step.
+			// Other objects, and walls without PolygonInfo, are mapped from their own mesh, with no
+			// flattening step.
 			Vector2[] uvs = MeshGenerator.T_BuildUV(arg.arg_obj.GetComponent<MeshFilter>().mesh,
 				new Vector2(info.matInfo.width, info.matInfo.height),
 				new Vector2(info.matInfo.ofstX / 1000f, info.matInfo.ofstY / 1000f), //x,y
@@ -1727,10 +1737,13 @@ public class FloorTileMng
 			var ie = MatData.GetTextur(int.Parse(strs[i]));
 			while (ie.MoveNext())
 				yield return Message_Deal.IEwaitForEndOfFrame;
-			// A failed download ends this coroutine. The object keeps its current look, and SetMat
-			// and the progress event are skipped for it.
+			// A failed download ends this coroutine. The object keeps its current look and SetMat
+			// is skipped for it, but it still counts for the progress event.
 			if (ie.Current == null)
+			{
+				UFrame.IsWaitForProgressEvt?.Invoke(++RegainHouseMgr.count, RegainHouseMgr.toltal);
 				yield break;
+			}
 			texs.Add(ie.Current as Texture);
 		}
 
