@@ -23,8 +23,15 @@ public class FrameDoorCreator
             CommonUtils.SetTips(true, "请选择框架");
             return;
         }
-        AssetDownloadMgr.LoadModel(script.common.IUrl.goods_info + modelID, LoadCpl);
+        GameObject targetFrame = SelectionMgr.selectedFrame;
+        AssetDownloadMgr.LoadModel(script.common.IUrl.goods_info + modelID, (door, dep) =>
+        {
+            loadFrame = targetFrame;
+            LoadCpl(door, dep);
+        });
     }
+
+    GameObject loadFrame;
 
     void LoadCpl(GameObject door, object dep)
     {
@@ -34,7 +41,12 @@ public class FrameDoorCreator
 
         BoxData doorData = ClosetTools.GetData(door);
         doorData.lockSizePos = true;
-        GameObject frame = SelectionMgr.selectedFrame;
+        GameObject frame = loadFrame;
+        if (frame == null)
+        {
+            Object.Destroy(door);
+            return;
+        }
         Quaternion origRotation = frame.transform.rotation;
 
         //判断是否已经添加了一个门框对象
@@ -103,6 +115,9 @@ public class FrameDoorCreator
         {
             foreach (GameObject item in dicFrameDoor[frame])
             {
+                if (ReferenceEquals(item, null)) continue;
+                posFrameDoor.Remove(item);
+                ClosetTools.dicClosets.Remove(item);
                 Object.Destroy(item);
             }
         }
