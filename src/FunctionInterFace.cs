@@ -17,6 +17,7 @@ public class FunctionInterFace
     private static string _goodsId, _name, _goodsNo, _comments, _sale, _grade, _img, _sellPrice;
     public static int tryTimes = 0;  //加载图片时的网络尝试次数
     private static string brandurl;
+    private static int goodsRequest = 0;
 
     public static string[] m_styleRoom;
     public static string[] m_RoomType;
@@ -127,10 +128,12 @@ public class FunctionInterFace
         if (www.isDone && www.error== null)
         {
             json_t = JsonMapper.ToObject(www.text);
+            www.Dispose();
         }
         else
         {
             CommonUtils.SetErrorLog("www is not done.");
+            www.Dispose();
             yield break;
         }
         if (json_t["code"].ToString() != "200")
@@ -186,7 +189,7 @@ public class FunctionInterFace
                 UIEventTriggerListener.Get(btn).onClick = mBackYanBanHouse;
             }
         }
-        else if (www.error == null)
+        else
         {
             if (tryTimes++ > 30)
             {
@@ -236,10 +239,8 @@ public class FunctionInterFace
         {
             JsonData json = JsonMapper.ToObject(www.text);
             www.Dispose();
-            if (json["code"].ToString() != "200")
+            if (json["code"].ToString() == "200")
             {
-                yield break;
-            }
             JsonData getData = json["data"];
             int value = 0;
             for (int i = 0; i < getData.Count; i++)
@@ -257,6 +258,7 @@ public class FunctionInterFace
                 tmp.sort = getData[i]["sort"].ToString();
                 tmp.create_time = getData[i]["create_time"].ToString();
                 UIYangBanJian.roomType.Add(tmp);
+            }
             }
         }
         else if (www.error == null)
@@ -388,9 +390,10 @@ public class FunctionInterFace
     }
     private static IEnumerator GetGoodsList(string url, EnumList.OnGoodsClass m_goods = EnumList.OnGoodsClass.none)
     {
+        int request = ++goodsRequest;
         WWW www = new WWW(url);
         yield return www;
-        if (www.isDone && www.error == null)
+        if (www.isDone && www.error == null && request == goodsRequest)
         {
             JsonData json = JsonMapper.ToObject(www.text);
             www.Dispose();
@@ -428,9 +431,10 @@ public class FunctionInterFace
     private static IEnumerator LoadGoods(string url)
     {
         string src = url + "&curpage=" + UICommSliderPanel.pageIndex;
+        int request = goodsRequest;
         WWW _w = new WWW(src);
         yield return _w;
-        if (_w.isDone && _w.error == null)
+        if (_w.isDone && _w.error == null && request == goodsRequest)
         {
             yield return JsonList(_w.text);
         }
@@ -464,6 +468,7 @@ public class FunctionInterFace
                 _goodsId = ReadJSON.Check_JsonList(getData, i, "id");
                 _name = ReadJSON.Check_JsonList(getData, i, "name");
                 _img = ReadJSON.Check_JsonList(getData, i, "image");
+                _goodsNo = _sale = _grade = _sellPrice = null;
             }
             else
             {
@@ -649,6 +654,7 @@ public class FunctionInterFace
             else
                 yield break;
             btn.name = list[i]._goodsId;
+            btn.GetComponent<Button>().onClick.RemoveAllListeners();
             btn.GetComponent<Button>().onClick.AddListener(delegate ()
             {
                 SystemEvt.StartCoroutineAction(GetBrandGoodsList(1, btn.name));
@@ -749,15 +755,16 @@ public class FunctionInterFace
                 {
                     if (!btn.GetComponent<DownAssetManager>())
                     {
-                        btn.AddComponent<DownAssetManager>().jsonData = jsonShare[i];
-                        if (ReadJSON.ContainsKey(jsonShare[i], "layer"))
-                        {
-                            btn.GetComponent<DownAssetManager>().type = jsonShare[i]["layer"].ToString();
-                        }
-                        else
-                        {
-                            CommonUtils.SetLog(jsonShare[i] + "中不存在 “layer”关键字");
-                        }
+                        btn.AddComponent<DownAssetManager>();
+                    }
+                    btn.GetComponent<DownAssetManager>().jsonData = jsonShare[i];
+                    if (ReadJSON.ContainsKey(jsonShare[i], "layer"))
+                    {
+                        btn.GetComponent<DownAssetManager>().type = jsonShare[i]["layer"].ToString();
+                    }
+                    else
+                    {
+                        CommonUtils.SetLog(jsonShare[i] + "中不存在 “layer”关键字");
                     }
                     btn.GetComponent<DownAssetManager>().commingType = m_type;
                 }
@@ -783,15 +790,16 @@ public class FunctionInterFace
                 {
                     if (!btn.GetComponent<DownAssetManager>())
                     {
-                        btn.AddComponent<DownAssetManager>().jsonData = jsonShare[i];
-                        if (ReadJSON.ContainsKey(jsonShare[i], "layer"))
-                        {
-                            btn.GetComponent<DownAssetManager>().type = jsonShare[i]["layer"].ToString();
-                        }
-                        else
-                        {
-                            CommonUtils.SetLog(jsonShare[i] + "中不存在 “layer”关键字");
-                        }
+                        btn.AddComponent<DownAssetManager>();
+                    }
+                    btn.GetComponent<DownAssetManager>().jsonData = jsonShare[i];
+                    if (ReadJSON.ContainsKey(jsonShare[i], "layer"))
+                    {
+                        btn.GetComponent<DownAssetManager>().type = jsonShare[i]["layer"].ToString();
+                    }
+                    else
+                    {
+                        CommonUtils.SetLog(jsonShare[i] + "中不存在 “layer”关键字");
                     }
                     btn.GetComponent<DownAssetManager>().commingType = m_type;
                 }
@@ -843,13 +851,14 @@ public class FunctionInterFace
             yield return www;
             if (www.error == null && www.isDone)
             {
+                Texture2D tex = www.texture;
                 if (m_sp)
                 {
-                    m_sp.texture = www.texture;
+                    m_sp.texture = tex;
                 }
                 if (m_sp2)
                 {
-                    m_sp2.texture = www.texture;
+                    m_sp2.texture = tex;
                 }
                 www.Dispose();
             }
