@@ -222,7 +222,7 @@ namespace GameTool
             tras.LookAt(hit.point + offset);
             Vector3 angle = tras.eulerAngles;
             angle.x = angle.z = 0;
-            for (int i = 0; i * 45 < 360; i++)
+            for (int i = 0; i * 45 <= 360; i++)
             {
                 if (angle.y > i * 45 - 5 && angle.y < i * 45 + 5)
                 {
