@@ -120,8 +120,10 @@ public class DHEdge : Edge
         }
         List<Vector3> polygon;
         Mesh mesh = CreateWallMesh(out polygon);
+        Mesh oldMesh = instanceObj.GetComponent<MeshFilter>().sharedMesh;
         instanceObj.GetComponent<MeshFilter>().sharedMesh = mesh;
         instanceObj.GetComponent<MeshCollider>().sharedMesh = mesh;
+        if (oldMesh != null && oldMesh != mesh) UnityEngine.Object.Destroy(oldMesh);
         var v = instanceObj.GetComponent<PolygonInfo>();
         if (v == null)
         {
