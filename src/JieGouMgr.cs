@@ -200,6 +200,8 @@ public class JieGouMgr
 		yield return Input.GetMouseButtonUp(0);
 		if (ShareFunction.CheckGuiRaycastObjects())
 		{
+			JieGouRayline.cancleUpdate = JieGouRayline.CancleUpdate.open;
+			MBaseEvent.Instane.mVisibleCtr(MEventType.EngineType.JIEGOU, true);
 			SystemEvt.StopCoroutineCorouDelgate(coro);
 			GameObject.Destroy(obj);
 		}
@@ -318,6 +320,7 @@ public class JieGouMgr
 		if (!JieGouParent)
 		{
 			JieGouParent = new GameObject("JieGouParent");
+			SystemEvt.updateEvt -= MergeDrag.MergeDragUpdate;
 			SystemEvt.updateEvt += MergeDrag.MergeDragUpdate;
 		}
 	}
