@@ -59,7 +59,10 @@ public class KeyTabCtr : MonoBehaviour, ISelectHandler, IDeselectHandler
             else
             {
                 SetDirect();
-                LoginTabCt();
+                if (HasNeighbour())
+                {
+                    LoginTabCt();
+                }
             }
         }
     }
@@ -81,6 +84,13 @@ public class KeyTabCtr : MonoBehaviour, ISelectHandler, IDeselectHandler
                 script.loginRegister.Controller.searchSort = script.loginRegister.Controller.SearchSort.down;
                 break;
         }
+    }
+
+    private bool HasNeighbour()
+    {
+        Selectable s = _system.currentSelectedGameObject.GetComponent<Selectable>();
+        return s.FindSelectableOnDown() != null || s.FindSelectableOnRight() != null ||
+               s.FindSelectableOnLeft() != null || s.FindSelectableOnUp() != null;
     }
 
     void SetColor()
@@ -150,7 +160,10 @@ public class KeyTabCtr : MonoBehaviour, ISelectHandler, IDeselectHandler
             else
             {
                 SetDirect();
-                RegisterTabCtr();
+                if (HasNeighbour())
+                {
+                    RegisterTabCtr();
+                }
             }
         }
     }
