@@ -43,7 +43,7 @@ public class LoadDataManager:Singleton<LoadDataManager>
         string infoPath = GetDataConfigPath(fileName);
         if (File.Exists(infoPath))
         {
-            FileStream fileInfo = new FileStream(infoPath, FileMode.Open);
+            FileStream fileInfo = new FileStream(infoPath, FileMode.Open, FileAccess.Read);
             return fileInfo;
         }
         return null;
