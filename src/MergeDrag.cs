@@ -72,6 +72,12 @@ public class MergeDrag
     {
         // Points allParent at the chosen mode's container; a mode without a case keeps the
         // previous container.
+        if (currClickType != clickMode)
+        {
+            dragPoints.Clear();
+            GameObject.Destroy(pointsParent);
+            pointsParent = null;
+        }
         currClickType = clickMode;
         switch (clickMode)
         {
@@ -244,9 +250,8 @@ public class MergeDrag
     {
         if (target == null || targetPoint == null)
             return;
-        // hitPoint stays at the world origin unless the left button is held and the ray hits the
-        // floor layer. Its height is forced to the piece's own height, so every later distance is
-        // horizontal.
+        // A drag whose ray misses the floor layer leaves the piece as it is. hitPoint's height is
+        // forced to the piece's own height, so every later distance is horizontal.
         Vector3 hitPoint = Vector3.zero;
         if (Input.GetMouseButton(0))
         {
@@ -256,6 +261,8 @@ public class MergeDrag
                 hitPoint = hit.point;
                 hitPoint.y = target.transform.position.y;
             }
+            else
+                return;
         }
 
         BoxCollider col = target.transform.GetComponent<BoxCollider>();
@@ -264,7 +271,6 @@ public class MergeDrag
             return;
         }
         Vector3 invertLocalPos = target.transform.InverseTransformPoint(hitPoint);
-        float t;
         float percentW = 0f, percentH = 0f;
         // Edge handles: the floor point is taken into local space and every coordinate but the
         // handle's own axis is zeroed. Handles 1 and 5 then move only along local z, and 3 and 7
@@ -309,22 +315,23 @@ public class MergeDrag
             percentH = wValue1 / wValue2;
             if (targetPoint.name == "0" || targetPoint.name == "4")//0--4
             {
-                // Projects the floor point onto the 0 to 4 diagonal in the XZ plane. t1 is the
-                // line's slope, resultX1 is the x of the perpendicular foot, and resultZ1 follows
-                // from the line equation. Example: corners at (0,0) and (4,4) give t1 = 1, and a
-                // point at (4,0) projects to (2,2).
-                float t1 = (p_world0.z - p_world4.z) / (p_world0.x - p_world4.x);
-                float resultX1 = (t1 * t1 * p_world4.x + t1 * (hitPoint.z - p_world4.z) + hitPoint.x) / (t1 * t1 + 1);
-                float resultZ1 = t1 * (resultX1 - p_world4.x) + p_world4.z;
+                // Projects the floor point onto the 0 to 4 diagonal in the XZ plane. d1 is the
+                // line's direction, and resultX1 and resultZ1 are the perpendicular foot. Example:
+                // corners at (0,0) and (4,4), and a point at (4,0) projects to (2,2).
+                Vector3 d1 = new Vector3(p_world0.x - p_world4.x, 0, p_world0.z - p_world4.z);
+                Vector3 foot1 = p_world4 + Vector3.Project(new Vector3(hitPoint.x - p_world4.x, 0, hitPoint.z - p_world4.z), d1);
+                float resultX1 = foot1.x;
+                float resultZ1 = foot1.z;
                 hitPoint = new Vector3(resultX1, hitPoint.y, resultZ1);
             }
             else if (targetPoint.name == "2" || targetPoint.name == "6")//2--6
             {
                 // Same projection onto the 2 to 6 diagonal, so a corner drag only changes size,
                 // never proportions.
-                t = (p_world2.z - p_world6.z) / (p_world2.x - p_world6.x);
-                float resultX2 = (t * t * p_world6.x + t * (hitPoint.z - p_world6.z) + hitPoint.x) / (t * t + 1);
-                float resultZ2 = t * (resultX2 - p_world6.x) + p_world6.z;
+                Vector3 d2 = new Vector3(p_world2.x - p_world6.x, 0, p_world2.z - p_world6.z);
+                Vector3 foot2 = p_world6 + Vector3.Project(new Vector3(hitPoint.x - p_world6.x, 0, hitPoint.z - p_world6.z), d2);
+                float resultX2 = foot2.x;
+                float resultZ2 = foot2.z;
                 hitPoint = new Vector3(resultX2, hitPoint.y, resultZ2);
             }
         }
