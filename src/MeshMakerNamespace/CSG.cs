@@ -116,24 +116,6 @@ namespace MeshMakerNamespace
             return mesh;
         }
 
-        // Turns a polygon round: CSG_Vertex is a struct, so the flipped normals are written back
-        // into the list here.
-        static void Flip(CSG_Polygon p)
-        {
-            var normals = new List<Vector3>(p.vertices.Count);
-            for (int i = p.vertices.Count - 1; i >= 0; i--)
-            {
-                normals.Add(-p.vertices[i].normal);
-            }
-            p.Flip();
-            for (int i = 0; i < normals.Count; i++)
-            {
-                var x = p.vertices[i];
-                x.normal = normals[i];
-                p.vertices[i] = x;
-            }
-        }
-
         static CSG_Plane Copy(CSG_Plane plane)
         {
             var c = new CSG_Plane(Vector3.zero, Vector3.right, Vector3.forward);
@@ -204,7 +186,7 @@ namespace MeshMakerNamespace
 
             public void Invert()
             {
-                foreach (var p in polygons) Flip(p);
+                foreach (var p in polygons) p.Flip();
                 if (plane != null) plane.Flip();
                 front?.Invert();
                 back?.Invert();

@@ -26,7 +26,9 @@ namespace MeshMakerNamespace
             vertices.Reverse();
             for (var i = 0; i < vertices.Count; i++)
             {
-                vertices[i].Flip();
+                var vertex = vertices[i];
+                vertex.Flip();
+                vertices[i] = vertex;
             }
             plane.Flip();
         }
