@@ -57,6 +57,7 @@ public class ModelTiHuan
                 SystemEvt.StartCoroutineAction(LoadM(Url2, position, anagle, json));
             }
         }
+        w_Down.Dispose();
     }
 
     IEnumerator LoadM(string url, Vector3 position, Vector3 anagle, JsonData json)
@@ -85,12 +86,21 @@ public class ModelTiHuan
             }
             SystemEvt.StartCoroutineAction(DecryptBundls(wwwdown, position, anagle, json));
         }
+        else
+        {
+            if (Prog_InitPre)
+            {
+                Object.Destroy(Prog_InitPre);
+            }
+            wwwdown.Dispose();
+        }
     }
 
     IEnumerator DecryptBundls(WWW www, Vector3 position, Vector3 anagle, JsonData json)
     {
         //AB包字节码解密
         byte[] data = www.bytes;
+        www.Dispose();
         // The whole download is AES-decrypted with CommData.key before Unity can read it as an
         // AssetBundle.
         byte[] decryptedData = AESEncryption.AESDecrypt(data, CommData.key);
