@@ -95,12 +95,15 @@ public class MouseEnter : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
         {
             if (gameObject.GetComponent<Button>())
             {
-                // Unlike hover, a click does not check tihuan or whether combineObj is null.
-                EnumList.tihuan = EnumList.TiHuanMaterial.YES;
-                GameMessage<MessageDef.OnTiHuanMaterialMat>.Dispatch(new MessageDef.OnTiHuanMaterialMat()
+                // Unlike hover, a click does not check tihuan; it acts only when combineObj is set.
+                if (combineObj != null)
                 {
-                    arg_mat = combineObj.transform.Find(name).GetComponent<MeshRenderer>().material,
-                });
+                    EnumList.tihuan = EnumList.TiHuanMaterial.YES;
+                    GameMessage<MessageDef.OnTiHuanMaterialMat>.Dispatch(new MessageDef.OnTiHuanMaterialMat()
+                    {
+                        arg_mat = combineObj.transform.Find(name).GetComponent<MeshRenderer>().material,
+                    });
+                }
                 UITihuanMaterial.Exit(uicolor);
             }
         }
