@@ -80,8 +80,8 @@ public class PillarScale
                     r.y = SpaceAlgrim.GetBoundSize(dingfengban.gameObject, origRotation).y;
                 }
             }
-            ps.z = bc.size.z * bs.z / pillarCol.size.z;
-            ps.y = bc.size.y * bs.y / pillarCol.size.y;
+            ps.z = (bc.size.z * bs.z - r.z) / pillarCol.size.z;
+            ps.y = (bc.size.y * bs.y - r.y) / pillarCol.size.y;
             obj.transform.localScale = ps;
         }
     }
