@@ -51,9 +51,9 @@ public class PlaneEditor : MonoBehaviour
             Debug.Log(arg.arg_value);
             if (!string.IsNullOrEmpty(arg.arg_value))
                 ceilHeight = float.Parse(arg.arg_value);
-            if (Mathf.Abs(ceilHeight) < 0.01f && createdObj != null)
+            if (Mathf.Abs(ceilHeight) < 0.01f)
             {
-                Destroy(createdObj);
+                if (createdObj != null) Destroy(createdObj);
                 createdObj = null;
             }
             else if (outLine != null)
