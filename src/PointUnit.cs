@@ -57,6 +57,7 @@ public class PointUnit : MonoBehaviour
             return;
         }
         op = new DHPoint(p.x, p.y);
+        moved = false;
 
         offset = Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.position;
         for (int i = 0; i < p.linkedEdges.Count; i++)
