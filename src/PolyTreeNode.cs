@@ -91,7 +91,7 @@ public class PolyTreeNode
     /// </summary>
     private void Clear()
     {
-        poly.Clear();
+        poly = null;
         holes.Clear();
         if (childs != null)
         {
