@@ -664,7 +664,7 @@ public class Polygon
                 }
 
             }
-            else if (cross > 0 && isClockWise || cross < 0 && !isClockWise)
+            else if (cross < 0)
             {
 
                 Vector2 cp = CalCross(v2s[i], offsets[i], v2s[other], offsets[other]);
@@ -838,6 +838,7 @@ public class Polygon
             if (indexE.ContainsKey(i))
             {
                 var points = indexE[i];
+                points.Sort((a, b) => Vector2.Distance(new Vector2(clipRegion[i].p1.x, clipRegion[i].p1.y), new Vector2(a.x, a.y)).CompareTo(Vector2.Distance(new Vector2(clipRegion[i].p1.x, clipRegion[i].p1.y), new Vector2(b.x, b.y))));
                 if (Vector2.Distance(new Vector2(clipRegion[i].p1.x, clipRegion[i].p1.y), new Vector2(points[0].x, points[0].y)) < Vector2.Distance(new Vector2(clipRegion[i].p1.x, clipRegion[i].p1.y), new Vector2(points[points.Count - 1].x, points[points.Count - 1].y)))
                 {
                     points.Insert(0, clipRegion[i].p1);
@@ -864,6 +865,7 @@ public class Polygon
             if (indexC.ContainsKey(i))
             {
                 var points = indexC[i];
+                points.Sort((a, b) => Vector2.Distance(new Vector2(polygon[i].p1.x, polygon[i].p1.y), new Vector2(a.x, a.y)).CompareTo(Vector2.Distance(new Vector2(polygon[i].p1.x, polygon[i].p1.y), new Vector2(b.x, b.y))));
                 if (Vector2.Distance(new Vector2(polygon[i].p1.x, polygon[i].p1.y), new Vector2(points[0].x, points[0].y)) < Vector2.Distance(new Vector2(polygon[i].p1.x, polygon[i].p1.y), new Vector2(points[points.Count - 1].x, points[points.Count - 1].y)))
                 {
                     points.Insert(0, polygon[i].p1);
@@ -991,7 +993,7 @@ public class Polygon
                 }
             }
         }
-        return false;
+        return Contains(new List<Vector2>(polygon2), polygon1[0]) || Contains(new List<Vector2>(polygon1), polygon2[0]);
 
     }
 
