@@ -21,7 +21,7 @@ public class QuickKeyCtr
             {
                 script.OverrideModelToolPlaneController.ToolSelect selectType = script.OverrideModelToolPlaneController.ToolSelect.None;
                 //复制替换				
-                if (Input.GetKey(KeyCode.C) && !Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl))
+                if (kDown(KeyCode.C) && !Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl))
                 {
                     selectType = script.OverrideModelToolPlaneController.ToolSelect.TiHuanModel;
                 }
