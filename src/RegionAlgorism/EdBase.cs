@@ -249,6 +249,9 @@ namespace RegionAlgorism
             {
                 //计算允许最小边个数不得小于3  
                 sortedVectors.Clear();
+                wedges.Clear();
+                regions.Clear();
+                outlineRegions.Clear();
                 return;
             }
             sortedVectors.Clear();
