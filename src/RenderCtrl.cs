@@ -163,6 +163,10 @@ public class RenderCtrl :MonoBehaviour {
         {
 			roomIndex =CheckWitchRoomIn(rendCamera.transform.position);
 			roomIndex_p = DrawHouseUnit.unique.CheckIndex(rendCamera.transform.position);
+			if (roomIndex < 0)
+			{
+				return;
+			}
             if (EnumList._renderType == EnumList.RenderType.Normal)
             {
 				isRendeding = true;
@@ -247,11 +251,18 @@ public class RenderCtrl :MonoBehaviour {
 			{
 				string path1 = "C:/Users/Administrator/AppData/Roaming/Unity/Caches";
 
+				try
+				{
 				FileStream fileStream = File.Open(path1 + "/panoramaTemp" + ".jpg", FileMode.Create);
 				BinaryWriter writer = new BinaryWriter(fileStream);
 				byte[] lightData = CapturePanorama.CapturePanorama.tex.EncodeToJPG(RenderSet.jpgQuality);
 				writer.Write(lightData);
 				fileStream.Close();
+				}
+				catch (Exception e)
+				{
+					CommonUtils.SetLog(e.Message);
+				}
 			}
 
 			panoramaTex.Apply();
@@ -287,10 +298,17 @@ public class RenderCtrl :MonoBehaviour {
         if (RenderSet.saveToLocal)
         {
             CommonUtils.SetLog("保存渲染图片到： " + contents);
+            try
+            {
             FileStream fileStream = File.Open(contents + "/" + pngName + ".jpg", FileMode.Create);
             BinaryWriter writer = new BinaryWriter(fileStream);
             writer.Write(pngData);
             fileStream.Close();
+            }
+            catch (Exception e)
+            {
+                CommonUtils.SetLog(e.Message);
+            }
         }
         RenderTexture.active = temp;
     }
@@ -689,7 +707,7 @@ public class RenderCtrl :MonoBehaviour {
 
             Vector3 Pos1 = new Vector3();
             int i = 0;
-            while (true)
+            while (numOfArea > 0)
             {
                 for (int j = 0; j < roomEdge.Count; j++)
                 {
@@ -726,11 +744,11 @@ public class RenderCtrl :MonoBehaviour {
 
 
                             case EnumList.RenderLightMode.Night_4000K:
-                                reallight.color = new Color(0.98f, 0.88f, 0.63f);
+                                reallight.color = new Color(0.98f, 0.97f, 0.95f);
                                 break;
 
                             case EnumList.RenderLightMode.Night_6500K:
-                                reallight.color = new Color(0.97f, 0.97f, 0.97f);
+                                reallight.color = new Color(0.98f, 0.97f, 0.95f);
                                 break;
                         }
 

@@ -117,6 +117,10 @@ public class RenderSet : MonoBehaviour
     {
         RenderCtrl.fainalImage = new RenderTexture((int)renderTexSize.x, (int)renderTexSize.y, 16);
         renderCtrl.StartRend();
+        if (!RenderCtrl.isRendeding)
+        {
+            return;
+        }
 
         if (testModel == false)
         {
