@@ -13,20 +13,27 @@ public class SearchList
     public static IEnumerator OnSearch(string url)
     {
         WWW www = new WWW(url);
-        yield return www;
-        if (www.isDone && www.error == null)
+        try
         {
-            JsonData result = JsonMapper.ToObject(www.text);
+            yield return www;
+            if (www.isDone && www.error == null)
+            {
+                JsonData result = JsonMapper.ToObject(www.text);
+                www.Dispose();
+                if (result["code"].ToString() == "100")
+                {
+                    CommonUtils.SetErrorLog(result["data"].ToString());
+                }
+                else
+                {
+                    JsonData data = result["data"];
+                    GameMessage<MessageDef.IsArgData>.Dispatch(new MessageDef.IsArgData { arg_jsonData = data });
+                }
+            }
+        }
+        finally
+        {
             www.Dispose();
-            if (result["code"].ToString() == "100")
-            {
-                CommonUtils.SetErrorLog(result["data"].ToString());
-            }
-            else
-            {
-                JsonData data = result["data"];
-                GameMessage<MessageDef.IsArgData>.Dispatch(new MessageDef.IsArgData { arg_jsonData = data });
-            }
         }
         SystemEvt.StopCorouttineAction.Invoke(OnSearch(url));
         yield return null;
