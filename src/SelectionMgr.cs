@@ -54,9 +54,12 @@ public class SelectionMgr
 
     public void InitialSelectionMgr()
     {
+        UFrame.UpdateEvt -= UpdateEvtHdl;
         UFrame.UpdateEvt += UpdateEvtHdl;
+        YiGui_BanJianDownLoad.LoadedObjEvt -= LoadedObjEvtHdl;
         YiGui_BanJianDownLoad.LoadedObjEvt += LoadedObjEvtHdl;
 
+        SystemEvt.CleanData -= Clear;
         SystemEvt.CleanData += Clear;
     }
 
@@ -468,7 +471,10 @@ public class SelectionMgr
         layerSaver.Clear();
         ChangeChildsLayer(selectedObj, true);
 
-        SelectingObjEvt(obj);
+        if (SelectingObjEvt != null)
+        {
+            SelectingObjEvt(obj);
+        }
 
         isLoadedObj = true;
 
