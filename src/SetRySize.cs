@@ -25,4 +25,9 @@ public class SetRySize : MonoBehaviour
     {
         ScaleOffset += SetScaleValue;
     }
+
+    private void OnDestroy()
+    {
+        ScaleOffset -= SetScaleValue;
+    }
 }
