@@ -207,7 +207,7 @@ public class SpaceGuideLine
             result.Add(dist);
         }
         else if (t1)
-            t1.enabled = false;
+            t1.gameObject.SetActive(false);
 
         if (ck1.lHit.collider)
         {
@@ -215,7 +215,7 @@ public class SpaceGuideLine
             result.Add(dist);
         }
         else if (t2)
-            t2.enabled = false;
+            t2.gameObject.SetActive(false);
 
         return result;
 
@@ -252,7 +252,7 @@ public class SpaceGuideLine
             result.Add(dist);
         }
         else if (t1)
-            t1.enabled = false;
+            t1.gameObject.SetActive(false);
 
         if (ck1.dHit.collider)
         {
@@ -260,7 +260,7 @@ public class SpaceGuideLine
             result.Add(dist);
         }
         else if (t2)
-            t2.enabled = false;
+            t2.gameObject.SetActive(false);
 
         return result;
     }
@@ -293,7 +293,7 @@ public class SpaceGuideLine
 
         if (t1)
         {
-            t1.enabled = false;
+            t1.gameObject.SetActive(false);
         }
 
         if (ck1.bHit.collider)
@@ -302,7 +302,7 @@ public class SpaceGuideLine
             result.Add(dist);
         }
         else if (t2)
-            t2.enabled = false;
+            t2.gameObject.SetActive(false);
 
         return result;
     }
@@ -345,7 +345,7 @@ public class SpaceGuideLine
         if (distance < 0.001f)
         {
             if (iptxt)
-                iptxt.enabled = false;
+                iptxt.gameObject.SetActive(false);
             return 0f;
         }
 
@@ -368,6 +368,7 @@ public class SpaceGuideLine
 
         if (iptxt)
         {
+            iptxt.gameObject.SetActive(true);
             iptxt.enabled = true;
             iptxt.text = (distance * 1000).ToString("0");
             iptxt.transform.SetParent(CommonUtils.SetCanvas().Find("SizeText").transform);
