@@ -119,7 +119,7 @@ public class SteamVR_Ray : MonoBehaviour
                     //把模型旋转到墙面高度
                     float angle = Vector3.Angle(hit.normal, target.transform.forward);
                     float dir = ShareFunction.AngleDir(hit.normal, target.transform.forward, Vector3.up);
-                    target.transform.rotation = Quaternion.Euler(target.transform.rotation.x, target.transform.eulerAngles.y + angle * dir, target.transform.rotation.z);
+                    target.transform.rotation = Quaternion.Euler(target.transform.eulerAngles.x, target.transform.eulerAngles.y + angle * dir, target.transform.eulerAngles.z);
 
                     target.transform.position = hit.point + vec3;
                     Vector3 vec = target.transform.Find("a1").position;
