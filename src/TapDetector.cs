@@ -51,7 +51,8 @@ public class TapDetector : MonoBehaviour {
 
     private IEnumerator FingerRoutine(int index)
     {
-        if (!fingerIndex.Contains(index))
+        bool restarted = fingerIndex.Contains(index);
+        if (!restarted)
         {
             fingerIndex.Add(index);
         }
@@ -113,7 +114,7 @@ public class TapDetector : MonoBehaviour {
         
         // Example with the defaults: a finger released after 0.15 s, its last position 3 px from
         // the start, gives a short click. Release after 0.25 s, or a 6 px move, gives none.
-        if ((Time.time - startTime) <= shortTapTime && Vector2.Distance(lastPos, startPos) < maxTapDisplacementAllowance)
+        if (!restarted && (Time.time - startTime) <= shortTapTime && Vector2.Distance(lastPos, startPos) < maxTapDisplacementAllowance)
         {
 
             CommonUtils.SetLog("kuaiSuDanji");
