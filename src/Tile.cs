@@ -68,6 +68,7 @@ public class Tile
             else
             {
                 Debug.Log(floors);
+                return;
             }
         }
         else
@@ -86,7 +87,7 @@ public class Tile
     {
         dragObj = null;
         seltObj = null;
-        tileSeltObj = null;
+        EndTilePading();
 
         DestroyAuxiliaryObjs();
         EnumList.payProject = EnumList.PayProjec.YingZhuang;
@@ -179,8 +180,8 @@ public class Tile
             float w = c_xy.x / tileSize.x;
             float h = c_xy.y / tileSize.y;
             //计算瓷砖应该生成几横几纵
-            int count_x = (int)(Mathf.Abs(w) + tileSize.x / 2) + 1;
-            int count_y = (int)(Mathf.Abs(h) + tileSize.y / 2) + 1;
+            int count_x = (int)(Mathf.Abs(w) + 0.5f) + 1;
+            int count_y = (int)(Mathf.Abs(h) + 0.5f) + 1;
             objsPos = new Vector3[count_x * count_y];
 
             int index = 0;
@@ -478,8 +479,8 @@ public class Tile
     {
         #region GL画瓷砖辅助面
 
-        lineMat.SetPass(0);
         lineMat.color = new Color32(88, 163, 243, 255);
+        lineMat.SetPass(0);
         GL.PushMatrix();
 
         girdCenter = _obj.transform.TransformPoint(_obj.GetComponent<BoxCollider>().center);
@@ -520,8 +521,8 @@ public class Tile
     {
         #region GL画瓷砖辅助线
 
-        lineMat.SetPass(0);//设置渲染状态
         lineMat.color = new Color(1, 1, 0.1f, 1);
+        lineMat.SetPass(0);//设置渲染状态
 
         Vector3 half = new Vector3(tileSize.x / 2, 0, tileSize.y / 2);//计算缩放长度的偏移量
         girdP[0] = new Vector3(center.x - half.x, half.y + 0.1f, center.z - half.z);
