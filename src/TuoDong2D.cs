@@ -19,7 +19,7 @@ public class TuoDong2D
         {
             OnMouseDown(hit.transform, hit);
         }
-        else if (!Input.GetMouseButton(0))
+        else if (!Input.GetMouseButton(0) && !Input.GetMouseButtonUp(0))
         {
             /* 无拖拽状态 */
             CameraCtr.moveCamera = CameraCtr.MoveCamera.open;
@@ -39,10 +39,8 @@ public class TuoDong2D
         {
             Ray ray1 = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit1;
-            if (Physics.Raycast(ray1, out hit1, Mathf.Infinity, 1 << LayerMask.NameToLayer("DiMianLayer")))
-            {
-                OnMouseUp(hit1);
-            }
+            Physics.Raycast(ray1, out hit1, Mathf.Infinity, 1 << LayerMask.NameToLayer("DiMianLayer"));
+            OnMouseUp(hit1);
         }
     }
 
