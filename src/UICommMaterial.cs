@@ -51,6 +51,7 @@ public class UICommMaterial : UIBase {
             mMyData.rawImg.texture = rawimage.texture;
             YiMenMgr.currentSelect = int.Parse(go.name);
             GameMessage<MessageDef.PartAttrStruct>.Dispatch(new MessageDef.PartAttrStruct { arg_partType = PartType.none, arg_attrType = mMyData.attrType, arg_attr = new AttrData { id = go.name, texture2D = rawimage.texture as Texture2D } });
+            rawimage.texture = null;
             ClosetHandleMgr.LoadHanldeModelAll(IUrl.goods_info + YiMenMgr.currentSelect, UICommonAttribute.handleParentList, mMyData.attrType);
             OnClose();
         }            
@@ -92,7 +93,13 @@ public class UICommMaterial : UIBase {
         WWW imgWWW = new WWW(imageUrls);
         yield return imgWWW;
         if (imgWWW.isDone && imgWWW.error == null) {
-            rwImg.texture = imgWWW.texture;
+            Texture2D tex = imgWWW.texture;
+            if (rwImg.transform.parent.name != imgIDS) {
+                UnityEngine.Object.Destroy(tex);
+            } else {
+                if (rwImg.texture != null) UnityEngine.Object.Destroy(rwImg.texture);
+                rwImg.texture = tex;
+            }
         }
     }
 }
