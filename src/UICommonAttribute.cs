@@ -116,6 +116,7 @@ public class UICommonAttribute : UIBase
         styleLabelTrans = styleLabelObj.transform;
         contentTrans = scrollview.content.transform;
 
+        m_openDirDown.onValueChanged.RemoveListener(OnOpenDir);
         m_openDirDown.onValueChanged.AddListener(OnOpenDir);
 
         styleContent = _mMyData.styleContent;
@@ -467,34 +468,42 @@ public class UICommonAttribute : UIBase
 
     private void OnInputText(int i)
     {
-        CabinetInfo m_cabinet = CabinetData.CabinetObjsDic[SelectionMgr.selectedObj.name];
         float value;
         if (i == 4)
         {
-            value = float.Parse(mInput[i].text);
+            if (!float.TryParse(mInput[i].text, out value))
+                value = CabinetData.GetOffground(SelectionMgr.selectedObj.name);
             CabinetData.SetOffGround(SelectionMgr.selectedObj.name, value);
 
         }
         else
         {
-            value = Mathf.Clamp(int.Parse(mInput[i].text), mSlider[i].minValue, mSlider[i].maxValue);
-            switch (i)
+            if (!float.TryParse(mInput[i].text, out value))
             {
-                case 0:
-                    value = value < m_cabinet.wMin ? m_cabinet.wMin : value;
-                    value = value > m_cabinet.wMax ? m_cabinet.wMax : value;
-                    break;
-                case 1:
+                value = mSlider[i].value;
+            }
+            value = Mathf.Clamp(value, mSlider[i].minValue, mSlider[i].maxValue);
+            if (CabinetData.CabinetObjsDic.ContainsKey(SelectionMgr.selectedObj.name))
+            {
+                CabinetInfo m_cabinet = CabinetData.CabinetObjsDic[SelectionMgr.selectedObj.name];
+                switch (i)
+                {
+                    case 0:
+                        value = value < m_cabinet.wMin ? m_cabinet.wMin : value;
+                        value = value > m_cabinet.wMax ? m_cabinet.wMax : value;
+                        break;
+                    case 1:
 
-                    value = value < m_cabinet.dMin ? m_cabinet.dMin : value;
-                    value = value > m_cabinet.dMax ? m_cabinet.dMax : value;
+                        value = value < m_cabinet.dMin ? m_cabinet.dMin : value;
+                        value = value > m_cabinet.dMax ? m_cabinet.dMax : value;
 
-                    break;
-                case 2:
+                        break;
+                    case 2:
 
-                    value = value < m_cabinet.hMin ? m_cabinet.hMin : value;
-                    value = value > m_cabinet.hMax ? m_cabinet.hMax : value;
-                    break;
+                        value = value < m_cabinet.hMin ? m_cabinet.hMin : value;
+                        value = value > m_cabinet.hMax ? m_cabinet.hMax : value;
+                        break;
+                }
             }
         }
 
@@ -728,6 +737,7 @@ public class UICommonAttribute : UIBase
         for (int i = 0; i < mObj.Length; i++)
         {
             mSlider[i] = mObj[i].transform.Find("Slider").GetComponent<Slider>();
+            mSlider[i].onValueChanged.RemoveAllListeners();
             mSlider[i].onValueChanged.AddListener((float arg0) =>
             {
                 if (is_Drag == true)
@@ -737,6 +747,7 @@ public class UICommonAttribute : UIBase
             });
 
             mInput[i] = mObj[i].transform.Find("InputField").GetComponent<InputField>();
+            mInput[i].onEndEdit.RemoveAllListeners();
             mInput[i].onEndEdit.AddListener((string str) =>
             {
                 SetAttributeInput();
@@ -746,6 +757,12 @@ public class UICommonAttribute : UIBase
             UIEventTriggerListener.Get(mSlider[i].gameObject).onUp = OnExit;
         }
 
+        GameMessage<MessageDef.OnEditHandle>.msgHandler -= OnEditHandle;
+        GameMessage<MessageDef.OnIsHandle>.msgHandler -= OnIsHandleArg;
+        GameMessage<MessageDef.OnEditorAttribute>.msgHandler -= OnEditorAttributeArg;
+        GameMessage<MessageDef.OnOffground>.msgHandler -= OnOffgroundArg;
+        GameMessage<MessageDef.OnIsHandPoDir>.msgHandler -= OnIsHandPoDirArg;
+        GameMessage<MessageDef.ParaName>.msgHandler -= OnChangeSeniorPara;
         GameMessage<MessageDef.OnEditHandle>.msgHandler += OnEditHandle;
         GameMessage<MessageDef.OnIsHandle>.msgHandler += OnIsHandleArg;
         GameMessage<MessageDef.OnEditorAttribute>.msgHandler += OnEditorAttributeArg;
