@@ -124,5 +124,10 @@ public class UIFeedback : UIBase
                 CommonUtils.SetTips(true, "提交反馈意见失败", false);
             }
         }
+        else
+        {
+            CommonUtils.SetTips(true, "提交反馈意见失败", false);
+        }
+        www.Dispose();
     }
 }
