@@ -119,6 +119,9 @@ public class UIFrontPlane : UIBase {
         RaycastHit hit;
 
         if (Physics.Raycast(ray, out hit, Mathf.Infinity, 1 << LayerMask.NameToLayer("WallLayer"))) {
+            if (overObj && overObj != hit.transform.gameObject && overObj != clickObj) {
+                overObj.GetComponent<Renderer>().materials[5].SetColor("_Color", new Color32(120, 120, 120, 255));
+            }
             overObj = hit.transform.gameObject;
             if (Input.GetMouseButtonDown(0)) {
                 if (clickObj) {
