@@ -177,6 +177,7 @@ public class UILogin: UIBase
                 {
                     OnTwwenEnter(registerPanel, 0.5f,eType);
                     DelKeyTacCtr(loginPanel);
+                    this.LoginTabCt = null;
                     EnumList.m_EngineState = EnumList.EngineType.REGISTER;
 					Controller.searchSort = Controller.SearchSort.down;
                     Debug.Log("Re");
@@ -199,6 +200,7 @@ public class UILogin: UIBase
                 break;
             case "fanhui":
                 DelKeyTacCtr(registerPanel);
+                this.RegisterTabCtr = null;
                 ReturnToLogin(eType);
                 //清空之选项
                 Controller.oldObj = null;
@@ -242,6 +244,7 @@ public class UILogin: UIBase
         if (www.isDone && www.error == null)
         {
             JsonData json = JsonMapper.ToObject(www.text);
+            www.Dispose();
             JsonData data = json["data"];
             if (json["code"].ToString() == "200")
             {
@@ -253,6 +256,11 @@ public class UILogin: UIBase
             {
                 HintManager(data.ToString(), 0);
             }
+        }
+        else
+        {
+            HintManager(www.error, 0);
+            www.Dispose();
         }
     }
     //InputField验证码
@@ -320,6 +328,7 @@ public class UILogin: UIBase
         if (www.isDone && www.error == null)
         {
             JsonData json = JsonMapper.ToObject(www.text);
+            www.Dispose();
             JsonData data = json["data"];
             if (json["code"].ToString() == "100")
             {
@@ -343,6 +352,11 @@ public class UILogin: UIBase
                 else
                     yield break;
             }
+        }
+        else
+        {
+            HintManager(www.error, 0);
+            www.Dispose();
         }
     }
     private void SaveUPass(string key, string value)
