@@ -149,7 +149,7 @@ public class UIManager : Singleton<UIManager>
                 {
                     uiBase.gameObject.SetActive(true);
 
-                    if (uiBase.needBaseWindow)
+                    if (uiBase.needBaseWindow && _baseWindow != null)
                     {
                         ResetInParent(uiBase.transform, _baseWindow);
                         uiBase.gameObject.SetActive(true);
@@ -206,7 +206,7 @@ public class UIManager : Singleton<UIManager>
             {
                 if (detail.uiScript != null)
                 {
-                    if (detail.uiScript.needBaseWindow)
+                    if (detail.uiScript.needBaseWindow && _baseWindow != null)
                     {
                         _baseWindow.gameObject.SetActive(false);
                     }
