@@ -128,6 +128,10 @@ using UnityEngine.UI;
                 CommonUtils.SetTips(true, "暂无能匹配的商品", false);
             }
         }
+        else
+        {
+            request.Dispose();
+        }
         SystemEvt.StopCorouttineAction(GetGoodsList(url));
     }
 
@@ -185,6 +189,7 @@ using UnityEngine.UI;
         {
             url = ReadJSON.Check_JsonList(UIMy.data, i, "img");
         }
+        retry:
         using (WWW www = new WWW(url))
         {
             yield return www;
@@ -228,7 +233,7 @@ using UnityEngine.UI;
                     yield break;
                 }
                 yield return new WaitForSeconds(3f);
-                yield return this.SetGoodsBtn(i, btn);
+                goto retry;
             }
         }
         yield break;
@@ -248,12 +253,16 @@ using UnityEngine.UI;
             {
                 LoadAsset = m_obj.AddComponent<DownAssetManager>();
                 LoadAsset.m_ison = false;
-                LoadAsset.jsonData = data;
-                if (ReadJSON.ContainsKey(data, "layer"))
-                {
-                    LoadAsset.type = data["layer"].ToString();
-                }
             }
+            LoadAsset.jsonData = data;
+            if (ReadJSON.ContainsKey(data, "layer"))
+            {
+                LoadAsset.type = data["layer"].ToString();
+            }
+        }
+        else
+        {
+            www.Dispose();
         }
         SystemEvt.StopCorouttineAction(GetTypeByRid(url, m_obj));
     }
