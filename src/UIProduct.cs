@@ -169,7 +169,7 @@ public class UIProduct : UIBase
                     float _xx = 0f;
                     if(sType == SampleScale.OPEN)
                     {
-                        float x = m_size.x, z = m_size.z, y = m_size.y;
+                        float x = mSlider[0].value, z = mSlider[1].value, y = mSlider[2].value;
                         if (m_id == 0)
                         {
                             x = arg0;
@@ -329,7 +329,8 @@ public class UIProduct : UIBase
 
     private void OnInputText(int i)
     {
-        float temp = Mathf.Clamp(int.Parse(mInput[i].text), mSlider[i].minValue, mSlider[i].maxValue);
+        float parsed;
+        float temp = Mathf.Clamp(float.TryParse(mInput[i].text, out parsed) ? parsed : mSlider[i].value, mSlider[i].minValue, mSlider[i].maxValue);
 
         mInput[i].text = ((int)temp).ToString();
     }
