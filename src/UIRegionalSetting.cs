@@ -137,7 +137,7 @@ public class UIRegionalSetting : UIBase
             textureSp.texture = m_mainTexture;
         }
         //初始化纹理
-        m_rawImg = new RawImage[m_texture.Count];
+        m_rawImg = new RawImage[m_texture != null ? m_texture.Count : 0];
         if (m_texture != null)
         {
             for (int i = 0; i < m_texture.Count; i++)
@@ -192,9 +192,11 @@ public class UIRegionalSetting : UIBase
         m_angle = m_horData.arg_angle;
 
 
+        is_Drag = false;
         mSlider[0].value = m_x;
         mSlider[1].value = m_y;
         mSlider[2].value = m_angle;
+        is_Drag = true;
 
         mInput[0].text = m_x.ToString();
         mInput[1].text = m_y.ToString();
@@ -333,7 +335,12 @@ public class UIRegionalSetting : UIBase
 
     private void OnInputText(InputField m_input, Slider m_slider)
     {
-        float text_value = Mathf.Clamp(int.Parse(m_input.text), m_slider.minValue, m_slider.maxValue);
+        int parsed;
+        if (!int.TryParse(m_input.text, out parsed))
+        {
+            parsed = (int)m_slider.value;
+        }
+        float text_value = Mathf.Clamp(parsed, m_slider.minValue, m_slider.maxValue);
         m_input.text = ((int)text_value).ToString();
     }
     private void OnClose()
