@@ -72,6 +72,10 @@ public  class UIRender: UIBase
                     EnumList.mIsPotoState = (EnumList.IsPotoState)m_index;
                     m_jisuPotoObj[m_index].SetActive(true);
                 }
+                else
+                {
+                    m_jisuPotoObj[m_index].SetActive(false);
+                }
                
             });
         }
@@ -161,6 +165,7 @@ public  class UIRender: UIBase
             RenderCtrl.cam360.enabled = true;
             EnumList._renderType = EnumList.RenderType.VR;
             m_xuanranTogg.isOn = true;
+            OnIsXuanran(true);
         }
     }
     void OnTopTogg(bool m_ison)
@@ -171,6 +176,7 @@ public  class UIRender: UIBase
             RenderCtrl.cam360.enabled = false;
             EnumList._renderType = EnumList.RenderType.Top;
             m_xuanranTogg.isOn = true;
+            OnIsXuanran(true);
         }
     }
     void OnNorTogg(bool m_ison)
@@ -181,6 +187,7 @@ public  class UIRender: UIBase
             RenderCtrl.cam360.enabled = false;
             EnumList._renderType = EnumList.RenderType.Normal;
             m_xuanranTogg.isOn = true;
+            OnIsXuanran(true);
         }
     }
 
@@ -229,7 +236,7 @@ public  class UIRender: UIBase
             RenderCtrl.rendCamera.transform.position = _pos;
         });
         height.onValueChanged.AddListener(delegate (float f) { visualHeight.value = f;  });
-        heightInput.onEndEdit.AddListener(delegate (string h) { visualHeight.value = System.Convert.ToSingle(h); });
+        heightInput.onEndEdit.AddListener(delegate (string h) { float _h; if (float.TryParse(h, out _h)) visualHeight.value = _h; });
         angular.onValueChanged.AddListener(delegate (float ang) {
             angularInput.text = ang.ToString("F2");
             Quaternion _rot = RenderCtrl.rendCamera.transform.localRotation;
@@ -238,10 +245,11 @@ public  class UIRender: UIBase
             RenderCtrl.rendCamera.transform.localRotation = Quaternion.Euler(_ang);
         });
         angularInput.onEndEdit.AddListener(delegate (string ang) {
-            angular.value = System.Convert.ToSingle(ang);
+            float _a;
+            if (float.TryParse(ang, out _a)) angular.value = _a;
         });
         fov.onValueChanged.AddListener(delegate (float f) { fovInput.text = f.ToString("F2");   RenderCtrl.rendCamera.fieldOfView = f;});
-        fovInput.onEndEdit.AddListener(delegate (string f) { fov.value = System.Convert.ToSingle(f);});
+        fovInput.onEndEdit.AddListener(delegate (string f) { float _f; if (float.TryParse(f, out _f)) fov.value = _f;});
         resetBtn.onClick.AddListener(() =>
         {
             CameraInit();
