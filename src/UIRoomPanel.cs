@@ -28,10 +28,15 @@ public class UIRoomPanel : UIBase
     public Transform m_roomMaterialGrid;
     private RectTransform m_roomRectTrans;
     private Text m_nameText;
+    private Texture2D m_floorTex;
 
     public override bool Init(UIData data)
     {
         mMyData = data as UIRoomPanelData;
+        if (mMyData != null)
+        {
+            m_nameText = mMyData.m_nameText;
+        }
         return true;
     }
 
@@ -107,9 +112,12 @@ public class UIRoomPanel : UIBase
         }
         WWW www = new WWW(IUrl.goods_by_cate + "27" + "&curpage=1");
         yield return www;
-        if (www.isDone && www.error == null)
+        bool loaded = www.isDone && www.error == null;
+        string loadedText = loaded ? www.text : null;
+        www.Dispose();
+        if (loaded)
         {
-            JsonData json = JsonMapper.ToObject(www.text);
+            JsonData json = JsonMapper.ToObject(loadedText);
             JsonData data = json["data"];
             int dataCount = data.Count - 1;
             yield return BuildBtn(dataCount, data, trans_parent);
@@ -156,6 +164,7 @@ public class UIRoomPanel : UIBase
         {
             SetFloorTexture(trans_parent, i, www.texture);
         }
+        www.Dispose();
     }
     void SetFloorTexture(Transform m_trans, int i, Texture2D tex)
     {
@@ -182,6 +191,11 @@ public class UIRoomPanel : UIBase
         Color[] sourceColor = tex.GetPixels(0, 0, tex.width, tex.height);
         newTex.SetPixels(sourceColor);
         newTex.Apply();
+        if (m_floorTex != null)
+        {
+            Destroy(m_floorTex);
+        }
+        m_floorTex = newTex;
         transform.Find("m_bg/setTexture/set").GetComponent<RawImage>().texture = newTex;
     }
 }
