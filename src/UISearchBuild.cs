@@ -74,10 +74,6 @@ public class UISearchBuild : UIBase
             var m_index = i;
             UIEventTriggerListener.Get(m_roomBtn.GetChild(i).gameObject).onClick = delegate (GameObject _go)
             {
-                if (m_index == 0)
-                {
-                    SystemEvt.StartCoroutineAction.Invoke(LoadTexCad("0", m_gridLayoutContent, m_index + string.Empty, "60-70"));
-                }
                 SystemEvt.StartCoroutineAction.Invoke(LoadTexCad("0", m_gridLayoutContent, m_index + "居"));
             };
         }
@@ -110,13 +106,14 @@ public class UISearchBuild : UIBase
                     yield return _www;
                     if (_www.isDone && _www.error == null)
                     {
-                        Sprite sprite = Sprite.Create(_www.texture,
-                            new Rect(0, 0, _www.texture.width, _www.texture.height), Vector2.zero);
+                        Texture2D _tex = _www.texture;
+                        Sprite sprite = Sprite.Create(_tex,
+                            new Rect(0, 0, _tex.width, _tex.height), Vector2.zero);
                         Transform child = parent.GetChild(i);
                         child.name = data[i]["id"].ToString();
                         child.Find("Image").GetComponent<Image>().sprite = sprite;
                         child.gameObject.SetActive(true);
-                        Texture _texture = _www.texture;
+                        Texture _texture = _tex;
                         UIEventTriggerListener.Get(child.gameObject).onClick = delegate (GameObject _go)
                         {
                             m_huxingImg.texture = _texture;
@@ -156,7 +153,7 @@ public class UISearchBuild : UIBase
 
     IEnumerator Loadcommunityfile(string str)
     {
-        WWW www = new WWW(IUrl.community + str);
+        WWW www = new WWW(IUrl.community + WWW.EscapeURL(str));
         yield return www;
         print(www.text);
         if (www.isDone && www.error == null)
@@ -169,6 +166,10 @@ public class UISearchBuild : UIBase
                 if (data.Count <= 5)
                 {
                     count = data.Count;
+                }
+                for (int j = m_huxingText.transform.childCount - 1; j >= 0; j--)
+                {
+                    Destroy(m_huxingText.transform.GetChild(j).gameObject);
                 }
                 for (int i = 0; i < count; i++)
                 {

@@ -45,6 +45,9 @@ namespace UnityEngine
             }
         }
 
+        // A text escaped for a URL (spaces as '+').
+        public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
+
         public void Dispose() => request.Dispose();
     }
 
