@@ -91,6 +91,13 @@ public class UISliderPanel : UIBase
                 CommonUtils.SetPageItemCount(itemPage, 0);
             }
         }
+        else
+        {
+            CommonUtils.SetTips(true, www.error);
+            wrapContent.Init(0);
+            CommonUtils.SetPageItemCount(itemPage, 0);
+        }
+        www.Dispose();
     }
 
     protected override void OnEnable()
@@ -143,18 +150,19 @@ public class UISliderPanel : UIBase
         {
             JsonData jd = jsonData[index];
 
-            if (!go.GetComponent<DownAssetManager>())
+            DownAssetManager dowm = go.GetComponent<DownAssetManager>();
+            if (!dowm)
             {
-                DownAssetManager dowm = go.AddComponent<DownAssetManager>();
-                dowm.jsonData = jd;
-                if (ReadJSON.ContainsKey(jd, "layer"))
-                {
-                    dowm.type = jd["layer"].ToString();
-                }
-                else
-                {
-                    Debug.Log(jd + "中不存在 “layer”关键字");
-                }
+                dowm = go.AddComponent<DownAssetManager>();
+            }
+            dowm.jsonData = jd;
+            if (ReadJSON.ContainsKey(jd, "layer"))
+            {
+                dowm.type = jd["layer"].ToString();
+            }
+            else
+            {
+                Debug.Log(jd + "中不存在 “layer”关键字");
             }
         }
     }
@@ -169,7 +177,7 @@ public class UISliderPanel : UIBase
             Texture2D img = www.texture;
             www.Dispose();
 
-            if (m_go)
+            if (m_go && m_go.name == m_id)
             {
                 if (EnumList.m_commType == CommIngType.cell_DecoratingLine || EnumList.m_commType == CommIngType.yz_DecoratingLine|| EnumList.m_commType ==CommIngType.yz_KickingLine)
                 {
@@ -179,6 +187,7 @@ public class UISliderPanel : UIBase
 
                 m_go.transform.Find("frame").GetComponent<RawImage>().texture = img;
                 m_go.transform.Find("Text").GetComponent<Text>().text = string.Empty;                
+                m_go.GetComponent<Button>().onClick.RemoveAllListeners();
                 m_go.GetComponent<Button>().onClick.AddListener(() =>
                 {
                     if (m_type == CommIngType.cell_dingjiaoxian || m_type == CommIngType.cell_DecoratingLine || m_type == CommIngType.cell_tuliao ||
