@@ -92,7 +92,10 @@ public class UIStyleBaShouItem : MonoBehaviour
 
     void SetEditorHand(MessageDef.EditHandleType m_type)
     {
-           GameMessage<MessageDef.OnEditHandle>.Dispatch(new MessageDef.OnEditHandle { arg_position = arg_po, arg_angle = ArgAngel(arg_angle), arg_dist = new Vector2(float.Parse(po_Input[0].text), float.Parse(po_Input[1].text)), arg_obj = arg_obj,arg_type=m_type });
+           float distX, distY;
+           float.TryParse(po_Input[0].text, out distX);
+           float.TryParse(po_Input[1].text, out distY);
+           GameMessage<MessageDef.OnEditHandle>.Dispatch(new MessageDef.OnEditHandle { arg_position = arg_po, arg_angle = ArgAngel(arg_angle), arg_dist = new Vector2(distX, distY), arg_obj = arg_obj,arg_type=m_type });
     }
 
     int ArgAngel(AngelType type)
