@@ -28,6 +28,8 @@ public class UIStyleMaterial : UIBase
 
     private GameObject pageItemObj;
     private int m_currID;
+    private int m_currCateId;
+    private Dictionary<RawImage, string> m_imgUrls = new Dictionary<RawImage, string>();
 
     public CommIngType m_type;
     public EnumList.IsXian m_isXian;
@@ -96,7 +98,7 @@ public class UIStyleMaterial : UIBase
             }
             else if (m_jumpIson)
             {
-                SystemEvt.StartCoroutineAction(MaterialList(string.Format(IUrl.Material_Class, m_currID, m_index), 1, true));
+                SystemEvt.StartCoroutineAction(MaterialList(string.Format(IUrl.Material_Class, m_currCateId, m_index), 1, true));
             }
             else
             {
@@ -105,7 +107,7 @@ public class UIStyleMaterial : UIBase
         }
         else
         {
-            SystemEvt.StartCoroutineAction(CommList(m_Intindex, 1));
+            SystemEvt.StartCoroutineAction(CommList(m_Intindex, m_index));
         }
     }
 
@@ -162,13 +164,14 @@ public class UIStyleMaterial : UIBase
     }
     private void KickingLine(int m_index, int m_id)
     {
-        SystemEvt.StartCoroutineAction(KickingLineList(m_index));
+        SystemEvt.StartCoroutineAction(HandleList(m_index, m_id));
     }
 
     private void OnMaterial(GameObject go)
     {
         int m_id = int.Parse(go.name);
 
+        m_currCateId = m_id;
         OnInit(1, true);
         OnDelInit(0);
         SystemEvt.StartCoroutineAction(MaterialList(string.Format(IUrl.Material_Class, m_id, 1)));
@@ -239,6 +242,7 @@ public class UIStyleMaterial : UIBase
         go.name = id;
         item.nameLab.text = name;
 
+        item.GetComponent<Button>().onClick.RemoveAllListeners();
         item.GetComponent<Button>().onClick.AddListener(() =>
         {
             if (item.img.texture)
@@ -255,7 +259,7 @@ public class UIStyleMaterial : UIBase
                         GameMessage<MessageDef.OnEditHandle>.Dispatch(new MessageDef.OnEditHandle { arg_id = int.Parse(id), arg_obj = null, arg_type = MessageDef.EditHandleType.add, arg_rawImg = (Texture2D)item.img.texture });
                         SetModelTexture(item.img, name);
                     }
-                    if (mType == AttrType.doorModel)
+                    else if (mType == AttrType.doorModel)
                     {
                         GameMessage<MessageDef.PartAttrStruct>.Dispatch(new MessageDef.PartAttrStruct { arg_partType = _mMyData.attriTYpe, arg_attrType = _mMyData.styleType, arg_attr = new AttrData { index = _mMyData.index, name = name, id = id, texture2D = (Texture2D)item.img.texture, obj = _mMyData.m_obj } });
                         SetModelTexture(item.img, name);
@@ -296,6 +300,7 @@ public class UIStyleMaterial : UIBase
                 }
             }
         });
+        m_imgUrls[item.img] = imgUrl;
         SystemEvt.StartCoroutineAction(DownTexture(imgUrl, item.img));
     }
 
@@ -496,7 +501,7 @@ public class UIStyleMaterial : UIBase
 
             yield return www;
 
-            if (www.isDone && www.error == null)
+            if (www.isDone && www.error == null && m_imgUrls[img] == imgUrl)
             {
                 yield return SetParent(www, img);
 
@@ -555,6 +560,7 @@ public class UIStyleMaterial : UIBase
                 SystemEvt.StartCoroutineAction(MaterialList(string.Format(IUrl.Material_Class, id, 1)));
             }
             OnDelInit(m_id);
+            m_currCateId = id;
         });
     }
 
@@ -562,6 +568,7 @@ public class UIStyleMaterial : UIBase
     {
         int m_currBtn = m_allItemObj.transform.childCount;
         m_currID = m_currBtn;
+        m_currCateId = id;
 
         AddItem(id, m_text, m_currBtn);
     }
@@ -572,9 +579,9 @@ public class UIStyleMaterial : UIBase
         int end = m_allItemObj.transform.childCount;
 
         m_currID = m_id;
-        for (int i = start; i < end; i++)
+        for (int i = end - 1; i >= start; i--)
         {
-            Destroy(m_allItemObj.transform.GetChild(i).gameObject);
+            DestroyImmediate(m_allItemObj.transform.GetChild(i).gameObject);
         }
     }
 }
