@@ -116,13 +116,15 @@ public class UITaiMian : UIBase
 
     private void OnSure()
     {
-        BoardBlockGen.thicknes = float.Parse(m_input[0].text) / 1000f;
-        BoardBlockGen.frontHegiht = int.Parse(m_input[1].text);
-        BoardBlockGen.backHegiht = int.Parse(m_input[2].text);
-        BoardBlockGen.leftExc = int.Parse(m_input[3].text);
-        BoardBlockGen.rightExt = int.Parse(m_input[4].text);
-        BoardBlockGen.frontExt = int.Parse(m_input[5].text);
-        BoardBlockGen.backExt = int.Parse(m_input[6].text);
+        float t;
+        int v;
+        if (float.TryParse(m_input[0].text, out t)) BoardBlockGen.thicknes = t / 1000f;
+        if (int.TryParse(m_input[1].text, out v)) BoardBlockGen.frontHegiht = v;
+        if (int.TryParse(m_input[2].text, out v)) BoardBlockGen.backHegiht = v;
+        if (int.TryParse(m_input[3].text, out v)) BoardBlockGen.leftExc = v;
+        if (int.TryParse(m_input[4].text, out v)) BoardBlockGen.rightExt = v;
+        if (int.TryParse(m_input[5].text, out v)) BoardBlockGen.frontExt = v;
+        if (int.TryParse(m_input[6].text, out v)) BoardBlockGen.backExt = v;
         BoardBlockGen.frontID = m_frontID;
         BoardBlockGen.backID = m_backID;
         materialTex = materialImg.texture as Texture2D;
