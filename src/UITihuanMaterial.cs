@@ -81,6 +81,7 @@ public class UITihuanMaterial : UIBase
         RawImage m_rawImg = go.GetComponent<RawImage>();
         go.transform.Find("Text").GetComponent<Text>().text = jsonData[i]["name"].ToString();
         go.name = jsonData[i]["id"].ToString();
+        go.GetComponent<Button>().onClick.RemoveAllListeners();
         go.GetComponent<Button>().onClick.AddListener(() => { ChangeModelMaterial(m_rawImg); });
         if (ReadJSON.ContainsKey(jsonData[i], "image"))
         {
