@@ -29,6 +29,6 @@ public class UITween
     /// </summary>
     public static void InitTips(UnityEngine.UI.Image m_img, float m_endValue, float m_duration = 0.5f)
     {
-        m_img.DOColor(new UnityEngine.Color32(255, 255, 255, 0), 3);
+        m_img.DOColor(new UnityEngine.Color(1f, 1f, 1f, m_endValue), m_duration);
     }
 }
