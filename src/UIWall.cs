@@ -117,7 +117,11 @@ public class UIWall : UIBase
 
     void OnInput(string arg0, string m_name)
     {
-        OnData(int.Parse(m_input[0].text), int.Parse(m_input[1].text), int.Parse(m_input[2].text), m_name);
+        int length, hegiht, depht;
+        if (!int.TryParse(m_input[0].text, out length)) length = (int) m_slider[0].value;
+        if (!int.TryParse(m_input[1].text, out hegiht)) hegiht = (int) m_slider[1].value;
+        if (!int.TryParse(m_input[2].text, out depht)) depht = (int) m_slider[2].value;
+        OnData(length, hegiht, depht, m_name);
     }
 
     void OnSlider(float arg0, string m_name)
