@@ -55,7 +55,10 @@ public class UIWaterTank : UIBase
     void ChangeDoorAttrMsg(MessageDef.PartAttrStruct arg)
     {
         m_rawImg.texture = arg.arg_attr.texture2D;
-        this.m_modeID = int.Parse(arg.arg_attr.id);
+        if (m_rawImg == styleImg)
+        {
+            this.m_modeID = int.Parse(arg.arg_attr.id);
+        }
     }
 
     void OnSure()
