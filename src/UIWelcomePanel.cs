@@ -17,6 +17,7 @@ public class UIWelcomePanel : UIBase
     public Button closeBtn;
     public GameObject m_pageObj;
     private PageItem itemPage;
+    private HashSet<Texture> m_loadedTextures = new HashSet<Texture>();
 
 
     public Text m_tipsText;
@@ -98,7 +99,7 @@ public class UIWelcomePanel : UIBase
         {
             mapItem.lab.text = info[i]["name"].ToString();
         }
-        go.name = info[i]["id"].ToString();
+        string id = go.name = info[i]["id"].ToString();
         
         mapItem.btn.onClick.RemoveAllListeners();
         mapItem.btn.onClick.AddListener(() =>
@@ -113,8 +114,15 @@ public class UIWelcomePanel : UIBase
             yield return www;
             if (www.bytes != null && www.bytes.Length > 0 && www.error == null)
             {
-                if (mapItem.img)
-                    mapItem.img.texture = www.texture;
+                if (mapItem.img && go.name == id)
+                {
+                    Texture oldTex = mapItem.img.texture;
+                    Texture newTex = www.texture;
+                    mapItem.img.texture = newTex;
+                    m_loadedTextures.Add(newTex);
+                    if (oldTex != null && oldTex != newTex && m_loadedTextures.Remove(oldTex))
+                        Destroy(oldTex);
+                }
             }      
         }
     }
