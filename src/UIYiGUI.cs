@@ -113,9 +113,14 @@ public class UIYiGUI : UIBase
         string id = data[i]["goods_id"].ToString();
         string name = data[i]["name"].ToString();
         string imgsurl;
+        foreach (Transform old in go.transform.Find("goodDrop/Viewport/Content"))
+            Destroy(old.gameObject);
         if (data[i]["img"] == null)
         {
             Debug.LogError(string.Format("缺少图片.ID {0},name{1}", id, name));
+            go.name = id.Split(',')[0];
+            go.transform.Find("Text").GetComponent<Text>().text = name.Split(',')[0];
+            go.transform.Find("image").GetComponent<Image>().sprite = null;
             return;
         }
         imgsurl = data[i]["img"].ToString();
@@ -145,7 +150,7 @@ public class UIYiGUI : UIBase
         {
             Texture2D texture = imgWWW.texture;
             Sprite sprites = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
-            if (m_go)
+            if (m_go && m_go.name == imgIDS[0])
                 m_go.transform.Find("image").GetComponent<Image>().sprite = sprites;
         }
     }
@@ -189,6 +194,7 @@ public class UIYiGUI : UIBase
         WWW www = new WWW(src);
 
         yield return www;
+        if (!m_obj) yield break;
 
         if (www.isDone && www.error == null)
         {
