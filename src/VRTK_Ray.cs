@@ -146,7 +146,7 @@ public class VRTK_Ray : MonoBehaviour
                 {
                     float ang1 = Vector3.Angle(hit.normal, target.transform.forward);
                     float ang2 = script.common.ShareFunction.AngleDir(hit.normal, target.transform.forward, Vector3.up);
-                    target.transform.rotation = Quaternion.Euler(target.transform.rotation.x, target.transform.eulerAngles.y + ang1 * ang2, target.transform.rotation.z);
+                    target.transform.rotation = Quaternion.Euler(target.transform.eulerAngles.x, target.transform.eulerAngles.y + ang1 * ang2, target.transform.eulerAngles.z);
                     target.transform.position = hit.point + vec3;
                     Vector3 pos = target.transform.Find("a1").position;
                     Vector3 v3 = target.transform.position + hit.point - pos;
