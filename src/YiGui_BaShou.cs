@@ -296,7 +296,7 @@ public class YiGui_BaShou
     private static IEnumerator LoadBaShouAssets(Transform bashou_assetsUI, Transform bs_content)
     {
         // 初始化状态
-        InitMgr();
+        if (currentPage == 1) InitMgr();
         String url = IUrl.goods_by_cate + "199&curpage=" + currentPage;
         WWW www = new WWW(url);
         yield return www;
@@ -343,11 +343,12 @@ public class YiGui_BaShou
         String name = data[i]["name"].ToString();
         WWW www = new WWW(imgUrl);
         yield return www;
+        Texture2D texture = www.texture;
         Button child = bs_content.Find(i.ToString()).GetComponent<Button>();
         child.name = goods_id;
-        child.transform.Find("Image").GetComponent<RawImage>().texture = www.texture;
+        child.transform.Find("Image").GetComponent<RawImage>().texture = texture;
         child.transform.Find("Text").GetComponent<Text>().text = name;
-        child.gameObject.AddComponent<YiGui_BaShouInfo>().list = new object[] {www.texture, name, Vector3.zero};
+        child.gameObject.AddComponent<YiGui_BaShouInfo>().list = new object[] {texture, name, Vector3.zero};
         child.onClick.AddListener(() =>
         {
             bashouUI.transform.Find("DownPanel").gameObject.SetActive(true);
