@@ -27,7 +27,7 @@ public class YiGui_BanJianDownLoad : MonoBehaviour, IPointerDownHandler, IPointe
     public static YiGui_BanJianDownLoad Instance {
         get {
             if (instance == null) {
-                instance = new YiGui_BanJianDownLoad ();
+                instance = new GameObject ( "YiGui_BanJianDownLoad" ).AddComponent<YiGui_BanJianDownLoad> ();
             }
 
             return instance;
@@ -92,6 +92,9 @@ public class YiGui_BanJianDownLoad : MonoBehaviour, IPointerDownHandler, IPointe
         yield return www;
         if (www.isDone && www.error == null) {
             StartCoroutine ( LoadBlock ( src , www , pBar ) );
+        } else {
+            CommonUtils.SetLog ( "服务器加载数据错误____" + www.error );
+            Destroy ( pBar );
         }
     }
 
@@ -122,6 +125,7 @@ public class YiGui_BanJianDownLoad : MonoBehaviour, IPointerDownHandler, IPointe
         string success = jsonObj[ "code" ].ToString();
         if (success == "100") {   //错误
             CommonUtils.SetLog ( "服务器加载数据错误____code 100____" );
+            Destroy ( pBar );
             yield break;
         }       
 
@@ -150,12 +154,21 @@ public class YiGui_BanJianDownLoad : MonoBehaviour, IPointerDownHandler, IPointe
         } else {
             arr = jsonObj [ "data" ];
             CommonUtils.SetLog ( "判断是否存在字段" );
-            if (!ReadJSON.ContainsKey ( arr , "pc" )) yield break;
+            if (!ReadJSON.ContainsKey ( arr , "pc" )) {
+                Destroy ( pBar );
+                yield break;
+            }
 
             WWW www = new WWW ( arr [ "pc" ].ToString () );
             yield return www;
+            if (www.error != null) {
+                CommonUtils.SetLog ( "服务器加载数据错误____" + www.error );
+                Destroy ( pBar );
+                yield break;
+            }
 
             byte[] newBytes = AESEncryption.AESDecrypt ( www.bytes , CommData.key );
+            www.Dispose ();
             AssetBundleCreateRequest bundle = AssetBundle.LoadFromMemoryAsync ( newBytes );
             yield return bundle;
 
@@ -222,10 +235,16 @@ public class YiGui_BanJianDownLoad : MonoBehaviour, IPointerDownHandler, IPointe
         {
             wMin = float.Parse(wArr[0]);
             wMax = float.Parse(wArr[1]);
-            dMin = float.Parse(dArr[0]);
-            dMax = float.Parse(dArr[1]);
-            hMin = float.Parse(hArr[0]);
-            hMax = float.Parse(hArr[1]);
+            if (dArr.Length == 2)
+            {
+                dMin = float.Parse(dArr[0]);
+                dMax = float.Parse(dArr[1]);
+            }
+            if (hArr.Length == 2)
+            {
+                hMin = float.Parse(hArr[0]);
+                hMax = float.Parse(hArr[1]);
+            }
         }
 
         int wAdapt = 0;
