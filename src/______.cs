@@ -284,13 +284,13 @@ public class RecommendGoods
                 JsonData jsonData = jd["data"];
                 int index = 0;
                 if (gridContent == null) yield break;
-                for (int j = k; j < (jsonData.Count - 1); j++)
+                for (int j = k; j < jsonData.Count; j++)
                 {
                     if (index == gridContent.transform.childCount) yield break;
-                    currentID = j;
+                    currentID = (j + 1) % jsonData.Count;
                     string _goods_id = jsonData[j]["goods_id"].ToString();
                     string _img_url = jsonData[j]["img"].ToString();
-                    script.common.SystemEvt.StartCoroutineAction(DownTexture(index, _goods_id, _img_url, jd["data"]));
+                    script.common.SystemEvt.StartCoroutineAction(DownTexture(index, _goods_id, _img_url, jsonData[j]));
                     index++;
                 }
             }
@@ -312,18 +312,18 @@ public class RecommendGoods
             {
                 manager = tran.gameObject.AddComponent<DownAssetManager>();
                 manager.m_ison = false;
-                manager.jsonData = data[i];
-                if (ReadJSON.ContainsKey(data[i], "layer"))
-                {
-                    manager.type = data[i]["layer"].ToString();
-                }
-                else
-                {
-                    Debug.LogError("中不存在 “layer”关键字");
-                }
-
+            }
+            manager.jsonData = data;
+            if (ReadJSON.ContainsKey(data, "layer"))
+            {
+                manager.type = data["layer"].ToString();
+            }
+            else
+            {
+                Debug.LogError("中不存在 “layer”关键字");
             }
         }
+        www.Dispose();
     }
 
 }
