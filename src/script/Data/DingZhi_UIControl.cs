@@ -49,7 +49,7 @@ public class DingZhi_UIControl
             string str = SetDropDowm1[value];
             if (DownYiGuiGoods.dataList.TryGetValue(str, out info))
             {
-                MenuChildType(2, str, info[0].second_name, false);
+                MenuChildType(2, str, info.Count > 0 ? info[0].second_name : sanji_t1.captionText.text, false);
                 for (int i = 0; i < info.Count; i++)
                 {
                     MenuChildType(3, info[i].third_id, info[i].third_name, false);
@@ -75,7 +75,7 @@ public class DingZhi_UIControl
             objMenu = Singleton<UIManager>.Instance.AddPrefabs(yigui_menu_content.transform, "tagTogg", Vector3.one);
             objMenu.name = second_id;
             var Label = objMenu.transform.Find("Label").GetComponent<Text>();
-            Label.text = second_name.Substring(0, 2) + second_name.Substring(2, second_name.Length - 2);
+            Label.text = second_name;
             var item = objMenu.AddComponent<YiGui_CloseToggle>();
             item.m_ison = m_id == 0 ? true : false;
             MenuChildType(2, second_id, second_name);
@@ -181,6 +181,11 @@ public class DingZhi_UIControl
                 CommonUtils.SetTips(true, code);
             }
         }
+        else
+        {
+            CommonUtils.SetTips(true, www.error);
+        }
+        www.Dispose();
     }
 
     public static void PopWindInfo(GameObject child, string name, string xinghao, Vector3 size)
