@@ -125,7 +125,7 @@ namespace script
                 //收藏
                 case "ShouCang":
 
-                    sType = ToolSelect.XuanZhuan;
+                    sType = ToolSelect.ShouCang;
                     SystemEvt.StartCoroutineAction.Invoke(CommonUtils.OnAddCollection(string.Format(IUrl.AddMyCollection, script.loginRegister.LoginSucces.tokens, _pTool.current.GetComponent<ModelInfo>().info.json["id"])));
                     break;
                 //删除   
@@ -251,6 +251,7 @@ namespace script
                 }
 
             }
+            w.Dispose();
         }
 
        
@@ -307,6 +308,7 @@ namespace script
             {
                 obj.GetComponent<RawImage>().texture = w.texture;
             }
+            w.Dispose();
         }
 
       
