@@ -84,8 +84,8 @@ namespace script.common
                         if (backAttachPos != Vector3.zero)
                         {
                             var angle = Vector3.Angle(Vector3.right, -a4.transform.right);
-                            if (angle == 90) rpos.x = backAttachPos.x;
-                            else if (angle == 180 || angle == 0) rpos.z = backAttachPos.z;
+                            if (Mathf.Abs(angle - 90) < 1) rpos.x = backAttachPos.x;
+                            else if (angle > 179 || angle < 1) rpos.z = backAttachPos.z;
                         }
                     }
 
@@ -112,8 +112,8 @@ namespace script.common
                         if (backAttachPos != Vector3.zero )
                         {
                             var angle = Vector3.Angle(Vector3.right, -a4.transform.right);
-                            if (angle == 90) rpos.x = backAttachPos.x;
-                            else if (angle == 180 || angle == 0) rpos.z = backAttachPos.z;
+                            if (Mathf.Abs(angle - 90) < 1) rpos.x = backAttachPos.x;
+                            else if (angle > 179 || angle < 1) rpos.z = backAttachPos.z;
                         }
                     }
                     obj.transform.position = rpos;
@@ -822,7 +822,7 @@ namespace script.common
                     {
                         obj.transform.position = new Vector3(tpos.x, rpos.y, rpos.z);
                     }
-                    else if (angle == 0 || angle == 180)//Y
+                    else if (angle < 1 || angle > 179)//Y
                     {
                         obj.transform.position = new Vector3(rpos.x, rpos.y, tpos.z);
                     }
@@ -903,7 +903,7 @@ namespace script.common
             Vector3 fromVector3 = hit.normal;
             var angle = Vector3.Angle(fromVector3, forward);
             float sign = ShareFunction.AngleDir(fromVector3, forward, Camera.main.transform.up);
-            obj.transform.rotation = Quaternion.Euler(obj.transform.rotation.x, obj.transform.eulerAngles.y + angle * sign, obj.transform.rotation.z);
+            obj.transform.rotation = Quaternion.Euler(obj.transform.eulerAngles.x, obj.transform.eulerAngles.y + angle * sign, obj.transform.eulerAngles.z);
         }
 
         public static bool isLeft = true;
