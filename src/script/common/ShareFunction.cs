@@ -61,8 +61,8 @@ namespace script.common
             float yy = goodBtn_parent.GetComponent<GridLayoutGroup>().spacing.y; //间距高度
             int n = goodBtn_parent.GetComponent<GridLayoutGroup>().padding.top;
             // Even ids size the height to num1 rows: with cell height 100, spacing 10, top padding
-            // 5 and id 4, the height is 200 + 20 + 5 = 225. Odd ids raise num1 by one and then add
-            // one more cell and spacing, so id 5 gives 300 + 30 + 100 + 10 + 5 = 445.
+            // 5 and id 4, the height is 200 + 20 + 5 = 225. Odd ids raise num1 by one for the
+            // partial row, so id 5 gives 300 + 30 + 5 = 335.
             if (num == 0)
             {
                 goodBtn_parent.GetComponent<RectTransform>().sizeDelta =
@@ -72,7 +72,7 @@ namespace script.common
             {
                 num1 = num1 + 1;
                 goodBtn_parent.GetComponent<RectTransform>().sizeDelta =
-                    new Vector2(goodBtn_parent_width, y * num1 + yy * num1 + y + yy + n);
+                    new Vector2(goodBtn_parent_width, y * num1 + yy * num1 + n);
             }
         }
 
@@ -127,11 +127,11 @@ namespace script.common
         /// <returns></returns>
         public static int ChannelControll()
         {
-            // Returns 1 for both YiGui and XiTong and 0 for every other project.
+            // Returns 1 for YiGui, 2 for XiTong and 0 for every other project.
             if (EnumList.payProject == EnumList.PayProjec.YiGui ||
                 EnumList.payProject == EnumList.PayProjec.XiTong)
             {
-                return 1;
+                return EnumList.payProject == EnumList.PayProjec.XiTong ? 2 : 1;
             }
 
             return 0;
@@ -177,6 +177,7 @@ namespace script.common
                 Debug.Log("上传成功");
                 RenderTexList.Done(listIndex);
             }
+            www.Dispose();
         }
 
         #endregion
@@ -449,7 +450,7 @@ namespace script.common
 
             // This return only stops the descent below the current node. The caller's loop still
             // visits the remaining siblings, and objects that share a name are each added.
-            if (trans.Count==names.Count)
+            if (new HashSet<string>(trans.ConvertAll(t => t.name)).Count==names.Count)
             {
                 return;
             }
@@ -470,8 +471,8 @@ namespace script.common
         /// <returns></returns>
         public static bool AliveHouse()
         {
-            // Returns true only when DrawHouseUnit.unique.allPoints is empty.
-            return DrawHouseUnit.unique.allPoints.Count==0;
+            // Returns true only when DrawHouseUnit.unique.allPoints is not empty.
+            return DrawHouseUnit.unique.allPoints.Count!=0;
         }
         #endregion
 
