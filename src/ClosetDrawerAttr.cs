@@ -185,7 +185,7 @@ public class ClosetDrawerAttr
 
                                 handleAttr.texture2D = surfacePlateMats.mainTexture as Texture2D;
                                 handleAttr.name = surfacePlateMats.name;
-                                partContent.attrDic.Add(AttrType.handleStyle, handleAttr);
+                                partContent.attrDic[AttrType.handleStyle] = handleAttr;
                             }
                         }
 
