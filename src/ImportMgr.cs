@@ -156,7 +156,7 @@ public class LocalLoadImage
         // into ofn.file.
         if (DllTest.GetOpenFileName(ofn))
         {
-            System.IO.FileStream fs = new System.IO.FileStream(ofn.file, System.IO.FileMode.Open);
+            System.IO.FileStream fs = new System.IO.FileStream(ofn.file, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             System.Drawing.Image img = System.Drawing.Image.FromStream(fs);
 
             System.IO.MemoryStream ms = new System.IO.MemoryStream();
@@ -203,7 +203,7 @@ public class LocalLoadImage
         {
             try
             {
-                System.IO.FileStream fs = new System.IO.FileStream(ofn.file, System.IO.FileMode.Open);
+                System.IO.FileStream fs = new System.IO.FileStream(ofn.file, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 System.Drawing.Image img = System.Drawing.Image.FromStream(fs);
 
                 System.IO.MemoryStream ms = new System.IO.MemoryStream();
