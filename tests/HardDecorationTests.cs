@@ -114,6 +114,9 @@ public class HardDecorationTests : System.IDisposable
     {
         if (Harness.Elsewhere()) return;
         EnterMode();
+        Program.Click(Harness.Panel("UIProgramme").GetComponentsInChildren<BrickItem>().First().gameObject); // a pattern's download,
+        var at = Camera.main.WorldToScreenPoint(FloorSpot);
+        Harness.Run($"mouse {(int)at.x} {(int)at.y}", "down 1", "up 1", "frames 2");   // stopped by a right press: later picks still lay
         Pick("Toggle7", "2051");
         ClickAt(FloorSpot);
         Harness.Run("click " + Goods + "2051", "wait");

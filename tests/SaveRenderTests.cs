@@ -144,8 +144,13 @@ public class SaveRenderTests
         Harness.Run("click " + R + "tabs/m_xuanranTogg", "click " + R + "renderType/m_topTogg", "click " + R + "renderType/m_norTogg", "click " + R + "tabs/m_CameraTogg", "frames 2");
         Assert.Equal(EnumList.RenderType.Normal, EnumList._renderType);
         Assert.True(GameObject.Find(R + "m_CameraObj/angle/angularInput") && GameObject.Find(R + "m_CameraObj/fieldOfView/fov"));
-        Harness.Run("click " + R + "renderType/m_topTogg", "set " + R + "m_jisuPotoObj/jisu/M1600_1200 true", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
         var gallery = GameObject.Find(X + "xuanranPanel/scrollRect/gridLayoutContent").transform;
+        cam.position += new Vector3(100, 0, 0); // outside every room: nothing rendered, and the next render isn't refused
+        Harness.Run("click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
+        Assert.Equal(0, gallery.childCount);
+        Assert.False(RenderCtrl.isRendeding);
+        cam.position -= new Vector3(100, 0, 0);
+        Harness.Run("click " + R + "renderType/m_topTogg", "set " + R + "m_jisuPotoObj/jisu/M1600_1200 true", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
         Assert.Equal(1, gallery.childCount);
         Assert.False(gallery.GetChild(0).Find("waitfor").gameObject.activeSelf); // uploaded
         Assert.Equal(1600, gallery.GetChild(0).GetComponent<RawImage>().texture.width);

@@ -81,5 +81,11 @@ public class WelcomeTests
             "click " + Panel + "bg/search/btnSet/sousuo", "wait", "click " + Panel + "m_huxingText/8", "wait");
         var grid = GameObject.Find(Panel + "bg/huxing/scrollRect/gridLayoutContent").transform;
         Assert.Equal(new[] { "6" }, Enumerable.Range(0, grid.childCount).Select(grid.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.name));
+        // a second search lists only its own estates; the room filter 不限 lists all of the estate's plans
+        Harness.Run("set " + Panel + "bg/search/btnSet/InputField 阳光", "click " + Panel + "bg/search/btnSet/sousuo", "wait", "frames 2");
+        var estates = GameObject.Find(Panel + "m_huxingText").transform;
+        Assert.Equal(new[] { "6", "7" }, Enumerable.Range(0, estates.childCount).Select(estates.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.name));
+        Harness.Run("click " + Panel + "m_huxingText/6", "wait", "click " + Panel + "bg/huxing/fangxing/0", "wait");
+        Assert.Equal(new[] { "1", "2", "3", "4" }, Enumerable.Range(0, grid.childCount).Select(grid.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.name));
     }
 }
