@@ -32,6 +32,7 @@ public class StructureTests
         var pillar = GameObject.Find("JieGouParent/zhuzi0").transform;
         Click(850, 450);
         Assert.NotNull(Harness.Panel("UIAttrParts"));
+        Assert.Equal(8, JieGouRayline.dragList.Count);   // the outline's drag handles
         float left = pillar.position.x - pillar.localScale.x / 2;
         // its handle on the +x side, at screen x 881, dragged half a metre on
         Harness.Run("mouse 881 450", "down 0", "frames 1", "mouse 900 450", "frames 1", "mouse 912.5 450", "frames 2", "up 0", "frames 2");

@@ -42,6 +42,10 @@ public class WallTests
         Harness.Run("mouse 1500 700", "frames 1", "down 0", "mouse 1500 750", "mouse 1500 800", "up 0", "frames 3");
         Assert.Contains("area \"44.45m²\"", Labels());
         Assert.Contains("area \"39.44m²\"", Labels());
+        Harness.Run("mouse 1500 800", "frames 1", "down 0", "up 0", "frames 3");   // pressed again and let go where it is
+        Assert.Contains("area \"44.45m²\"", Labels());
+        Assert.Contains("area \"39.44m²\"", Labels());
+        Assert.Empty(EngineHost.Exceptions);
         Pick(1300, 300);
         Assert.NotNull(Harness.Panel("UIWall"));
         Harness.Run("key Delete", "frames 2");
@@ -64,6 +68,8 @@ public class WallTests
         Assert.Equal(1.45f, e.halfHeight);   // showing the panel leaves the wall as it was
         Assert.Throws<System.ArgumentException>(() => Harness.Run("set " + field + "length/InputField 8000"));   // UIWall.IsLock(0)
         Harness.Run("set " + field + "thickness/InputField 300", "frames 3");
+        Assert.Equal(0.3f, e.width, 3);
+        Harness.Run("set " + field + "thickness/InputField abc", "frames 3");   // not a number: the wall keeps its thickness
         Assert.Equal(0.3f, e.width, 3);
         Assert.Equal(p1, e.p1);
         Assert.Equal(6.4f, Point.Distance(e.p1, e.p2), 3);
