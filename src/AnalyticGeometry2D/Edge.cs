@@ -295,23 +295,23 @@ namespace AnalyticGeometry2D
 
         public static List<Vector3[]> GetQuad(Vector2 p1, Vector2 p2, float width, float height = 0)
         {
-            var vector = (Vector2)(Quaternion.Euler(0, 0, 90) * ((Vector3)(p2 - p1)));
-            Vector2 vector2 = vector.normalized * width / 2;
-            Vector2 vector3 = vector.normalized * width  * 1.5f;
+            var normal = (Vector2)(Quaternion.Euler(0, 0, 90) * ((Vector3)(p2 - p1)));
+            Vector2 halfOffset = normal.normalized * width / 2;
+            Vector2 outerOffset = normal.normalized * width  * 1.5f;
 
             Vector3[] points = new Vector3[4];
 
-            points[0] = new Vector3(p1.x - vector2.x, height, p1.y - vector2.y);
-            points[1] = new Vector3(p1.x + vector2.x, height, p1.y + vector2.y);
-            points[2] = new Vector3(p2.x + vector2.x, height, p2.y + vector2.y);
-            points[3] = new Vector3(p2.x - vector2.x, height, p2.y - vector2.y);
+            points[0] = new Vector3(p1.x - halfOffset.x, height, p1.y - halfOffset.y);
+            points[1] = new Vector3(p1.x + halfOffset.x, height, p1.y + halfOffset.y);
+            points[2] = new Vector3(p2.x + halfOffset.x, height, p2.y + halfOffset.y);
+            points[3] = new Vector3(p2.x - halfOffset.x, height, p2.y - halfOffset.y);
 
             Vector3[] points2 = new Vector3[4];
 
-            points2[0] = new Vector3(p1.x - vector3.x,height , p1.y - vector3.y);
-            points2[1] = new Vector3(p1.x + vector3.x, height, p1.y + vector3.y);
-            points2[2] = new Vector3(p2.x + vector3.x, height, p2.y + vector3.y);
-            points2[3] = new Vector3(p2.x - vector3.x, height, p2.y - vector3.y);
+            points2[0] = new Vector3(p1.x - outerOffset.x,height , p1.y - outerOffset.y);
+            points2[1] = new Vector3(p1.x + outerOffset.x, height, p1.y + outerOffset.y);
+            points2[2] = new Vector3(p2.x + outerOffset.x, height, p2.y + outerOffset.y);
+            points2[3] = new Vector3(p2.x - outerOffset.x, height, p2.y - outerOffset.y);
 
             return new List<Vector3[]>{ points, points2 };
         }
@@ -319,23 +319,23 @@ namespace AnalyticGeometry2D
         public static List<Vector3[]> GetQuad(Point p1, Point p2, float width, float height = 0)
         {
 
-            var vector = (Vector2)(Quaternion.Euler(0, 0, 90) * ((Vector3)new Vector2(p2.x - p1.x, p2.y - p1.y)));
-            Vector2 vector2 = vector.normalized * width / 2;
-            Vector2 vector3 = vector.normalized * width * 1.5f;
+            var normal = (Vector2)(Quaternion.Euler(0, 0, 90) * ((Vector3)new Vector2(p2.x - p1.x, p2.y - p1.y)));
+            Vector2 halfOffset = normal.normalized * width / 2;
+            Vector2 outerOffset = normal.normalized * width * 1.5f;
 
             Vector3[] points = new Vector3[4];
 
-            points[0] = new Vector3(p1.x - vector2.x, height, p1.y - vector2.y);
-            points[1] = new Vector3(p1.x + vector2.x, height, p1.y + vector2.y);
-            points[2] = new Vector3(p2.x + vector2.x, height, p2.y + vector2.y);
-            points[3] = new Vector3(p2.x - vector2.x, height, p2.y - vector2.y);
+            points[0] = new Vector3(p1.x - halfOffset.x, height, p1.y - halfOffset.y);
+            points[1] = new Vector3(p1.x + halfOffset.x, height, p1.y + halfOffset.y);
+            points[2] = new Vector3(p2.x + halfOffset.x, height, p2.y + halfOffset.y);
+            points[3] = new Vector3(p2.x - halfOffset.x, height, p2.y - halfOffset.y);
 
             Vector3[] points2 = new Vector3[4];
 
-            points2[0] = new Vector3(p1.x - vector3.x, height, p1.y - vector3.y);
-            points2[1] = new Vector3(p1.x + vector3.x, height, p1.y + vector3.y);
-            points2[2] = new Vector3(p2.x + vector3.x, height, p2.y + vector3.y);
-            points2[3] = new Vector3(p2.x - vector3.x, height, p2.y - vector3.y);
+            points2[0] = new Vector3(p1.x - outerOffset.x, height, p1.y - outerOffset.y);
+            points2[1] = new Vector3(p1.x + outerOffset.x, height, p1.y + outerOffset.y);
+            points2[2] = new Vector3(p2.x + outerOffset.x, height, p2.y + outerOffset.y);
+            points2[3] = new Vector3(p2.x - outerOffset.x, height, p2.y - outerOffset.y);
 
             return new List<Vector3[]> { points, points2 };
         }
@@ -346,23 +346,23 @@ namespace AnalyticGeometry2D
             var p1 = (Vector3)pos;
             var p2 = (Vector3)(pos + _dir.normalized * length);
 
-            var vector = (Vector2)(Quaternion.Euler(0, 0, 90) * ((Vector3)(p2 - p1)));
-            Vector2 vector2 = vector.normalized * width / 2;
-            Vector2 vector3 = vector.normalized * width * 1.5f;
+            var normal = (Vector2)(Quaternion.Euler(0, 0, 90) * (p2 - p1));
+            Vector2 halfOffset = normal.normalized * width / 2;
+            Vector2 outerOffset = normal.normalized * width * 1.5f;
 
             Vector3[] points = new Vector3[4];
 
-            points[0] = new Vector3(p1.x - vector2.x, height, p1.y - vector2.y);
-            points[1] = new Vector3(p1.x + vector2.x, height, p1.y + vector2.y);
-            points[2] = new Vector3(p2.x + vector2.x, height, p2.y + vector2.y);
-            points[3] = new Vector3(p2.x - vector2.x, height, p2.y - vector2.y);
+            points[0] = new Vector3(p1.x - halfOffset.x, height, p1.y - halfOffset.y);
+            points[1] = new Vector3(p1.x + halfOffset.x, height, p1.y + halfOffset.y);
+            points[2] = new Vector3(p2.x + halfOffset.x, height, p2.y + halfOffset.y);
+            points[3] = new Vector3(p2.x - halfOffset.x, height, p2.y - halfOffset.y);
 
             Vector3[] points2 = new Vector3[4];
 
-            points2[0] = new Vector3(p1.x - vector3.x, height, p1.y - vector3.y);
-            points2[1] = new Vector3(p1.x + vector3.x, height, p1.y + vector3.y);
-            points2[2] = new Vector3(p2.x + vector3.x, height, p2.y + vector3.y);
-            points2[3] = new Vector3(p2.x - vector3.x, height, p2.y - vector3.y);
+            points2[0] = new Vector3(p1.x - outerOffset.x, height, p1.y - outerOffset.y);
+            points2[1] = new Vector3(p1.x + outerOffset.x, height, p1.y + outerOffset.y);
+            points2[2] = new Vector3(p2.x + outerOffset.x, height, p2.y + outerOffset.y);
+            points2[3] = new Vector3(p2.x - outerOffset.x, height, p2.y - outerOffset.y);
 
             return new List<Vector3[]> { points, points2 };
         }
@@ -380,13 +380,13 @@ namespace AnalyticGeometry2D
             List<Vector3[]> list = new List<Vector3[]>(edges.Count);
             for (int i = 0; i < edges.Count; i++)
             {
-                var vector = (Vector2)(Quaternion.Euler(0, 0, 90) * ((Vector3)(new Vector2(edges[i].p2.x - edges[i].p1.x, edges[i].p2.y - edges[i].p1.y))));
-                Vector2 vector2 = vector.normalized * width / 2;
+                var normal = (Vector2)(Quaternion.Euler(0, 0, 90) * ((Vector3)(new Vector2(edges[i].p2.x - edges[i].p1.x, edges[i].p2.y - edges[i].p1.y))));
+                Vector2 halfOffset = normal.normalized * width / 2;
                 Vector3[] points = new Vector3[4];
-                points[0] = new Vector3(edges[i].p1.x - vector2.x, height, edges[i].p1.y - vector2.y);
-                points[1] = new Vector3(edges[i].p1.x + vector2.x, height, edges[i].p1.y + vector2.y);
-                points[2] = new Vector3(edges[i].p2.x + vector2.x, height, edges[i].p2.y + vector2.y);
-                points[3] = new Vector3(edges[i].p2.x - vector2.x, height, edges[i].p2.y - vector2.y);
+                points[0] = new Vector3(edges[i].p1.x - halfOffset.x, height, edges[i].p1.y - halfOffset.y);
+                points[1] = new Vector3(edges[i].p1.x + halfOffset.x, height, edges[i].p1.y + halfOffset.y);
+                points[2] = new Vector3(edges[i].p2.x + halfOffset.x, height, edges[i].p2.y + halfOffset.y);
+                points[3] = new Vector3(edges[i].p2.x - halfOffset.x, height, edges[i].p2.y - halfOffset.y);
                 list.Add(points);
             }
             return list;
