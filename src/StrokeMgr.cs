@@ -173,99 +173,99 @@ public class StrokeMgr
 			return;
 		}
 		RaycastHit hitInfo = new RaycastHit();
-		Vector3 vector = trans.transform.TransformPoint(conerPoint[0]);
-		Vector3 vector2 = trans.transform.TransformPoint(conerPoint[1]);
-		Vector3 vector3 = trans.transform.TransformPoint(conerPoint[2]);
-		Vector3 vector4 = trans.transform.TransformPoint(conerPoint[3]);
-		Vector3 vector5 = trans.transform.TransformPoint(conerPoint[4]);
-		Vector3 vector6 = trans.transform.TransformPoint(conerPoint[5]);
+		Vector3 corner0 = trans.transform.TransformPoint(conerPoint[0]);
+		Vector3 corner1 = trans.transform.TransformPoint(conerPoint[1]);
+		Vector3 corner2 = trans.transform.TransformPoint(conerPoint[2]);
+		Vector3 corner3 = trans.transform.TransformPoint(conerPoint[3]);
+		Vector3 corner4 = trans.transform.TransformPoint(conerPoint[4]);
+		Vector3 corner5 = trans.transform.TransformPoint(conerPoint[5]);
 		Vector3 forward = trans.forward;
 		Vector3 right = trans.right;
 		Vector3 forward2 = -trans.forward;
 		Vector3 right2 = -trans.right;
 		Vector3 up = trans.up;
 		Vector3 direction = -trans.up;
-		int[] array = new int[6];
-		float[] array2 = new float[6];
+		int[] hits = new int[6];
+		float[] distances = new float[6];
 		switch (cbType)
 		{
 		case CabinetType.HOME_DESIGN:
-			if (Physics.Raycast(vector, forward, out hitInfo, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
+			if (Physics.Raycast(corner0, forward, out hitInfo, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
 			{
-				array[0] = 1;
-				array2[0] = GLlineAndIptxt(hitInfo, vector, 0, trans, gLType);
+				hits[0] = 1;
+				distances[0] = GLlineAndIptxt(hitInfo, corner0, 0, trans, gLType);
 			}
-			if (Physics.Raycast(vector2, right, out hitInfo, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
+			if (Physics.Raycast(corner1, right, out hitInfo, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
 			{
-				array[1] = 1;
-				array2[1] = GLlineAndIptxt(hitInfo, vector2, 1, trans, gLType);
+				hits[1] = 1;
+				distances[1] = GLlineAndIptxt(hitInfo, corner1, 1, trans, gLType);
 			}
-			if (Physics.Raycast(vector3, forward2, out hitInfo, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
+			if (Physics.Raycast(corner2, forward2, out hitInfo, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
 			{
-				array[2] = 1;
-				array2[2] = GLlineAndIptxt(hitInfo, vector3, 2, trans, gLType);
+				hits[2] = 1;
+				distances[2] = GLlineAndIptxt(hitInfo, corner2, 2, trans, gLType);
 			}
-			if (Physics.Raycast(vector4, right2, out hitInfo, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
+			if (Physics.Raycast(corner3, right2, out hitInfo, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
 			{
-				array[3] = 1;
-				array2[3] = GLlineAndIptxt(hitInfo, vector4, 3, trans, gLType);
+				hits[3] = 1;
+				distances[3] = GLlineAndIptxt(hitInfo, corner3, 3, trans, gLType);
 			}
 			break;
 		case CabinetType.HOME_CUSTOMIZATION:
 			switch (dlWay)
 			{
 			case DrawLineWay.Center:
-				if (Physics.Raycast(vector2, right, out hitInfo, float.PositiveInfinity))
+				if (Physics.Raycast(corner1, right, out hitInfo, float.PositiveInfinity))
 				{
-					array[1] = 1;
-					array2[1] = GLlineAndIptxt(hitInfo, vector2, 1, trans, gLType);
+					hits[1] = 1;
+					distances[1] = GLlineAndIptxt(hitInfo, corner1, 1, trans, gLType);
 				}
-				if (Physics.Raycast(vector3, forward2, out hitInfo, float.PositiveInfinity))
+				if (Physics.Raycast(corner2, forward2, out hitInfo, float.PositiveInfinity))
 				{
-					array[2] = 1;
-					array2[2] = GLlineAndIptxt(hitInfo, vector3, 2, trans, gLType);
+					hits[2] = 1;
+					distances[2] = GLlineAndIptxt(hitInfo, corner2, 2, trans, gLType);
 				}
-				if (Physics.Raycast(vector4, right2, out hitInfo, float.PositiveInfinity))
+				if (Physics.Raycast(corner3, right2, out hitInfo, float.PositiveInfinity))
 				{
-					array[3] = 1;
-					array2[3] = GLlineAndIptxt(hitInfo, vector4, 3, trans, gLType);
+					hits[3] = 1;
+					distances[3] = GLlineAndIptxt(hitInfo, corner3, 3, trans, gLType);
 				}
-				if (Physics.Raycast(vector5, up, out hitInfo, float.PositiveInfinity))
+				if (Physics.Raycast(corner4, up, out hitInfo, float.PositiveInfinity))
 				{
-					array[4] = 1;
-					array2[4] = GLlineAndIptxt(hitInfo, vector5, 4, trans, gLType);
+					hits[4] = 1;
+					distances[4] = GLlineAndIptxt(hitInfo, corner4, 4, trans, gLType);
 				}
-				if (Physics.Raycast(vector6, direction, out hitInfo, float.PositiveInfinity))
+				if (Physics.Raycast(corner5, direction, out hitInfo, float.PositiveInfinity))
 				{
-					array[5] = 1;
-					array2[5] = GLlineAndIptxt(hitInfo, vector6, 5, trans, gLType);
+					hits[5] = 1;
+					distances[5] = GLlineAndIptxt(hitInfo, corner5, 5, trans, gLType);
 				}
 				break;
 			case DrawLineWay.Vertex:
-				if (Physics.Raycast(vector, right, out hitInfo, float.PositiveInfinity))
+				if (Physics.Raycast(corner0, right, out hitInfo, float.PositiveInfinity))
 				{
-					array[1] = 1;
-					array2[1] = GLlineAndIptxt(hitInfo, vector, 1, trans, gLType);
+					hits[1] = 1;
+					distances[1] = GLlineAndIptxt(hitInfo, corner0, 1, trans, gLType);
 				}
-				if (Physics.Raycast(vector2, forward2, out hitInfo, float.PositiveInfinity))
+				if (Physics.Raycast(corner1, forward2, out hitInfo, float.PositiveInfinity))
 				{
-					array[2] = 1;
-					array2[2] = GLlineAndIptxt(hitInfo, vector2, 2, trans, gLType);
+					hits[2] = 1;
+					distances[2] = GLlineAndIptxt(hitInfo, corner1, 2, trans, gLType);
 				}
-				if (Physics.Raycast(vector3, right2, out hitInfo, float.PositiveInfinity))
+				if (Physics.Raycast(corner2, right2, out hitInfo, float.PositiveInfinity))
 				{
-					array[3] = 1;
-					array2[3] = GLlineAndIptxt(hitInfo, vector3, 3, trans, gLType);
+					hits[3] = 1;
+					distances[3] = GLlineAndIptxt(hitInfo, corner2, 3, trans, gLType);
 				}
-				if (Physics.Raycast(vector, up, out hitInfo, float.PositiveInfinity))
+				if (Physics.Raycast(corner0, up, out hitInfo, float.PositiveInfinity))
 				{
-					array[4] = 1;
-					array2[4] = GLlineAndIptxt(hitInfo, vector, 4, trans, gLType);
+					hits[4] = 1;
+					distances[4] = GLlineAndIptxt(hitInfo, corner0, 4, trans, gLType);
 				}
-				if (Physics.Raycast(vector4, direction, out hitInfo, float.PositiveInfinity, 1 << LayerMask.NameToLayer("FloorLayer")) && hitInfo.collider.tag == "FLOOR")
+				if (Physics.Raycast(corner3, direction, out hitInfo, float.PositiveInfinity, 1 << LayerMask.NameToLayer("FloorLayer")) && hitInfo.collider.tag == "FLOOR")
 				{
-					array[5] = 1;
-					array2[5] = GLlineAndIptxt(hitInfo, vector4, 5, trans, gLType);
+					hits[5] = 1;
+					distances[5] = GLlineAndIptxt(hitInfo, corner3, 5, trans, gLType);
 				}
 				break;
 			}
@@ -273,9 +273,9 @@ public class StrokeMgr
 		}
 		if (InputList.Count != 0 && JieGouRayline.keyModel == JieGouRayline.KeyModel.canle)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < hits.Length; i++)
 			{
-				if (array[i] == 1 && array2[i] > 30f)
+				if (hits[i] == 1 && distances[i] > 30f)
 				{
 					if (!InputList[i].gameObject.activeSelf)
 					{
@@ -288,7 +288,7 @@ public class StrokeMgr
 				}
 			}
 		}
-		mBtnCtr(trans, vector2, hitInfo, gLType);
+		mBtnCtr(trans, corner1, hitInfo, gLType);
 	}
 
 	private static void mBtnCtr(Transform transform, Vector3 p1, RaycastHit hit, GLType gLType)
@@ -330,9 +330,9 @@ public class StrokeMgr
 			gameObject.transform.localPosition = vector;
 			if (JieGouRayline.keyModel == JieGouRayline.KeyModel.canle)
 			{
-				float num = Vector3.Distance(v, h);
-				gameObject.GetComponent<InputField>().text = (num * 1000f).ToString("F0");
-				return num * 1000f;
+				float distance = Vector3.Distance(v, h);
+				gameObject.GetComponent<InputField>().text = (distance * 1000f).ToString("F0");
+				return distance * 1000f;
 			}
 		}
 		return float.MinValue;
@@ -349,7 +349,7 @@ public class StrokeMgr
 		{
 			GameObject original = Resources.Load<GameObject>("JieGou/InputField");
 			Resources.UnloadUnusedAssets();
-			string[] array = new string[6]
+			string[] sideNames = new string[6]
 			{
 				"forward",
 				"right",
@@ -358,14 +358,14 @@ public class StrokeMgr
 				"up",
 				"down"
 			};
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < sideNames.Length; i++)
 			{
 				GameObject gameObject = UnityEngine.Object.Instantiate(original);
 				gameObject.transform.SetParent(CommonUtils.IsImportObj());
 				gameObject.transform.localPosition = Vector3.zero;
 				gameObject.transform.localScale = Vector3.one;
 				gameObject.SetActive(false);
-				gameObject.name = array[i];
+				gameObject.name = sideNames[i];
 				gameObject.GetComponent<InputField>().contentType = InputField.ContentType.DecimalNumber;
 				InputList.Add(gameObject.GetComponent<InputField>());
 				gameObject.AddComponent<InputFiledValue>();
@@ -493,28 +493,27 @@ public class StrokeMgr
 		else
 		{
 			Vector3 center = transform.GetComponent<BoxCollider>().center;
-			Vector3 vector = transform.GetComponent<BoxCollider>().size / 2f;
+			Vector3 halfSize = transform.GetComponent<BoxCollider>().size / 2f;
 			List<Vector3> list = new List<Vector3>();
-			list.Add(new Vector3(center.x - vector.x, center.y + vector.y, center.z + vector.z));
-			list.Add(new Vector3(center.x, center.y + vector.y, center.z + vector.z));
-			list.Add(new Vector3(center.x + vector.x, center.y + vector.y, center.z + vector.z));
-			list.Add(new Vector3(center.x + vector.x, center.y + vector.y, center.z));
-			list.Add(new Vector3(center.x + vector.x, center.y + vector.y, center.z - vector.z));
-			list.Add(new Vector3(center.x, center.y + vector.y, center.z - vector.z));
-			list.Add(new Vector3(center.x - vector.x, center.y + vector.y, center.z - vector.z));
-			list.Add(new Vector3(center.x - vector.x, center.y + vector.y, center.z));
-			List<Vector3> list2 = list;
+			list.Add(new Vector3(center.x - halfSize.x, center.y + halfSize.y, center.z + halfSize.z));
+			list.Add(new Vector3(center.x, center.y + halfSize.y, center.z + halfSize.z));
+			list.Add(new Vector3(center.x + halfSize.x, center.y + halfSize.y, center.z + halfSize.z));
+			list.Add(new Vector3(center.x + halfSize.x, center.y + halfSize.y, center.z));
+			list.Add(new Vector3(center.x + halfSize.x, center.y + halfSize.y, center.z - halfSize.z));
+			list.Add(new Vector3(center.x, center.y + halfSize.y, center.z - halfSize.z));
+			list.Add(new Vector3(center.x - halfSize.x, center.y + halfSize.y, center.z - halfSize.z));
+			list.Add(new Vector3(center.x - halfSize.x, center.y + halfSize.y, center.z));
 			float value = Vector3.Angle(transform.right, Vector3.right);
-			for (int j = 0; j < list2.Count; j++)
+			for (int j = 0; j < list.Count; j++)
 			{
 				if (JieGouRayline.dragList == null)
 				{
 					break;
 				}
 				GameObject gameObject = JieGouRayline.dragList[j];
-				Vector3 position = transform.TransformPoint(list2[j]);
-				Vector2 vector2 = Camera.main.WorldToScreenPoint(position);
-				gameObject.transform.localPosition = ShareFunction.TurnToUGUI(vector2);
+				Vector3 position = transform.TransformPoint(list[j]);
+				Vector2 screenPoint = Camera.main.WorldToScreenPoint(position);
+				gameObject.transform.localPosition = ShareFunction.TurnToUGUI(screenPoint);
 				switch (j)
 				{
 				case 0:
