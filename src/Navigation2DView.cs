@@ -86,26 +86,26 @@ public class Navigation2DView
 
     private static bool InTopCameraView()
     {
-        bool flag = false;
+        bool inView = false;
         if (Navigation2DView.topCamera)
         {
             UnityEngine.Vector3 mousePosition = UnityEngine.Input.mousePosition;
             // ScreenToViewportPoint on a camera with a partial rect maps that rect to 0..1, so
             // values inside 0..1 mean the mouse is over the small view.
-            UnityEngine.Vector2 vector = Navigation2DView.topCamera.ScreenToViewportPoint(mousePosition);
-            if (vector.x < 0f || vector.x > 1f || vector.y < 0f || vector.y > 1f)
+            UnityEngine.Vector2 viewportPoint = Navigation2DView.topCamera.ScreenToViewportPoint(mousePosition);
+            if (viewportPoint.x < 0f || viewportPoint.x > 1f || viewportPoint.y < 0f || viewportPoint.y > 1f)
             {
-                flag = false;
+                inView = false;
             }
             else
             {
-                if (vector.x >= 0f && vector.x <= 1f && vector.y >= 0f && vector.y <= 1f)
+                if (viewportPoint.x >= 0f && viewportPoint.x <= 1f && viewportPoint.y >= 0f && viewportPoint.y <= 1f)
                 {
-                    flag = true;
+                    inView = true;
                 }
             }
         }
-        return flag;
+        return inView;
     }
 
     public static void SetTop()
@@ -122,41 +122,37 @@ public class Navigation2DView
 
     private static UnityEngine.Vector2 Max(System.Collections.Generic.List<UnityEngine.Vector3> pAll)
     {
-        UnityEngine.Vector2 result;
-        float num = pAll[0].x;
-        float num2 = pAll[0].z;
+        float maxX = pAll[0].x;
+        float maxZ = pAll[0].z;
         for (int i = 0; i < pAll.Count; i++)
         {
-            if (num < pAll[i].x)
+            if (maxX < pAll[i].x)
             {
-                num = pAll[i].x;
+                maxX = pAll[i].x;
             }
-            if (num2 < pAll[i].z)
+            if (maxZ < pAll[i].z)
             {
-                num2 = pAll[i].z;
+                maxZ = pAll[i].z;
             }
         }
-        result = new UnityEngine.Vector2(num, num2);
-        return result;
+        return new UnityEngine.Vector2(maxX, maxZ);
     }
 
     private static UnityEngine.Vector2 Min(System.Collections.Generic.List<UnityEngine.Vector3> pAll)
     {
-        UnityEngine.Vector2 result;
-        float num = pAll[0].x;
-        float num2 = pAll[0].z;
+        float minX = pAll[0].x;
+        float minZ = pAll[0].z;
         for (int i = 0; i < pAll.Count; i++)
         {
-            if (num > pAll[i].x)
+            if (minX > pAll[i].x)
             {
-                num = pAll[i].x;
+                minX = pAll[i].x;
             }
-            if (num2 > pAll[i].z)
+            if (minZ > pAll[i].z)
             {
-                num2 = pAll[i].z;
+                minZ = pAll[i].z;
             }
         }
-        result = new UnityEngine.Vector2(num, num2);
-        return result;
+        return new UnityEngine.Vector2(minX, minZ);
     }
 }
