@@ -145,12 +145,12 @@ public class CameraMY : MonoBehaviour
 
     private void RotationXY()
     {
-        float num = Input.GetAxis("Mouse X") * xSpeed * 0.1f;
-        float num2 = Input.GetAxis("Mouse Y") * ySpeed * 0.1f;
+        float yawDelta = Input.GetAxis("Mouse X") * xSpeed * 0.1f;
+        float pitchDelta = Input.GetAxis("Mouse Y") * ySpeed * 0.1f;
         // Moving the mouse up lowers the pitch, which tilts the view upward. One axis unit turns
         // by 30 × 0.1 = 3 degrees.
-        m_camRot.x -= num2;
-        m_camRot.y += num;
+        m_camRot.x -= pitchDelta;
+        m_camRot.y += yawDelta;
         m_camTransform.eulerAngles = m_camRot;
         Vector3 eulerAngles = m_camTransform.eulerAngles;
         // The player keeps only the yaw, so its local forward stays level and walking does not
@@ -174,9 +174,9 @@ public class CameraMY : MonoBehaviour
 
     private void Control()
     {
-        float num = 0f;
-        float num2 = 0f;
-        float num3 = 0f;
+        float moveX = 0f;
+        float moveY = 0f;
+        float moveZ = 0f;
         if (Input.GetMouseButton(1))
         {
             RotationXY();
@@ -186,31 +186,31 @@ public class CameraMY : MonoBehaviour
         // move 0.2 units.
         if (Input.GetAxis("Mouse ScrollWheel") < 0f)
         {
-            num3 -= m_movSpeed * Time.deltaTime;
+            moveZ -= m_movSpeed * Time.deltaTime;
         }
         else if (Input.GetAxis("Mouse ScrollWheel") > 0f)
         {
-            num3 += m_movSpeed * Time.deltaTime;
+            moveZ += m_movSpeed * Time.deltaTime;
         }
         // The else-if gives W priority over S, and A over D, when both are held.
         if (Input.GetKey(KeyCode.W))
         {
-            num3 += m_movSpeed * Time.deltaTime;
+            moveZ += m_movSpeed * Time.deltaTime;
         }
         else if (Input.GetKey(KeyCode.S))
         {
-            num3 -= m_movSpeed * Time.deltaTime;
+            moveZ -= m_movSpeed * Time.deltaTime;
         }
         if (Input.GetKey(KeyCode.A))
         {
-            num -= m_movSpeed * Time.deltaTime;
+            moveX -= m_movSpeed * Time.deltaTime;
         }
         else if (Input.GetKey(KeyCode.D))
         {
-            num += m_movSpeed * Time.deltaTime;
+            moveX += m_movSpeed * Time.deltaTime;
         }
         // Translate uses the player's local axes, so movement follows the current yaw.
-        m_transform.Translate(new Vector3(num, num2, num3));
+        m_transform.Translate(new Vector3(moveX, moveY, moveZ));
         // Caps the player height at 1; there is no lower limit.
         if (m_transform.position.y > 1f)
         {
