@@ -74,24 +74,23 @@ public class UILogin: UIBase
         MoveOut(type);
         SystemEvt.updateEvt -= KeyCtr;
         SystemEvt.updateEvt += KeyCtr;
-        InputField[] componentsInChildren = trans.GetComponentsInChildren<InputField>();
-        AddListen(componentsInChildren, UILogin.UIType.input, type);
-        Toggle[] componentsInChildren2 = trans.GetComponentsInChildren<Toggle>();
-        AddListen(componentsInChildren2, UILogin.UIType.toggle, type);
-        Button[] componentsInChildren3 = trans.GetComponentsInChildren<Button>();
-        AddListen(componentsInChildren3, UILogin.UIType.button, type);
+        InputField[] inputs = trans.GetComponentsInChildren<InputField>();
+        AddListen(inputs, UILogin.UIType.input, type);
+        Toggle[] toggles = trans.GetComponentsInChildren<Toggle>();
+        AddListen(toggles, UILogin.UIType.toggle, type);
+        Button[] buttons = trans.GetComponentsInChildren<Button>();
+        AddListen(buttons, UILogin.UIType.button, type);
     }
 
-    private void AddListen(object[] obj, UILogin.UIType type, EnumList.EngineType eType)
+    private void AddListen(object[] items, UILogin.UIType type, EnumList.EngineType eType)
     {
-        object[] objects = obj;
-        for (int i = 0; i < objects.Length; i++)
+        for (int i = 0; i < items.Length; i++)
         {
-            object type2 = objects[i];
+            object item = items[i];
             switch (type)
             {
                 case UILogin.UIType.input:
-                    InputField input = (InputField)type2;
+                    InputField input = (InputField)item;
                     if (!input.GetComponent<KeyTabCtr>())
                     {
                         input.gameObject.AddComponent<KeyTabCtr>();
@@ -109,7 +108,7 @@ public class UILogin: UIBase
 					this.GetInputUI(input,eType);
                     break;
                 case UILogin.UIType.toggle:
-                    Toggle toggle = (Toggle)type2;
+                    Toggle toggle = (Toggle)item;
                     if (!toggle.GetComponent<KeyTabCtr>())
                     {
                         toggle.gameObject.AddComponent<KeyTabCtr>();
@@ -122,7 +121,7 @@ public class UILogin: UIBase
                     });
                     break;
                 case UILogin.UIType.button:
-                    Button button = (Button)type2;
+                    Button button = (Button)item;
                     if (!button.GetComponent<KeyTabCtr>())
                     {
                         button.gameObject.AddComponent<KeyTabCtr>();
@@ -281,10 +280,10 @@ public class UILogin: UIBase
     //销毁键盘事件
     private void DelKeyTacCtr(Transform trans)
     {
-        KeyTabCtr[] componentsInChildren = trans.GetComponentsInChildren<KeyTabCtr>();
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        KeyTabCtr[] keyTabCtrs = trans.GetComponentsInChildren<KeyTabCtr>();
+        for (int i = 0; i < keyTabCtrs.Length; i++)
         {
-            KeyTabCtr component = componentsInChildren[i].gameObject.GetComponent<KeyTabCtr>();
+            KeyTabCtr component = keyTabCtrs[i].gameObject.GetComponent<KeyTabCtr>();
             UnityEngine.Object.Destroy(component);
         }
     }
