@@ -86,18 +86,13 @@ public class PointUnit : MonoBehaviour
         {
             for (int i = 0; i < p.linkedEdges.Count; i++)
             {
-                var obj1 = (p.linkedEdges[i] as DHEdge).instanceObj;
-                if (obj1 == null)
+                var edgeObj = (p.linkedEdges[i] as DHEdge).instanceObj;
+                if (edgeObj == null)
                 {
                     continue;
                 }
-                obj1.GetComponent<EdgeUnit>().ReBuildMesh();
-                var obj2 = (p.linkedEdges[i] as DHEdge).instanceObj;
-                if (obj2 == null)
-                {
-                    continue;
-                }
-                obj2.SetActive(true);
+                edgeObj.GetComponent<EdgeUnit>().ReBuildMesh();
+                edgeObj.SetActive(true);
             }
             if (DHUnit.allPoints.ContainsKey(p))
             {
@@ -129,12 +124,12 @@ public class PointUnit : MonoBehaviour
         {
             for (int i = 0; i < p.linkedEdges.Count; i++)
             {
-                var obj1 = (p.linkedEdges[i] as DHEdge).instanceObj;
-                if (obj1 == null)
+                var edgeObj = (p.linkedEdges[i] as DHEdge).instanceObj;
+                if (edgeObj == null)
                 {
                     continue;
                 }
-                obj1.SetActive(true);
+                edgeObj.SetActive(true);
             }
         }
 
