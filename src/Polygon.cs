@@ -1002,7 +1002,7 @@ public class Polygon
     /// </summary>
     public static int Adjacent(Vector2[] polygon1, Vector2[] polygon2, float threshold)
     {
-        int num = 0;
+        int closeCount = 0;
         for (int j = 0; j < polygon1.Length; j++)
         {
             for (int k = 0; k < polygon2.Length; k++)
@@ -1010,11 +1010,11 @@ public class Polygon
                 float dis = Vector2.Distance(polygon1[j], polygon2[k]);
                 if (dis < threshold)
                 {
-                    num++;
+                    closeCount++;
                 }
             }
         }
-        return num;
+        return closeCount;
     }
 
     /// <summary>
@@ -1263,17 +1263,17 @@ public class Polygon
             }
         }
 
-        public static PolygonEdge operator +(PolygonEdge edge, Vector2 vector2)
+        public static PolygonEdge operator +(PolygonEdge edge, Vector2 offset)
         {
-            edge.P1 = edge.P1 + vector2;
-            edge.P2 = edge.P2 + vector2;
+            edge.P1 = edge.P1 + offset;
+            edge.P2 = edge.P2 + offset;
             return edge;
         }
 
-        public static PolygonEdge operator -(PolygonEdge edge, Vector2 vector2)
+        public static PolygonEdge operator -(PolygonEdge edge, Vector2 offset)
         {
-            edge.P1 = edge.P1 - vector2;
-            edge.P2 = edge.P2 - vector2;
+            edge.P1 = edge.P1 - offset;
+            edge.P2 = edge.P2 - offset;
             return edge;
         }
 
