@@ -53,26 +53,26 @@ namespace script.common
         /// </summary>
         public static void SetGoodBtnParentSize(GameObject goodBtn_parent, int id,float goodBtn_parent_width)
         {
-            // id / 2 is integer division done before the float assignment, so id 5 gives num 1 and
-            // num1 2, and id 4 gives num 0 and num1 2.
-            float num = id % 2; //余数
-            float num1 = id / 2;
+            // id / 2 is integer division done before the float assignment, so id 5 gives remainder 1 and
+            // rowCount 2, and id 4 gives remainder 0 and rowCount 2.
+            float remainder = id % 2; //余数
+            float rowCount = id / 2;
             float y = goodBtn_parent.GetComponent<GridLayoutGroup>().cellSize.y; //单元格高度
             float yy = goodBtn_parent.GetComponent<GridLayoutGroup>().spacing.y; //间距高度
             int n = goodBtn_parent.GetComponent<GridLayoutGroup>().padding.top;
-            // Even ids size the height to num1 rows: with cell height 100, spacing 10, top padding
-            // 5 and id 4, the height is 200 + 20 + 5 = 225. Odd ids raise num1 by one for the
+            // Even ids size the height to rowCount rows: with cell height 100, spacing 10, top padding
+            // 5 and id 4, the height is 200 + 20 + 5 = 225. Odd ids raise rowCount by one for the
             // partial row, so id 5 gives 300 + 30 + 5 = 335.
-            if (num == 0)
+            if (remainder == 0)
             {
                 goodBtn_parent.GetComponent<RectTransform>().sizeDelta =
-                    new Vector2(goodBtn_parent_width, y * num1 + yy * num1 + n);
+                    new Vector2(goodBtn_parent_width, y * rowCount + yy * rowCount + n);
             }
             else
             {
-                num1 = num1 + 1;
+                rowCount = rowCount + 1;
                 goodBtn_parent.GetComponent<RectTransform>().sizeDelta =
-                    new Vector2(goodBtn_parent_width, y * num1 + yy * num1 + n);
+                    new Vector2(goodBtn_parent_width, y * rowCount + yy * rowCount + n);
             }
         }
 
