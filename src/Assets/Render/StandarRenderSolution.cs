@@ -327,16 +327,16 @@ namespace Assets.Render
 
         }
 
-        private List<Vector2> OffsetPoint(List<Vector2> polygon, Vector2 P1, Vector2 P2, int num)
+        private List<Vector2> OffsetPoint(List<Vector2> polygon, Vector2 P1, Vector2 P2, int lightCount)
         {
             List<Vector2> listV2 = new List<Vector2>();
             Vector2 df = P2 - P1;
             df = (Vector2)((Matrix4x4.Rotate(Quaternion.Euler(0, 0, 90))) * (Vector4)df);
             df.Normalize();
-            Vector2[] yzs = new Vector2[num];
-            for (int i = 0; i < num; i++)
+            Vector2[] yzs = new Vector2[lightCount];
+            for (int i = 0; i < lightCount; i++)
             {
-                yzs[i] = P1 + ((i + 1) * (P2 - P1) / (num + 1));
+                yzs[i] = P1 + ((i + 1) * (P2 - P1) / (lightCount + 1));
                 if (Polygon.Contains(polygon, yzs[i] + spotLightOffsetFactor * df))
                 {
                     listV2.Add(yzs[i] + spotLightOffsetFactor * df);
