@@ -643,9 +643,9 @@ public class RenderCtrl :MonoBehaviour {
             edgeConnectedByLighg = edgeConnectedByLighg + item.NumOfLightCanAdd;
         }
 
-        int num = Mathf.Min(numOfArea, edgeConnectedByLighg);
-        actualNum = num;
-        CommonUtils.SetLog("根据面积应该创建： " + numOfArea + "盏灯光。" + "根据边应该创建： " + edgeConnectedByLighg + "盏灯光。" + "最终创建： " + num + "盏灯光。");
+        int lightCount = Mathf.Min(numOfArea, edgeConnectedByLighg);
+        actualNum = lightCount;
+        CommonUtils.SetLog("根据面积应该创建： " + numOfArea + "盏灯光。" + "根据边应该创建： " + edgeConnectedByLighg + "盏灯光。" + "最终创建： " + lightCount + "盏灯光。");
         if (numOfArea >= edgeConnectedByLighg)
         {
 
@@ -769,17 +769,17 @@ public class RenderCtrl :MonoBehaviour {
 
 
 
-    private List<Vector2> OffsetPoint(List<Vector2> polygon, Vector2 P1, Vector2 P2, int num)
+    private List<Vector2> OffsetPoint(List<Vector2> polygon, Vector2 P1, Vector2 P2, int lightCount)
     {
         List<Vector2> OffetPoints = new List<Vector2>();
         Vector2 vec = P2 - P1;
         vec = Matrix4x4.Rotate(Quaternion.Euler(0, 0, 90)) * vec;
         vec.Normalize();
-        Vector2[] offsetPoints = new Vector2[num];
+        Vector2[] offsetPoints = new Vector2[lightCount];
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < lightCount; i++)
         {
-            offsetPoints[i] = P1 + ((float)(i + 1) * (P2 - P1) / ((float)num + 1));
+            offsetPoints[i] = P1 + ((float)(i + 1) * (P2 - P1) / ((float)lightCount + 1));
             if (Polygon.Contains(polygon, offsetPoints[i] + spotLightOffsetFactor * vec))
             {
                 OffetPoints.Add(offsetPoints[i] + spotLightOffsetFactor * vec);
