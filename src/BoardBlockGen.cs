@@ -561,20 +561,20 @@ public class BoardBlockGen
             // pass two merges C and pass three ends, giving one region.
             while (paths.Count > 0)
             {
-                bool flag = true;
+                bool mergedAny = true;
                 Stack<Vector2[]> stack = new Stack<Vector2[]>();
                 Vector2[] currentPath = paths[0];
                 paths.RemoveAt(0);
 
-                while (flag)
+                while (mergedAny)
                 {
-                    flag = false;
+                    mergedAny = false;
 
                     for (int i = 0; i < paths.Count; i++)
                     {
                         if (Polygon.Adjacent(currentPath, paths[i], 0.05f) < 2) { continue; }
 
-                        flag = true;
+                        mergedAny = true;
                         stack.Push(paths[i]);
                     }
 
