@@ -703,9 +703,9 @@ public class ClosetDrag
                 if (objToMove != null)
                 {
                     Vector3 bound = SpaceAlgrim.GetBoundSize(objToMove, objToMove.transform.rotation);
-                    Vector3 vector3 = new Vector3(0, 0, bound.z / 1.2f);
+                    Vector3 pushOffset = new Vector3(0, 0, bound.z / 1.2f);
                     Matrix4x4 matrix = Matrix4x4.Rotate(Quaternion.AngleAxis(new System.Random().Next(-30, 30), Vector3.up));
-                    vector3 = matrix * vector3;
+                    pushOffset = matrix * pushOffset;
                     BoxCollider boxColider = objToMove.GetComponent<BoxCollider>();
                     Vector3 currentPos = objToMove.transform.position;
 
@@ -722,7 +722,7 @@ public class ClosetDrag
                         currentPos.y = boxColider.size.y * 0.5f * objToMove.transform.localScale.y;
                         objToMove.transform.position = currentPos;
                     }
-                    SystemEvt.StartCoroutineAction(SmoothMoveTo(objToMove, vector3, 0.05f));
+                    SystemEvt.StartCoroutineAction(SmoothMoveTo(objToMove, pushOffset, 0.05f));
                 }
             }
         }
@@ -777,10 +777,10 @@ public class ClosetDrag
     /// <summary>
     /// 移动对象
     /// </summary>
-    IEnumerator SmoothMoveTo(GameObject obj, Vector3 vector3, float time)
+    IEnumerator SmoothMoveTo(GameObject obj, Vector3 offset, float time)
     {
-        Vector3 speed = vector3 / time;
-        float f = vector3.magnitude;
+        Vector3 speed = offset / time;
+        float f = offset.magnitude;
         while (f > 0)
         {
             yield return null;
