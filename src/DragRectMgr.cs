@@ -69,10 +69,10 @@ public class DragRectMgr
             }
         }
     }
-    static GameObject CreateUI(int num, Sprite sp)
+    static GameObject CreateUI(int index, Sprite sp)
     {
 
-        GameObject o = new GameObject("Move" + num);
+        GameObject o = new GameObject("Move" + index);
         o.transform.SetParent(CommonUtils.SetCanvas());
 
         o.AddComponent<Image>().sprite = sp;
@@ -107,8 +107,7 @@ public class DragRectMgr
 
     static void OnDrag(GameObject obj)
     {
-        int num = BoundList.Count;
-        switch (num)
+        switch (BoundList.Count)
         {
             case 2:
                 BoundTwo(obj);
