@@ -153,7 +153,7 @@ public class OverrideGoodsCatalog
         var count = obj.transform.childCount;
         int m_last = (count / 4) * 4;
         float maxLast = 0;
-        bool flag = false;
+        bool placedLast = false;
         for (int i = 0; i < count; i++)
         {
             var tran = obj.transform.GetChild(i);
@@ -192,11 +192,11 @@ public class OverrideGoodsCatalog
             tran.localPosition = new Vector3(_width, _length, 0);
             if (i == count - 1)
             {
-                flag = true;
+                placedLast = true;
             }
         }
 
-        if (flag)
+        if (placedLast)
         {
             if ((count - 1) % 4 != 0)
             {
