@@ -150,16 +150,16 @@ public class UIBtnHover : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
     /// <returns></returns>
     private bool OnIson()
     {
-        bool flag = false;
+        bool interactable = false;
         if (m_btn)
         {
-            flag = m_btn.interactable;
+            interactable = m_btn.interactable;
         }
         if (m_togg)
         {
-            flag = m_togg.interactable;
+            interactable = m_togg.interactable;
         }
-        return flag;
+        return interactable;
     }
     /// <summary>
     /// 按钮初始化，设置鼠标悬停状态下的样式
@@ -174,15 +174,15 @@ public class UIBtnHover : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             return false;
         }
 
-        bool flag = false;
+        bool entered = false;
         if (mbtnStatus == EnumList.BtnStatus.enter)
         {
-            flag = true;
+            entered = true;
         }
 
         if (m_pnl != null)
         {
-            m_pnl.SetActive(flag);
+            m_pnl.SetActive(entered);
         }
 
         if (m_text)
