@@ -98,13 +98,11 @@ public class UIMain : UIBase
 
     private void OnPanel(string str, bool iSon)
     {
-        bool flag = false;
         for (int i = 0; i < panelTrans.childCount; i++)
         {
             GameObject gameObject = panelTrans.GetChild(i).gameObject;
             if (gameObject.name == "panel_" + str)
             {
-                flag = true;
                 gameObject.SetActive(true);
             }
             else
