@@ -138,9 +138,9 @@ public class UIRoomPanel : UIBase
             }
         }
     }
-    IEnumerator BuildBtn(int num, JsonData data, Transform trans_parent)
+    IEnumerator BuildBtn(int count, JsonData data, Transform trans_parent)
     {
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
             if (!trans_parent)
             {
