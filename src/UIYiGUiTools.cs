@@ -38,10 +38,10 @@ public class UIYIGUiTools:MonoBehaviour
 
         for (int i = 0; i < m_showStateTrans.childCount; i++)
         {
-            int num = i;
+            int index = i;
             m_showStateTrans.GetChild(i).GetComponent<Toggle>().onValueChanged.AddListener((bool m_ison) =>
             {
-                OnCabinetsShow(m_ison, num);
+                OnCabinetsShow(m_ison, index);
             });
         }
 
@@ -72,11 +72,11 @@ public class UIYIGUiTools:MonoBehaviour
         }
     }
 
-    public void InitToggle(Toggle obj0, Toggle obj1, Toggle obj2)
+    public void InitToggle(Toggle selected, Toggle otherA, Toggle otherB)
     {
-        obj0.isOn = true;
-        obj1.isOn = false;
-        obj2.isOn = false;
+        selected.isOn = true;
+        otherA.isOn = false;
+        otherB.isOn = false;
     }
 
     //设置togg的相应
