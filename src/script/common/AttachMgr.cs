@@ -172,9 +172,9 @@ namespace script.common
             CornerAttach(corner_hitinfo, dragObj, drag_hsize, drag_scale);
             RaycastHit hitinfo;
             int layer2 = 1 << LayerMask.NameToLayer("WallLayer");
-            bool flag = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitinfo, float.MaxValue, layer2);
+            bool hitWall = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hitinfo, float.MaxValue, layer2);
 
-            if (flag)
+            if (hitWall)
             {
                 if (hitinfo.normal == -Vector3.forward)
                 {
@@ -797,18 +797,18 @@ namespace script.common
         /// 设置左右吸附的效果
         /// </summary>
         /// <param name="origin"></param> 柜体中心
-        /// <param name="obj4"></param> 中间物体
+        /// <param name="middleObj"></param> 中间物体
         /// <param name="layerMask"></param>图层
         /// <param name="obj"></param>柜体
         /// <param name="v2"></param>左侧 初始位置
         /// <param name="v3"></param>右侧 初始位置
         /// <param name="tpos"></param>柜体 初始位置
         /// <param name="value"></param>距离阈值
-        private static void AttachLeftR(Vector3 origin, GameObject obj4, int layerMask,GameObject obj, Vector3 v2, Vector3 v3, Vector3 tpos,float value)
+        private static void AttachLeftR(Vector3 origin, GameObject middleObj, int layerMask,GameObject obj, Vector3 v2, Vector3 v3, Vector3 tpos,float value)
         {
             RaycastHit leftHit;
             RaycastHit rightHit;
-            if (Physics.Raycast(origin, -obj4.transform.right, out leftHit, float.PositiveInfinity, layerMask))
+            if (Physics.Raycast(origin, -middleObj.transform.right, out leftHit, float.PositiveInfinity, layerMask))
             {
                 if (Vector3.Distance(v2, leftHit.point) < value)
                 {
@@ -828,7 +828,7 @@ namespace script.common
                     }
                 }
             }
-            if (Physics.Raycast(origin, obj4.transform.right, out rightHit, float.PositiveInfinity, layerMask))
+            if (Physics.Raycast(origin, middleObj.transform.right, out rightHit, float.PositiveInfinity, layerMask))
             {
                 if (Vector3.Distance(v3, rightHit.point) < value)
                 {
