@@ -294,14 +294,14 @@ namespace script.Data
             var m_parentTrans = _parent.transform.Find("erjiPlane" + ID + "/Viewport/Content");
             for (int i = 0; i < jsonData.Count; i++)
             {
-                GameObject obj2 = GameObject.Instantiate(Resources.Load<GameObject>("m_Main/Main_Buzhi/erjiBtn"));
-                obj2.transform.SetParent(m_parentTrans);
-                obj2.transform.localPosition = new Vector3(0, 0, 0);
-                obj2.transform.localScale = new Vector3(1, 1, 1);
+                GameObject btnObj = GameObject.Instantiate(Resources.Load<GameObject>("m_Main/Main_Buzhi/erjiBtn"));
+                btnObj.transform.SetParent(m_parentTrans);
+                btnObj.transform.localPosition = new Vector3(0, 0, 0);
+                btnObj.transform.localScale = new Vector3(1, 1, 1);
                 string m_ID = jsonData[i]["id"].ToString();
-                obj2.name = m_ID;
-                obj2.transform.Find("Text").GetComponent<Text>().text = jsonData[i]["name"].ToString();
-                obj2.GetComponent<Button>().onClick.AddListener(() =>
+                btnObj.name = m_ID;
+                btnObj.transform.Find("Text").GetComponent<Text>().text = jsonData[i]["name"].ToString();
+                btnObj.GetComponent<Button>().onClick.AddListener(() =>
                 {
                     SystemEvt.StartCoroutineAction(DingZhi_UIControl.LoadTexture(m_ID, string.Empty, 4, parent_id));
                 });
