@@ -16,21 +16,21 @@ public class JieGouAttachMgr {
         {
             UpdateP(hit, obj, tm.transform.position, "forward", tm.forward);
         }
-        RaycastHit hit2;
-        if (Physics.Raycast(back.position, -back.forward, out hit2, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
+        RaycastHit backHit;
+        if (Physics.Raycast(back.position, -back.forward, out backHit, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
         {
-            UpdateP(hit2, obj, back.transform.position, "back", -back.forward);
+            UpdateP(backHit, obj, back.transform.position, "back", -back.forward);
         }
-        RaycastHit hit3;
-        if (Physics.Raycast(right.position, right.right, out hit3, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
+        RaycastHit rightHit;
+        if (Physics.Raycast(right.position, right.right, out rightHit, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
         {
-            UpdateP(hit3, obj, right.transform.position,"right", right.right);
+            UpdateP(rightHit, obj, right.transform.position,"right", right.right);
         }
 
-        RaycastHit hit4;
-        if (Physics.Raycast(left.position, -left.right, out hit4, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
+        RaycastHit leftHit;
+        if (Physics.Raycast(left.position, -left.right, out leftHit, float.PositiveInfinity, 1 << LayerMask.NameToLayer("WallLayer")))
         {
-            UpdateP(hit4, obj, left.transform.position,"left", -left.right);
+            UpdateP(leftHit, obj, left.transform.position,"left", -left.right);
         }
     }
     static void UpdateP(RaycastHit hit, GameObject obj, Vector3 a1, string str, Vector3 direction)
