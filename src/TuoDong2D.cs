@@ -27,20 +27,20 @@ public class TuoDong2D
 
         if (select && Input.GetMouseButton(0) && CameraCtr.moveCamera == CameraCtr.MoveCamera.close)//有拖动物体
         {
-            Ray ray1 = Camera.main.ScreenPointToRay(Input.mousePosition);
-            RaycastHit hit1;
-            if (Physics.Raycast(ray1, out hit1, Mathf.Infinity, 1 << LayerMask.NameToLayer("DiMianLayer")))
+            Ray floorRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+            RaycastHit floorHit;
+            if (Physics.Raycast(floorRay, out floorHit, Mathf.Infinity, 1 << LayerMask.NameToLayer("DiMianLayer")))
             {
-                OnMouseDrag(hit1);
+                OnMouseDrag(floorHit);
             }
 
         }
         if (select && Input.GetMouseButtonUp(0) && CameraCtr.moveCamera == CameraCtr.MoveCamera.close)
         {
-            Ray ray1 = Camera.main.ScreenPointToRay(Input.mousePosition);
-            RaycastHit hit1;
-            Physics.Raycast(ray1, out hit1, Mathf.Infinity, 1 << LayerMask.NameToLayer("DiMianLayer"));
-            OnMouseUp(hit1);
+            Ray floorRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+            RaycastHit floorHit;
+            Physics.Raycast(floorRay, out floorHit, Mathf.Infinity, 1 << LayerMask.NameToLayer("DiMianLayer"));
+            OnMouseUp(floorHit);
         }
     }
 
@@ -80,7 +80,7 @@ public class TuoDong2D
         {
             if (EnumList.mType == EnumList.ViewType.ThreeD || EnumList.mType == EnumList.ViewType.Top)//三维视角和顶视图
             {
-                if((Transform)select.transform.Find("a0")!=null)
+                if(select.transform.Find("a0")!=null)
                 {
                     var trans11 = select.transform.Find("a0");//存储a0点的点
                     RaycastHit hit;
@@ -92,28 +92,28 @@ public class TuoDong2D
                             var trans10 = select.transform.Find("a0");//存储a0点的点
                         }
                     }
-                    RaycastHit hit7;
-                    if (Physics.Raycast(select.transform.position, trans11.right, out hit7, Mathf.Infinity, 1 << LayerMask.NameToLayer("WallLayer")))
+                    RaycastHit rightHit;
+                    if (Physics.Raycast(select.transform.position, trans11.right, out rightHit, Mathf.Infinity, 1 << LayerMask.NameToLayer("WallLayer")))
                     {
-                        var tagName = hit7.collider.name;
+                        var tagName = rightHit.collider.name;
                         if (tagName.Contains("cube"))
                         {
                             var trans16 = select.transform.Find("a3");//存储a3点的点
                         }
                     }
-                    RaycastHit hit6;
-                    if (Physics.Raycast(select.transform.position, -trans11.forward, out hit6, Mathf.Infinity, 1 << LayerMask.NameToLayer("WallLayer")))
+                    RaycastHit backHit;
+                    if (Physics.Raycast(select.transform.position, -trans11.forward, out backHit, Mathf.Infinity, 1 << LayerMask.NameToLayer("WallLayer")))
                     {
-                        var tagName = hit6.collider.name;
+                        var tagName = backHit.collider.name;
                         if (tagName.Contains("cube"))
                         {
                             var trans14 = select.transform.Find("a1");//存储a1点的点
                         }
                     }
-                    RaycastHit hit2;
-                    if (Physics.Raycast(select.transform.position, -trans11.right, out hit2, Mathf.Infinity, 1 << LayerMask.NameToLayer("WallLayer")))
+                    RaycastHit leftHit;
+                    if (Physics.Raycast(select.transform.position, -trans11.right, out leftHit, Mathf.Infinity, 1 << LayerMask.NameToLayer("WallLayer")))
                     {
-                        var tagName = hit2.collider.name;
+                        var tagName = leftHit.collider.name;
                         if (tagName.Contains("cube"))
                         {
                             var trans15 = select.transform.Find("a2");//存储a2点的点
