@@ -37,25 +37,25 @@ public class PillarScale
         Quaternion origRotation = obj.transform.rotation;
         BoxCollider pillarCol = obj.GetComponent<BoxCollider>();
         Vector3 checkOrigin = obj.transform.TransformPoint(pillarCol.center);
-        Ray ray = new Ray(checkOrigin, -obj.transform.right);
-        Ray ray2 = new Ray(checkOrigin, obj.transform.right);
-        RaycastHit hit;
+        Ray leftRay = new Ray(checkOrigin, -obj.transform.right);
+        Ray rightRay = new Ray(checkOrigin, obj.transform.right);
+        RaycastHit leftHit;
         int mask = 1 << ClosetTools.NTL("Closet") | 1 << ClosetTools.NTL("Frame");
         Collider hitObj = null;
-        if (Physics.Raycast(ray, out hit, Mathf.Infinity, mask))
+        if (Physics.Raycast(leftRay, out leftHit, Mathf.Infinity, mask))
         {
-            if ((ray.origin - hit.point).sqrMagnitude < 0.1f)
+            if ((leftRay.origin - leftHit.point).sqrMagnitude < 0.1f)
             {
-                hitObj = hit.collider;
+                hitObj = leftHit.collider;
             }
         }
 
-        RaycastHit hit2;
-        if (Physics.Raycast(ray2, out hit2, Mathf.Infinity, mask))
+        RaycastHit rightHit;
+        if (Physics.Raycast(rightRay, out rightHit, Mathf.Infinity, mask))
         {
-            if ((ray2.origin - hit2.point).sqrMagnitude < 0.1f)
+            if ((rightRay.origin - rightHit.point).sqrMagnitude < 0.1f)
             {
-                hitObj = hit2.collider;
+                hitObj = rightHit.collider;
             }
         }
         if (hitObj)
