@@ -458,12 +458,12 @@ public class JieGouRayline {
             Vector3 point = hitPoint + mm / 1000 * noraml.normalized;
             parent.transform.position = point;
 
-            Vector3[] array = GetPos(cabinetType, dlWay);
+            Vector3[] facePoints = GetPos(cabinetType, dlWay);
             // Reflecting the face point through the pivot shifts the box by (pivot - face point),
             // which puts face id on that target. For example, a hit at z 5 with normal -z and 100
             // mm gives target 4.9; a front face at 5.2 gives position 4.6, and the face ends at
             // 4.9.
-            Vector3 finalPos = parent.transform.position * 2 - array[id];
+            Vector3 finalPos = parent.transform.position * 2 - facePoints[id];
             parent.transform.position = finalPos;
             // The transform tool is reattached only while no paid project (NONE) is open.
             if (EnumList.payProject == EnumList.PayProjec.NONE)
