@@ -13,8 +13,8 @@ public class JsonDataParser
     {
         List<ProductData> AllCateProducts = new List<ProductData>();
 
-        var array = JsonConvert.DeserializeObject<JObject>(json);
-        foreach (var item in array)
+        var root = JsonConvert.DeserializeObject<JObject>(json);
+        foreach (var item in root)
         {
             if (item.Key == "data")
             {
