@@ -82,7 +82,7 @@ public class FrameDoorCreator
         if (!doorData.hasClone)
         {
             //创建镜像
-            GameObject clone = (GameObject)MonoBehaviour.Instantiate(door);
+            GameObject clone = MonoBehaviour.Instantiate(door);
             BoxData cloneData = new BoxData();
             cloneData.type = BoxType.DoorFrame;
             cloneData.hasClone = door;
