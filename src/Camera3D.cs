@@ -157,7 +157,7 @@ public class Camera3D : MonoBehaviour
                 // The zoom step scales with the current distance. For example, pinch 100,
                 // deltaTime 0.02, rate 60 and distance 10 give 0.5 × 0.02 × 60 × 10 = 6, which is
                 // then clamped to 0.6..200.
-                desiredDistance += pinchSpeed / 200f * Time.deltaTime * (float)zoomRate * Mathf.Abs(desiredDistance);
+                desiredDistance += pinchSpeed / 200f * Time.deltaTime * zoomRate * Mathf.Abs(desiredDistance);
                 desiredDistance = Mathf.Clamp(desiredDistance, minDistance, maxDistance);
                 currentDistance = Mathf.Lerp(currentDistance, desiredDistance, Time.deltaTime * zoomDampening);
             }
@@ -190,7 +190,7 @@ public class Camera3D : MonoBehaviour
             }
             // A positive wheel value shrinks the distance in proportion to it. For example, axis
             // 0.1, deltaTime 0.02, rate 60 and distance 10 move it closer by 1.2.
-            desiredDistance -= Input.GetAxis("Mouse ScrollWheel") * Time.deltaTime * (float)zoomRate * Mathf.Abs(desiredDistance);
+            desiredDistance -= Input.GetAxis("Mouse ScrollWheel") * Time.deltaTime * zoomRate * Mathf.Abs(desiredDistance);
         }
         currentRotation = base.transform.rotation;
         // The Lerp factor deltaTime × 8 covers about 13% of the remaining angle per frame at 60
