@@ -224,15 +224,14 @@ public class OrderMgr
             {
                 str = str.Remove(str.Length - 1, 1);
             }
-            string storeStr = str;
             if (FloorLayerGoodsData.ContainsKey("FloorLayer" + floorID))
             {
                 FloorLayerGoodsData.Remove("FloorLayer" + floorID);
-                FloorLayerGoodsData.Add("FloorLayer" + floorID, storeStr);
+                FloorLayerGoodsData.Add("FloorLayer" + floorID, str);
             }
             else
             {
-                FloorLayerGoodsData.Add("FloorLayer" + floorID, storeStr);
+                FloorLayerGoodsData.Add("FloorLayer" + floorID, str);
             }
         }
         return DWMng.SaveData(mSortGoodsData(str));
@@ -453,8 +452,7 @@ public class OrderMgr
 
     private static string mSortGoodsData(string str)
     {
-        string mStr = str;
-        string[] strArry = mStr.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] strArry = str.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         List<GoodsDataInfo> goodsIDList = new List<GoodsDataInfo>();
 
         for (int i = 0; i < strArry.Length; i++)
