@@ -157,6 +157,11 @@ public class UISave : UIBase
             OnChoiceEstate(value);
         });
     }
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        GameMessage<MessageDef.OnChangeCity>.msgHandler -= onChangeCity;
+    }
 
     void OnRoomName(string str)
     {
