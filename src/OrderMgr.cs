@@ -654,7 +654,7 @@ public class SpellingOrder
                     {
                         for(int j = 0; j < aList.Count;j++)
                         {
-                            if(bList[i] == aList[j])
+                            if(bList[i].Equals(aList[j]))
                             {
                                 //有商品引用
                                 aList.RemoveAt(j);
@@ -663,7 +663,7 @@ public class SpellingOrder
                     }
                     if (aList.Count < tCArry.Length)
                     {
-                        tgetGoodID = goodID;
+                        innerDic[spellingID] = goodID;
                     }
                 }
                 else
