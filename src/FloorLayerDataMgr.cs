@@ -186,7 +186,7 @@ public class FloorLayerDataMgr
                                            '"' + "type" + '"' + ':' + '"' + goodsDetail[k]["type"] + '"' + ',' +
                                            '"' + "floorTexIndex" + '"' + ':' + '"' + string.Empty + '"' + ',' +
                                            '"' + "floorTexTiledType" + '"' + ':' + '"' + string.Empty + '"' + ',' +
-                                           '"' + "FloorLayer" + '"' + ':' + '"' + "FloorLayer" + goodsDetail[k]["FloorLayer"] + '"' + "},";
+                                           '"' + "FloorLayer" + '"' + ':' + '"' + goodsDetail[k]["FloorLayer"] + '"' + "},";
         return addstr;
     }
 }
