@@ -82,10 +82,7 @@ public class UISearchBuild : UIBase
     IEnumerator ReadJSONFile(JsonData data)
     {
         Transform m_gridLayoutContent = trans.Find("huxing/scrollRect/gridLayoutContent");
-        for (int i = 0; i < data.Count; i++)
-        {
-            SystemEvt.StartCoroutineAction.Invoke(LoadTexCad(data[i]["id"].ToString(), m_gridLayoutContent, string.Empty, string.Empty));
-        }
+        SystemEvt.StartCoroutineAction.Invoke(LoadTexCad(village, m_gridLayoutContent, string.Empty, string.Empty));
         yield return true;
     }
     IEnumerator LoadTexCad(string id, Transform parent, string m_layout = "", string m_acreage = "")
