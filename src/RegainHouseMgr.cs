@@ -49,8 +49,13 @@ public class RegainHouseMgr
             else
             {
                 Debug.LogError("code == 100");
+                CommInter.OnCloseWindow(PanelName.UIWaitFor, true);
             }
             www.Dispose();
+        }
+        else
+        {
+            CommInter.OnCloseWindow(PanelName.UIWaitFor, true);
         }
     }
 

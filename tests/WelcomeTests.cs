@@ -41,6 +41,16 @@ public class WelcomeTests
     }
 
     [Fact]
+    public void OpeningADesignTheServerDoesNotHaveClosesTheWaitWindow()
+    {
+        if (Harness.Elsewhere()) return;
+        Harness.EnterMain();
+        RegainCommFun.RegainHouseData(999999, "gone");
+        Harness.Run("wait", "frames 2");
+        Assert.Null(Harness.Panel("UIWaitFor"));
+    }
+
+    [Fact]
     public void MyDesignsOpensASavedDesignWithoutSavingTheDrawnOneUnderItsName()
     {
         if (Harness.Elsewhere()) return;
