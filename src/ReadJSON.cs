@@ -30,6 +30,10 @@ public class ReadJSON
         {
             yield return ReadYiJi(www.text, m_type);
         }
+        else if (EnumList.ModelOrCombination.ModelLibrary == m_type)
+        {
+            CommInter.OnCloseWindow(PanelName.UIProgress, true);
+        }
     }
 
     static IEnumerator ReadYiJi(string str, EnumList.ModelOrCombination m_type)
@@ -53,6 +57,10 @@ public class ReadJSON
         else
         {
             CommonUtils.SetTips_Data(json["data"].ToString());
+            if (EnumList.ModelOrCombination.ModelLibrary == m_type)
+            {
+                CommInter.OnCloseWindow(PanelName.UIProgress, true);
+            }
         }
 
         yield return null;

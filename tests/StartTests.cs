@@ -32,4 +32,15 @@ public class StartTests
         Assert.True(Harness.Panel("UIWelcomePanel").activeInHierarchy, "catalogue loaded");
         Assert.Null(Harness.Panel("UIProgress"));
     }
+
+    [Fact]
+    public void AFailedCatalogueRequestClosesTheProgressWindow()
+    {
+        if (Harness.Elsewhere()) return;
+        Harness.BootLogin();
+        script.common.IUrl.goodscategory = "http://www.designhub.example/missing/{0}";   // answered 404
+        SceneManager.LoadScene("Main");
+        Harness.Run("frames 5", "wait");
+        Assert.Null(Harness.Panel("UIProgress"));
+    }
 }
