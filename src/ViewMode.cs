@@ -45,9 +45,8 @@ public class ViewMode : MonoBehaviour
             if (m_btn[i].name == "2D")
             {
                 pmTog = btn;
+                mUI2d(pmTog);
             }
-
-            mUI2d(pmTog);
 
             btn.onClick.AddListener(() => 
             {

@@ -99,7 +99,10 @@ public class WallTests
         Vector3 at = cam.position;
         Harness.Run("key W", "frames 1");
         Assert.True(Vector3.Dot(cam.position - at, cam.forward) > 0.1f);   // walks forward
+        int views = 0;
+        GameMessage<MessageDef.OnViewState>.msgHandler += v => views++;
         Harness.Run("mouse 810 950", "frames 1", "click UIRoot/Canvas/ViewMode/2D/Pnl/dingmian", "frames 40");
+        Assert.Equal(1, views);   // one view change a click
         Assert.Equal(EnumList.ViewType.Top, EnumList.mType);
         Assert.True(Camera.main.orthographic);
         Assert.True(House("House3D").activeSelf);
