@@ -158,12 +158,14 @@ public class SaveRenderTests
 
         Harness.EnterMain(user); // a new run opens the design from the welcome list
         Open("UIRoot/Canvas/UIWelcomePanel/warpContent", "/btn");
+        CommonUtils.LoadProgressbar(1004, "1004");   // a good still downloading, without model info: each light search passes over it
         Harness.Run("click " + X + "xuanran_Btn/Image", "wait", "frames 5");
         gallery = GameObject.Find(X + "xuanranPanel/scrollRect/gridLayoutContent").transform;
         Assert.Equal(1, gallery.childCount);
         Harness.Run("click " + X + "xuanranPanel/RenderEffectTexture", "frames 5", "click " + R + "m_jisuPotoTogg/poto", "set " + R + "m_jisuPotoObj/poto/M400_300 true", "click " + R + "m_renderBtn", "frames 60", "wait", "frames 5");
         Assert.Equal(2, gallery.childCount);
         Assert.Equal(400, gallery.GetChild(0).GetComponent<RawImage>().texture.width); // the new photo, at its smallest size
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]

@@ -626,11 +626,18 @@ public class xuanRanPanelAnim : MonoBehaviour
                 for (int i = 0; i < models.Length; i++)
                 {
                     int layer = LayerMask.NameToLayer("Jiaju_roof");
-                    JsonData data = models[i].GetComponent<ModelInfo>().info.json["layer"];
-                    string layerString = data.ToString();
-                    if (models[i].activeSelf == true && models[i].layer == layer && layerString =="2" )
+                    try
                     {
-                            RenderCtrl.lightfixtures.Add(models[i]);
+                        JsonData data = models[i].GetComponent<ModelInfo>().info.json["layer"];
+                        string layerString = data.ToString();
+                        if (models[i].activeSelf == true && models[i].layer == layer && layerString =="2" )
+                        {
+                                RenderCtrl.lightfixtures.Add(models[i]);
+                        }
+                    }
+                    catch
+                    {
+                        CommonUtils.SetLog("未读取到模型 "+ i + " 的layer数据");
                     }
                 }
             }
