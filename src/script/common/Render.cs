@@ -51,7 +51,7 @@ public class RenderSet : MonoBehaviour
         ModelSelect.UnSelect();
 
         CommInter.OnCloseWindow(PanelName.UIRender);
-        GameObject.Destroy(renderTopCam.gameObject);
+        if (renderTopCam) GameObject.Destroy(renderTopCam.gameObject);
 
         if (testModel == false)
         {
