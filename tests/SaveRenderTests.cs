@@ -193,6 +193,17 @@ public class SaveRenderTests
     }
 
     [Fact]
+    public void IpLocationGivesTheProvinceAndCity()
+    {
+        if (Harness.Elsewhere()) return;
+        Harness.BootLogin();
+        string got = null;
+        SystemEvt.StartCoroutineAction(IPgpsPos.GetInfo((province, city) => got = province + city));
+        Harness.Run("wait");
+        Assert.Equal("广东省广州市", got);
+    }
+
+    [Fact]
     public void QuitWithSaveQuitsOnceSaved()
     {
         if (Harness.Elsewhere()) return;

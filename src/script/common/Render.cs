@@ -721,15 +721,16 @@ namespace script.common
         /// Ip定位
         /// </summary>
         /// <returns></returns>
-        public static IEnumerator GetInfo(string province, string city)
+        public static IEnumerator GetInfo(System.Action<string, string> located)
         {
             WWW www = new WWW(url);
             yield return www;
             if (www.isDone && www.error == null)
             {
                 JsonData data = JsonMapper.ToObject(www.text);
-                province = data["content"]["address_detail"]["province"].ToString();
-                city = data["content"]["address_detail"]["city"].ToString();
+                string province = data["content"]["address_detail"]["province"].ToString();
+                string city = data["content"]["address_detail"]["city"].ToString();
+                located(province, city);
             }
         }
     }
