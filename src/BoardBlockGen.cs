@@ -105,12 +105,10 @@ public class BoardBlockGen
         Material mat = GameObject.Instantiate(material);
         mat.mainTexture = matTex;
 
-        SystemEvt.StartCoroutineAction(GetSectionFront(frontID));
-        
-        // The download runs as its own coroutine while this one polls once per end of frame.
-        // frontProfile is never cleared, so after one successful reply later runs pass this wait
-        // at once, before their new reply arrives.
-        while (frontProfile == null) { yield return Message_Deal.IEwaitForEndOfFrame; }
+        // The download runs within this coroutine, which waits for its reply; the profile is
+        // cleared first, so a failed reply leaves it null and the strip is skipped.
+        frontProfile = null;
+        yield return GetSectionFront(frontID);
 
         // Fills pathPolygon and allPointList and returns the selected cabinets, which are later
         // handed to BoardHole for the sink cutouts.

@@ -179,6 +179,23 @@ public class CabinetTests : System.IDisposable
     }
 
     [Fact]
+    public void AWorktopAfterATopLineGetsItsOwnFrontStripSection()
+    {
+        if (Harness.Elsewhere()) return;
+        Enter("chuguiBtn");
+        var a = Drop("7101", (920, 500), At(2.5f, 0.4f, 1.4f), At(2.6f, 0.4f, 1.4f));
+        Harness.Run("click " + Tools + "m_shengchengTrans/dingxianBtn", "frames 3");
+        Click(a.transform.Find("diban-qian").position);
+        Harness.Run("click UIRoot/Canvas/UISureAndCancle/sure", "frames 3", "click UIRoot/Canvas/UIDingXian/m_bg/sectionBtn", "wait",
+            "click UIRoot/Canvas/UIStyleMaterial/wrapContent/7703", "wait", "click UIRoot/Canvas/UIDingXian/m_bg/sure", "wait");
+        Harness.Run("click " + Tools + "m_shengchengTrans/taimianBtn", "frames 3");
+        Click(a.transform.Find("diban-qian").position);
+        Harness.Run("click UIRoot/Canvas/UISureAndCancle/sure", "frames 3", "click UIRoot/Canvas/UITaiMian/sureBtn", "wait");
+        var strip = EngineHost.RootObjects().Single(r => r.name == "qiandang");
+        Assert.Equal(0.04f, strip.GetComponent<MeshRenderer>().bounds.size.y, 3); // the front section 6001, not the top line's 7703
+    }
+
+    [Fact]
     public void TheViewTogglesSwitchTheCameraAndTheShowTogglesHideTheirLayers()
     {
         if (Harness.Elsewhere()) return;
