@@ -227,7 +227,7 @@ public class BoardBlockGen
     /// <returns></returns>
     public static IEnumerator GenDingXianCoroutine(Texture2D matTex)
     {
-        // Follows the same steps as the worktop, but it waits on dingxianProfile, which
+        // Follows the same steps as the worktop, but it needs dingxianProfile, which
         // GetSectionFront fills only when attrType is dingxian, and it offsets the outline by
         // -0.01.
         pathPolygon.Clear();
@@ -237,9 +237,9 @@ public class BoardBlockGen
         Material mat = GameObject.Instantiate(material);
         mat.mainTexture = matTex;
 
-        SystemEvt.StartCoroutineAction(GetSectionFront(frontID));
-
-        while (dingxianProfile == null) { yield return Message_Deal.IEwaitForEndOfFrame; }
+        dingxianProfile = null;
+        yield return GetSectionFront(frontID);
+        if (dingxianProfile == null) { yield break; }
 
         // The returned list is not needed here; with no selected cabinets pathPolygon stays empty
         // and the loops below build nothing.
