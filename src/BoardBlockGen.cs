@@ -56,9 +56,14 @@ public class BoardBlockGen
     private static List<List<Vector3>> pathPolygon3d = new List<List<Vector3>>();
     /// <summary>
     /// One closed world-space outline per non-null cabinet, in selection order; the y of its first
-    /// point is the height the generators place their paths at.
+    /// point is the cabinet's top height.
     /// </summary>
     private static List<List<Vector3>> allPointList = new List<List<Vector3>>();
+    /// <summary>
+    /// The height each region of pathPolygon is placed at, in the same order: the top height of
+    /// the first cabinet the region was grown from.
+    /// </summary>
+    private static List<float> pathHeight = new List<float>();
     public static int frontID = 0;
     public static int backID = 0;
     /// <summary>
@@ -125,9 +130,8 @@ public class BoardBlockGen
             List<Vector3> path = new List<Vector3>();
             for (int j = 0; j < pathPolygon[i].Length; j++)
             {
-                // Height comes from the first point of the i-th cabinet outline in selection
-                // order, even when several cabinets merged into fewer regions.
-                path.Add(new Vector3(pathPolygon[i][j].x, allPointList[i][0].y, pathPolygon[i][j].y));
+                // Height comes from the region's own first cabinet.
+                path.Add(new Vector3(pathPolygon[i][j].x, pathHeight[i], pathPolygon[i][j].y));
             }
             // Closes an open loop by repeating its first point, e.g. [A,B,C,D] becomes
             // [A,B,C,D,A].
@@ -255,7 +259,7 @@ public class BoardBlockGen
             List<Vector3> path = new List<Vector3>();
             for (int j = 0; j < pathPolygon[i].Length; j++)
             {
-                path.Add(new Vector3(pathPolygon[i][j].x, allPointList[i][0].y, pathPolygon[i][j].y));
+                path.Add(new Vector3(pathPolygon[i][j].x, pathHeight[i], pathPolygon[i][j].y));
             }
 
             if (path[0] != path[path.Count - 1])
@@ -357,6 +361,7 @@ public class BoardBlockGen
         // selection has a non-empty profile node, and the last such cabinet sets it.
         List<GameObject> objs = BoundsLine.GetSelectedCabinet();
         houDangShuiPath = null;
+        pathHeight.Clear();
 
         // An empty selection returns null before anything is added to allPointList.
         if (objs.Count == 0) { return null; }
@@ -536,10 +541,12 @@ public class BoardBlockGen
             }
 
             pathPolygon.Add(subPath);
+            pathHeight.Add(allPointList[0][0].y);
         }
         else
         {
             List<Vector2[]> paths = new List<Vector2[]>();
+            Dictionary<Vector2[], float> heights = new Dictionary<Vector2[], float>();
 
             for (int i = 0; i < allPointList.Count; i++)
             {
@@ -551,6 +558,7 @@ public class BoardBlockGen
                 }
 
                 paths.Add(subPath);
+                heights.Add(subPath, allPointList[i][0].y);
             }
 
             // Greedy grouping: take the first remaining outline, merge in every outline for which
@@ -562,6 +570,7 @@ public class BoardBlockGen
                 bool mergedAny = true;
                 Stack<Vector2[]> stack = new Stack<Vector2[]>();
                 Vector2[] currentPath = paths[0];
+                pathHeight.Add(heights[currentPath]);
                 paths.RemoveAt(0);
 
                 while (mergedAny)

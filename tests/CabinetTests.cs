@@ -196,6 +196,27 @@ public class CabinetTests : System.IDisposable
     }
 
     [Fact]
+    public void EachWorktopOfSeveralSitsOnTheUnitsItCovers()
+    {
+        if (Harness.Elsewhere()) return;
+        Enter("chuguiBtn");
+        var a = Drop("7101", (920, 500), At(2.5f, 0.4f, 1.4f), At(2.6f, 0.4f, 1.4f));
+        var b = Drop("7101", (920, 500), At(2.5f, 0.4f, 0.9f), At(2.6f, 0.4f, 0.85f));
+        var c = Drop("7101", (920, 500), At(1.8f, 0.4f, 2.8f), At(1.9f, 0.4f, 2.8f)); // apart from a and b, lower
+        Click(c.transform.position);
+        Harness.Run("set " + Attr + "mObj/height/InputField 700", "click " + Tools + "m_shengchengTrans/taimianBtn", "frames 3");
+        Click(a.transform.Find("diban-qian").position);
+        Harness.Run("set UIRoot/Canvas/UISureAndCancle/multiSeleTogg true");
+        Click(b.transform.Find("diban-qian").position);
+        Click(c.transform.Find("diban-qian").position);
+        Harness.Run("click UIRoot/Canvas/UISureAndCancle/sure", "frames 3", "click UIRoot/Canvas/UITaiMian/sureBtn", "wait");
+        var tops = EngineHost.RootObjects().Where(r => r.name == "taimian").OrderBy(t => Vector3.Distance(t.GetComponent<MeshRenderer>().bounds.center, c.transform.position)).ToList();
+        Assert.Equal(2, tops.Count);
+        Assert.Equal(0.8f, tops[0].transform.position.y, 2);  // c's own top, not b's
+        Assert.Equal(0.92f, tops[1].transform.position.y, 2);
+    }
+
+    [Fact]
     public void TheViewTogglesSwitchTheCameraAndTheShowTogglesHideTheirLayers()
     {
         if (Harness.Elsewhere()) return;
