@@ -365,7 +365,7 @@ namespace Alchemy
 
                 for (int j = 0; j < tempVertices.Length; j++)
                 {
-                    Vector3 point = target_obj.transform.TransformPoint(
+                    Vector3 point = target_obj.transform.GetChild(i).TransformPoint(
                         tempVertices[j].x, tempVertices[j].y, tempVertices[j].z);
 
                     if (point.x < cg.xMin) { cg.xMin = point.x; cg.xMinPos = point; }
