@@ -355,10 +355,12 @@ public class JieGouRayline {
                 {
 
                     //判断离地高度
+                    // KeyCtrPos moves the box only on a pending enter with text; only then is the
+                    // typed value, in whole millimetres, the height off the ground.
+                    bool moved = keyModel == KeyModel.enter && str.Length != 0;
                     KeyCtrPos(str, hit.normal, hit.point, vec[5], 5, cabinetType, dlWay);
-                    // Here the typed value itself is the height off the ground; int.Parse needs a
-                    // whole-number string.
-                    int doffset = int.Parse(str);
+                    if (!moved) break;
+                    int doffset = (int)float.Parse(str);
                     if (CabinetData.CabinetObjsDic.ContainsKey(parent.name))
                     {
                         CabinetData.CabinetObjsDic[parent.name].offground = doffset;

@@ -88,4 +88,20 @@ public class StructureTests
         Assert.Null(Harness.Panel("UIAttrParts"));
         Assert.False(MergeDrag.pointsParent.activeSelf);
     }
+
+    [Fact]
+    public void DistancesTypedAtACabinetOutlinePutThatSideSoFarFromWhatItFaces()
+    {
+        if (Harness.Elsewhere()) return;
+        Room();
+        Place("structureDrawTogg/zhuzi", 850, 450);
+        var box = MBaseEvent.Instane.CubeObj.GetComponent<BoxCollider>();
+        var (custom, faces) = (StrokeMgr.CabinetType.HOME_CUSTOMIZATION, StrokeMgr.DrawLineWay.Center);
+        JieGouRayline.InputValue("850", "down", custom, faces);   // no pending enter: it stays, and so does its height
+        Assert.Equal(0, ClosetScale.offGround);
+        JieGouRayline.keyModel = JieGouRayline.KeyModel.enter;
+        JieGouRayline.InputValue("100.4", "down", custom, faces);
+        Assert.Equal(0.1004f, box.bounds.min.y, 3);
+        Assert.Equal(100, ClosetScale.offGround);
+    }
 }
