@@ -403,12 +403,12 @@ public class JieGouRayline {
         }
         else if (cbType == StrokeMgr.CabinetType.HOME_CUSTOMIZATION)
         {
-            // HOME_CUSTOMIZATION leaves 0 at the origin. Center uses face centres, with 2 on the +z
-            // face; Vertex uses top and bottom corners.
+            // HOME_CUSTOMIZATION leaves 0 at the origin. Center uses face centres; Vertex uses top
+            // and bottom corners.
             if (dlWay == StrokeMgr.DrawLineWay.Center)
             {
                 p1 = new Vector3(pos.x + offSet.x, pos.y, pos.z);
-                p2 = new Vector3(pos.x, pos.y, pos.z + offSet.z);
+                p2 = new Vector3(pos.x, pos.y, pos.z - offSet.z);
                 p3 = new Vector3(pos.x - offSet.x, pos.y, pos.z);
                 p4 = new Vector3(pos.x, pos.y + offSet.y, pos.z);
                 p5 = new Vector3(pos.x, pos.y - offSet.y, pos.z);

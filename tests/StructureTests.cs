@@ -97,6 +97,10 @@ public class StructureTests
         Place("structureDrawTogg/zhuzi", 850, 450);
         var box = MBaseEvent.Instane.CubeObj.GetComponent<BoxCollider>();
         var (custom, faces) = (StrokeMgr.CabinetType.HOME_CUSTOMIZATION, StrokeMgr.DrawLineWay.Center);
+        Physics.Raycast(box.bounds.center, Vector3.back, out var wall, 10, 1 << LayerMask.NameToLayer("WallLayer"));
+        JieGouRayline.keyModel = JieGouRayline.KeyModel.enter;
+        JieGouRayline.InputValue("500", "back", custom, faces);
+        Assert.Equal(wall.point.z + 0.5f, box.bounds.min.z, 3);
         JieGouRayline.InputValue("850", "down", custom, faces);   // no pending enter: it stays, and so does its height
         Assert.Equal(0, ClosetScale.offGround);
         JieGouRayline.keyModel = JieGouRayline.KeyModel.enter;
