@@ -452,8 +452,8 @@ public class MergeDrag
     /// <summary>
     /// Moves obj to the floor point under the cursor plus the grab offset recorded in
     /// ObjectDrag.OnMouseDown, so the piece keeps its place relative to the cursor. Nothing happens
-    /// when the ray misses the floor layer. The height is taken from the current height and half
-    /// the bounds height before AttachMgr.AttachCtr runs against the wall layer.
+    /// when the ray misses the floor layer. The piece keeps its height, and AttachMgr.AttachCtr then
+    /// runs against the wall layer.
     /// </summary>
     public static void SetPosition(GameObject obj, Vector3 offset)
     {
@@ -461,9 +461,8 @@ public class MergeDrag
         RaycastHit rInfo;
         if (Physics.Raycast(r, out rInfo, Mathf.Infinity, (1 << LayerMask.NameToLayer("FloorLayer"))))
         {
-            Vector3 size = obj.GetComponent<BoxCollider>().bounds.size;
             Vector3 point = rInfo.point + offset;
-            point.y = obj.transform.position.y + size.y / 2 * 1.1f;
+            point.y = obj.transform.position.y;
             obj.transform.position = point;
             AttachMgr.AttachCtr(obj, 1 << LayerMask.NameToLayer("WallLayer"), obj.transform.forward, true, 0.3f);
         }

@@ -159,6 +159,7 @@ public class HardDecorationTests : System.IDisposable
         var p = Camera.main.WorldToScreenPoint(from);
         Harness.Run($"mouse {(int)p.x} {(int)p.y}", "down 0", "frames 2", $"mouse {(int)p.x + 40} {(int)p.y}", "frames 2", "up 0", "frames 2");
         Assert.True(painting.position.x > from.x + 0.2f);
+        Assert.Equal(from.y, painting.position.y, 3);
     }
 
     [Fact]
