@@ -426,8 +426,9 @@ public class Gesture : MonoBehaviour {
 
     public static void DraggingEnd(DragInfo dragInfo)
     {
-        // Drag ends are forwarded only when havTarget is true; ends without it are only logged.
-        if (dragInfo.havTarget)
+        // Drag ends are forwarded only when havTarget is false, as Dragging forwards the moves;
+        // ends with it are only logged.
+        if (!dragInfo.havTarget)
         {
             if (onDraggingEndE != null)
                 InvokDraggingEndEvent(dragInfo);
