@@ -85,7 +85,11 @@ public class ClosetDoorMgr
         {
             case BoxType.Door:
                 {
-                    tempData.box.GetComponent<MeshRenderer>().material.mainTexture = _data.arg_attr.texture2D;
+                    DoorData doorData = new DoorData();
+                    doorData.oldDoor = tempData.box;
+                    doorData.closet = tempData.box.transform.parent.gameObject;
+                    doorData.newDoorTex = _data.arg_attr.texture2D;
+                    AssetDownloadMgr.LoadModel(IUrl.goods_info + _data.arg_attr.id, LoadDoorCpl, doorData);
                 }
                 break;
             case BoxType.ClosetCeil:
