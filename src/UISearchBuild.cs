@@ -64,7 +64,7 @@ public class UISearchBuild : UIBase
         {
             UIEventTriggerListener.Get(m_mianji.GetChild(i).gameObject).onClick = delegate (GameObject _go)
             {
-                SystemEvt.StartCoroutineAction.Invoke(LoadTexCad("0", m_gridLayoutContent, string.Empty, "60-70"));
+                SystemEvt.StartCoroutineAction.Invoke(LoadTexCad("0", m_gridLayoutContent, string.Empty, _go.name));
             };
         }
 

@@ -97,6 +97,8 @@ public class WelcomeTests
         Assert.Equal(new[] { "6", "7" }, Enumerable.Range(0, estates.childCount).Select(estates.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.name));
         Harness.Run("click " + Panel + "m_huxingText/6", "wait", "click " + Panel + "bg/huxing/fangxing/0", "wait");
         Assert.Equal(new[] { "1", "2", "3", "4" }, Enumerable.Range(0, grid.childCount).Select(grid.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.name));
+        Harness.Run("click " + Panel + "bg/huxing/mianji/70-90", "wait");   // an area range lists the plans within it
+        Assert.Equal(new[] { "3" }, Enumerable.Range(0, grid.childCount).Select(grid.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.name));
         // an estate without plans shows none of the last estate's
         Harness.Run("set " + Panel + "bg/search/btnSet/InputField 望京", "click " + Panel + "bg/search/btnSet/sousuo", "wait", "click " + Panel + "m_huxingText/9", "wait");
         Assert.Empty(Enumerable.Range(0, grid.childCount).Select(grid.GetChild).Where(c => c.gameObject.activeSelf));
