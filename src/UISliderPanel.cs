@@ -208,6 +208,10 @@ public class UISliderPanel : UIBase
                     }
                 });
             }
+            else
+            {
+                Destroy(img);//格子已换作别的商品，这张图不再显示
+            }
         }
     }
 
