@@ -91,8 +91,9 @@ public class FloorTests
         Harness.Run($"mouse {(int)spot.x} {(int)spot.y}", "down 0", "up 0", "frames 3");
         Harness.Panel("UIHardFitting").GetComponent<UIHardFitting>().OnClose();
         var floor1 = Parts();
-        Floor("newFloorBtn");
+        Floor("newFloorBtn");   // floor 1 is saved on the way; with no plan name there is nothing to send
         Assert.Equal("2层", Text(T + "m_floorText"));
+        Assert.False(Singleton<UIManager>.Instance.GetTopCanvas().Find("tipsPanel").gameObject.activeSelf);
         Assert.Null(Area());
         Assert.DoesNotContain(DWMng.dwObjs, d => d);
         Draw((300, 400), (500, 400), (500, 600), (300, 600), (300, 400));
